@@ -1,0 +1,108 @@
+abstract class ConverterProject
+{
+    protected int _count;
+    protected bool _initialized;
+    protected int _index;
+
+    public ProjectSettings Settings
+    {
+        get;
+        protected set;
+    }
+
+    public bool IsValid
+    {
+        get;
+        protected set;
+    }
+
+    public bool IsModified
+    {
+        get;
+        protected set;
+    }
+
+    public bool IsCancelled
+    {
+        get;
+        protected set;
+    }
+
+    public string DefaultInclude { get; protected set; } = "";
+
+    public string DefaultNamespace { get; protected set; } = "";
+
+    public string RootNamespace { get; protected set; } = "";
+
+    private string _alternateInclude = "";
+
+    public string AlternateInclude
+    {
+        get
+        {
+            return _alternateInclude;
+        }
+        protected set
+        {
+            _alternateInclude = value;
+        }
+    }
+
+    private string _alternateNamespace = "";
+
+    public string AlternateNamespace
+    {
+        get
+        {
+            return _alternateNamespace;
+        }
+        protected set
+        {
+            _alternateNamespace = value;
+        }
+    }
+
+    public bool TryMapNames(string name, out string mappedInclude, out string mappedNamespace, out string mappedRootNamespace, bool useAlternate = false)
+    {
+        if (Settings.MapIncludes || Settings.MapNamespaces)
+        {
+            string include = "";
+            string namespaceName = "";
+            if (Settings.MapNamespaces && name.IndexOf('.') > -1)
+            {
+                namespaceName = NamespaceHelper.GetNamespaceName(name);
+            }
+            else if (Settings.MapIncludes)
+            {
+                include = IncludeMapper.GetIncludeName(name);
+            }
+
+            string csharpInclude, CSharpNamespace, VisualBasicNamespace;
+            if (useAlternate)
+            {
+                csharpInclude = AlternateInclude;
+                CSharpNamespace = AlternateNamespace;
+                VisualBasicNamespace = RootNamespace;
+            }
+            else
+            {
+                csharpInclude = DefaultInclude;
+                CSharpNamespace = DefaultNamespace;
+                VisualBasicNamespace = RootNamespace;
+            }
+
+            if (IncludeMapper.TryMapInclude(include, Settings, namespaceName, ref csharpInclude, ref CSharpNamespace, ref VisualBasicNamespace, useAlternate))
+            {
+                mappedInclude = csharpInclude;
+                mappedNamespace = CSharpNamespace;
+                mappedRootNamespace = VisualBasicNamespace;
+                return true;
+            }
+        }
+
+        mappedInclude = "";
+        mappedNamespace = "";
+        mappedRootNamespace = "";
+        return false;
+    }
+}

@@ -1,0 +1,6 @@
+internal enum ScopeRelationship
+{
+    SameScope,
+    SecondIsOutsideOfFirst,
+    SecondIsNestedWithinFirst
+}

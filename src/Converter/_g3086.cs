@@ -1,0 +1,11 @@
+internal enum ControlBlockType
+{
+	NoBlock,
+	IfBlock,
+	ElseIfBlock,
+	ForBlock,
+	WhileBlock,
+	DoWhileBlock,
+	SwitchBlock,
+	OtherBlock
+}

@@ -1,0 +1,4 @@
+internal enum CPlusTypeCategory
+{
+	None, FundamentalType, EnumType, TemplateTypeParameter, ClassicUserDefinedType, FunctionPointerType,
+}

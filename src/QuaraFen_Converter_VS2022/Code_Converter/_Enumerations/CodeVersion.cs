@@ -1,0 +1,4 @@
+internal enum CodeVersion
+{
+	OriginalCode, ConvertedCode,
+}

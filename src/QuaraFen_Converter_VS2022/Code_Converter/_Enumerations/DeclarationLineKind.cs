@@ -1,0 +1,4 @@
+internal enum DeclarationLineKind
+{
+	Other, APIDeclaration, FunctionPointer, DeclspecProperty, NamespaceAlias, NamespaceStatement, AbstractMethodHeader, MethodHeader, MethodHeaderDeclaration, ClassHeader, StructureHeader, EnumHeader, FieldDeclaration, AccessRedeclaration, UnionHeader,
+}

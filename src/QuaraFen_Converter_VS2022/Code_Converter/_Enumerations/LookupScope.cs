@@ -1,0 +1,4 @@
+internal enum LookupScope
+{
+	None_CPlusToCSharp, FieldInitializers_CPlusToCSharp, TypesAndStaticMembers, BaseClasses, Members, BaseClassMembers,
+}

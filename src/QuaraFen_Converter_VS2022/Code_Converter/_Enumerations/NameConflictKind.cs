@@ -1,0 +1,4 @@
+internal enum NameConflictKind
+{
+	None, SameNameAsType, FieldSameNameAsOtherClassMember, SameNameAsEnclosingMethod, SameNameOtherLocal, LocalSameNameAsClassMember, MemberNamedSameAsNestedType, SameNameLocalAsMethodGenericTypeParameter, SameNameFieldAsClassGenericTypeParameter,
+}

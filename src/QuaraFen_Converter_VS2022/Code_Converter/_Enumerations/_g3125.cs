@@ -1,0 +1,4 @@
+internal enum CollectionKind
+{
+	ListType, DictionaryType, ArrayType,
+}

@@ -1,0 +1,4 @@
+internal enum IdentifierKind
+{
+	PrivateField, NonPrivateField, Method, Local, None,
+}

@@ -1,0 +1,4 @@
+internal enum ControlBlockType
+{
+	NoBlock, IfBlock, ElseIfBlock, ForBlock, WhileBlock, DoWhileBlock, SwitchBlock, OtherBlock,
+}

@@ -1,0 +1,4 @@
+internal enum TypeKind
+{
+	ClassType, DotNetStructType, InterfaceType, EnumType, DelegateType, None,
+}

@@ -1,0 +1,4 @@
+internal enum MemberCategory
+{
+	None, Fields, Methods, Properties,
+}

@@ -1,0 +1,4 @@
+internal enum VariableScope
+{
+	Local, ClassLevel, Global,
+}

@@ -1,0 +1,4 @@
+internal enum CodeOrigin
+{
+	UserCode, CustomAssemblyCode, SystemAssemblyCode,
+}

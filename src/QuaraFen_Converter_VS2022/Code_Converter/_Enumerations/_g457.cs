@@ -1,0 +1,4 @@
+internal enum CodeLanguage
+{
+	VBCode, CPlusCode, JavaCode, CSharpCode, PythonCode,
+}

@@ -1,0 +1,4 @@
+internal enum NamingCase
+{
+	LowerCamelCase, UpperCamelCase, SnakeCase, AllCaps, None,
+}

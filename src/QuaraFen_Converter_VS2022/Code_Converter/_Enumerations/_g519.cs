@@ -1,0 +1,4 @@
+internal enum BracketType
+{
+	Round, Square, Curly, Angle, None,
+}

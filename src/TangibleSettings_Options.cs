@@ -1,0 +1,314 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+using System.Security.Cryptography;
+
+using System;
+using System.Linq;
+using System.IO;
+
+namespace Options
+{
+	/// <summary>
+	/// These are the C++ options.
+	/// </summary>
+	public static class CPlusPlusOptions
+	{
+		private const string ConvertAnonymousEnumValuesToIntegerConstantsKey = "convert_anonymous_enum_values_to_integer_constants";
+		public static bool ConvertAnonymousEnumValuesToIntegerConstants
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertAnonymousEnumValuesToIntegerConstantsKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertAnonymousEnumValuesToIntegerConstantsKey, value);
+			}
+		}
+
+		private const string ConvertTrueFalseMacrosToBoolLiteralsKey = "convert_true_false_macros_to_bool_literals";
+		public static bool ConvertTrueFalseMacrosToBoolLiterals
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertTrueFalseMacrosToBoolLiteralsKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertTrueFalseMacrosToBoolLiteralsKey, value);
+			}
+		}
+
+		private const string ConvertBoolTypedefToBooleanKey = "convert_bool_typedef_to_boolean";
+		public static bool ConvertBoolTypedefToBoolean
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertBoolTypedefToBooleanKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertBoolTypedefToBooleanKey, value);
+			}
+		}
+
+		private const string AssumeUsingNamespaceStdForSnippetsKey = "assume_using_namespace_std_for_snippets";
+		public static bool AssumeUsingNamespaceStdForSnippets
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(AssumeUsingNamespaceStdForSnippetsKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(AssumeUsingNamespaceStdForSnippetsKey, value);
+			}
+		}
+
+		private const string ConvertCharArraysToStringsKey = "convert_char_and_wchar_t_arrays_to_strings";
+		private static bool LegacyConvertWcharToStrings
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting("convert_wchar_t_arrays_and_pointers_to_strings", true);
+			}
+		}
+
+		public static bool ConvertCharArraysToStrings
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertCharArraysToStringsKey, LegacyConvertWcharToStrings);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertCharArraysToStringsKey, value);
+			}
+		}
+
+		private const string ConvertCharPointersToStringsKey = "convert_char_and_wchar_t_pointers_to_strings";
+		public static bool ConvertCharPointersToStrings
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertCharPointersToStringsKey, LegacyConvertWcharToStrings);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertCharPointersToStringsKey, value);
+			}
+		}
+        
+		public const string OriginalFileOptionStart = "Tangible Original File Option Start";
+		
+		public const string OriginalFileOptionEnd = "Tangible Original File Option End";
+
+		private const string IncludeOriginalFileNotesKey = "include_original_file_notes";
+		public static bool IncludeOriginalFileNotes
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(IncludeOriginalFileNotesKey, false);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(IncludeOriginalFileNotesKey, value);
+			}
+		}
+	    
+		private const string DetectCopyAssignmentOrConstructionKey = "detect_copy_assignment_or_construction";
+		public static bool DetectCopyAssignmentOrConstruction
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(DetectCopyAssignmentOrConstructionKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(DetectCopyAssignmentOrConstructionKey, value);
+			}
+		}
+
+		private const string ExpandMacrosKey = "expand_macros";
+		public static bool ExpandMacros
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ExpandMacrosKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ExpandMacrosKey, value);
+			}
+		}
+
+		private const string IncludeCommentedDefineMacrosKey = "include_commented_define_macros";
+		public static bool IncludeCommentedDefineMacros
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(IncludeCommentedDefineMacrosKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(IncludeCommentedDefineMacrosKey, value);
+			}
+		}
+		
+		private const string PromptForHeaderFilesKey = "prompt_for_header_files";
+		public static bool PromptForHeaderFiles
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(PromptForHeaderFilesKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(PromptForHeaderFilesKey, value);
+			}
+		}
+		
+		private const string EmbedAllHeaderFilesKey = "embed_all_header_files";
+		public static bool EmbedAllHeaderFiles
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(EmbedAllHeaderFilesKey, false);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(EmbedAllHeaderFilesKey, value);
+			}
+		}
+
+		private const string EmbedAllNonAngleBracketHeaderFilesKey = "embed_all_non_angle_bracket_header_files";
+		public static bool EmbedAllNonAngleBracketHeaderFiles
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(EmbedAllNonAngleBracketHeaderFilesKey, false);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(EmbedAllNonAngleBracketHeaderFilesKey, value);
+			}
+		}
+
+        private const string DefaultFileExtensions = ".cpp;.c;.cc;.cxx;.cppm;.hpp;.h;.hh;.hxx;.inc;.inl";
+		private const string FileExtensionsKey = "file_extensions";
+        public static string FileExtensions
+        {
+            get
+            {
+                string VB_str = TangibleSettings.GetSetting(FileExtensionsKey, DefaultFileExtensions);
+
+                // Always make sure we parse .h and .hpp
+                if (!VB_str.Contains(".h"))
+                {
+                    VB_str += ";.h";
+                }
+
+                if (!VB_str.Contains(".hpp"))
+                {
+                    VB_str += ";.hpp";
+                }
+
+                return VB_str;
+            }
+
+            set
+            {
+                string VB_str = value;
+                VB_str = TangibleStringHelpers.RemoveWhiteSpace(VB_str);
+
+                // It's fine for them to be missing the "."
+                if (VB_str.Length == 0)
+                {
+                    VB_str = DefaultFileExtensions;
+                }
+                else
+                {
+                    VB_str = VB_str.Replace("*.", ".");
+                    string[] VB_array = VB_str.Split(';');
+                    VB_str = string.Empty;
+                    bool VB_c = false;
+                    bool VB_cpp = false;
+                    bool VB_hpp = false;
+                    bool VB_h = false;
+                    for (int VB_i = 0; VB_i < VB_array.Length; VB_i++)
+                    {
+                        VB_array[VB_i] = VB_array[VB_i].Trim();
+                        if (VB_array[VB_i].Length == 0 || VB_array[VB_i] == ".")
+                        {
+                            continue;
+                        }
+
+                        if (!TangibleStringHelpers.StartsWithChar(VB_array[VB_i], '.'))
+                        {
+                            VB_array[VB_i] = "." + VB_array[VB_i];
+                        }
+
+                        if (VB_array[VB_i] == ".c")
+                        {
+                            VB_c = true;
+                        }
+                        else if (VB_array[VB_i] == ".cpp")
+                        {
+                            VB_cpp = true;
+                        }
+                        else if (VB_array[VB_i] == ".h")
+                        {
+                            VB_h = true;
+                        }
+                        else if (VB_array[VB_i] == ".hpp")
+                        {
+                            VB_hpp = true;
+                        }
+
+                        VB_str += VB_array[VB_i];
+                        if (VB_i < VB_array.Length - 1)
+                        {
+                            VB_str += ";";
+                        }
+                    }
+
+                    VB_str = VB_str.TrimEnd(';');
+
+                    // Always make sure we parse .h and .hpp
+                    if (!VB_h)
+                    {
+                        VB_str = ".h;" + VB_str;
+                    }
+
+                    if (!VB_hpp)
+                    {
+                        VB_str = ".hpp;" + VB_str;
+                    }
+
+                    if (!VB_c)
+                    {
+                        VB_str = ".c;" + VB_str;
+                    }
+
+                    if (!VB_cpp)
+                    {
+                        VB_str = ".cpp;" + VB_str;
+                    }
+                }
+
+                TangibleSettings.SetSetting(FileExtensionsKey, VB_str);
+            }
+        }
+
+        public static string[] FileExtensionArray
+		{
+			get
+			{
+				return FileExtensions.Split(';');
+			}
+		}
+	}
+}

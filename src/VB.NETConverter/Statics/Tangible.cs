@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using LorriVik.Exceptions;
+using static System.Math;
+using LorriVik.Helper_Classes.Vb;
+
+internal static partial class _g3349
+{
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapA;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapB;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapC;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapD;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapE;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapF;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapG;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapH;
+    private static readonly List<string> wordList;
+    private static readonly List<_g3349._g3384> entryList;
+    private static readonly List<string> nameListA;
+    private static readonly List<string> nameListB;
+    private static readonly List<string> nameListC;
+    private static readonly List<string> nameListD;
+    private static readonly List<string> nameListE;
+    private static readonly HashSet<string> wordSetA;
+    private static readonly HashSet<string> wordSetB;
+    private static readonly HashSet<string> wordSetC;
+    private static readonly HashSet<string> wordSetD;
+    private static readonly HashSet<string> wordSetE;
+    private static readonly HashSet<string> wordSetF;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapI;
+    private static readonly Dictionary<string, _g359> memberMapA;
+    private static readonly Dictionary<string, _g359> memberMapB;
+    private static readonly Dictionary<string, _g359> memberMapC;
+    private static readonly Dictionary<string, _g359> memberMapD;
+    private static bool optionFlag;
+    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapJ;
+    private static readonly List<string> extraListA;
+    private static readonly List<string> extraListB;
+    private static readonly List<string> extraListC;
+    private static readonly List<string> extraListD;
+    private static readonly List<string> extraListE;
+    private static readonly List<string> extraListF;
+    private static readonly List<string> extraListG;
+    private static readonly List<string> extraListH;
+    private static readonly List<string> extraListI;
+    private static readonly List<string> extraListJ;
+    private static readonly List<string> extraListK;
+    private static readonly char[] separatorChars;
+}

@@ -1,0 +1,4 @@
+internal enum CommentKind
+{
+	Note, Warning, ToDo,
+}

@@ -1,0 +1,5 @@
+namespace CPlusToVBConverter;
+internal enum HelperCode
+{
+	None, ArrayHelper, StringFunctionsHelper, VectorHelper, RandomNumbersHelper, ConsoleInput, OtherHelper,
+}

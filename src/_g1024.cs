@@ -1,0 +1,5 @@
+internal enum HeaderParseState
+{
+	HeaderState,
+	WaitingForClosingBrace
+}

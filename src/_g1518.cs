@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+internal enum LocationType
+{
+	SampleLocation,
+	FileLocation
+}

@@ -1,0 +1,8 @@
+public enum TypeKind
+{
+	ClassType,
+	InterfaceType,
+	EnumType,
+	DelegateType,
+	None
+}

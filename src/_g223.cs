@@ -1,0 +1,8 @@
+internal enum IdentifierKind
+{
+	PrivateField,
+	NonPrivateField,
+	Method,
+	Local,
+	None
+}

@@ -1,0 +1,5 @@
+internal interface ISourceLine
+{
+	int LineNumber {get;}
+	string FileName {get;}
+}

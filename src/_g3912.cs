@@ -1,0 +1,31 @@
+using System.Runtime.Serialization.Formatters.Binary;
+
+internal enum BlockKind
+{
+	UnknownBlock,
+	ConvertedLockBlock,
+	ExternBlock,
+	ExceptBlock,
+	SubLambdaBlock,
+	FunctionLambdaBlock,
+	NamespaceBlock,
+	ClassBlock,
+	StructureBlock,
+	EnumBlock,
+	InterfaceBlock,
+	SubBlock,
+	FunctionBlock,
+	PropertyBlock,
+	OperatorBlock,
+	GetBlock,
+	SetBlock,
+	IfBlock,
+	ElseIfBlock,
+	ElseBlock,
+	SwitchBlock,
+	DoWhileBlock,
+	WhileBlock,
+	ForBlock,
+	TryBlock,
+	CatchBlock
+}

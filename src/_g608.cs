@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+internal enum MemberSearchScope
+{
+	TypesAndStaticMembers,
+	BaseClasses,
+	Members,
+	BaseClassMembers
+}

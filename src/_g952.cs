@@ -1,0 +1,9 @@
+using System.Runtime.Serialization.Formatters.Binary;
+
+internal enum InheritanceAccess
+{
+	NotApplicable,
+	PrivateInheritance,
+	PublicInheritance,
+	ProtectedInheritance
+}
