@@ -3,7 +3,7 @@ namespace CPlusPlusToVBConverter.NET;
 using System;
 using System.Windows.Forms;
 
-internal class MiscOptionsForm : BaseDialog
+internal class MiscOptionsForm : FormBase
 {
 	private System.ComponentModel.IContainer components;
 	private Button cmdCancel;
@@ -36,10 +36,10 @@ internal class MiscOptionsForm : BaseDialog
 
 		Text = "Miscellaneous Options";
 
-		txtConflictRenamingTag.Text = Options.General.ConflictRenamingTag;
+		txtConflictRenamingTag.Text = Options.LanguageOptions.ConflictRenamingTag;
 		txtConflictRenamingTag.SelectionStart = 0;
 
-		if (Options.General.ConflictRenamingIsSuffix)
+		if (Options.LanguageOptions.ConflictRenamingIsSuffix)
 		{
 			optConflictRenamingSuffix.Checked = true;
 		}
@@ -48,62 +48,62 @@ internal class MiscOptionsForm : BaseDialog
 			optConflictRenamingPrefix.Checked = true;
 		}
 
-		chkCopyNonCodeFiles.Checked = Options.General.CopyNonCodeFiles;
-		chkExpandMacrosInline.Checked = Options.CPlusPlus.ExpandMacrosInline;
-		chkIncludeCommentedDefineMacro.Checked = Options.CPlusPlus.IncludeCommentedDefineMacro;
-		chkDetectCopyAssignmentOrConstruction.Checked = Options.CPlusPlus.DetectCopyAssignmentOrConstruction;
-		chkTrueFalseMacrosToBoolLiterals.Checked = Options.CPlusPlus.TrueFalseMacrosToBoolLiterals;
-		chkConvertBOOLTypedefToBool.Checked = Options.CPlusPlus.ConvertBOOLTypedefToBool;
-		chkConvertCharacterPointersToStrings.Checked = Options.CPlusPlus.ConvertCharacterPointersToStrings;
-		chkConvertCharacterArraysToStrings.Checked = Options.CPlusPlus.ConvertCharacterArraysToStrings;
-		chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked = Options.Vb.AccumulateFreeFunctionsAndFieldsInSingleFile;
-		chkAssumeUsingNamespaceStdForSnippets.Checked = Options.CPlusPlus.AssumeUsingNamespaceStdForSnippets;
-		chkCombineNamespaces.Checked = Options.Vb.CombineNamespaces;
-		chkConvertPublicFieldsToAutoProps.Checked = Options.Vb.ConvertPublicFieldsToAutoProps;
+		chkCopyNonCodeFiles.Checked = Options.LanguageOptions.CopyNonCodeFiles;
+		chkExpandMacrosInline.Checked = Options.CPlusPlusOptions.ExpandMacros;
+		chkIncludeCommentedDefineMacro.Checked = Options.CPlusPlusOptions.IncludeCommentedDefineMacros;
+		chkDetectCopyAssignmentOrConstruction.Checked = Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction;
+		chkTrueFalseMacrosToBoolLiterals.Checked = Options.CPlusPlusOptions.ConvertTrueFalseMacrosToBoolLiterals;
+		chkConvertBOOLTypedefToBool.Checked = Options.CPlusPlusOptions.ConvertBoolTypedefToBoolean;
+		chkConvertCharacterPointersToStrings.Checked = Options.CPlusPlusOptions.ConvertCharPointersToStrings;
+		chkConvertCharacterArraysToStrings.Checked = Options.CPlusPlusOptions.ConvertCharArraysToStrings;
+		chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked = Options.LanguageOptions.KeepGlobalsInASingleFile;
+		chkAssumeUsingNamespaceStdForSnippets.Checked = Options.CPlusPlusOptions.AssumeUsingNamespaceStdForSnippets;
+		chkCombineNamespaces.Checked = Options.LanguageOptions.CombineNestedNamespaces;
+		chkConvertPublicFieldsToAutoProps.Checked = Options.LanguageOptions.ConvertPublicFieldsToAutoProperties;
 
-		txtFileExtensions.Text = Options.CPlusPlus.FileExtensions;
-		txtDefaultNamespace.Text = Options.Vb.DefaultNamespace;
+		txtFileExtensions.Text = Options.CPlusPlusOptions.FileExtensions;
+		txtDefaultNamespace.Text = Options.LanguageOptions.DefaultNamespace;
 	}
 
 	protected override void OnHelpButtonClicked(System.ComponentModel.CancelEventArgs e)
 	{
 		base.OnHelpButtonClicked(e);
 
-		Help.ShowTopic("misc-options");
+		HelpManager.ShowTopic("misc-options");
 
 		e.Cancel = true;
 	}
 
 	private void cmdOK_Click(object sender, EventArgs e)
 	{
-		if (!Options.General.IsValidRenamingTag(txtConflictRenamingTag.Text.Trim()))
+		if (!Options.LanguageOptions.IsValidRenamingTag(txtConflictRenamingTag.Text.Trim()))
 		{
-			Messages.Show(this, "Enter a renaming tag identifier");
+			Startup.ShowError(this, "Enter a renaming tag identifier");
 			txtConflictRenamingTag.Focus();
 			return;
 		}
 
-		Options.General.ConflictRenamingTag = txtConflictRenamingTag.Text.Trim();
-		Options.General.ConflictRenamingIsSuffix = optConflictRenamingSuffix.Checked;
+		Options.LanguageOptions.ConflictRenamingTag = txtConflictRenamingTag.Text.Trim();
+		Options.LanguageOptions.ConflictRenamingIsSuffix = optConflictRenamingSuffix.Checked;
 
-		Options.General.CopyNonCodeFiles = chkCopyNonCodeFiles.Checked;
+		Options.LanguageOptions.CopyNonCodeFiles = chkCopyNonCodeFiles.Checked;
 
-		Options.CPlusPlus.ExpandMacrosInline = chkExpandMacrosInline.Checked;
-		Options.CPlusPlus.IncludeCommentedDefineMacro = chkIncludeCommentedDefineMacro.Checked;
+		Options.CPlusPlusOptions.ExpandMacros = chkExpandMacrosInline.Checked;
+		Options.CPlusPlusOptions.IncludeCommentedDefineMacros = chkIncludeCommentedDefineMacro.Checked;
 
-		Options.CPlusPlus.DetectCopyAssignmentOrConstruction = chkDetectCopyAssignmentOrConstruction.Checked;
-		Options.CPlusPlus.TrueFalseMacrosToBoolLiterals = chkTrueFalseMacrosToBoolLiterals.Checked;
-		Options.CPlusPlus.ConvertBOOLTypedefToBool = chkConvertBOOLTypedefToBool.Checked;
-		Options.CPlusPlus.ConvertCharacterPointersToStrings = chkConvertCharacterPointersToStrings.Checked;
-		Options.CPlusPlus.ConvertCharacterArraysToStrings = chkConvertCharacterArraysToStrings.Checked;
-		Options.Vb.AccumulateFreeFunctionsAndFieldsInSingleFile = chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked;
-		Options.CPlusPlus.AssumeUsingNamespaceStdForSnippets = chkAssumeUsingNamespaceStdForSnippets.Checked;
-		Options.Vb.CombineNamespaces = chkCombineNamespaces.Checked;
-		Options.Vb.ConvertPublicFieldsToAutoProps = chkConvertPublicFieldsToAutoProps.Checked;
+		Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction = chkDetectCopyAssignmentOrConstruction.Checked;
+		Options.CPlusPlusOptions.ConvertTrueFalseMacrosToBoolLiterals = chkTrueFalseMacrosToBoolLiterals.Checked;
+		Options.CPlusPlusOptions.ConvertBoolTypedefToBoolean = chkConvertBOOLTypedefToBool.Checked;
+		Options.CPlusPlusOptions.ConvertCharPointersToStrings = chkConvertCharacterPointersToStrings.Checked;
+		Options.CPlusPlusOptions.ConvertCharArraysToStrings = chkConvertCharacterArraysToStrings.Checked;
+		Options.LanguageOptions.KeepGlobalsInASingleFile = chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked;
+		Options.CPlusPlusOptions.AssumeUsingNamespaceStdForSnippets = chkAssumeUsingNamespaceStdForSnippets.Checked;
+		Options.LanguageOptions.CombineNestedNamespaces = chkCombineNamespaces.Checked;
+		Options.LanguageOptions.ConvertPublicFieldsToAutoProperties = chkConvertPublicFieldsToAutoProps.Checked;
 
-		Options.CPlusPlus.FileExtensions = txtFileExtensions.Text.Trim();
+		Options.CPlusPlusOptions.FileExtensions = txtFileExtensions.Text.Trim();
 
-		Options.Vb.DefaultNamespace = txtDefaultNamespace.Text;
+		Options.LanguageOptions.DefaultNamespace = txtDefaultNamespace.Text;
 
 		DialogResult = DialogResult.OK;
 		Close();

@@ -222,7 +222,7 @@ namespace Options
             set
             {
                 string VB_str = value;
-                VB_str = TangibleStringHelpers.RemoveWhiteSpace(VB_str);
+                VB_str = StringHelper.RemoveWhitespace(VB_str);
 
                 // It's fine for them to be missing the "."
                 if (VB_str.Length == 0)
@@ -246,7 +246,7 @@ namespace Options
                             continue;
                         }
 
-                        if (!TangibleStringHelpers.StartsWithChar(VB_array[VB_i], '.'))
+                        if (!StringHelper.StartsWithChar(VB_array[VB_i], '.'))
                         {
                             VB_array[VB_i] = "." + VB_array[VB_i];
                         }

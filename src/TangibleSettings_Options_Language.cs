@@ -88,5 +88,65 @@ namespace Options
                 TangibleSettings.SetSetting(DefaultNamespaceKey, value);
             }
         }
+
+        private const string ConflictRenamingTagKey = "conflict_renaming_tag";
+        public static string ConflictRenamingTag
+        {
+            get
+            {
+                return TangibleSettings.GetSetting(ConflictRenamingTagKey, "_Renamed");
+            }
+
+            set
+            {
+                TangibleSettings.SetSetting(ConflictRenamingTagKey, value);
+            }
+        }
+
+        private const string ConflictRenamingIsSuffixKey = "conflict_renaming_is_suffix";
+        public static bool ConflictRenamingIsSuffix
+        {
+            get
+            {
+                return TangibleSettings.GetBoolSetting(ConflictRenamingIsSuffixKey, true);
+            }
+
+            set
+            {
+                TangibleSettings.SetBoolSetting(ConflictRenamingIsSuffixKey, value);
+            }
+        }
+
+        public static bool IsValidRenamingTag(string tag)
+        {
+            if (tag.Length == 0)
+            {
+                return false;
+            }
+
+            foreach (char c in tag)
+            {
+                if (!char.IsLetterOrDigit(c) && c != '_')
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        private const string CopyNonCodeFilesKey = "copy_non_code_files";
+        public static bool CopyNonCodeFiles
+        {
+            get
+            {
+                return TangibleSettings.GetBoolSetting(CopyNonCodeFilesKey, false);
+            }
+
+            set
+            {
+                TangibleSettings.SetBoolSetting(CopyNonCodeFilesKey, value);
+            }
+        }
     }
 }

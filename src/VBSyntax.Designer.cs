@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-internal class frmVBSyntax : BaseForm
+internal class frmVBSyntax : FormBase
 {
 
 	private System.ComponentModel.IContainer components;
@@ -54,7 +54,7 @@ internal class frmVBSyntax : BaseForm
 
 		grpNullable.Visible = false;
 
-		if (Options.Current.ArraySpecAfterTypeName)
+		if (Options.VBOptions.ArraySpecifierAfterType)
 		{
 			optArraySpecAfterTypeName.Checked = true;
 		}
@@ -63,15 +63,15 @@ internal class frmVBSyntax : BaseForm
 			optArraySpecAfterIdentifierName.Checked = true;
 		}
 
-		chkImplicitArrayCreation.Checked = Options.Current.ImplicitArrayCreation;
+		chkImplicitArrayCreation.Checked = Options.VBOptions.UseImplicitArrayCreation;
 
-		chkUseAsNew.Checked = Options.Current.UseAsNew;
+		chkUseAsNew.Checked = Options.VBOptions.UseAsNew;
 
-		chkUseSingleLineIfStatements.Checked = Options.Current.UseSingleLineIfStatements;
-		chkUseImplicitLineContinuations.Checked = Options.Current.UseImplicitLineContinuations;
-		chkIncludeNextTags.Checked = Options.Current.IncludeNextTags;
-		chkOmitParenthesesOnDefaultConstructorCalls.Checked = Options.Current.OmitParenthesesOnDefaultConstructorCalls;
-		chkOmitByVal.Checked = Options.Current.OmitByVal;
+		chkUseSingleLineIfStatements.Checked = Options.VBOptions.SingleLineIfStatements;
+		chkUseImplicitLineContinuations.Checked = Options.VBOptions.ImplicitLineContinuations;
+		chkIncludeNextTags.Checked = Options.VBOptions.IncludeNextTags;
+		chkOmitParenthesesOnDefaultConstructorCalls.Checked = Options.VBOptions.OmitParenthesesOnDefaultConstructorCalls;
+		chkOmitByVal.Checked = Options.VBOptions.OmitByVal;
 		chkOmitParenthesesOnPropertyDeclarations.Visible = false;
 	}
 
@@ -79,7 +79,7 @@ internal class frmVBSyntax : BaseForm
 	{
 		base.OnHelpButtonClicked(e);
 
-		HelpLauncher.ShowHelp("vb-syntax-options");
+		HelpManager.ShowTopic("vb-syntax-options");
 
 		e.Cancel = true;
 	}
@@ -87,17 +87,17 @@ internal class frmVBSyntax : BaseForm
 	private void cmdOK_Click(object sender, EventArgs e)
 	{
 
-		Options.Current.ArraySpecAfterTypeName = optArraySpecAfterTypeName.Checked;
+		Options.VBOptions.ArraySpecifierAfterType = optArraySpecAfterTypeName.Checked;
 
-		Options.Current.ImplicitArrayCreation = chkImplicitArrayCreation.Checked;
+		Options.VBOptions.UseImplicitArrayCreation = chkImplicitArrayCreation.Checked;
 
-		Options.Current.UseAsNew = chkUseAsNew.Checked;
+		Options.VBOptions.UseAsNew = chkUseAsNew.Checked;
 
-		Options.Current.UseSingleLineIfStatements = chkUseSingleLineIfStatements.Checked;
-		Options.Current.UseImplicitLineContinuations = chkUseImplicitLineContinuations.Checked;
-		Options.Current.IncludeNextTags = chkIncludeNextTags.Checked;
-		Options.Current.OmitParenthesesOnDefaultConstructorCalls = chkOmitParenthesesOnDefaultConstructorCalls.Checked;
-		Options.Current.OmitByVal = chkOmitByVal.Checked;
+		Options.VBOptions.SingleLineIfStatements = chkUseSingleLineIfStatements.Checked;
+		Options.VBOptions.ImplicitLineContinuations = chkUseImplicitLineContinuations.Checked;
+		Options.VBOptions.IncludeNextTags = chkIncludeNextTags.Checked;
+		Options.VBOptions.OmitParenthesesOnDefaultConstructorCalls = chkOmitParenthesesOnDefaultConstructorCalls.Checked;
+		Options.VBOptions.OmitByVal = chkOmitByVal.Checked;
 
 		this.DialogResult = DialogResult.OK;
 		this.Close();

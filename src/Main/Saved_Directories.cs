@@ -6,11 +6,11 @@ public static class SavedDirectories
 		{
 			get
 			{
-				return DorbevoSettings.GetSetting(LastConversionFolderKey, "");
+				return TangibleSettings.GetSetting(LastConversionFolderKey, "");
 			}
 			set
 			{
-				DorbevoSettings.SaveSetting(LastConversionFolderKey, value);
+				TangibleSettings.SetSetting(LastConversionFolderKey, value);
 			}
 		}
 
@@ -19,11 +19,11 @@ public static class SavedDirectories
 		{
 			get
 			{
-				return DorbevoSettings.GetSetting(LastCppFileDirKey, "");
+				return TangibleSettings.GetSetting(LastCppFileDirKey, "");
 			}
 			set
 			{
-				DorbevoSettings.SaveSetting(LastCppFileDirKey, value);
+				TangibleSettings.SetSetting(LastCppFileDirKey, value);
 			}
 		}
 
@@ -32,11 +32,11 @@ public static class SavedDirectories
 		{
 			get
 			{
-				return DorbevoSettings.GetSetting(LastHeaderFileDirKey, "");
+				return TangibleSettings.GetSetting(LastHeaderFileDirKey, "");
 			}
 			set
 			{
-				DorbevoSettings.SaveSetting(LastHeaderFileDirKey, value);
+				TangibleSettings.SetSetting(LastHeaderFileDirKey, value);
 			}
 		}
 
@@ -45,11 +45,11 @@ public static class SavedDirectories
 		{
 			get
 			{
-				return DorbevoSettings.GetSetting(LastAddIncludeFolderKey, "");
+				return TangibleSettings.GetSetting(LastAddIncludeFolderKey, "");
 			}
 			set
 			{
-				DorbevoSettings.SaveSetting(LastAddIncludeFolderKey, value);
+				TangibleSettings.SetSetting(LastAddIncludeFolderKey, value);
 			}
 		}
 }

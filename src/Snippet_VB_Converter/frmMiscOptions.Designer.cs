@@ -308,30 +308,30 @@ partial class frmMiscOptions {
     this.ResumeLayout(false);
   }
 }
-internal partial class frmMiscOptions : DialogBase {
+internal partial class frmMiscOptions : FormBase {
   public frmMiscOptions() {
     InitializeComponent();
     this.Text = "Miscellaneous Options";
-    txtConflictRenamingTag.Text = Options.General.ConflictRenamingTag;
+    txtConflictRenamingTag.Text = Options.LanguageOptions.ConflictRenamingTag;
     txtConflictRenamingTag.SelectionStart = 0;
-    if (Options.General.ConflictRenamingAsSuffix)
+    if (Options.LanguageOptions.ConflictRenamingIsSuffix)
       optConflictRenamingSuffix.Checked = true;
     else
       optConflictRenamingPrefix.Checked = true;
-    chkCopyNonCodeFilesInFolderConversions.Checked = Options.General.CopyNonCodeFilesInFolderConversions;
-    chkExpandMacrosInline.Checked = Options.CppInput.ExpandMacrosInline;
-    chkIncludeCommentedDefineMacro.Checked = Options.CppInput.IncludeCommentedDefineMacros;
-    chkDetectCopyAssignmentOrConstruction.Checked = Options.CppInput.DetectCopyAssignmentOrConstruction;
-    chkTrueFalseMacrosToBoolLiterals.Checked = Options.CppInput.TrueFalseMacrosToBoolLiterals;
-    chkConvertBOOLTypedefToBool.Checked = Options.CppInput.ConvertBoolTypedefToBoolean;
-    chkConvertCharacterPointersToStrings.Checked = Options.CppInput.ConvertCharacterPointersToStrings;
-    chkConvertCharacterArraysToStrings.Checked = Options.CppInput.ConvertCharacterArraysToStrings;
-    chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked = Options.VbOutput.AccumulateFreeFunctionsAndFields;
-    chkAssumeUsingNamespaceStdForSnippets.Checked = Options.CppInput.AssumeUsingNamespaceStd;
-    chkCombineNamespaces.Checked = Options.VbOutput.CombineNamespaces;
-    chkConvertPublicFieldsToAutoProps.Checked = Options.VbOutput.ConvertPublicFieldsToAutoProperties;
-    txtFileExtensions.Text = Options.CppInput.FileExtensions;
-    txtDefaultNamespace.Text = Options.VbOutput.DefaultNamespace;
+    chkCopyNonCodeFilesInFolderConversions.Checked = Options.LanguageOptions.CopyNonCodeFiles;
+    chkExpandMacrosInline.Checked = Options.CPlusPlusOptions.ExpandMacros;
+    chkIncludeCommentedDefineMacro.Checked = Options.CPlusPlusOptions.IncludeCommentedDefineMacros;
+    chkDetectCopyAssignmentOrConstruction.Checked = Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction;
+    chkTrueFalseMacrosToBoolLiterals.Checked = Options.CPlusPlusOptions.ConvertTrueFalseMacrosToBoolLiterals;
+    chkConvertBOOLTypedefToBool.Checked = Options.CPlusPlusOptions.ConvertBoolTypedefToBoolean;
+    chkConvertCharacterPointersToStrings.Checked = Options.CPlusPlusOptions.ConvertCharPointersToStrings;
+    chkConvertCharacterArraysToStrings.Checked = Options.CPlusPlusOptions.ConvertCharArraysToStrings;
+    chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked = Options.LanguageOptions.KeepGlobalsInASingleFile;
+    chkAssumeUsingNamespaceStdForSnippets.Checked = Options.CPlusPlusOptions.AssumeUsingNamespaceStdForSnippets;
+    chkCombineNamespaces.Checked = Options.LanguageOptions.CombineNestedNamespaces;
+    chkConvertPublicFieldsToAutoProps.Checked = Options.LanguageOptions.ConvertPublicFieldsToAutoProperties;
+    txtFileExtensions.Text = Options.CPlusPlusOptions.FileExtensions;
+    txtDefaultNamespace.Text = Options.LanguageOptions.DefaultNamespace;
   }
 
   protected override void OnHelpButtonClicked(System.ComponentModel.CancelEventArgs e) {
@@ -340,31 +340,31 @@ internal partial class frmMiscOptions : DialogBase {
     e.Cancel = true;
   }
   private void cmdOK_Click(object sender, System.EventArgs e) {
-    if (Options.General.IsValidRenamingTag(txtConflictRenamingTag.Text.Trim()))
+    if (Options.LanguageOptions.IsValidRenamingTag(txtConflictRenamingTag.Text.Trim()))
       {
-      Options.General.ConflictRenamingTag = txtConflictRenamingTag.Text.Trim();
-      Options.General.ConflictRenamingAsSuffix = optConflictRenamingSuffix.Checked;
+      Options.LanguageOptions.ConflictRenamingTag = txtConflictRenamingTag.Text.Trim();
+      Options.LanguageOptions.ConflictRenamingIsSuffix = optConflictRenamingSuffix.Checked;
       }
     else
       {
-      MessageDisplay.ShowWarning(this, "Enter a renaming tag identifier");
+      Startup.ShowError(this, "Enter a renaming tag identifier");
       txtConflictRenamingTag.Focus();
       return;
       }
-    Options.General.CopyNonCodeFilesInFolderConversions = chkCopyNonCodeFilesInFolderConversions.Checked;
-    Options.CppInput.ExpandMacrosInline = chkExpandMacrosInline.Checked;
-    Options.CppInput.IncludeCommentedDefineMacros = chkIncludeCommentedDefineMacro.Checked;
-    Options.CppInput.DetectCopyAssignmentOrConstruction = chkDetectCopyAssignmentOrConstruction.Checked;
-    Options.CppInput.TrueFalseMacrosToBoolLiterals = chkTrueFalseMacrosToBoolLiterals.Checked;
-    Options.CppInput.ConvertBoolTypedefToBoolean = chkConvertBOOLTypedefToBool.Checked;
-    Options.CppInput.ConvertCharacterPointersToStrings = chkConvertCharacterPointersToStrings.Checked;
-    Options.CppInput.ConvertCharacterArraysToStrings = chkConvertCharacterArraysToStrings.Checked;
-    Options.VbOutput.AccumulateFreeFunctionsAndFields = chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked;
-    Options.CppInput.AssumeUsingNamespaceStd = chkAssumeUsingNamespaceStdForSnippets.Checked;
-    Options.VbOutput.CombineNamespaces = chkCombineNamespaces.Checked;
-    Options.VbOutput.ConvertPublicFieldsToAutoProperties = chkConvertPublicFieldsToAutoProps.Checked;
-    Options.CppInput.FileExtensions = txtFileExtensions.Text.Trim();
-    Options.VbOutput.DefaultNamespace = txtDefaultNamespace.Text;
+    Options.LanguageOptions.CopyNonCodeFiles = chkCopyNonCodeFilesInFolderConversions.Checked;
+    Options.CPlusPlusOptions.ExpandMacros = chkExpandMacrosInline.Checked;
+    Options.CPlusPlusOptions.IncludeCommentedDefineMacros = chkIncludeCommentedDefineMacro.Checked;
+    Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction = chkDetectCopyAssignmentOrConstruction.Checked;
+    Options.CPlusPlusOptions.ConvertTrueFalseMacrosToBoolLiterals = chkTrueFalseMacrosToBoolLiterals.Checked;
+    Options.CPlusPlusOptions.ConvertBoolTypedefToBoolean = chkConvertBOOLTypedefToBool.Checked;
+    Options.CPlusPlusOptions.ConvertCharPointersToStrings = chkConvertCharacterPointersToStrings.Checked;
+    Options.CPlusPlusOptions.ConvertCharArraysToStrings = chkConvertCharacterArraysToStrings.Checked;
+    Options.LanguageOptions.KeepGlobalsInASingleFile = chkAccumulateFreeFunctionsAndFieldsInSingleFile.Checked;
+    Options.CPlusPlusOptions.AssumeUsingNamespaceStdForSnippets = chkAssumeUsingNamespaceStdForSnippets.Checked;
+    Options.LanguageOptions.CombineNestedNamespaces = chkCombineNamespaces.Checked;
+    Options.LanguageOptions.ConvertPublicFieldsToAutoProperties = chkConvertPublicFieldsToAutoProps.Checked;
+    Options.CPlusPlusOptions.FileExtensions = txtFileExtensions.Text.Trim();
+    Options.LanguageOptions.DefaultNamespace = txtDefaultNamespace.Text;
     this.DialogResult = System.Windows.Forms.DialogResult.OK;
     this.Close();
   }

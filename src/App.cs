@@ -1,0 +1,7 @@
+/// <summary>
+/// Program-wide state of the converter.
+/// </summary>
+internal static class App
+{
+	public const string ProductName = "C++ to VB Converter";
+}

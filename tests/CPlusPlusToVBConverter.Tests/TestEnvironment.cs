@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Keeps the settings store of the tests in a folder of their own, and answers the message boxes that the window shows.
+/// </summary>
+internal static class TestEnvironment
+{
+	public static readonly string Folder = Path.Combine(Path.GetTempPath(), "CPlusPlusToVBConverter.Tests." + Guid.NewGuid().ToString("N"));
+
+	static TestEnvironment()
+	{
+		Directory.CreateDirectory(Folder);
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+		Environment.SetEnvironmentVariable("APPDATA", Folder);
+	}
+
+	public static void Use()
+	{
+	}
+
+	public static T Field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+	}
+
+	public static void Call(object owner, string name)
+	{
+		owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { owner, EventArgs.Empty });
+	}
+
+	/// <summary>
+	/// Runs the action and returns the texts of the message boxes it showed, closing each one.
+	/// </summary>
+	public static List<string> MessagesShownBy(Action action)
+	{
+		List<string> messages = new List<string>();
+		Timer timer = new Timer { Interval = 100 };
+		timer.Tick += (sender, e) =>
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form.GetType().Name == "MessageBoxForm")
+				{
+					messages.Add(Field<string>(form, "msgbox_text"));
+					form.Close();
+					break;
+				}
+			}
+		};
+		timer.Start();
+		try
+		{
+			action();
+		}
+		finally
+		{
+			timer.Stop();
+		}
+		return messages;
+	}
+
+	/// <summary>
+	/// Reads a static property of the program in a fresh application domain, as the program reads it after a restart.
+	/// </summary>
+	public static object ReadAfterRestart(string typeName, string propertyName)
+	{
+		AppDomain domain = AppDomain.CreateDomain("restart", null, AppDomain.CurrentDomain.SetupInformation);
+		try
+		{
+			RestartProbe probe = (RestartProbe)domain.CreateInstanceAndUnwrap(typeof(RestartProbe).Assembly.FullName, typeof(RestartProbe).FullName);
+			return probe.Read(typeName, propertyName);
+		}
+		finally
+		{
+			AppDomain.Unload(domain);
+		}
+	}
+}
+
+public class RestartProbe : MarshalByRefObject
+{
+	public object Read(string typeName, string propertyName)
+	{
+		return typeof(App).Assembly.GetType(typeName).GetProperty(propertyName, BindingFlags.Static | BindingFlags.Public).GetValue(null);
+	}
+}
