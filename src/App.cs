@@ -4,4 +4,20 @@
 internal static class App
 {
 	public const string ProductName = "C++ to VB Converter";
+
+	public const string PreprocessingPhase = "Preprocessing";
+	public const string ConversionPhase = "Converting";
+
+	public static bool IsConverting;
+	public static bool IsLoadingSample;
+	public static string CurrentPhase = "";
+
+	// SKELETON members (to be written):
+	public static bool CancelRequested;
+	public static bool IsSnippet;
+	public static bool IsTrialVersion;
+	public static string CurrentLine = "";
+	public static void CheckLine(string line) { }
+	public static bool TrialLimitReached(int lineNumber, System.Text.StringBuilder result) { return false; }
+	public static void ReportProgress(string line) { }
 }

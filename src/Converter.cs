@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using CPlusPlusToVBConverter.NET;
 
 internal static class Converter
 {
@@ -46,6 +47,19 @@ internal static class Converter
         {
             ConverterInfoStack.Push(converterInfo);
             return MainPass(input, true, isTopLevel, isSnippet, false, "", null, null, null);
+        }
+        finally
+        {
+            ConverterInfoStack.Pop();
+        }
+    }
+
+    public static string MainPass(string input, bool isFragment, bool isTopLevel, ConverterInfo converterInfo, bool insideMethod, bool useGlobalsModule, string filePath, HashSet<string> duplicatedClasses, MacroExpander macroExpander, DefineTracker defineTracker)
+    {
+        try
+        {
+            ConverterInfoStack.Push(converterInfo);
+            return MainPass(input, isFragment, isTopLevel, insideMethod, useGlobalsModule, filePath, duplicatedClasses, macroExpander, defineTracker);
         }
         finally
         {
@@ -129,7 +143,7 @@ internal static class Converter
                 {
                     Expressions.FinalCleanup(ref sourceFileLine);
                     Keywords.Escape(ref sourceFileLine);
-                    if (App.IsSnippet || !GlobalsModule.IsActive(output) || !Options.Project.SkipRenamesInGlobals)
+                    if (App.IsSnippet || !GlobalsModule.IsActive(output) || !Options.LanguageOptions.SkipRenamesInGlobals)
                     {
                         info.Renames.Apply(ref sourceFileLine);
                     }
@@ -148,11 +162,11 @@ internal static class Converter
                     {
                         if (GlobalsModule.IsActive(output))
                         {
-                            output.Append("\r\n" + SourceLayout.IndentUnit + TextHelper.GetIndentation(sourceFileLine) + attributeLine + (Options.Vb.ImplicitLineContinuation ? "" : " _"));
+                            output.Append("\r\n" + SourceLayout.IndentUnit + TextHelper.GetIndentation(sourceFileLine) + attributeLine + (Options.VBOptions.ImplicitLineContinuations ? "" : " _"));
                         }
                         else
                         {
-                            output.Append("\r\n" + TextHelper.GetIndentation(sourceFileLine) + attributeLine + (Options.Vb.ImplicitLineContinuation ? "" : " _"));
+                            output.Append("\r\n" + TextHelper.GetIndentation(sourceFileLine) + attributeLine + (Options.VBOptions.ImplicitLineContinuations ? "" : " _"));
                         }
                     }
                 }
@@ -176,14 +190,14 @@ internal static class Converter
 
                 if (closesDoWhile && info.Blocks.Count > 0)
                 {
-                    BlockClosing.Close(info, sourceFileLines, sourceFileLineIndex, false, out _, out _, out _, out _, out _);
+                    BlockEndConversion.PopBlock(info, sourceFileLines, sourceFileLineIndex, false, out _, out _, out _, out _, out _);
                     MemberRegistry.Current.SetBlockDepth(info.Blocks.Count + 1);
                 }
 
                 if (inheritanceText.Length > 0)
                 {
                     Keywords.Escape(ref inheritanceText);
-                    if (App.IsSnippet || !GlobalsModule.IsActive(output) || !Options.Project.SkipRenamesInGlobals)
+                    if (App.IsSnippet || !GlobalsModule.IsActive(output) || !Options.LanguageOptions.SkipRenamesInGlobals)
                     {
                         info.Renames.Apply(ref inheritanceText);
                     }
@@ -229,9 +243,9 @@ internal static class Converter
                     LocalVariables.StartLine();
                     Comments.SplitComment(ref sourceFileLine, out lineComment);
 
-                    if (Options.Vb.WrapLines)
+                    if (Options.VBOptions.UseGenerousLineSpacing)
                     {
-                        Options.Vb.WrapLine(sourceFileLine, sourceFileLines, sourceFileLineIndex, ref insertIndex);
+                        Options.VBOptions.AddGenerousLineSpacing(sourceFileLine, sourceFileLines, sourceFileLineIndex, ref insertIndex);
                     }
 
                     if (LineConverter.ConvertUsingOrInclude(ref sourceFileLine, pendingDirectives, headerOutput, lineComment, out bool emitAsIs, out bool continueConversion, ref deferredLineCount, ref info.TemplateDeclaration, null))
@@ -493,7 +507,7 @@ internal static class Converter
                                     output = result;
                                     LocalVariables.ClearTypeScope();
                                     ConvertTypeHeader(ref sourceFileLine, info, lineKind, sourceFileLines, sourceFileLineIndex, duplicatedClasses, declaredTypeKeys, ref inheritanceText);
-                                    if (Options.Preprocessor.ShowTypeOrigin && sourceFileStack.Count > 0)
+                                    if (Options.CPlusPlusOptions.IncludeOriginalFileNotes && sourceFileStack.Count > 0)
                                     {
                                         lineComment = "Type originates from: " + sourceFileStack.Peek();
                                     }
@@ -518,7 +532,7 @@ internal static class Converter
                                     }
                                     StatementConverter.ConvertEnumHeader(ref sourceFileLine, out info.EnumName);
                                     info.Blocks.Push(new Block(BlockKind.EnumBlock, info.EnumName, TextHelper.GetIndentation(sourceFileLine)));
-                                    if (Options.Preprocessor.ShowTypeOrigin && sourceFileStack.Count > 0)
+                                    if (Options.CPlusPlusOptions.IncludeOriginalFileNotes && sourceFileStack.Count > 0)
                                     {
                                         lineComment = "Type originates from: " + sourceFileStack.Peek();
                                     }
@@ -766,7 +780,7 @@ internal static class Converter
                                     int parenIndex = sourceFileLine.IndexOf('(');
                                     if (parenIndex > -1)
                                     {
-                                        string catchParameter = Brackets.GetArgumentText(sourceFileLine, parenIndex).TrimEnd('&', '*', ' ');
+                                        string catchParameter = Brackets.GetParenthesizedText(sourceFileLine, parenIndex).TrimEnd('&', '*', ' ');
                                         string catchVariable;
                                         if (catchParameter.IndexOf(' ') > -1)
                                         {
@@ -1336,7 +1350,7 @@ internal static class Converter
 
                             MarkPartialClass(ref sourceFileLine, duplicatedClasses);
 
-                            if (Options.Project.RootNamespace.Length > 0 && !NamespaceAdded)
+                            if (Options.LanguageOptions.DefaultNamespace.Length > 0 && !NamespaceAdded)
                             {
                                 String trimmedLine = sourceFileLine.TrimStart( );
                                 if (StringHelper.StartsWithOrdinal( trimmedLine, "Namespace " ))
@@ -1345,7 +1359,7 @@ internal static class Converter
                                 }
                                 else if (StringHelper.IndexOfOrdinal( trimmedLine, " Class " ) > -1 || StringHelper.IndexOfOrdinal( trimmedLine, " Structure " ) > -1 || StringHelper.IndexOfOrdinal( trimmedLine, " Interface " ) > -1 || StringHelper.IndexOfOrdinal( trimmedLine, " Enum " ) > -1 || StringHelper.IndexOfOrdinal( trimmedLine, " Delegate " ) > -1)
                                 {
-                                    result.Append( "\r\nNamespace " + Options.Project.RootNamespace );
+                                    result.Append( "\r\nNamespace " + Options.LanguageOptions.DefaultNamespace );
                                     NamespaceAdded = true;
                                     ShouldAddNamespaceEnd = true;
                                 }
@@ -1404,12 +1418,12 @@ internal static class Converter
                                 sourceFileLine = TextHelper.GetIndentation(sourceFileLine) + "Do";
                             }
 
-                            if (Options.Vb.ConvertToShortCircuit)
+                            if (Options.VBOptions.ConvertToShortCircuit)
                             {
                                 LineAdjustments.ConvertToShortCircuit(ref sourceFileLine);
                             }
 
-                            if (Options.Vb.MergeSplitLines && lineNumber == -1)
+                            if (Options.VBOptions.SingleLineIfStatements && lineNumber == -1)
                             {
                                 LineAdjustments.MergeWithNextLine(sourceFileLine, sourceFileLines, sourceFileLineIndex, ref lineNumber, ref lineComment, out storedBlockComment);
                             }
@@ -1432,12 +1446,12 @@ internal static class Converter
 
                 if (appendLineComment)
                 {
-                    sourceFileLine = Options.Vb.FormatComment( sourceFileLine );
+                    sourceFileLine = Options.VBOptions.FormatComment( sourceFileLine );
                 }
 
                 if (!appendLineComment && !TextHelper.StartsWithToken(sourceFileLine, 0, '#', true))
                 {
-                    Options.Output.ConvertInlineComments(ref sourceFileLine, sourceFileLines, sourceFileLineIndex);
+                    Options.VBOptions.ConvertInlineComments(ref sourceFileLine, sourceFileLines, sourceFileLineIndex);
                 }
 
                 if (sourceFileLine.IndexOf('.') > -1 && sourceFileLine.Length > "DorbevoGlobalScope".Length)
@@ -1466,7 +1480,7 @@ internal static class Converter
 
                 if (lineComment.Length > 0)
                 {
-                    result.Append(" " + Options.Vb.FormatComment( Comments.VbMarker + lineComment ));
+                    result.Append(" " + Options.VBOptions.FormatComment( Comments.VbMarker + lineComment ));
                 }
             }
             catch
@@ -1489,7 +1503,7 @@ internal static class Converter
             TimingLog.LogTotal( filePath, Environment.TickCount - startTickCount, "FP" );
         }
 
-        if (!App.IsSnippet && Options.Output.HeaderText.Length > 0) convertedText = Options.Output.HeaderText + convertedText;
+        if (!App.IsSnippet && Options.VBOptions.HeaderText.Length > 0) convertedText = Options.VBOptions.HeaderText + convertedText;
 
         if (ShouldAddNamespaceEnd) return convertedText + "\r\nEnd Namespace";
 
@@ -1855,7 +1869,7 @@ internal static class Converter
                             {
                                 info.UsesImpliedObject = true;
                                 string newParameters;
-                                if (Options.Vb.OmitByVal)
+                                if (Options.VBOptions.OmitByVal)
                                 {
                                     if (parameters.Length > 0) newParameters = "ImpliedObject " + VbKeywords.As + " " + typeName + ", " + parameters;
                                     else newParameters = "ImpliedObject " + VbKeywords.As + " " + typeName;
@@ -1999,7 +2013,7 @@ internal static class Converter
             }
             else if (TextHelper.StartsWithToken(sourceFileLine, 0, "#define ", true, true, true))
             {
-                if (Options.Preprocessor.ConvertDefines)
+                if (Options.CPlusPlusOptions.ConvertDefines)
                 {
                     int defineIndex = StringHelper.IndexOfOrdinal(sourceFileLine, "#define ");
                     string definition = sourceFileLine.Substring(defineIndex + "#define ".Length).Trim();
@@ -2010,14 +2024,14 @@ internal static class Converter
                         {
                             ConversionNotes.Add(NoteKind.DefineMacroDefinedInConditionalsCanOnlyBeReplacedWithinConditionalScope);
                         }
-                        if (Options.Preprocessor.ReplaceMacros)
+                        if (Options.CPlusPlusOptions.ExpandMacros)
                         {
                             ConversionNotes.Add(NoteKind.MacroReplacedInLine);
                         }
                     }
                     sourceFileLine = TextHelper.GetIndentation(sourceFileLine) + "#Const " + symbol + " = True";
                 }
-                else if (!Options.Preprocessor.ReplaceMacros)
+                else if (!Options.CPlusPlusOptions.ExpandMacros)
                 {
                     handled = true;
                     return;
@@ -2206,7 +2220,7 @@ internal static class Converter
         }
 
         TypeScope.Current.RegisterType(typeName, info.TemplateParameters, TypeKind.ClassType, baseTypes, implementedInterfaces, isStructKeyword, hasNoBaseTypes);
-        Templates.RegisterGenericType(typeName, CollectionHelper.Snapshot(info.TemplateParameters));
+        Templates.RegisterGenericType(typeName, CopyHelper.Clone<string>(info.TemplateParameters, null));
         info.TemplateParameters = null;
 
         if (!isInterface && baseTypes != null)
@@ -2392,7 +2406,7 @@ internal static class Converter
                     }
                 }
 
-                BlockClosing.Close(info, sourceFileLines, sourceFileLineIndex, true, out bool closedType, out bool closedInterface, out bool closedMethod, out bool closedNamespace, out bool closedEnum);
+                BlockEndConversion.PopBlock(info, sourceFileLines, sourceFileLineIndex, true, out bool closedType, out bool closedInterface, out bool closedMethod, out bool closedNamespace, out bool closedEnum);
 
                 if (closedEnum)
                 {
@@ -2449,7 +2463,7 @@ internal static class Converter
                     ConversionNotes.AppendTo(output);
                 }
 
-                BlockClosing.AppendClosing(sourceFileLines, sourceFileLineIndex, output, GlobalsModule.IsActive(output), ref lineComment);
+                BlockEndConversion.AppendEndBlock(sourceFileLines, sourceFileLineIndex, output, GlobalsModule.IsActive(output), ref lineComment);
                 MemberRegistry.Current.SetBlockDepth(info.Blocks.Count + 1);
 
                 if (closedMethod && !info.InsideMethod && info.DeferredDelegates.Count > 0)
@@ -2480,7 +2494,7 @@ internal static class Converter
         {
             if (isContinue)
             {
-                Block loopBlock = BlockClosing.FindLoop(info.Blocks);
+                Block loopBlock = BlockEndConversion.FindLoop(info.Blocks);
                 if (loopBlock != null && loopBlock.ClosingStatement.Length > 0)
                 {
                     output.Append("\r\n" + TextHelper.GetIndentation(sourceFileLine) + loopBlock.ClosingStatement.TrimStart());
@@ -2592,7 +2606,7 @@ internal static class Converter
                                 namespaceEnd = innerIndex;
                                 break;
                             }
-                            if (!sourceFileLines[innerIndex].Contains(Options.Output.OriginalCodeMarker) && !sourceFileLines[innerIndex].Contains(Options.Output.SkippedCodeMarker) && !sourceFileLines[innerIndex].Contains(Options.Output.NoteMarker) && !sourceFileLines[innerIndex].Contains(Comments.VbMarker + "ORIGINAL LINE"))
+                            if (!sourceFileLines[innerIndex].Contains(Options.VBOptions.OriginalCodeMarker) && !sourceFileLines[innerIndex].Contains(Options.VBOptions.SkippedCodeMarker) && !sourceFileLines[innerIndex].Contains(Options.VBOptions.NoteMarker) && !sourceFileLines[innerIndex].Contains(Comments.VbMarker + "ORIGINAL LINE"))
                             {
                                 hasContent = true;
                             }

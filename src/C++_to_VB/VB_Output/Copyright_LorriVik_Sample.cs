@@ -15,7 +15,7 @@ namespace CPlusToVBConverter
 			string target;
 			Samples.GetSourceAndTarget(sampleName, out source, out target);
 
-			ConverterState.Reset();
+			ConversionState.Reset();
 			App.IsLoadingSample = true;
 			try
 			{
@@ -23,8 +23,8 @@ namespace CPlusToVBConverter
 
 				if (loadSourceFromSample)
 				{
-					ConverterHost.MainForm.SampleSource = source;
-					ConverterHost.MainForm.SetTargetText(sampleTarget);
+					Startup.MainForm.SourceCode = source;
+					Startup.MainForm.ConvertedCode = sampleTarget;
 				}
 			}
 			finally
@@ -35,32 +35,32 @@ namespace CPlusToVBConverter
 
 		public static void AddSamples()
 		{
-			ConverterHost.MainForm.AddSampleMenuItem("Arrays", Sample.Arrays.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("Collections", Sample.Collections.ToString());
-			ConverterHost.MainForm.AddSampleSubmenu("Conditional Constructs", new Dictionary<string, string>
+			Startup.MainForm.AddSampleMenuItem("Arrays", Sample.Arrays.ToString());
+			Startup.MainForm.AddSampleMenuItem("Collections", Sample.Collections.ToString());
+			Startup.MainForm.AddSampleSubmenu("Conditional Constructs", new Dictionary<string, string>
 			{
 				{ "Conditional Operator", Sample.ConditionalOperator.ToString() },
 				{ "Switch", Sample.Switch.ToString() },
 			});
-			ConverterHost.MainForm.AddSampleMenuItem("Default Parameter Values", Sample.DefaultParameterValues.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("Defines", Sample.DefinesSample.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("Indexers", Sample.Indexers.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("Inheritance", Sample.Inheritance.ToString());
-			ConverterHost.MainForm.AddSampleSubmenu("Loops", new Dictionary<string, string>
+			Startup.MainForm.AddSampleMenuItem("Default Parameter Values", Sample.DefaultParameterValues.ToString());
+			Startup.MainForm.AddSampleMenuItem("Defines", Sample.DefinesSample.ToString());
+			Startup.MainForm.AddSampleMenuItem("Indexers", Sample.Indexers.ToString());
+			Startup.MainForm.AddSampleMenuItem("Inheritance", Sample.Inheritance.ToString());
+			Startup.MainForm.AddSampleSubmenu("Loops", new Dictionary<string, string>
 			{
 				{ "For Loops", Sample.ForLoops.ToString() },
 				{ "While Loops", Sample.WhileLoops.ToString() },
 			});
-			ConverterHost.MainForm.AddSampleSubmenu("Methods", new Dictionary<string, string>
+			Startup.MainForm.AddSampleSubmenu("Methods", new Dictionary<string, string>
 			{
 				{ "Abstract Methods", Sample.AbstractMethods.ToString() },
 				{ "Constructors && Destructors", Sample.ConstructorsAndDestructors.ToString() },
 				{ "Declspec Properties", Sample.DeclspecProperties.ToString() },
 				{ "Variable Number of Parameters", Sample.VariableParams.ToString() },
 			});
-			ConverterHost.MainForm.AddSampleMenuItem("Modern C++", Sample.ModernCPlus.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("Operators", Sample.Operators.ToString());
-			ConverterHost.MainForm.AddSampleMenuItem("TypeDef", Sample.TypeDefSamples.ToString());
+			Startup.MainForm.AddSampleMenuItem("Modern C++", Sample.ModernCPlus.ToString());
+			Startup.MainForm.AddSampleMenuItem("Operators", Sample.Operators.ToString());
+			Startup.MainForm.AddSampleMenuItem("TypeDef", Sample.TypeDefSamples.ToString());
 		}
 	}
 }

@@ -25,14 +25,14 @@ namespace CPlusToVBConverter
 			public string DefaultConversionControlConstant { get; private set; }
 			public string ConvertedSource { get; private set; } = "";
 			public bool PreserveComments { get; private set; }
-			public FileDefines TopOfFileDefines { get; private set; }
-			public ConversionContext Context { get; private set; }
+			public MacroExpander TopOfFileDefines { get; private set; }
+			public DefineTracker Context { get; private set; }
 
 			// Constructor.
 			public ConversionArguments(string source,
 				bool fullConversion, string targetLanguage,
 				string defaultConversionControlConstant, bool preserveComments,
-				FileDefines topOfFileDefines, ConversionContext context)
+				MacroExpander topOfFileDefines, DefineTracker context)
 			{
 				this.Source = source;
 				this.FullConversion = fullConversion;
@@ -65,26 +65,26 @@ namespace CPlusToVBConverter
 
 				bool isDotNet = SymbolScanner.IsDotNet(source);
 
-				SymbolScanner.StoreNames(source, ScanKind.TypesAndStaticMembers, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.TypesAndStaticMembers, isDotNet, false, args.TargetLanguage);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				SymbolScanner.StoreNames(source, ScanKind.BaseClasses, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.BaseClasses, isDotNet, false, args.TargetLanguage);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				SymbolScanner.StoreNames(source, ScanKind.Members, isDotNet, args.PreserveComments, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.Members, isDotNet, args.PreserveComments, args.TargetLanguage);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
 				// Store exact names of base members.
-				SymbolScanner.StoreNames(source, ScanKind.BaseClassMembers, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.BaseClassMembers, isDotNet, false, args.TargetLanguage);
 				if (App.CancelRequested)
 				{
 					return;
@@ -92,7 +92,7 @@ namespace CPlusToVBConverter
 
 				HashSet<string> postProcessingKeywords = new HashSet<string>();
 
-				source = ConversionEngine.ConvertStatements(source, false, false, null, isDotNet, args.PreserveComments, args.TargetLanguage, postProcessingKeywords, args.TopOfFileDefines, args.Context);
+				source = Converter.MainPass(source, false, false, null, isDotNet, args.PreserveComments, args.TargetLanguage, postProcessingKeywords, args.TopOfFileDefines, args.Context);
 				if (App.CancelRequested)
 				{
 					return;
@@ -116,7 +116,7 @@ namespace CPlusToVBConverter
 
 				source += ConversionFooter.Code;
 
-				string target = ConversionEngine.PostProcess(source, postProcessingKeywords, args.TargetLanguage, args.FullConversion);
+				string target = Converter.FinalPass(source, postProcessingKeywords, args.TargetLanguage, args.FullConversion);
 				if (App.CancelRequested)
 				{
 					return;
@@ -136,8 +136,8 @@ namespace CPlusToVBConverter
 				bool preserveComments = false;
 
 				App.CurrentPhase = App.PreprocessingPhase;
-				FileDefines topOfFileDefines = new FileDefines();
-				ConversionContext context = new ConversionContext();
+				MacroExpander topOfFileDefines = new MacroExpander();
+				DefineTracker context = new DefineTracker();
 				string preprocessedSource = Preprocessor.Preprocess(source, out _, true, fullConversion, targetLanguage, defaultConversionControlConstant, ref preserveComments, null, topOfFileDefines, context);
 				App.CurrentPhase = App.ConversionPhase;
 				if(App.CancelRequested)
@@ -145,7 +145,7 @@ namespace CPlusToVBConverter
 					return "";
 				}
 				ConversionArguments args = new ConversionArguments(preprocessedSource, fullConversion, targetLanguage, defaultConversionControlConstant, preserveComments, topOfFileDefines, context);
-				if (ConverterHost.IsAutomated)
+				if (Startup.IsCommandLine)
 				{
 					Worker_DoWork(null, new DoWorkEventArgs(args));
 				}

@@ -1,0 +1,285 @@
+// SKELETON (not to be committed as is): signatures from the call sites in Converter.cs.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using CPlusPlusToVBConverter.NET;
+using ConverterInfo = Converter.ConverterInfo;
+
+internal static class LineClassifier
+{
+	public static LineKind Classify(string line, bool hasBody, string typeName, List<string> lines, int index, bool afterTypeClose, string attributeText) { return LineKind.Other; } // SKELETON
+	public static bool IsUnsupportedDeclaration(string line) { return false; } // SKELETON
+	public static bool IsTemplateLine(string line) { return false; } // SKELETON
+	public static void ParseTemplateLine(string line, out string declaration, out List<string> parameters, out string constraint) { declaration = ""; parameters = new List<string>(); constraint = ""; } // SKELETON
+	public static bool IsTypedef(string line) { return false; } // SKELETON
+	public static bool IsIgnorable(string line) { return false; } // SKELETON
+	public static bool IsUsingNamespace(string line, out string access) { access = ""; return false; } // SKELETON
+	public static bool IsFunctionPointer(string line) { return false; } // SKELETON
+	public static void SplitEmbeddedAssignments(string line, List<string> lines, int index, ConditionKind kind, out bool split) { split = false; } // SKELETON
+	public static bool IsGotoLabel(string line) { return false; } // SKELETON
+	public static void TrackDeclaration(string line) {  } // SKELETON
+	public static bool IsMethodKind(LineKind kind) { return false; } // SKELETON
+	public static string GetNamespaceName(string line) { return ""; } // SKELETON
+	public static bool IsDeletedFunction(string line) { return false; } // SKELETON
+	public static bool IsDuplicateImplementation(string line, List<string> lines, int index) { return false; } // SKELETON
+	public static bool IsConversionOperator(string line, out string target) { target = ""; return false; } // SKELETON
+	public static bool IsIndexerOperator(string line) { return false; } // SKELETON
+	public static int CountTemplateParameters(string line) { return 0; } // SKELETON
+	public static bool NeedsImpliedObjectParameter(string operatorSymbol, int parameterCount) { return false; } // SKELETON
+	public static void ParseTypeHeader(string line, LineKind kind, out bool isStructKeyword, out bool hasNoBaseTypes, out string typeKeyword, out string typeName) { isStructKeyword = false; hasNoBaseTypes = false; typeKeyword = ""; typeName = ""; } // SKELETON
+	public static void RemoveTemplateBases(List<BaseTypeInfo> baseTypes, List<string> templateParameters) {  } // SKELETON
+	public static bool IsInterfaceBase(string qualifier, string templateArguments) { return false; } // SKELETON
+}
+
+internal static class LineConverter
+{
+	public const string CallOperatorName = "Invoke";
+	public static void TrackSourceFileMarker(string line, Stack<string> sourceFiles, out bool isMarker) { isMarker = false; } // SKELETON
+	public static void HandleSpecialLine(string line, bool insideMethod, bool insideInterface, bool insideEnum, int index, List<string> pendingDirectives, out bool skip, out bool passThrough) { skip = false; passThrough = false; } // SKELETON
+	public static bool ConvertUsingOrInclude(ref string line, List<string> pendingDirectives, StringBuilder headerOutput, string lineComment, out bool emitAsIs, out bool continueConversion, ref int deferredLineCount, ref string templateDeclaration, List<string> includedFiles) { emitAsIs = false; continueConversion = false; return false; } // SKELETON
+	public static void FlushDirectives(List<string> pendingDirectives, StringBuilder output, bool inGlobalsModule, ref int deferredLineCount) {  } // SKELETON
+	public static void ConvertTypedef(ref string line, List<string> lines, int index, string currentNamespace, out bool handled) { handled = false; } // SKELETON
+	public static void MoveAttributesToNextLine(ref string line, ref string attributeText, List<string> lines, int index) {  } // SKELETON
+	public static void ConvertModifiers(ref string line, bool insideMethod) {  } // SKELETON
+	public static bool HandleForwardDeclaration(ref string line, List<string> lines, int index) { return false; } // SKELETON
+	public static bool ConvertSpecialStatement(ref string line, bool insideMethod, List<string> lines, int index) { return false; } // SKELETON
+	public static bool ConvertLock(ref string line, List<string> lines, int index) { return false; } // SKELETON
+	public static void ReplaceAliases(ref string line, Dictionary<string, string> aliases) {  } // SKELETON
+	public static void ConvertCharacterLiterals(ref string line, bool insideAttribute) {  } // SKELETON
+	public static void ConvertNumericLiterals(ref string line) {  } // SKELETON
+	public static bool IsRemovedStatement(string line, List<string> lines, int index) { return false; } // SKELETON
+	public static void ConvertNewExpressions(ref string line) {  } // SKELETON
+	public static void ConvertDeleteStatements(ref string line) {  } // SKELETON
+	public static void ConvertSizeof(ref string line) {  } // SKELETON
+	public static void ConvertThis(ref string line) {  } // SKELETON
+	public static void ConvertStaticLocals(ref string line, StringBuilder output, ref bool staticLocalsEmitted, out bool handled) { handled = false; } // SKELETON
+	public static void ConvertScopeOperator(ref string line) {  } // SKELETON
+	public static void QualifyMembers(ref string line, List<string> baseTypeNames, bool isStaticMethod, string qualifier, bool isDeclaration) {  } // SKELETON
+	public static void QualifyStaticMembers(ref string line, bool isStaticMethod) {  } // SKELETON
+	public static void ConvertComparisons(ref string line) {  } // SKELETON
+	public static void ConvertDestructorCalls(ref string line, bool hasDestructor) {  } // SKELETON
+	public static void ConvertConditions(ref string line) {  } // SKELETON
+	public static void ConvertCasts(ref string line) {  } // SKELETON
+	public static void ConvertArrays(ref string line) {  } // SKELETON
+	public static void ConvertStatementEnd(ref string line) {  } // SKELETON
+	public static bool ConvertThrow(ref string line) { return false; } // SKELETON
+	public static void ConvertRemaining(ref string line) {  } // SKELETON
+	public static void PrepareMethodHeader(ref string line, ref LineKind kind, List<string> lines, int index) {  } // SKELETON
+	public static void ProcessMethodDeclaration(ref string line, ref LineKind kind, bool convertPrototypes, List<string> lines, ref int index, StringBuilder output, ref int insertIndex, bool hasBody, string typeName, string enclosingTypeName, string attributeText, string namespaceLastSegment, out bool alreadyHandled, out bool stopProcessing, out string methodName, out bool implementationNotFound, out bool isExternalDeclaration, List<string> linesToInsert, out bool needsEndIf, List<string> includedFiles) { alreadyHandled = false; stopProcessing = false; methodName = ""; implementationNotFound = false; isExternalDeclaration = false; needsEndIf = false; } // SKELETON
+	public static void ConvertFunctionPointer(ref string line, List<string> lines, ref int insertIndex, bool insideMethod, bool isTypedef, bool isField, string access) {  } // SKELETON
+	public static void ConvertMethodSignature(ref string line, LineKind kind, bool convertPrototypes, List<string> lines, int index, string typeName, out bool stopProcessing, out string methodName, out bool isPrototype, out bool isConstructor, bool implementationNotFound, out bool callsBaseDispose, out bool isInline, out bool isDestructor) { stopProcessing = false; methodName = ""; isPrototype = false; isConstructor = false; callsBaseDispose = false; isInline = false; isDestructor = false; } // SKELETON
+	public static void MarkMethodStart(List<string> lines, int index) {  } // SKELETON
+	public static void RemovePureSpecifier(ref string line) {  } // SKELETON
+	public static void AddAccessModifier(ref string line, string access, string accessContext, bool isDelegate) {  } // SKELETON
+	public static void AppendTemplateConstraint(ref string line, string constraint) {  } // SKELETON
+	public static void RemoveUnconvertedModifiers(ref string line, string typeKeyword, string typeName, out bool hadUnconvertedModifiers) { hadUnconvertedModifiers = false; } // SKELETON
+	public static void ConvertTypeName(ref string line, string typeName, int templateParameterCount, string typeKeyword, bool hasAccessModifier, string defaultAccess, bool hasNoBaseTypes) {  } // SKELETON
+	public static void ExtractBaseTypes(ref string line, bool isStruct, List<BaseTypeInfo> baseTypes, out InheritanceInfo inheritanceInfo) { inheritanceInfo = default(InheritanceInfo); } // SKELETON
+	public static void ConvertTypeModifiers(ref string line) {  } // SKELETON
+	public static bool IsStandaloneBlock(ref string line, List<string> lines, int index) { return false; } // SKELETON
+}
+
+internal static class StatementConverter
+{
+	public static void ConvertExceptionSpecifications(ref string line) {  } // SKELETON
+	public static void ExtractAttributes(ref string line, out string attributeText, out string attributeRemainder, out bool found) { attributeText = ""; attributeRemainder = ""; found = false; } // SKELETON
+	public static void ConvertEnumHeader(ref string line, out string enumName) { enumName = ""; } // SKELETON
+	public static void ConvertEnumMember(string line, ConverterInfo info, StringBuilder output, bool attributeFound, string attributeText, ref string lineComment, out bool handled) { handled = false; } // SKELETON
+	public static void ConvertFieldDeclaration(ref string line, List<string> lines, int index, ref int insertIndex, string typeName, string enclosingTypeName, out string declaredType, string access, bool isConstant, out string fieldTypeName) { declaredType = ""; fieldTypeName = ""; } // SKELETON
+	public static void ConvertInitializers(ref string line, List<string> lines, int index, bool isConstant) {  } // SKELETON
+	public static void ConvertLocalDeclaration(ref string line, List<string> lines, int index, ref int insertIndex, ConverterInfo info, bool isStatement, out string declaredType) { declaredType = ""; } // SKELETON
+	public static void ConvertAddressOf(ref string line) {  } // SKELETON
+	public static void ConvertDereference(ref string line) {  } // SKELETON
+	public static void ConvertEqualityOperators(ref string line) {  } // SKELETON
+	public static void ConvertRemainingSyntax(ref string line, LineKind kind, StringBuilder output, List<string> lines, ref int insertIndex, ConverterInfo info) {  } // SKELETON
+	public static void ConvertConversionOperator(ref string line, ref string target, ConverterInfo info, List<string> lines, int index, ref int insertIndex, StringBuilder output, string access) {  } // SKELETON
+	public static void ConvertDeclspecProperty(ref string line, string methodName, string propertyName, List<string> lines, int index, string currentNamespace, string typeName, StringBuilder output) {  } // SKELETON
+	public static void ConvertIndexer(ref string line, List<string> lines, int index, bool isPrototype, bool returnsReference) {  } // SKELETON
+	public static void ConvertParameters(ref string line, List<string> lines, ref int index, ref int insertIndex, StringBuilder output, string methodName, bool isIndexer, out bool needsStaticLocals, List<string> extraLines, string typeName, List<string> baseTypeNames, bool isPrototype, bool isStatic, string attributeRemainder, string templateDeclaration, out bool returnsByReference, LineKind kind, bool isOperator, bool isConstructor, Dictionary<string, int> overloads, Dictionary<string, TemplateInfo> templateInfos, string defaultAccess, bool isDelegate, out bool signatureAdjusted, out ReturnTypeInfo returnTypeInfo, ConverterInfo info, string parameterPrefix) { needsStaticLocals = false; returnsByReference = false; signatureAdjusted = false; returnTypeInfo = default(ReturnTypeInfo); } // SKELETON
+	public static void FinishMethodHeader(ref string line, string methodName, BlockKind blockKind) {  } // SKELETON
+	public static void ConvertForHeader(ref string line, List<string> lines, int index, ref int insertIndex, StringBuilder output, ConverterInfo info, int depth, bool hasBody, out string loopVariable, out bool isWhileLoop, out string increment, out bool needsBodyInsertion, out string replacementLine) { loopVariable = ""; isWhileLoop = false; increment = ""; needsBodyInsertion = false; replacementLine = ""; } // SKELETON
+	public static void ConvertForToWhile(ref string line, StringBuilder output, int depth, out string increment) { increment = ""; } // SKELETON
+	public static void ClassifyBraceLine(ref string line, bool insideEnum, Stack<Block> blocks, out bool isBraceLine, out bool isTry, out bool isGet, out bool isSet, out bool isElse, out bool isDo, out bool isOpeningBrace, out bool isClosingBrace, out bool isBreak, out bool isContinue) { isBraceLine = false; isTry = false; isGet = false; isSet = false; isElse = false; isDo = false; isOpeningBrace = false; isClosingBrace = false; isBreak = false; isContinue = false; } // SKELETON
+	public static void FixTabs(ref string line) {  } // SKELETON
+}
+
+internal sealed class ReturnTypeInfo
+{
+	public string TypeName = "";
+	public bool IsPointer;
+	public bool IsReference;
+}
+
+internal sealed class ReturnValueConverter
+{
+	public ReturnValueConverter(string typeName, bool isPointer, bool isReference, bool returnsByReference) { } // SKELETON
+	public bool TryConvert(ref string expression, bool isLambda) { return false; } // SKELETON
+}
+
+internal static class LineAdjustments
+{
+	public static bool NeedsOptionInfer { get { return false; } } // SKELETON
+	public static void PrepareLine(ref string line) {  } // SKELETON
+	public static bool HasAccessModifier(string line) { return false; } // SKELETON
+	public static void ConvertDoWhileEnd(ref string line, bool braceOnSameLine, string closingStatement, StringBuilder result) {  } // SKELETON
+	public static void ConvertSwitchHeader(ref string line) {  } // SKELETON
+	public static void CloseOpenCase(List<string> lines, int index) {  } // SKELETON
+	public static bool IsEmptyDefaultCase(List<string> lines, int index) { return false; } // SKELETON
+	public static void ConvertStatementSyntax(ref string line, List<string> lines, int index, StringBuilder output, ConverterInfo info) {  } // SKELETON
+	public static void ConvertAssignments(ref string line) {  } // SKELETON
+	public static void ConvertOperators(ref string line) {  } // SKELETON
+	public static void SplitDeclarations(ref string line, ref List<string> declarations, bool isField) {  } // SKELETON
+	public static void ExpandDeclarations(ref string line, string originalLine, List<string> declarations, bool isLocal, List<string> lines, ref int insertIndex) {  } // SKELETON
+	public static void ConvertStringConcatenation(ref string line) {  } // SKELETON
+	public static void RestoreSpecialTokens(ref string line) {  } // SKELETON
+	public static void FinishLine(ref string line) {  } // SKELETON
+	public static void ConvertIncrementStatements(ref string line) {  } // SKELETON
+	public static void ConvertCompoundAssignments(ref string line, bool insideExpression) {  } // SKELETON
+	public static void ConvertNothingComparisons(ref string line) {  } // SKELETON
+	public static void ConvertLogicalOperators(ref string line) {  } // SKELETON
+	public static void ConvertBitwiseOperators(ref string line) {  } // SKELETON
+	public static void SimplifyParentheses(ref string line) {  } // SKELETON
+	public static void ConvertToShortCircuit(ref string line) {  } // SKELETON
+	public static void MergeWithNextLine(string line, List<string> lines, int index, ref int lineNumber, ref string lineComment, out string storedComment) { storedComment = ""; } // SKELETON
+	public static void FixSpacing(ref string line) {  } // SKELETON
+}
+
+internal static class Statements
+{
+	public static bool IsIf(string line) { return false; } // SKELETON
+	public static bool IsElseIf(string line) { return false; } // SKELETON
+	public static bool IsFor(string line) { return false; } // SKELETON
+	public static bool IsWhile(string line, out bool isWhile, out bool isDoWhileEnd) { isWhile = false; isDoWhileEnd = false; return false; } // SKELETON
+	public static void AddBraces(List<string> lines, int index) {  } // SKELETON
+	public static void CheckInlineStatement(ref string line, out bool isInline) { isInline = false; } // SKELETON
+	public static bool HasFallThrough(string line, List<string> lines, int index) { return false; } // SKELETON
+	public static void ConvertLabel(ref string line, List<string> lines, int index) {  } // SKELETON
+}
+
+internal static class BlockScanner
+{
+	public static bool IsFollowedByBlock(string line, List<string> lines, int index) { return false; } // SKELETON
+	public static int FindClosingBrace(List<string> lines, int openIndex) { return -1; } // SKELETON
+	public static bool FindLine(List<string> lines, string text, int start, bool trim, bool matchStart, out int foundIndex, string stopText, bool searchBackwards) { foundIndex = -1; return false; } // SKELETON
+	public static void CollectBlockLines(List<string> lines, string token, int start, bool includeNested, bool skipComments, List<string> found) {  } // SKELETON
+	public static void CommentOutBlock(ref string line, List<string> lines, int index) {  } // SKELETON
+}
+
+internal static class Expressions
+{
+	public static void FinalCleanup(ref string line) {  } // SKELETON
+	public static void ApplyReplacements(ref string line, Dictionary<string, string> replacements, Dictionary<string, TemplateInfo> templateInfos, HashSet<string> deferredTypeLines) {  } // SKELETON
+	public static void ConvertComplexAssignment(ref string line, List<string> lines, ref int insertIndex, bool isLocalDeclaration, out bool rewritten) { rewritten = false; } // SKELETON
+	public static void ConvertIncrement(ref string line) {  } // SKELETON
+	public static void ConvertDecrement(ref string line) {  } // SKELETON
+	public static void ConvertCompoundAssignment(ref string line) {  } // SKELETON
+	public static void ConvertStringLiterals(ref string line) {  } // SKELETON
+	public static void ConvertMemberAccess(ref string line) {  } // SKELETON
+	public static void ConvertCalls(ref string line) {  } // SKELETON
+	public static void ConvertIndexers(ref string line) {  } // SKELETON
+	public static bool TryConvertStandaloneCall(ref string line, StringBuilder output) { return false; } // SKELETON
+}
+
+internal static class ExpressionFixer
+{
+	public static void JoinMultiLineExpression(ref string line, List<string> lines, int index) {  } // SKELETON
+	public static void ConvertTernary(ref string line) {  } // SKELETON
+	public static void FinalizeLine(ref string line) {  } // SKELETON
+}
+
+internal static class StatementRewriter
+{
+	public static void TryRewrite(ref string line, StringBuilder output, List<string> lines, int index, bool closesDoWhile, out bool rewritten) { rewritten = false; } // SKELETON
+}
+
+internal static class ExpressionRewriter
+{
+	public static void TryRewrite(ref string line, StringBuilder output, List<string> lines, int index, bool closesDoWhile, out bool rewritten) { rewritten = false; } // SKELETON
+}
+
+internal static class StringFunctions
+{
+	public static void ConvertStringCalls(ref string line) {  } // SKELETON
+	public static void ConvertStringComparisons(ref string line) {  } // SKELETON
+	public static void ConvertStringDeclarations(ref string line, bool isLocalDeclaration) {  } // SKELETON
+	public static void ConvertStringMembers(ref string line) {  } // SKELETON
+}
+
+internal static class ArrayHandling
+{
+	public static void ConvertArrayAccess(ref string line, Dictionary<string, List<int>> identifierUsage) {  } // SKELETON
+	public static void ReplaceSelfReferences(ref string line, string selfName) {  } // SKELETON
+}
+
+internal static class TypeNames
+{
+	public static void ConvertBuiltInTypes(ref string line, bool isMethodHeader, string currentNamespace, string typeName) {  } // SKELETON
+}
+
+internal static class TypeConversions
+{
+	public static void Simplify(ref string line) {  } // SKELETON
+}
+
+internal static class NamingHelper
+{
+	public static void ConvertNestedNamespace(ref string line, List<string> lines, int index, ref string namespaceName) {  } // SKELETON
+	public static bool IsOverloadableOperator(string operatorSymbol) { return false; } // SKELETON
+	public static bool IsValueTypeName(string typeName) { return false; } // SKELETON
+}
+
+internal static class Pointers
+{
+	public static void ConvertArrows(ref string line) {  } // SKELETON
+}
+
+internal static class LoopHelper
+{
+	public static void ConvertEmptyLoop(ref string line, List<string> lines, int index) {  } // SKELETON
+	public static void InsertEmptyBody(ref string line, List<string> lines, int index, bool needsBody) {  } // SKELETON
+}
+
+internal static class LoopScanner
+{
+	public static int FindLoopEnd(List<string> lines, int doIndex) { return -1; } // SKELETON
+}
+
+internal static class GlobalsModule
+{
+	public static void Activate(ref StringBuilder output) {  } // SKELETON
+	public static bool IsActive(StringBuilder output) { return false; } // SKELETON
+	public static void QualifyType(ref string line, string declaredType) {  } // SKELETON
+}
+
+internal static class DeferredLines
+{
+	public static void Prepare(ref string line, List<string> lines, int index, ref int insertIndex, ConverterInfo info, StringBuilder result) {  } // SKELETON
+	public static bool TryAppend(ref string line, StringBuilder output, ConverterInfo info) { return false; } // SKELETON
+}
+
+internal static class OrphanedMethods
+{
+	public static bool HasPending { get { return false; } } // SKELETON
+	public static void Prepare() {  } // SKELETON
+	public static void AppendPending(List<string> lines, ref int index, HashSet<string> duplicatedClasses) {  } // SKELETON
+	public static bool HandleMethodImplementationsOutsideTypeDeclarations(ref string line, List<string> lines, ref int index, out bool isDuplicateOrOrphaned) { isDuplicateOrOrphaned = false; return false; } // SKELETON
+	public static bool IsImplementationOutsideType(LineKind kind, string line) { return false; } // SKELETON
+	public static bool RelocateImplementation(ref string line, ref string lineComment, List<string> lines, int index) { return false; } // SKELETON
+}
+
+internal static class OutputCleanup
+{
+	public static void Clean(ref string text) {  } // SKELETON
+}
+
+internal static class SnippetTracker
+{
+	public static void Record(string line) {  } // SKELETON
+}
+
+internal static class TimingLog
+{
+	public static bool IsEnabled { get { return false; } } // SKELETON
+	public static void LogLine(string line, string pass, string filePath, bool isTotal) {  } // SKELETON
+	public static void LogTotal(string filePath, int milliseconds, string pass) {  } // SKELETON
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Layout of the converted code.
+/// </summary>
+internal static class SourceLayout
+{
+	/// <summary>
+	/// One level of indentation.
+	/// </summary>
+	public const string IndentUnit = "\t";
+
+	/// <summary>
+	/// The name prefix of the flags that the conversion of loops declares.
+	/// </summary>
+	public const string TempFlagPrefix = "ConverterTempFlag";
+
+	public static void ConvertConditionalDirective(string directive, List<string> lines, int index, Stack<Converter.ConverterInfo> savedInfos, ref Converter.ConverterInfo info, Stack<TypeScope> savedScopes) { } // SKELETON
+}
