@@ -2,81 +2,86 @@ namespace CPlusPlusToVBConverter.NET;
 
 using System;
 
-internal sealed class CodeBlock
+internal sealed class Block
 {
-	public BlockType Type {get; private set;}
-	public BlockState State {get; private set;}
-	public readonly string Identifier = "";
+	public BlockKind Kind {get; private set;}
+	public BraceState State {get; private set;}
+	public readonly string Name = "";
 	public readonly string Indent = "";
 	public string EndComment {get; private set;} = "";
-	public string WhileCondition {get; private set;} = "";
+	public string ClosingStatement {get; private set;} = "";
+	public string EndStatement {get; private set;} = "";
 
-	public CodeBlock(BlockType type, string indent)
+	public Block(BlockKind type, string indent)
 	{
-		Type = type;
-		State = BlockState.HeaderState;
+		Kind = type;
+		State = BraceState.WaitingForOpeningBrace;
 		Indent = indent;
 	}
 
-	public CodeBlock(BlockType type, BlockState state, string indent)
+	public Block(BlockKind type, BraceState state, string indent)
 	{
-		Type = type;
+		Kind = type;
 		State = state;
 		Indent = indent;
 	}
 
-	public CodeBlock(BlockType type, string identifier, string indent)
+	public Block(BlockKind type, string identifier, string indent)
 	{
-		Type = type;
-		State = BlockState.HeaderState;
-		Identifier = identifier;
+		Kind = type;
+		State = BraceState.WaitingForOpeningBrace;
+		Name = identifier;
 		Indent = indent;
 	}
 
-	public CodeBlock Clone
+	public Block Clone
 	{
 		get
 		{
-			return (CodeBlock) MemberwiseClone();
+			return (Block) MemberwiseClone();
 		}
 	}
 
-	public void StartWaitingForClosingBrace()
+	public void MarkOpened()
 	{
-		State = BlockState.WaitingForClosingBrace;
+		State = BraceState.WaitingForClosingBrace;
 	}
 
 	public void ConvertElseIfToElse()
 	{
-		if (Type == BlockType.ElseIfBlock)
-			Type = BlockType.ElseBlock;
+		if (Kind == BlockKind.ElseIfBlock)
+			Kind = BlockKind.ElseBlock;
 	}
 
-	public void SetEndComment(string name, string header, string condition)
+	public void SetLoopParts(string name, string header, string condition)
 	{
-		if (Type == BlockType.WhileBlock)
+		if (Kind == BlockKind.ForBlock && Options.VBOptions.IncludeNextTags && header.Length > 0)
 		{
-			WhileCondition = condition;
+			EndStatement = "Next " + header;
 		}
-		else if (Options.Conversion.ShowDetailsInEndComments)
+		if (Kind == BlockKind.WhileBlock)
+		{
+			ClosingStatement = condition;
+		}
+		else if (Options.VBOptions.ShowDetailsInEndComments)
 		{
 			if (name.Length > 0)
 			{
-				EndComment = CodeComments.Marker + " " + name;
+				EndComment = Comments.VbMarker + " " + name;
 			}
 			else
 			{
-				EndComment = CodeComments.Marker + " " + header;
+				EndComment = Comments.VbMarker + " " + header;
 			}
 		}
 		else
 		{
-			EndComment = CodeComments.Marker;
+			EndComment = Comments.VbMarker;
 		}
 	}
 
-	public void MakeFunctionBlock()
+	public void ChangeToFunction()
 	{
-		Type = BlockType.FunctionBlock;
+		Kind = BlockKind.FunctionBlock;
 	}
 }

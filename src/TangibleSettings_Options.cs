@@ -158,6 +158,19 @@ namespace Options
 			}
 		}
 		
+		private const string ConvertDefinesKey = "convert_defines";
+		public static bool ConvertDefines
+		{
+			get
+			{
+				return TangibleSettings.GetBoolSetting(ConvertDefinesKey, true);
+			}
+			set
+			{
+				TangibleSettings.SetBoolSetting(ConvertDefinesKey, value);
+			}
+		}
+
 		private const string PromptForHeaderFilesKey = "prompt_for_header_files";
 		public static bool PromptForHeaderFiles
 		{

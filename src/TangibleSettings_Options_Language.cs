@@ -148,5 +148,19 @@ namespace Options
                 TangibleSettings.SetBoolSetting(CopyNonCodeFilesKey, value);
             }
         }
+
+        private const string SkipRenamesInGlobalsKey = "skip_renames_in_globals";
+        public static bool SkipRenamesInGlobals
+        {
+            get
+            {
+                return TangibleSettings.GetBoolSetting(SkipRenamesInGlobalsKey, false);
+            }
+
+            set
+            {
+                TangibleSettings.SetBoolSetting(SkipRenamesInGlobalsKey, value);
+            }
+        }
     }
 }

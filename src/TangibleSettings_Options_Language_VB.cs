@@ -148,5 +148,82 @@ namespace Options
                 TangibleSettings.SetBoolSetting(OmitParenthesesOnDefaultConstructorCallsKey, value);
             }
         }
+
+        private const string ShowDetailsInEndCommentsKey = "show_details_in_end_comments";
+        public static bool ShowDetailsInEndComments
+        {
+            get
+            {
+                return TangibleSettings.GetBoolSetting(ShowDetailsInEndCommentsKey, false);
+            }
+
+            set
+            {
+                TangibleSettings.SetBoolSetting(ShowDetailsInEndCommentsKey, value);
+            }
+        }
+
+        private const string ConvertToShortCircuitKey = "convert_to_short_circuit";
+        public static bool ConvertToShortCircuit
+        {
+            get
+            {
+                return TangibleSettings.GetBoolSetting(ConvertToShortCircuitKey, false);
+            }
+
+            set
+            {
+                TangibleSettings.SetBoolSetting(ConvertToShortCircuitKey, value);
+            }
+        }
+
+        private const string HeaderTextKey = "header_text";
+        public static string HeaderText
+        {
+            get
+            {
+                return TangibleSettings.GetSetting(HeaderTextKey, "");
+            }
+
+            set
+            {
+                TangibleSettings.SetSetting(HeaderTextKey, value);
+            }
+        }
+
+        public const string NoteMarker = "C++ TO VB CONVERTER";
+
+        public const string OriginalCodeMarker = "ORIGINAL LINE:";
+
+        public const string SkippedCodeMarker = "Dorbevo ";
+
+        /// <summary>
+        /// A whole-line comment with one space after the comment marker.
+        /// </summary>
+        public static string FormatComment(string comment)
+        {
+            string indentation = comment.Substring(0, comment.Length - comment.TrimStart().Length);
+            string text = comment.TrimStart();
+            if (text.Length > 1 && text[0] == '\'' && text[1] != '\'' && text[1] != ' ')
+            {
+                return indentation + "' " + text.Substring(1);
+            }
+
+            return comment;
+        }
+
+        /// <summary>
+        /// Moves a C++ block comment left inside the code of a line to a comment at the end of the line.
+        /// </summary>
+        public static void ConvertInlineComments(ref string line, List<string> lines, int lineIndex)
+        {
+            string comment;
+            string code = line;
+            Comments.SplitComment(ref code, out comment);
+            if (comment.Length > 0 && code.Trim().Length > 0)
+            {
+                line = code + " ' " + comment.Trim();
+            }
+        }
     }
 }

@@ -1,5 +1,5 @@
-internal enum HeaderParseState
+internal enum BraceState
 {
-	HeaderState,
+	WaitingForOpeningBrace,
 	WaitingForClosingBrace
 }

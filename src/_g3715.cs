@@ -1,4 +1,4 @@
-public enum ConversionNoteType
+public enum NoteKind
 {
 	InvalidSyntax,
 	AssignmentsWithinExpressions,
@@ -176,5 +176,7 @@ public enum ConversionNoteType
 	NoPreprocessorWarning,
 	FallThroughFromNonEmptyCase,
 	NoEquivalentToSizeOf,
-	OperatorCannotBeOverloaded
+	OperatorCannotBeOverloaded,
+	UnsupportedDeclaration,
+	LambdaDefaultParameterValue
 }

@@ -1,4 +1,4 @@
-internal enum ControlBlockType
+internal enum ConditionKind
 {
 	NoBlock,
 	IfBlock,
