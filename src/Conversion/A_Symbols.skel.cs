@@ -1,7 +1,9 @@
-// SKELETON (not to be committed as is): signatures from the call sites in Converter.cs.
+// SKELETON (not to be committed as is): signatures from the call sites; bodies are placeholders to be replaced.
 using System;
 using System.Collections.Generic;
 using System.Text;
+using CPlusPlusToVBConverter.NET;
+using ConverterInfo = Converter.ConverterInfo;
 
 internal sealed class TypeScope
 {
@@ -95,21 +97,6 @@ internal static class LocalVariables
 	public static void ClearAll() {  } // SKELETON
 	public static void ClearTypeScope() {  } // SKELETON
 	public static void StartLine() {  } // SKELETON
-}
-
-internal static class Templates
-{
-	public static void ConvertTemplateSyntax(ref string line, bool isDeclaration) {  } // SKELETON
-	public static void ConvertGenericMethod(ref string line, ref string methodName, int templateParameterCount) {  } // SKELETON
-	public static void RegisterGenericType(string name, List<string> templateParameters) {  } // SKELETON
-	public static void RegisterBaseTypes(List<string> baseTypeNames) {  } // SKELETON
-}
-
-internal static class Preparation
-{
-	public static void CollectDeclarations(List<string> lines) {  } // SKELETON
-	public static void CollectMethods(List<string> lines) {  } // SKELETON
-	public static void ConvertTypes(ref string line, bool isFieldDeclaration) {  } // SKELETON
 }
 
 internal static class SymbolScanner

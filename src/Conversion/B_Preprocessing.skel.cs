@@ -1,7 +1,8 @@
-// SKELETON (not to be committed as is): signatures from the call sites.
+// SKELETON (not to be committed as is): signatures from the call sites; bodies are placeholders to be replaced.
 using System;
 using System.Collections.Generic;
 using System.Text;
+using CPlusPlusToVBConverter.NET;
 using ConverterInfo = Converter.ConverterInfo;
 
 internal static class Preprocessor
@@ -27,20 +28,11 @@ internal static class Macros
 	public static void Expand(ref string line) {  } // SKELETON
 }
 
-internal static class ConditionalDirectives
+internal static class GlobalsModule
 {
-	// SourceLayout.ConvertConditionalDirective(string directive, List<string> lines, int index, Stack<ConverterInfo> savedInfos, ref ConverterInfo info, Stack<TypeScope> savedScopes)
-}
-
-internal static class ConversionNotes
-{
-	public static void Add(NoteKind kind) {  } // SKELETON
-	public static void Add(NoteKind kind, string detail) {  } // SKELETON
-	public static void AppendTo(StringBuilder output) {  } // SKELETON
-	public static void AppendToList(List<string> lines) {  } // SKELETON
-	public static void ResetLine() {  } // SKELETON
-	public static void AppendError(StringBuilder output, bool isFragment, Exception exception) {  } // SKELETON
-	public static void AppendFinalPassError(StringBuilder output) {  } // SKELETON
+	public static void Activate(ref StringBuilder output) {  } // SKELETON
+	public static bool IsActive(StringBuilder output) { return false; } // SKELETON
+	public static void QualifyType(ref string line, string declaredType) {  } // SKELETON
 }
 
 namespace CPlusToVBConverter
@@ -63,10 +55,4 @@ namespace CPlusToVBConverter
 	{
 		public static void Format(ref string code) {  } // SKELETON
 	}
-}
-
-internal static class ConversionState
-{
-	public static void Reset() {  } // SKELETON
-	public static void Initialize() {  } // SKELETON
 }
