@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Searches over the lines of the code being converted.
 /// </summary>
-internal static class LineSearch
+internal static partial class LineSearch
 {
 	/// <summary>
 	/// The index of the first line at or after start that holds code (skipping comment-only lines when skipComments), or -1.
@@ -40,7 +40,4 @@ internal static class LineSearch
 		return line.Trim().StartsWith(Comments.VbMarker) && TextHelper.GetIndentation(line).Length > TextHelper.GetIndentation(lines[braceIndex]).Length;
 	}
 
-	public static bool IsLocalDeclaration(string line, out bool isDataMemberPointer, out bool isRValueReference) { isDataMemberPointer = false; isRValueReference = false; return false; } // SKELETON
-	public static bool JoinContinuedLine(string line, List<string> lines, ref int index, string lineComment) { return false; } // SKELETON
-	public static void ConvertAssignmentsInConditions(ref string line) { } // SKELETON
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Layout of the converted code.
 /// </summary>
-internal static class SourceLayout
+internal static partial class SourceLayout
 {
 	/// <summary>
 	/// One level of indentation.
@@ -16,5 +16,4 @@ internal static class SourceLayout
 	/// </summary>
 	public const string TempFlagPrefix = "ConverterTempFlag";
 
-	public static void ConvertConditionalDirective(string directive, List<string> lines, int index, Stack<Converter.ConverterInfo> savedInfos, ref Converter.ConverterInfo info, Stack<TypeScope> savedScopes) { } // SKELETON
 }

@@ -128,3 +128,8 @@ internal static class DeferredLines
 	public static void Prepare(ref string line, List<string> lines, int index, ref int insertIndex, ConverterInfo info, StringBuilder result) {  } // SKELETON
 	public static bool TryAppend(ref string line, StringBuilder output, ConverterInfo info) { return false; } // SKELETON
 }
+
+internal static partial class LineSearch
+{
+	public static bool IsLocalDeclaration(string line, out bool isDataMemberPointer, out bool isRValueReference) { isDataMemberPointer = false; isRValueReference = false; return false; } // SKELETON
+}

@@ -94,6 +94,8 @@ internal sealed class MemberRegistry
 
 internal static class LocalVariables
 {
+	/// <summary>Registers a local variable or parameter of the current method (at the current block depth) and returns the name to use for it: when it clashes with a member, the renamed name, with the rename recorded in info.Renames and a note added.</summary>
+	public static string Add(string name, string typeName, bool isParameter, ConverterInfo info) { return name; } // SKELETON
 	public static void ClearAll() {  } // SKELETON
 	public static void ClearTypeScope() {  } // SKELETON
 	public static void StartLine() {  } // SKELETON

@@ -35,6 +35,11 @@ internal static class GlobalsModule
 	public static void QualifyType(ref string line, string declaredType) {  } // SKELETON
 }
 
+internal static partial class SourceLayout
+{
+	public static void ConvertConditionalDirective(string directive, List<string> lines, int index, Stack<ConverterInfo> savedInfos, ref ConverterInfo info, Stack<TypeScope> savedScopes) { } // SKELETON
+}
+
 namespace CPlusToVBConverter
 {
 	internal static class HelperCode

@@ -167,3 +167,9 @@ internal static class TimingLog
 	public static void LogLine(string line, string pass, string filePath, bool isTotal) {  } // SKELETON
 	public static void LogTotal(string filePath, int milliseconds, string pass) {  } // SKELETON
 }
+
+internal static partial class LineSearch
+{
+	public static bool JoinContinuedLine(string line, List<string> lines, ref int index, string lineComment) { return false; } // SKELETON
+	public static void ConvertAssignmentsInConditions(ref string line) { } // SKELETON
+}
