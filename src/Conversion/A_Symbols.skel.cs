@@ -23,8 +23,8 @@ internal sealed class TypeScope
 	public void SetTemplateParameters(List<string> templateParameters) {  } // SKELETON
 	/// <summary>The kind of the enclosing type as a VB keyword ("Class", "Structure", "Interface"), or "" outside types.</summary>
 	public string AccessContext { get { return ""; } } // SKELETON
-	public Dictionary<string, string> TypeAliases { get { return new Dictionary<string, string>(); } } // SKELETON
-	public Dictionary<string, string> MemberAliases { get { return new Dictionary<string, string>(); } } // SKELETON
+	public Dictionary<string, string> TypeAliases { get; } = new Dictionary<string, string>(); // SKELETON
+	public Dictionary<string, string> MemberAliases { get; } = new Dictionary<string, string>(); // SKELETON
 	public HashSet<string> KnownMethods { get { return new HashSet<string>(); } } // SKELETON
 	public Dictionary<string, int> Overloads { get { return new Dictionary<string, int>(); } } // SKELETON
 	public string SourceLocation { get { return ""; } } // SKELETON
