@@ -12,12 +12,54 @@ internal static class App
 	public static bool IsLoadingSample;
 	public static string CurrentPhase = "";
 
-	// SKELETON members (to be written):
+	/// <summary>
+	/// Set when the user cancels a conversion: the passes stop and return nothing.
+	/// </summary>
 	public static bool CancelRequested;
+
+	/// <summary>
+	/// True while a snippet (the window's code pane, a sample or a single file) is converted, false in a folder conversion.
+	/// </summary>
 	public static bool IsSnippet;
-	public static bool IsTrialVersion;
+
+	/// <summary>
+	/// This build has no licence: it is the free edition, which converts only the first lines of each conversion.
+	/// </summary>
+	public const bool IsTrialVersion = true;
+
+	public const int TrialLineLimit = 100;
+
+	/// <summary>
+	/// The line being converted, as the converter last checked it (the notes quote it as the original line).
+	/// </summary>
 	public static string CurrentLine = "";
-	public static void CheckLine(string line) { }
-	public static bool TrialLimitReached(int lineNumber, System.Text.StringBuilder result) { return false; }
-	public static void ReportProgress(string line) { }
+
+	/// <summary>
+	/// The number of lines the main pass has converted since the last reset.
+	/// </summary>
+	public static int LinesConverted;
+
+	public static void CheckLine(string line)
+	{
+		CurrentLine = line.Trim();
+	}
+
+	/// <summary>
+	/// Whether the free edition's line limit is passed at this line; if so, says so at the end of the result.
+	/// </summary>
+	public static bool TrialLimitReached(int lineNumber, System.Text.StringBuilder result)
+	{
+		if (lineNumber <= TrialLineLimit)
+		{
+			return false;
+		}
+
+		result.Append("\r\n\r\n' " + ProductName.ToUpper() + " NOTE: The free edition of " + ProductName + " converts the first " + TrialLineLimit + " lines of each conversion only.");
+		return true;
+	}
+
+	public static void ReportProgress(string line)
+	{
+		LinesConverted++;
+	}
 }

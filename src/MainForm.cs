@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using CPlusPlusToVBConverter.NET;
+using CPlusToVBConverter;
 
 /// <summary>
 /// The main window: a C++ pane and a VB pane with a Convert button, the Samples and Options menus,
@@ -38,6 +39,7 @@ internal class MainForm : FormBase
 
 		SplitContainer panes = new SplitContainer { Dock = DockStyle.Fill };
 		Load += (sender, e) => panes.SplitterDistance = panes.Width / 2;
+		Load += (sender, e) => SampleLoader.AddSamples();
 		panes.Panel1.Controls.Add(txtSource);
 		panes.Panel1.Controls.Add(new Label { Text = "C++ code:", Dock = DockStyle.Top });
 		panes.Panel2.Controls.Add(txtTarget);
@@ -214,6 +216,6 @@ internal class MainForm : FormBase
 
 	private ToolStripMenuItem CreateSampleItem(string caption, string sampleKey)
 	{
-		return new ToolStripMenuItem(caption);
+		return new ToolStripMenuItem(caption, null, (sender, e) => SampleLoader.LoadSample(true, sampleKey));
 	}
 }
