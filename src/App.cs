@@ -20,4 +20,25 @@ internal static class App
 	public static void CheckLine(string line) { }
 	public static bool TrialLimitReached(int lineNumber, System.Text.StringBuilder result) { return false; }
 	public static void ReportProgress(string line) { }
+
+	/// <summary>
+	/// The target language's name in the note texts.
+	/// </summary>
+	public const string VBTargetString = "VB";
+
+	/// <summary>
+	/// The extension of the VB files that a conversion writes.
+	/// </summary>
+	public const string TargetFileExtension = ".vb";
+
+	/// <summary>
+	/// Whether the options have every #define macro ignored: neither converted to a constant nor expanded in-line.
+	/// </summary>
+	public static bool IgnoreAllDefineMacros
+	{
+		get
+		{
+			return !Options.CPlusPlusOptions.ConvertDefines && !Options.CPlusPlusOptions.ExpandMacros;
+		}
+	}
 }

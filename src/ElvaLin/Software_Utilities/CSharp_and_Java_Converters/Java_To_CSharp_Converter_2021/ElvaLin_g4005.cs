@@ -27,13 +27,6 @@ internal static class _g4005
         public void MarkUsed()
         {
             this.IsUsed = true;
-            if (App.ElvaLin_g21)
-            {
-                if (this.className.Length > 0)
-                {
-                    _g123.ElvaLin_g126(this.className);
-                }
-            }
         }
 
         public void Reset()
@@ -44,23 +37,22 @@ internal static class _g4005
 
     static _g4005()
     {
-        helperClasses = new Dictionary<_g4004, HelperClassEntry>();
+        helperClasses = new Dictionary<HelperClassType, HelperClassEntry>();
         InitializeHelperClasses();
     }
 
-    private static readonly Dictionary<_g4004, HelperClassEntry> helperClasses;
+    private static readonly Dictionary<HelperClassType, HelperClassEntry> helperClasses;
     private static void InitializeHelperClasses()
     {
         helperClasses.Clear();
-        helperClasses.Add(_g4004.ArrayHelper, new HelperClassEntry(HelperClasses.ArrayHelperClassName, "Lumora" + HelperClasses.ArrayHelperClassName + App._g109, HelperClasses.ArrayHelperClassText));
-        helperClasses.Add(_g4004.VectorHelper, new HelperClassEntry(HelperClasses.VectorHelperClassName, "Lumora" + HelperClasses.VectorHelperClassName + App._g109, HelperClasses.VectorHelperText));
-        helperClasses.Add(_g4004.RandomNumbersHelper, new HelperClassEntry(HelperClasses.RandomNumberClassName, "Lumora" + HelperClasses.RandomNumberClassName + App._g109, HelperClasses.RandomNumberClassText));
-        helperClasses.Add(_g4004.StringFunctionsHelper, new HelperClassEntry(HelperClasses.StringFunctionsClassName, "Lumora" + HelperClasses.StringFunctionsClassName + App._g109, HelperClasses.StringFunctionsClassText));
-        helperClasses.Add(_g4004.ConsoleInput, new HelperClassEntry(HelperClasses.ConsoleInputClassName, "Lumora" + HelperClasses.ConsoleInputClassName + App._g109, HelperClasses.ConsoleInputClassText));
-        helperClasses.Add(_g4004.ElvaLin_g901, new HelperClassEntry(ElvaLin_g901._g908, ElvaLin_g901._g909, ""));
+        helperClasses.Add(HelperClassType.ArrayHelper, new HelperClassEntry(HelperClasses.ArrayHelperClassName, "Lumora" + HelperClasses.ArrayHelperClassName + App.TargetFileExtension, HelperClasses.ArrayHelperClassText));
+        helperClasses.Add(HelperClassType.VectorHelper, new HelperClassEntry(HelperClasses.VectorHelperClassName, "Lumora" + HelperClasses.VectorHelperClassName + App.TargetFileExtension, HelperClasses.VectorHelperText));
+        helperClasses.Add(HelperClassType.RandomNumbersHelper, new HelperClassEntry(HelperClasses.RandomNumberClassName, "Lumora" + HelperClasses.RandomNumberClassName + App.TargetFileExtension, HelperClasses.RandomNumberClassText));
+        helperClasses.Add(HelperClassType.StringFunctionsHelper, new HelperClassEntry(HelperClasses.StringFunctionsClassName, "Lumora" + HelperClasses.StringFunctionsClassName + App.TargetFileExtension, HelperClasses.StringFunctionsClassText));
+        helperClasses.Add(HelperClassType.ConsoleInput, new HelperClassEntry(HelperClasses.ConsoleInputClassName, "Lumora" + HelperClasses.ConsoleInputClassName + App.TargetFileExtension, HelperClasses.ConsoleInputClassText));
     }
 
-    public static void _g4014(_g4004 helperType)
+    public static void _g4014(HelperClassType helperType)
     {
         if (helperClasses.ContainsKey(helperType))
         {
@@ -68,7 +60,7 @@ internal static class _g4005
         }
     }
 
-    public static bool _g4015(_g4004 helperType)
+    public static bool _g4015(HelperClassType helperType)
     {
         return helperClasses.ContainsKey(helperType) && helperClasses[helperType].IsUsed;
     }
@@ -87,15 +79,8 @@ internal static class _g4005
         {
             if (helperClasses[pair.Key].IsUsed)
             {
-                string helperText = "\r\n\r\n" + ElvaLin_g131._g133 + " Helper class added by " + App.ProductName + ":";
-                if (pair.Key == _g4004.ElvaLin_g901)
-                {
-                    helperText += "\r\n\r\n" + ElvaLin_g901._g912;
-                }
-                else
-                {
-                    helperText += "\r\n\r\n" + helperClasses[pair.Key].ClassText;
-                }
+                string helperText = "\r\n\r\n" + Comments.VbMarker + " Helper class added by " + App.ProductName + ":";
+                helperText += "\r\n\r\n" + helperClasses[pair.Key].ClassText;
                 code += helperText;
                 helperClasses[pair.Key].Reset();
             }
@@ -104,11 +89,11 @@ internal static class _g4005
 
     public static void _g4018(string folderPath)
     {
-        if (_g2838._g2843(folderPath, '\\'))
+        if (StringHelper.EndsWithChar(folderPath, '\\'))
         {
             folderPath = folderPath.TrimEnd('\\');
         }
-        else if (_g2838._g2843(folderPath, '/'))
+        else if (StringHelper.EndsWithChar(folderPath, '/'))
         {
             folderPath = folderPath.TrimEnd('/');
         }
@@ -117,12 +102,12 @@ internal static class _g4005
             if (helperClasses[pair.Key].IsUsed)
             {
                 string filePath = folderPath + Path.DirectorySeparatorChar + helperClasses[pair.Key].FileName;
-                string text = pair.Key == _g4004.ElvaLin_g901 ? ElvaLin_g901._g912 : helperClasses[pair.Key].ClassText;
-                if (!_g2838.ElvaLin_g2846(text, "\r\n"))
+                string text = helperClasses[pair.Key].ClassText;
+                if (!StringHelper.EndsWithOrdinal(text, "\r\n"))
                 {
                     text += "\r\n";
                 }
-                _g1170._g1182(filePath, text, new UTF8Encoding(_g1170._g1178));
+                File.WriteAllText(filePath, text, new UTF8Encoding(true));
             }
         }
     }

@@ -1,0 +1,111 @@
+using System.IO;
+using Xunit;
+
+public class StringFunctionsTests
+{
+	public StringFunctionsTests()
+	{
+		TestEnvironment.Use();
+		_g4005.ElvaLin_g4016();
+	}
+
+	private static string Calls(string line)
+	{
+		StringFunctions.ConvertStringCalls(ref line);
+		return line;
+	}
+
+	private static string Comparisons(string line)
+	{
+		StringFunctions.ConvertStringComparisons(ref line);
+		return line;
+	}
+
+	private static string Members(string line)
+	{
+		StringFunctions.ConvertStringMembers(ref line);
+		return line;
+	}
+
+	private static string Declaration(string line)
+	{
+		StringFunctions.ConvertStringDeclarations(ref line, true);
+		return line;
+	}
+
+	[Fact]
+	public void CStringFunctionsBecomeStringOperations()
+	{
+		Assert.Equal("\tDim n As Integer = s.Length + (a + b).Length", Calls("\tDim n As Integer = strlen(s) + std::strlen(a + b)"));
+		Assert.Equal("\tname = other", Calls("\tstrcpy(name, other)"));
+		Assert.Equal("\tname &= \".txt\"", Calls("\tstrcat(name, \".txt\")"));
+		Assert.Equal("\tp = strcpy(name, other)", Calls("\tp = strcpy(name, other)"));
+		Assert.Equal("If String.Compare(a, b) == 0 Then", Calls("If strcmp(a, b) == 0 Then"));
+		Assert.Equal("c = Char.ToUpper(Char.ToLower(c))", Calls("c = toupper(tolower(c))"));
+		Assert.Equal("i = Integer.Parse(text)", Calls("i = atoi(text)"));
+		Assert.Equal("x = parser.strlen(s) + \"strlen(s)\".Length", Calls("x = parser.strlen(s) + strlen(\"strlen(s)\")"));
+	}
+
+	[Fact]
+	public void StrcmpComparedWithZeroBecomesAVbComparison()
+	{
+		Assert.Equal("If a = b Then", Comparisons("If String.Compare(a, b) == 0 Then"));
+		Assert.Equal("If a <> b.Name Then", Comparisons("If String.Compare(a, b.Name) <> 0 Then"));
+		Assert.Equal("If a = b AndAlso c Then", Comparisons("If !String.Compare(a, b) AndAlso c Then"));
+		Assert.Equal("If String.Compare(a, b) < 0 Then", Comparisons("If String.Compare(a, b) < 0 Then"));
+		Assert.Equal("If String.Compare(a, b, True) = 0 Then", Comparisons("If String.Compare(a, b, True) = 0 Then"));
+	}
+
+	[Fact]
+	public void StdStringMembersBecomeStringMembers()
+	{
+		Assert.Equal("n = s.Length + t.Length", Members("n = s.length() + t.size()"));
+		Assert.Equal("Console.WriteLine(s)", Members("Console.WriteLine(s.c_str())"));
+		Assert.Equal("t = s.Substring(i, n) & s.Substring(1)", Members("t = s.substr(i, n) & s.substr(1)"));
+		Assert.Equal("If s.Length = 0 OrElse s.IndexOf(\"x\") = -1 Then", Members("If s.empty() OrElse s.find(\"x\") = std.string.npos Then"));
+	}
+
+	[Fact]
+	public void CharArraysAndPointersBecomeStringsWhenTheOptionsSaySo()
+	{
+		Options.CPlusPlusOptions.ConvertCharArraysToStrings = true;
+		Options.CPlusPlusOptions.ConvertCharPointersToStrings = true;
+		Assert.Equal("\tDim name As String = New String(New Char(19){})", Declaration("\tDim name(19) As char"));
+		Assert.Equal("\tConst c1 As String = \"sample\"", Declaration("\tDim c1() As Char = {\"s\"c, \"a\"c, \"m\"c, \"p\"c, \"l\"c, \"e\"c, ControlChars.NullChar}"));
+		Assert.Equal("\tConst c4 As String = \"sample string\"", Declaration("\tDim c4(13) As char = \"sample string\""));
+		Assert.Equal("\tDim c5 As String = \"sample string\"", Declaration("\tDim c5 As char* = \"sample string\""));
+		Assert.Equal("\tDim c As Char = \"x\"c", Declaration("\tDim c As Char = \"x\"c"));
+
+		Options.CPlusPlusOptions.ConvertCharPointersToStrings = false;
+		Assert.Equal("\tDim c5 As char* = \"sample string\"", Declaration("\tDim c5 As char* = \"sample string\""));
+		Options.CPlusPlusOptions.ConvertCharArraysToStrings = false;
+		Assert.Equal("\tDim name(19) As char", Declaration("\tDim name(19) As char"));
+		Options.CPlusPlusOptions.ConvertCharArraysToStrings = true;
+		Options.CPlusPlusOptions.ConvertCharPointersToStrings = true;
+	}
+
+	[Fact]
+	public void TheStringFunctionsModuleComesWithTheCodeOnlyWhenItsFunctionsAreUsed()
+	{
+		string code = "";
+		Calls("n = strlen(s)");
+		_g4005._g4017(ref code);
+		Assert.Equal("", code);
+
+		Assert.Equal("p = StringFunctions.StrChr(s, \"c\"c) & StringFunctions.StrTok(Nothing, \" \")", Calls("p = strchr(s, \"c\"c) & strtok_s(Nothing, \" \", context)"));
+		_g4005._g4017(ref code);
+		Assert.StartsWith("\r\n\r\n' Helper class added by C++ to VB Converter:\r\n\r\n", code);
+		Assert.Contains("Friend Module StringFunctions\r\n", code);
+		Assert.Contains("Public Function StrChr(", code);
+		string again = "";
+		_g4005._g4017(ref again);
+		Assert.Equal("", again);
+
+		string folder = Path.Combine(TestEnvironment.Folder, "HelperModules");
+		Directory.CreateDirectory(folder);
+		Calls("p = strstr(s, t)");
+		_g4005._g4018(folder + Path.DirectorySeparatorChar);
+		Assert.Equal(new[] { Path.Combine(folder, "LumoraStringFunctions.vb") }, Directory.GetFiles(folder));
+		Assert.Equal(HelperClasses.StringFunctionsClassText + "\r\n", File.ReadAllText(Path.Combine(folder, "LumoraStringFunctions.vb")));
+	}
+}
