@@ -62,4 +62,25 @@ internal static class App
 	{
 		LinesConverted++;
 	}
+
+	/// <summary>
+	/// The target language's name in the note texts.
+	/// </summary>
+	public const string VBTargetString = "VB";
+
+	/// <summary>
+	/// The extension of the VB files that a conversion writes.
+	/// </summary>
+	public const string TargetFileExtension = ".vb";
+
+	/// <summary>
+	/// Whether the options have every #define macro ignored: neither converted to a constant nor expanded in-line.
+	/// </summary>
+	public static bool IgnoreAllDefineMacros
+	{
+		get
+		{
+			return !Options.CPlusPlusOptions.ConvertDefines && !Options.CPlusPlusOptions.ExpandMacros;
+		}
+	}
 }
