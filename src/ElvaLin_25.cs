@@ -21,11 +21,11 @@ static class ProjectConversion
 		public System.Collections.Generic.Dictionary<string, string> ConvertedContentByFileName {get; private set;}
 		public System.Collections.Generic.Dictionary<string, bool> HasMSVCStartupByFilePath {get; private set;}
 		public System.Collections.Generic.Dictionary<string, System.Text.Encoding> DestinationContentEncodingByFilePath {get; private set;}
-		public System.Collections.Generic.Dictionary<string, ParseInfo> ParseInfoByFilePath {get; private set;}
-		public System.Collections.Generic.Dictionary<string, CodeParser> ParserByFilePath {get; private set;}
+		public System.Collections.Generic.Dictionary<string, MacroExpander> ParseInfoByFilePath {get; private set;}
+		public System.Collections.Generic.Dictionary<string, DefineTracker> ParserByFilePath {get; private set;}
 		public System.Collections.Generic.Dictionary<string, string> ModuleContentByName {get; private set;}
 
-		public WorkerArguments(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, ParseInfo> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, CodeParser> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleContentByName)
+		public WorkerArguments(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleContentByName)
 		{
 			this.SourceDir = sourceDir;
 			this.DestinationDir = destinationDir;
@@ -52,10 +52,10 @@ static class ProjectConversion
 
 		if (numParams == 2)
 		{
-			if (Directory.Exists(args[0].Trim()))
+			if (!File.Exists(args[0].Trim()))
 			{
-				string sourcePath = Path.GetFullPath(args[0].Trim());
-				string destPath = Path.GetFullPath(args[1].Trim());
+				string sourcePath = args[0].Trim().Length == 0 ? "" : Path.GetFullPath(args[0].Trim());
+				string destPath = args[1].Trim().Length == 0 ? "" : Path.GetFullPath(args[1].Trim());
 				Startup.MainForm.SourceFolder = sourcePath;
 				Startup.MainForm.DestinationFolder = destPath;
 				ConvertFolder(true);
@@ -139,7 +139,7 @@ static class ProjectConversion
 
 			System.Collections.Generic.List<string> allSourceFiles = new System.Collections.Generic.List<string>();
 
-			string[] sourceExtensions = Options.Project.SourceFileExtensions;
+			string[] sourceExtensions = Options.CPlusPlusOptions.FileExtensionArray;
 			for (int i = 0; i < sourceExtensions.Length; i++)
 			{
 				FileHelper.FindFiles(source, "*" + sourceExtensions[i], allSourceFiles);
@@ -175,7 +175,7 @@ static class ProjectConversion
 			IncludePaths.RootDirectory = source;
 
 			System.Collections.Generic.List<string> cppCLIFiles = new System.Collections.Generic.List<string>();
-			if (Options.Project.MatchIncludedFiles || Options.Project.MatchLocalIncludesOnly)
+			if (Options.CPlusPlusOptions.EmbedAllHeaderFiles || Options.CPlusPlusOptions.EmbedAllNonAngleBracketHeaderFiles)
 			{
 				for (int i = 0; i < allSourceFiles.Count; i++)
 				{
@@ -191,7 +191,7 @@ static class ProjectConversion
 					int index = -1;
 					while ((index = TextHelper.IndexOfDirective(content, "#include", index + 1, true)) > -1)
 					{
-						if (App.IsCancelled)
+						if (App.CancelRequested)
 						{
 							return;
 						}
@@ -202,7 +202,7 @@ static class ProjectConversion
 						char firstChar = TextHelper.NextNonWhitespaceChar(content, i2);
 						if (firstChar == '<')
 						{
-							if (Options.Project.MatchLocalIncludesOnly)
+							if (Options.CPlusPlusOptions.EmbedAllNonAngleBracketHeaderFiles)
 							{
 								continue;
 							}
@@ -256,8 +256,8 @@ static class ProjectConversion
 			System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath = new System.Collections.Generic.Dictionary<string, System.Text.Encoding>();
 			System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath = new System.Collections.Generic.Dictionary<string, string>();
 			System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath = new System.Collections.Generic.Dictionary<string, bool>();
-			System.Collections.Generic.Dictionary<string, ParseInfo> parseInfoByFilePath = new System.Collections.Generic.Dictionary<string, ParseInfo>();
-			System.Collections.Generic.Dictionary<string, CodeParser> parserByFilePath = new System.Collections.Generic.Dictionary<string, CodeParser>();
+			System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath = new System.Collections.Generic.Dictionary<string, MacroExpander>();
+			System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath = new System.Collections.Generic.Dictionary<string, DefineTracker>();
 			int totalNumberOfLines = 0;
 			ConvertSourceFiles(source, allSourceFiles, false, destinationContentEncodingByFilePath, sourceContentByFilePath, hasMSVCStartupByFilePath, ref totalNumberOfLines, out abort1, cppCLIFiles, parseInfoByFilePath, parserByFilePath);
 
@@ -274,7 +274,7 @@ static class ProjectConversion
 					foreach (string file in sourceContentByFilePath.Keys)
 					{
 						string content = sourceContentByFilePath[file];
-						int index = CodeSearch.IndexOfCode(content, "export module ");
+						int index = TextHelper.IndexOfToken(content, "export module ", 0, false);
 
 						if (index > -1)
 						{
@@ -283,16 +283,16 @@ static class ProjectConversion
 							if (endIndex > -1)
 							{
 								string moduleName = content.Substring(i, endIndex - i).Trim();
-								if (moduleName.IndexOf(':') <= -1 && Identifiers.IsValidName(moduleName))
+								if (moduleName.IndexOf(':') <= -1 && Identifiers.IsIdentifier(moduleName))
 								{
 									content = content.Replace("export import:", "export import :");
 									int partitionIndex = -1;
-									while ((partitionIndex = CodeSearch.IndexOfCode(content, "export import :", partitionIndex + 1)) > -1)
+									while ((partitionIndex = TextHelper.IndexOfToken(content, "export import :", partitionIndex + 1, false)) > -1)
 									{
 										i = content.IndexOf(':', partitionIndex) + 1;
 										endIndex = content.IndexOf(';', i);
 										string partitionName = content.Substring(i, endIndex - i).Trim();
-										if (Identifiers.IsValidName(partitionName))
+										if (Identifiers.IsIdentifier(partitionName))
 										{
 											foreach (string otherFile in sourceContentByFilePath.Keys)
 											{
@@ -304,7 +304,7 @@ static class ProjectConversion
 													}
 
 													string otherContent = sourceContentByFilePath[otherFile];
-													index = CodeSearch.IndexOfCode(otherContent, "export module " + moduleName + ":" + partitionName);
+													index = TextHelper.IndexOfToken(otherContent, "export module " + moduleName + ":" + partitionName, 0, false);
 													if (index > -1)
 													{
 														int afterIndex = index + ("export module " + moduleName + ":" + partitionName).Length;
@@ -312,7 +312,7 @@ static class ProjectConversion
 														{
 															if (index > 0)
 															{
-																int lastNewline = CodeSearch.LastIndexOfCode(otherContent, "\r\n", index);
+																int lastNewline = TextHelper.LastIndexOfCode(otherContent, "\r\n", index);
 																if (lastNewline == -1)
 																{
 																	if (otherContent.Substring(0, index).Trim().Length > 0)
@@ -359,12 +359,12 @@ static class ProjectConversion
 
 									content = content.Replace("import:", "import :");
 									partitionIndex = -1;
-									while ((partitionIndex = CodeSearch.IndexOfCode(content, "import :", partitionIndex + 1)) > -1)
+									while ((partitionIndex = TextHelper.IndexOfToken(content, "import :", partitionIndex + 1, false)) > -1)
 									{
 										i = content.IndexOf(':', partitionIndex) + 1;
 										endIndex = content.IndexOf(';', i);
 										string partitionName = content.Substring(i, endIndex - i).Trim();
-										if (Identifiers.IsValidName(partitionName))
+										if (Identifiers.IsIdentifier(partitionName))
 										{
 											foreach (string otherFile in sourceContentByFilePath.Keys)
 											{
@@ -376,7 +376,7 @@ static class ProjectConversion
 													}
 
 													string otherContent = sourceContentByFilePath[otherFile];
-													index = CodeSearch.IndexOfCode(otherContent, "module " + moduleName + ":" + partitionName);
+													index = TextHelper.IndexOfToken(otherContent, "module " + moduleName + ":" + partitionName, 0, false);
 													if (index > -1)
 													{
 														int afterIndex = index + ("module " + moduleName + ":" + partitionName).Length;
@@ -384,7 +384,7 @@ static class ProjectConversion
 														{
 															if (index > 0)
 															{
-																int lastNewline = CodeSearch.LastIndexOfCode(otherContent, "\r\n", index);
+																int lastNewline = TextHelper.LastIndexOfCode(otherContent, "\r\n", index);
 																if (lastNewline == -1)
 																{
 																	if (otherContent.Substring(0, index).Trim().Length > 0)
@@ -439,7 +439,7 @@ static class ProjectConversion
 											}
 
 											string otherContent = sourceContentByFilePath[otherFile];
-											index = CodeSearch.IndexOfCode(otherContent, "module " + moduleName);
+											index = TextHelper.IndexOfToken(otherContent, "module " + moduleName, 0, false);
 											if (index > -1)
 											{
 												int afterIndex = index + ("module " + moduleName).Length;
@@ -447,7 +447,7 @@ static class ProjectConversion
 												{
 													if (index > 0)
 													{
-														int lastNewline = CodeSearch.LastIndexOfCode(otherContent, "\r\n", index);
+														int lastNewline = TextHelper.LastIndexOfCode(otherContent, "\r\n", index);
 														if (lastNewline == -1)
 														{
 															if (otherContent.Substring(0, index).Trim().Length > 0)
@@ -487,9 +487,9 @@ static class ProjectConversion
 									}
 
 									string destFile = Path.GetFileName(file);
-									content = PreConversion.PrepareContent(content, false, destFile);
+									content = Preprocessor.NormalizeSource(content, false, destFile);
 
-									if (App.IsCancelled)
+									if (App.CancelRequested)
 									{
 										return;
 									}
@@ -510,7 +510,7 @@ static class ProjectConversion
 				}
 			}
 
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				Startup.ShowMessage("The conversion was cancelled.");
 				return;
@@ -522,9 +522,9 @@ static class ProjectConversion
 			{
 				int methods, constants, classes;
 				ConversionStatistics.GetCounts(out methods, out constants, out classes);
-				DorbevoSettings.SaveConversion(source, dest, methods, constants, classes);
+				TangibleSettings.SaveConversion(source, dest, methods, constants, classes);
 
-				if (Options.Folder.CopyOtherFiles)
+				if (Options.LanguageOptions.CopyNonCodeFiles)
 				{
 					System.Collections.Generic.List<string> allFiles = new System.Collections.Generic.List<string>();
 					FileHelper.FindFiles(source, "*.*", allFiles);
@@ -537,7 +537,7 @@ static class ProjectConversion
 							System.IO.FileInfo fileInfo = new System.IO.FileInfo(currentFilePath);
 							if (!TextHelper.EqualsIgnoreCase(fileInfo.Extension, ".vcxproj") && !TextHelper.EqualsIgnoreCase(fileInfo.Extension, ".sln") && !TextHelper.EqualsIgnoreCase(fileInfo.Extension, ".suo") && !TextHelper.EqualsIgnoreCase(fileInfo.Extension, ".user") && !TextHelper.EqualsIgnoreCase(fileInfo.Extension, ".filters"))
 							{
-								string destPath = TextHelper.ReplacePathRoot(currentFilePath, source, dest, false, true, true);
+								string destPath = TextHelper.ReplaceText(currentFilePath, source, dest, false, true, true);
 								if (!TextHelper.EqualsIgnoreCase(destPath, allFiles[i])) // don't copy a file onto itself
 								{
 									System.IO.FileInfo destinationFileInfo = new System.IO.FileInfo(destPath);
@@ -584,7 +584,7 @@ static class ProjectConversion
 
 	}
 
-	private static void ConvertSourceFiles(string sourceDir, System.Collections.Generic.List<string> allSourceFiles, bool pass2, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, ref int totalNumOfLines, out bool abort, System.Collections.Generic.List<string> cppCLIFiles, System.Collections.Generic.Dictionary<string, ParseInfo> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, CodeParser> parserByFilePath)
+	private static void ConvertSourceFiles(string sourceDir, System.Collections.Generic.List<string> allSourceFiles, bool pass2, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, ref int totalNumOfLines, out bool abort, System.Collections.Generic.List<string> cppCLIFiles, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath)
 	{
 		abort = false;
 
@@ -609,7 +609,7 @@ static class ProjectConversion
 					}
 
 					string sourceFile;
-					if (PreprocessedFiles.IsKnownSourceFile(PreprocessedFiles.GetSourceFile(currentFilePath, out sourceFile)))
+					if (PreprocessedFiles.GetSourceFile(currentFilePath, out sourceFile) && PreprocessedFiles.IsKnownSourceFile(sourceFile))
 					{
 						continue;
 					}
@@ -638,25 +638,25 @@ static class ProjectConversion
 					App.CommentMarker = App.SourceCommentMarker;
 				}
 				string sourceFileName;
-				if (PreConversion.IsManagedCode(content, out sourceFileName))
+				if (Preprocessor.IsManagedCode(content, out sourceFileName))
 				{
 					Startup.ShowError(Startup.MainForm, "C++/CLI code is not handled by this converter.\r\n\r\nC++/CLI is indicated by the line: \r\n\t" + sourceFileName);
 					abort = true;
 					return;
 				}
-				ParseInfo parseInfo = new ParseInfo();
+				MacroExpander parseInfo = new MacroExpander();
 				parseInfoByFilePath.Add(currentFilePath, parseInfo);
-				CodeParser parser = new CodeParser();
+				DefineTracker parser = new DefineTracker();
 				parserByFilePath.Add(currentFilePath, parser);
 				int numberOfLines;
-				string convertedContent = PreConversion.ConvertFile(content, out numberOfLines, false, false, destFile, sourceDir, ref hasMSVCStartup, cppCLIFiles, parseInfo, parser);
+				string convertedContent = Preprocessor.Preprocess(content, out numberOfLines, false, false, destFile, sourceDir, ref hasMSVCStartup, cppCLIFiles, parseInfo, parser);
 
 				if (App.IsVB)
 				{
 					App.CommentMarker = App.TargetCommentMarker;
 				}
 
-				if (App.IsCancelled)
+				if (App.CancelRequested)
 				{
 					abort = true;
 					return;
@@ -731,8 +731,8 @@ static class ProjectConversion
 			ConversionState.Initialize(); // needed since this code can run on multiple threads
 
 			string destFile = Path.GetFileName(file);
-			string convertedContent = PreConversion.PrepareContent(args.ConvertedContentByFileName[file], false, destFile);
-			if (App.IsCancelled)
+			string convertedContent = Preprocessor.NormalizeSource(args.ConvertedContentByFileName[file], false, destFile);
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -759,11 +759,11 @@ static class ProjectConversion
 
 			string imports = "";
 			int initialIndex = -1;
-			while ((initialIndex = CodeSearch.IndexOfCode(convertedContent, currentImportKeyword, initialIndex + 1)) > -1)
+			while ((initialIndex = TextHelper.IndexOfToken(convertedContent, currentImportKeyword, initialIndex + 1, false)) > -1)
 			{
 				if (initialIndex > 0)
 				{
-					int lastCarriageReturn = CodeSearch.LastIndexOfCode(convertedContent, "\r\n", initialIndex);
+					int lastCarriageReturn = TextHelper.LastIndexOfCode(convertedContent, "\r\n", initialIndex);
 					if (lastCarriageReturn == -1)
 					{
 						if (convertedContent.Substring(0, initialIndex).Trim().Length > 0)
@@ -788,9 +788,9 @@ static class ProjectConversion
 					break;
 				}
 				string at = convertedContent.Substring(beginClassNameIndex, insertPos - beginClassNameIndex).Trim();
-				if (!CodeSearch.ContainsChar(at, '<'))
+				if (TextHelper.IndexOfToken(at, "<", 0, false) == -1)
 				{
-					if (Identifiers.IsValidName(at))
+					if (Identifiers.IsIdentifier(at))
 					{
 						if (args.ModuleContentByName.ContainsKey(at))
 						{
@@ -806,12 +806,12 @@ static class ProjectConversion
 			}
 
 			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup, destFile);
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			ParseInfo parseInfo;
+			MacroExpander parseInfo;
 			if (args.ParseInfoByFilePath.ContainsKey(file))
 			{
 				parseInfo = args.ParseInfoByFilePath[file];
@@ -820,7 +820,7 @@ static class ProjectConversion
 			{
 				parseInfo = null;
 			}
-			CodeParser parser;
+			DefineTracker parser;
 			if (args.ParserByFilePath.ContainsKey(file))
 			{
 				parser = args.ParserByFilePath[file];
@@ -830,20 +830,20 @@ static class ProjectConversion
 				parser = null;
 			}
 
-			convertedContent = CPlusToVBConverter.CodeConversion.Convert(convertedContent, false, false, null, false, hasMSVCStartup, destFile, convertedMembers, parseInfo, parser);
-			if (App.IsCancelled)
+			convertedContent = Converter.MainPass(convertedContent, false, false, null, false, hasMSVCStartup, destFile, convertedMembers, parseInfo, parser);
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			if (!Options.Lambda.UseGlobalsFile)
+			if (!Options.LanguageOptions.KeepGlobalsInASingleFile)
 			{
-				convertedContent += "\r\n\r\n" + LambdaGlobals.GetDefinitions();
+				convertedContent += "\r\n\r\n" + CPlusToVBConverter.HelperCode.GetDefinitions();
 
-				LambdaGlobals.Reset();
+				CPlusToVBConverter.HelperCode.Reset();
 			}
 
-			convertedContent = CPlusToVBConverter.CodeConversion.Complete(convertedContent, convertedMembers, destFile, false).TrimStart(new char[] {'\n', '\r'});
+			convertedContent = Converter.FinalPass(convertedContent, convertedMembers, destFile, false).TrimStart(new char[] {'\n', '\r'});
 
 			if (convertedContent.Trim().Length > 0)
 			{
@@ -856,7 +856,7 @@ static class ProjectConversion
 					WriteConvertedFile(convertedContent, args.SourceDir, file, args.DestinationDir, args.DestinationContentEncodingByFilePath, newFiles);
 				}
 			}
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -864,13 +864,13 @@ static class ProjectConversion
 		args.ConvertedContentByFileName.Clear();
 
 		// handle ConversionGlobals
-		if (Options.Lambda.UseGlobalsFile && LambdaGlobals.HasLambdas)
+		if (Options.LanguageOptions.KeepGlobalsInASingleFile && CPlusToVBConverter.HelperCode.HasHelperCode)
 		{
 			string lambdaDefinitions = "";
-			foreach (string lambdaExpression in LambdaGlobals.LambdaExpressions)
+			foreach (string lambdaExpression in CPlusToVBConverter.HelperCode.HelperNames)
 			{
-				string convertedLambda = LambdaGlobals.ConvertLambda(lambdaExpression, false);
-				convertedLambda = CPlusToVBConverter.CodeConversion.Complete(convertedLambda, null, "ConversionGlobals", false).TrimStart(new char[] {'\n', '\r'});
+				string convertedLambda = CPlusToVBConverter.HelperCode.GetHelperCode(lambdaExpression, false);
+				convertedLambda = Converter.FinalPass(convertedLambda, null, "ConversionGlobals", false).TrimStart(new char[] {'\n', '\r'});
 
 				if (lambdaDefinitions.Length > 0)
 				{
@@ -886,7 +886,7 @@ static class ProjectConversion
 			{
 				string member = parts[i].TrimEnd(new char[] {'\r'});
 
-				if (member.Length > 0 && !TextHelper.StartsWithAt(member, 0, App.TargetCommentMarker, true, true, true))
+				if (member.Length > 0 && !TextHelper.StartsWithToken(member, 0, App.TargetCommentMarker, true, true, true))
 				{
 					converter.AddMember(ref member);
 				}
@@ -910,11 +910,11 @@ static class ProjectConversion
 		}
 
 		// handle DefineConstants
-		string constantDefinitions = ConstantDefinitions.Text;
+		string constantDefinitions = CPlusToVBConverter.ConversionFooter.DefineConstants;
 		if (constantDefinitions.Length > 0)
 		{
 			string outputFilePath = args.DestinationDir + Path.DirectorySeparatorChar + "DefineConstants" + App.TargetFileExtension;
-			constantDefinitions = CPlusToVBConverter.CodeConversion.Complete(constantDefinitions, null, "DefineConstants", false).TrimStart(new char[] {'\n', '\r'});
+			constantDefinitions = Converter.FinalPass(constantDefinitions, null, "DefineConstants", false).TrimStart(new char[] {'\n', '\r'});
 			if (App.IsJava)
 			{
 				FileHelper.WriteFile(outputFilePath, constantDefinitions, new System.Text.UTF8Encoding(FileHelper.EmitUtf8Identifier));
@@ -946,12 +946,12 @@ static class ProjectConversion
 					{
 						classContent = classContent + "namespace " + namespaceName;
 						classContent += "\r\n{";
-						classIndent = Words.Indent;
+						classIndent = SourceLayout.IndentUnit;
 					}
 					else if (App.IsVB)
 					{
 						classContent = classContent + "Namespace " + namespaceName;
-						classIndent = Words.Indent;
+						classIndent = SourceLayout.IndentUnit;
 					}
 					classContent += "\r\n";
 				}
@@ -992,10 +992,10 @@ static class ProjectConversion
 					}
 				}
 
-				string convertedClassContent = CPlusToVBConverter.CodeConversion.Complete(classContent, convertedMembers, "", false).TrimStart(new char[] {'\n', '\r'});
+				string convertedClassContent = Converter.FinalPass(classContent, convertedMembers, "", false).TrimStart(new char[] {'\n', '\r'});
 				string outputFilePath = args.SourceDir + Path.DirectorySeparatorChar + classWithVariablesAboveClass + ".vb";
 				WriteConvertedFile(convertedClassContent, args.SourceDir, outputFilePath, args.DestinationDir, args.DestinationContentEncodingByFilePath, newFiles);
-				if (App.IsCancelled)
+				if (App.CancelRequested)
 				{
 					return;
 				}
@@ -1010,34 +1010,34 @@ static class ProjectConversion
 	private static void ConvertDynamicallyIncludedFiles(string convertedContent, bool hasMSVCStartup, string destFile)
 	{
 		// convert dynamically included files
-		DynamicIncludes.Convert(convertedContent, DynamicIncludeKind.TypesAndStaticMembers, false, false, destFile);
-		if (App.IsCancelled)
+		SymbolScanner.StoreNames(convertedContent, LookupScope.TypesAndStaticMembers, false, false, destFile);
+		if (App.CancelRequested)
 		{
 			return;
 		}
-		DynamicIncludes.Convert(convertedContent, DynamicIncludeKind.BaseClasses, false, false, destFile);
-		if (App.IsCancelled)
+		SymbolScanner.StoreNames(convertedContent, LookupScope.BaseClasses, false, false, destFile);
+		if (App.CancelRequested)
 		{
 			return;
 		}
-		DynamicIncludes.Convert(convertedContent, DynamicIncludeKind.Members, false, hasMSVCStartup, destFile);
-		if (App.IsCancelled)
+		SymbolScanner.StoreNames(convertedContent, LookupScope.Members, false, hasMSVCStartup, destFile);
+		if (App.CancelRequested)
 		{
 			return;
 		}
-		DynamicIncludes.Convert(convertedContent, DynamicIncludeKind.BaseClassMembers, false, false, destFile);
-		if (App.IsCancelled)
+		SymbolScanner.StoreNames(convertedContent, LookupScope.BaseClassMembers, false, false, destFile);
+		if (App.CancelRequested)
 		{
 			return;
 		}
 
 		if (App.IsCSharp)
 		{
-			DynamicIncludes.Convert(convertedContent, DynamicIncludeKind.FieldInitializers_CPlusToCSharp, false, false, destFile);
+			SymbolScanner.StoreNames(convertedContent, LookupScope.FieldInitializers_CPlusToCSharp, false, false, destFile);
 		}
 	}
 
-	private static void RunFinalPass(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, ParseInfo> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, CodeParser> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleNameByFilePath)
+	private static void RunFinalPass(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleNameByFilePath)
 	{
 		try
 		{
@@ -1081,7 +1081,7 @@ static class ProjectConversion
 			destFileEncoding = System.Text.Encoding.UTF8;
 		}
 
-		string destPath = TextHelper.ReplacePathRoot(file, sourceDir, destinationDir, false, true, true);
+		string destPath = TextHelper.ReplaceText(file, sourceDir, destinationDir, false, true, true);
 
 		GetUniqueDestinationPath(ref destPath, newFiles);
 
@@ -1104,7 +1104,7 @@ static class ProjectConversion
 	private static void SelectFilesToConvert(string sourceDir, ref System.Collections.Generic.List<string> allSourceFiles, bool alreadyConvertedChildren, out bool abort)
 	{
 		abort = false;
-		System.Collections.Generic.List<string> filesToOmit = DorbevoSettings.GetOmittedFiles(sourceDir);
+		System.Collections.Generic.List<string> filesToOmit = TangibleSettings.GetOmittedFiles(sourceDir);
 		RemoveOmittedFiles(allSourceFiles, filesToOmit);
 		if (!Startup.IsCommandLine && !alreadyConvertedChildren)
 		{
@@ -1116,7 +1116,7 @@ static class ProjectConversion
 					allSourceFiles = omit.FilesToConvert;
 					filesToOmit = omit.FilesToOmit;
 				}
-				DorbevoSettings.SetOmittedFiles(sourceDir, filesToOmit);
+				TangibleSettings.SetOmittedFiles(sourceDir, filesToOmit);
 				if (!omit.Accepted)
 				{
 					abort = true;

@@ -67,6 +67,7 @@ internal class MainForm : FormBase
 		txtSourceFolder.Leave += (sender, e) => SavedDirectories.LastCppFileDir = SourceFolder;
 		txtDestinationFolder.Leave += (sender, e) => SavedDirectories.LastConversionFolder = DestinationFolder;
 		lnkDestination.LinkClicked += (sender, e) => OpenDestination();
+		cmdConvertFolder.Click += (sender, e) => ProjectConversion.ConvertFolder(false);
 	}
 
 	private static TextBox CreateCodePane()
@@ -151,9 +152,25 @@ internal class MainForm : FormBase
 		ConversionFinished = conversionFinished;
 	}
 
+	/// <summary>
+	/// Opens the destination folder in the file manager, where the system has one (Mono opens folders only through xdg-open).
+	/// </summary>
 	public void OpenDestination()
 	{
-		Process.Start(DestinationFolder);
+		try
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				Process.Start("xdg-open", "\"" + DestinationFolder + "\"");
+			}
+			else
+			{
+				Process.Start(DestinationFolder);
+			}
+		}
+		catch (System.ComponentModel.Win32Exception)
+		{
+		}
 	}
 
 	public void FocusSourceFolder()

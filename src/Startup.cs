@@ -15,6 +15,12 @@ internal static class Startup
 	{
 		Application.EnableVisualStyles();
 		MainForm = new MainForm();
+		if (args.Length > 0)
+		{
+			IsCommandLine = true;
+			ProjectConversion.ConvertFromCommandLine(args, false);
+			return;
+		}
 		Application.Run(MainForm);
 	}
 

@@ -92,4 +92,43 @@ internal static class TangibleSettings
 			}
 		}
 	}
+
+	private const string OmittedFilesKeyPrefix = "Omitted Files|";
+	private const string ConversionKeyPrefix = "Conversion|";
+
+	/// <summary>
+	/// The files of the source folder that the user left out of its folder conversions.
+	/// </summary>
+	public static List<string> GetOmittedFiles(string sourceDirectory)
+	{
+		List<string> files = new List<string>();
+		foreach (string file in GetSetting(OmittedFilesKeyPrefix + sourceDirectory, "").Split('\t'))
+		{
+			if (file.Length > 0)
+			{
+				files.Add(file);
+			}
+		}
+		return files;
+	}
+
+	public static void SetOmittedFiles(string sourceDirectory, List<string> files)
+	{
+		if (files.Count == 0)
+		{
+			RemoveSetting(OmittedFilesKeyPrefix + sourceDirectory);
+		}
+		else
+		{
+			SetSetting(OmittedFilesKeyPrefix + sourceDirectory, string.Join("\t", files));
+		}
+	}
+
+	/// <summary>
+	/// Records the last conversion of the source folder: where it went and what it held.
+	/// </summary>
+	public static void SaveConversion(string sourceDirectory, string destinationDirectory, int methods, int constants, int classes)
+	{
+		SetSetting(ConversionKeyPrefix + sourceDirectory, methods + "|" + constants + "|" + classes + "|" + destinationDirectory);
+	}
 }

@@ -54,6 +54,8 @@ namespace CPlusToVBConverter
 	internal static class ConversionFooter
 	{
 		public static string Code { get { return ""; } } // SKELETON
+		/// <summary>The #define-constants module alone (without the helper modules): a folder conversion writes it as DefineConstants.vb.</summary>
+		public static string DefineConstants { get { return ""; } } // SKELETON (asked by helper E)
 	}
 
 	internal static class OutputFormatter

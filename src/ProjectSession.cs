@@ -1,0 +1,25 @@
+namespace CPlusToVBConverter
+{
+	/// <summary>
+	/// The helper modules of a folder conversion (ArrayHelper, StringFunctions, ...): the converted files only mark the ones
+	/// they use, and the session writes each used module once, as a file of its own in the destination folder.
+	/// </summary>
+	internal static class ProjectSession
+	{
+		/// <summary>
+		/// Starts the final pass of a folder conversion with no helper module marked as used.
+		/// </summary>
+		public static void Begin()
+		{
+			// JOIN (helper C, once ElvaLin_g4005.cs is in the build): _g4005.ElvaLin_g4016();
+		}
+
+		/// <summary>
+		/// Writes the helper modules that the converted files used into the destination folder.
+		/// </summary>
+		public static void End(string destinationDirectory)
+		{
+			// JOIN (helper C, once ElvaLin_g4005.cs is in the build): _g4005._g4018(destinationDirectory);
+		}
+	}
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+public class ProjectConversionTests : IDisposable
+{
+	private readonly string folder = Path.Combine(TestEnvironment.Folder, "project" + Guid.NewGuid().ToString("N"));
+
+	public ProjectConversionTests()
+	{
+		TestEnvironment.Use();
+		Directory.CreateDirectory(folder);
+	}
+
+	public void Dispose()
+	{
+		typeof(Startup).GetProperty("IsCommandLine").SetValue(null, false);
+	}
+
+	private string WriteFile(string relativePath, string text)
+	{
+		string path = Path.Combine(folder, relativePath);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
+		return path;
+	}
+
+	/// <summary>
+	/// Runs the program with the arguments and returns what it printed.
+	/// </summary>
+	private static string RunCommandLine(params string[] args)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Startup.Main(args);
+		}
+		finally
+		{
+			Console.SetOut(console);
+			// The run ends with Application.Exit; its quit message would close the next message box of the tests at once.
+			Application.DoEvents();
+		}
+		return output.ToString();
+	}
+
+	/// <summary>
+	/// A source folder with two C++ files (one in a subfolder) and a header.
+	/// </summary>
+	private string WriteProject()
+	{
+		WriteFile("src/main.cpp", "#include \"shape.h\"\nclass Program\n{\npublic:\n\tstatic int Run()\n\t{\n\t\treturn 0;\n\t}\n};\n");
+		WriteFile("src/sub/area.cpp", "class Area\n{\npublic:\n\tint Of(int width, int height)\n\t{\n\t\treturn width * height;\n\t}\n};\n");
+		WriteFile("src/shape.h", "class Shape\n{\npublic:\n\tint sides;\n};\n");
+		WriteFile("src/readme.txt", "not C++");
+		return Path.Combine(folder, "src");
+	}
+
+	[Fact]
+	public void CommandLineConvertsOneFile()
+	{
+		string input = WriteFile("in.cpp", "int add(int a, int b)\n{\n\treturn a + b;\n}\n");
+		string output = Path.Combine(folder, "out", "out.vb");
+
+		RunCommandLine(input, output);
+
+		Assert.True(Startup.IsCommandLine);
+		Assert.Equal(File.ReadAllText(input), Startup.MainForm.SourceCode);
+		Assert.Equal(Startup.MainForm.ConvertedCode, File.ReadAllText(output));
+		Assert.Contains("add", File.ReadAllText(output));
+	}
+
+	[Fact]
+	public void CommandLineConvertsAFolderAndRemovesOnlyItsStaleFiles()
+	{
+		string source = WriteProject();
+		string destination = Path.Combine(folder, "dest");
+		WriteFile("dest/notes.vb", "' the user's own file");
+		WriteFile("src/skipped.cpp", "class Skipped\n{\n};\n");
+		TangibleSettings.SetOmittedFiles(source, new List<string> { Path.Combine(source, "skipped.cpp") });
+		WriteFile("dest/skipped.vb", "' an earlier conversion of skipped.cpp");
+
+		Options.LanguageOptions.CopyNonCodeFiles = true;
+
+		string printed = RunCommandLine(source, destination);
+
+		Assert.Contains("Second pass...", printed);
+		Assert.Contains("Conversion complete:", printed);
+		Assert.Contains("Program", File.ReadAllText(Path.Combine(destination, "main.vb")));
+		Assert.Contains("Area", File.ReadAllText(Path.Combine(destination, "sub", "area.vb")));
+		Assert.Contains("Shape", File.ReadAllText(Path.Combine(destination, "shape.vb")));
+		Assert.Equal("not C++", File.ReadAllText(Path.Combine(destination, "readme.txt")));
+		Assert.True(File.Exists(Path.Combine(destination, "notes.vb")));
+		Assert.False(File.Exists(Path.Combine(destination, "skipped.vb")));
+	}
+
+	[Fact]
+	public void CommandLineReportsWhatStopsAFolderConversion()
+	{
+		string source = WriteProject();
+		Directory.CreateDirectory(Path.Combine(folder, "empty"));
+		string destination = Path.Combine(folder, "dest");
+
+		Assert.Contains("A folder was not specified for the C++ source files.", RunCommandLine("", destination));
+		Assert.Contains("The C++ source folder specified could not be found.", RunCommandLine(Path.Combine(folder, "missing"), destination));
+		Assert.Contains("No C++ source files were found in the folder specified.", RunCommandLine(Path.Combine(folder, "empty"), destination));
+		Assert.Contains("A destination folder for the converted VB files was not specified.", RunCommandLine(source, " "));
+		Assert.Contains("The destination folder cannot be the C++ source folder or a folder inside it.", RunCommandLine(source, source));
+		Assert.Contains("The destination folder cannot be the C++ source folder or a folder inside it.", RunCommandLine(source, Path.Combine(source, "vb")));
+		Assert.False(Directory.Exists(destination));
+		Assert.False(Directory.Exists(Path.Combine(source, "vb")));
+	}
+
+	[Fact]
+	public void WindowConvertsTheFolderOfItsFieldsAndShowsWhatStopsIt()
+	{
+		string source = WriteProject();
+		string destination = Path.Combine(folder, "dest");
+		using (MainForm form = new MainForm())
+		{
+			typeof(Startup).GetProperty("MainForm").SetValue(null, form);
+			form.Show();
+			Button convertFolder = TestEnvironment.Field<Button>(form, "cmdConvertFolder");
+
+			form.SourceFolder = Path.Combine(folder, "missing");
+			Assert.Equal(new[] { "The C++ source folder specified could not be found." }, TestEnvironment.MessagesShownBy(convertFolder.PerformClick));
+			form.SourceFolder = source;
+			form.DestinationFolder = "";
+			Assert.Equal(new[] { "A destination folder for the converted VB files was not specified." }, TestEnvironment.MessagesShownBy(convertFolder.PerformClick));
+
+			form.DestinationFolder = destination;
+			List<string> listed = new List<string>();
+			Timer acceptFiles = new Timer { Interval = 100 };
+			acceptFiles.Tick += (sender, e) =>
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					OmitFilesForm omit = open as OmitFilesForm;
+					if (omit != null && listed.Count == 0)
+					{
+						CheckedListBox files = TestEnvironment.Field<CheckedListBox>(omit, "lstFiles");
+						foreach (object item in files.Items)
+						{
+							listed.Add(item.ToString());
+						}
+						files.SetItemChecked(files.Items.IndexOf("main.cpp"), false);
+						TestEnvironment.Field<Button>(omit, "cmdOK").PerformClick();
+						break;
+					}
+				}
+			};
+			acceptFiles.Start();
+			List<string> messages = TestEnvironment.MessagesShownBy(convertFolder.PerformClick);
+			acceptFiles.Stop();
+
+			listed.Sort(StringComparer.Ordinal);
+			Assert.Equal(new List<string> { "main.cpp", "shape.h", Path.Combine("sub", "area.cpp") }, listed);
+			Assert.Equal(new[] { "The converted source code files have been saved." }, messages);
+			Assert.True(File.Exists(Path.Combine(destination, "sub", "area.vb")));
+			Assert.True(File.Exists(Path.Combine(destination, "shape.vb")));
+			Assert.False(File.Exists(Path.Combine(destination, "main.vb")));
+			Assert.Equal(new List<string> { Path.Combine(source, "main.cpp") }, TangibleSettings.GetOmittedFiles(source));
+		}
+	}
+
+	[Fact]
+	public void SourceFilesAreReadInTheEncodingTheyAreWrittenIn()
+	{
+		string utf16 = Path.Combine(folder, "utf16.cpp");
+		File.WriteAllText(utf16, "int größe;", System.Text.Encoding.Unicode);
+		string utf8 = Path.Combine(folder, "utf8.cpp");
+		File.WriteAllText(utf8, "int größe;", new System.Text.UTF8Encoding(false));
+		string text;
+		System.Text.Encoding encoding;
+
+		FileHelper.ReadFile(utf16, out text, out encoding);
+		Assert.Equal("int größe;", text);
+		Assert.Equal(System.Text.Encoding.Unicode.WebName, encoding.WebName);
+		FileHelper.ReadFile(utf8, out text, out encoding);
+		Assert.Equal("int größe;", text);
+		Assert.Equal("utf-8", encoding.WebName);
+	}
+
+	[Fact]
+	public void ConvertedFilesAreCountedByTheirDeclarations()
+	{
+		ConversionStatistics.Reset();
+		ConversionStatistics.Count("#Const DEBUG = True\r\nPublic Class Shape\r\n\tPublic Const Sides As Integer = 4\r\n\tPublic Overridable Function Area() As Integer\r\n\t\tReturn 0\r\n\tEnd Function\r\n\t' Sub in a comment\r\nEnd Class");
+		ConversionStatistics.Count("Friend Module Globals\r\n\tPublic Sub Main()\r\n\t\tExit Sub\r\n\tEnd Sub\r\nEnd Module");
+		int methods, constants, classes;
+		ConversionStatistics.GetCounts(out methods, out constants, out classes);
+		Assert.Equal(new[] { 2, 2, 2 }, new[] { methods, constants, classes });
+		Assert.Contains("2 files written", ConversionStatistics.Summary);
+	}
+
+	[Fact]
+	public void GlobalFieldsGoOnceToTheTopOfTheGlobalsFile()
+	{
+		MemberDefinitions definitions = new MemberDefinitions();
+		System.Text.StringBuilder globals = new System.Text.StringBuilder();
+		foreach (string line in new[] { "Public Count As Integer", "", "Public Sub Reset()", "\tDim Count As Integer = 0", "End Sub", "", "Public Class Holder", "\tPublic Value As Integer", "End Class", "", "Public Count As Integer", "Public Const Limit As Integer = 10" })
+		{
+			string member = line;
+			if (member.Length > 0)
+			{
+				definitions.AddMember(ref member);
+			}
+			globals.Append((globals.Length > 0 ? "\r\n" : "") + member);
+		}
+		Assert.Equal("Public Count As Integer\r\nPublic Const Limit As Integer = 10", definitions.GetFieldDeclarations(globals));
+		Assert.Equal("Public Sub Reset()\r\n\tDim Count As Integer = 0\r\nEnd Sub\r\n\r\nPublic Class Holder\r\n\tPublic Value As Integer\r\nEnd Class\r\n\r\n", globals.ToString());
+	}
+}
