@@ -107,7 +107,7 @@ internal static class _g4005
                 {
                     text += "\r\n";
                 }
-                File.WriteAllText(filePath, text, new UTF8Encoding(true));
+                FileHelper.WriteFile(filePath, text, new UTF8Encoding(FileHelper.EmitUtf8Identifier));
             }
         }
     }
