@@ -8,6 +8,8 @@ using ConverterInfo = Converter.ConverterInfo;
 internal sealed class TypeScope
 {
 	public static TypeScope Current = new TypeScope();
+	/// <summary>A deep copy (SourceLayout.ConvertConditionalDirective saves it when a #if opens and starts each branch from a copy).</summary>
+	public TypeScope Clone { get { return (TypeScope)MemberwiseClone(); } } // SKELETON (added by helper B: helper A provides the deep copy)
 	public string TypeName() { return ""; } // SKELETON
 	public string SimpleTypeName { get { return ""; } } // SKELETON
 	public int TypeDepth { get { return 0; } } // SKELETON
