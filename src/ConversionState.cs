@@ -12,6 +12,8 @@ internal static class ConversionState
 		App.CancelRequested = false;
 		CPlusToVBConverter.HelperCode.Reset();
 		_g4005.ElvaLin_g4016();
+		CPlusToVBConverter.ConversionFooter.Reset();
+		GlobalsModule.ClearGlobalNames();
 		PreprocessedFiles.Reset();
 		ModuleVariables.Clear();
 		Initialize();

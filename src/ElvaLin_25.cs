@@ -910,7 +910,7 @@ static class ProjectConversion
 		}
 
 		// handle DefineConstants
-		string constantDefinitions = CPlusToVBConverter.ConversionFooter.DefineConstants;
+		string constantDefinitions = CPlusToVBConverter.ConversionFooter.Code;
 		if (constantDefinitions.Length > 0)
 		{
 			string outputFilePath = args.DestinationDir + Path.DirectorySeparatorChar + "DefineConstants" + App.TargetFileExtension;
