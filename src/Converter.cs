@@ -1402,8 +1402,7 @@ internal static class Converter
                             {
                                 sourceFileLine = TextHelper.ReplaceWord(sourceFileLine, "MyBase[", "MyBase.Item(", true, true);
                             }
-                            sourceFileLine = TextHelper.ReplaceText(sourceFileLine, "[", "(", true, false, true);
-                            sourceFileLine = TextHelper.ReplaceText(sourceFileLine, "]", ")", true, false, true);
+                            ArrayHandling.ConvertArrayAccess(ref sourceFileLine, null);
                             KeywordCasing.Apply(ref sourceFileLine);
                             LineConverter.ConvertComparisons(ref sourceFileLine);
                             LineAdjustments.ConvertNothingComparisons(ref sourceFileLine);
