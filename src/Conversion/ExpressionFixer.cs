@@ -166,7 +166,7 @@ internal static class ExpressionFixer
 	/// </summary>
 	public static void ConvertTernary(ref string line)
 	{
-		if (line.IndexOf('?') == -1)
+		if (line.IndexOf('?') == -1 || TextHelper.StartsWithToken(line, 0, '#', true))
 		{
 			return;
 		}

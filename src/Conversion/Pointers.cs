@@ -9,7 +9,7 @@ internal static class Pointers
 	/// </summary>
 	public static void ConvertArrows(ref string line)
 	{
-		int index = TextHelper.IndexOfToken(line, "->", 0, false);
+		int index = TextHelper.StartsWithToken(line, 0, '#', true) ? -1 : TextHelper.IndexOfToken(line, "->", 0, false);
 		while (index > -1)
 		{
 			bool isOperatorName = CodeScanner.PreviousWord(line, index) == CppKeywords.Operator;
