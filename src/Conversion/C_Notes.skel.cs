@@ -17,6 +17,7 @@ internal static class ConversionNotes
 {
 	public static void Add(NoteKind kind) {  } // SKELETON
 	public static void Add(NoteKind kind, string detail) {  } // SKELETON
+	public static void Add(CommentNoteType type, string text) {  } // SKELETON (called by MemberRegistry.RecordRename, for helper C to provide)
 	public static void AppendTo(StringBuilder output) {  } // SKELETON
 	public static void AppendToList(List<string> lines) {  } // SKELETON
 	public static void ResetLine() {  } // SKELETON
