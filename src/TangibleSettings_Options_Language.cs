@@ -117,6 +117,18 @@ namespace Options
             }
         }
 
+        /// <summary>
+        /// The name an identifier takes when VB would not tell it apart from another name: the name with the conflict renaming tag added as suffix or prefix.
+        /// </summary>
+        public static string GetConflictName(string name)
+        {
+            if (ConflictRenamingIsSuffix)
+            {
+                return name + ConflictRenamingTag;
+            }
+            return ConflictRenamingTag + name;
+        }
+
         public static bool IsValidRenamingTag(string tag)
         {
             if (tag.Length == 0)

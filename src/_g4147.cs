@@ -2,7 +2,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
-internal enum NameConflictType
+internal enum RenameReason
 {
     None,
 	SameNameAsType,
@@ -12,5 +12,6 @@ internal enum NameConflictType
 	LocalSameNameAsClassMember,
 	MemberNamedSameAsNestedType,
     SameNameLocalAsMethodGenericTypeParameter,
-    SameNameFieldAsClassGenericTypeParameter
+    SameNameFieldAsClassGenericTypeParameter,
+	SameSignatureMethods
 }

@@ -1,71 +1,64 @@
 using System;
 using System.Collections.Generic;
 
-using QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g4008.Copyright_LorriVik_g4027.Copyright_LorriVik_g4057;
-using QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g4008.Copyright_LorriVik_g4027.Copyright_LorriVik_g4067;
-using QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g4008.Copyright_LorriVik_g4027.Copyright_LorriVik_g4077;
-using QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g4008.Copyright_LorriVik_g4027.Copyright_LorriVik_g4107;
-
-namespace QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g4008.Copyright_LorriVik_g4027.Copyright_LorriVik_g4117
-{
     /// <summary>
-    /// Summary description for LambdaInfo.
+    /// A field, local or parameter, which converts the uses of its name: its new name, a qualifier where VB needs one, and the fixes its type needs.
     /// </summary>
-    internal sealed class _g4117 : Copyright_LorriVik_g2801
+    internal sealed class _g4117 : VariableDefinition
     {
-        public _g4124 _g727 { get; private set; }
-        public _g4180 _g4098 { get; private set; }
-        public string _g4099 { get; private set; }
+        public DefinitionType Type { get; private set; }
+        public RenameReason RenameReason { get; private set; }
+        public string NewName { get; private set; }
 
-        public _g4117(string outFunctionOpeningKeyword, bool outIsOpeningSubLambda, string outFunctionEndingKeyword, string funcNameDeclared, bool isFunction, bool isMultilineFunction, string outParameterList, bool isAsync, bool isStatic, bool isMutable, Copyright_LorriVik_g611 outExceptionType, _g4180 outReturnType, int inLambdaEndPosition, string outPostCaptureGroupCode, bool canChangePrototype, string outCPPLambda, bool isNoDiscard, Copyright_LorriVik_g2266 postNoExceptComments, bool isConstexpr, string spaceAtStart)
-            : base(outFunctionOpeningKeyword, outIsOpeningSubLambda, isNoDiscard, isAsync, isFunction, isMultilineFunction, outFunctionEndingKeyword, funcNameDeclared, inLambdaEndPosition)
+        public _g4117(string name, bool isMember, string className, string scopeKey, bool isPrivate, bool isProtected, string typeName, bool isShared, bool isPointer, bool isReference, TypeCategory category, RenameReason renameReason, int level, string arraySuffix, bool isConstType, string templateArguments, bool isConst, TemplateContext context, bool resolveGenericArguments, string newName)
+            : base(name, isMember, isConst, isShared, isPrivate, isProtected, className, scopeKey, level)
         {
-            _g4100(outReturnType, spaceAtStart);
-            _g727 = new _g4124(outParameterList, outCPPLambda, outPostCaptureGroupCode, isStatic, isMutable, outExceptionType, canChangePrototype, postNoExceptComments, isConstexpr);
+            SetRename(renameReason, newName);
+            Type = new DefinitionType(typeName, templateArguments, arraySuffix, isPointer, isReference, category, isConstType, context, resolveGenericArguments);
         }
 
-        public new _g4117 _g212 { get { return (_g4117)base._g212; } }
+        public new _g4117 Clone { get { return (_g4117)base.Clone; } }
 
-        public void _g4100(_g4180 outReturnType, string commentsBeforeTrailingReturnTypes)
+        public void SetRename(RenameReason renameReason, string newName)
         {
-            _g4098 = outReturnType;
-            _g4099 = commentsBeforeTrailingReturnTypes;
+            RenameReason = renameReason;
+            NewName = newName;
         }
 
-        public bool _g4118(ref string outText, ref int inPosition, string inCaller, bool inPlainFunctionConversionOnly, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public bool ProcessQualifiedReference(ref string outText, ref int inPosition, string inCaller, bool inPlainFunctionConversionOnly, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
         {
-            if (_g2622.Length > 0)
+            if (ClassName.Length > 0)
             {
-                if (inIsCallBySmartPointerMemberFunction && !_g727._g2783 && !_g727._g2784)
+                if (inIsCallBySmartPointerMemberFunction && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
                     return false;
 
                 string trailingSpace;
                 int trailingSpaceLength, parameterStart;
-                if (_g2363._g2370(outText, Copyright_LorriVik_g406, inPosition, out trailingSpace, out trailingSpaceLength, out parameterStart) && _g2363.Copyright_LorriVik_g2376(outText, Copyright_LorriVik_g406, inPosition, Scope.Global, _g347, _g2752, _g2753, Copyright_LorriVik_g2751, trailingSpace, inCaller, inPlainFunctionConversionOnly, _g214.UserCode, false))
+                if (ReferenceParser.FindReference(outText, Name, inPosition, out trailingSpace, out trailingSpaceLength, out parameterStart) && ReferenceParser.IsReferenceInScope(outText, Name, inPosition, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, inPlainFunctionConversionOnly, CodeOrigin.UserCode, false))
                 {
-                    if (_g347)
-                        Copyright_LorriVik_g481._g494(ref outText, ref trailingSpace, Copyright_LorriVik_g406, _g2752, ref parameterStart, ref inPosition);
+                    if (IsShared)
+                        Qualifiers.FixSharedMemberQualifier(ref outText, ref trailingSpace, Name, ScopeKey, ref parameterStart, ref inPosition);
 
-                    ConvertCall(ref outText, inCaller, Scope.Global, inIsCallBySmartPointerMemberFunction, inPlainFunctionConversionOnly, trailingSpace, ref trailingSpaceLength, ref inPosition, ref parameterStart, isCallBySmartPointerStatic);
+                    ConvertCall(ref outText, inCaller, VariableScope.Global, inIsCallBySmartPointerMemberFunction, inPlainFunctionConversionOnly, trailingSpace, ref trailingSpaceLength, ref inPosition, ref parameterStart, isCallBySmartPointerStatic);
                     return true;
                 }
-                else if (_g727._g4154 && !inIsCallBySmartPointerMemberFunction && ConvertFunctionReference(ref outText, Scope.Global, inCaller, inPlainFunctionConversionOnly, ref inPosition))
+                else if (Type.AllowsCallForm && !inIsCallBySmartPointerMemberFunction && ConvertFunctionReference(ref outText, VariableScope.Global, inCaller, inPlainFunctionConversionOnly, ref inPosition))
                     return true;
             }
 
             return false;
         }
 
-        private bool ConvertFunctionReference(ref string outText, Scope inScope, string inCaller, bool isCallBySmartPointerStatic, ref int inPosition)
+        private bool ConvertFunctionReference(ref string outText, VariableScope inScope, string inCaller, bool isCallBySmartPointerStatic, ref int inPosition)
         {
-            _g343 defaultParameters = new _g343(true, false, false, true);
+            CallParseOptions defaultParameters = new CallParseOptions(true, false, false, true);
             string parameterList;
             int parameterStart, parameterEnd;
             string commentsBeforeTrailingReturnTypes;
-            if (_g2363.Copyright_LorriVik_g2371(outText, Copyright_LorriVik_g406, inPosition, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && _g2363._g2375(outText, Copyright_LorriVik_g406, inPosition, inScope, false, _g2752, _g2753, Copyright_LorriVik_g2751, parameterList, inCaller, defaultParameters, isCallBySmartPointerStatic, _g214.UserCode, null, false, false, false, false))
+            if (ReferenceParser.FindCall(outText, Name, inPosition, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && ReferenceParser.IsCallInScope(outText, Name, inPosition, inScope, false, ScopeKey, OwnerTypeName, ClassName, parameterList, inCaller, defaultParameters, isCallBySmartPointerStatic, CodeOrigin.UserCode, null, false, false, false, false))
             {
                 int origPosition = parameterStart;
-                _g4124._g4169(_g727, ref outText, isCallBySmartPointerStatic, ref parameterStart, ref parameterEnd, true, false);
+                DefinitionType.ApplyFixes(Type, ref outText, isCallBySmartPointerStatic, ref parameterStart, ref parameterEnd, true, false);
                 inPosition += (parameterStart - origPosition);
                 return true;
             }
@@ -73,129 +66,129 @@ namespace QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g
             return false;
         }
 
-        public void _g4120(ref string outText, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public void ProcessClassLevelReferences(ref string outText, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
         {
             // support for lambda behavior within the class:
-            if (_g2860._g2913(outText, Copyright_LorriVik_g406, 0, false, true) > -1)
-                ConvertCalls(ref outText, Scope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+            if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
+                ConvertCalls(ref outText, VariableScope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
         }
 
-        public void Copyright_LorriVik_g4121(ref string outText, string inCaller, string callerScopeNotSameAsConstructorName, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public void ProcessOuterReferences(ref string outText, string inCaller, string callerScopeNotSameAsConstructorName, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
         {
-            if (_g347) // constructor
+            if (IsShared) // constructor
             {
                 // support for lambda behavior within the class:
-                if (_g2860._g2913(outText, Copyright_LorriVik_g406, 0, false, true) > -1)
-                    ConvertCalls(ref outText, Scope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+                if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
+                    ConvertCalls(ref outText, VariableScope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
             }
-            else if (_g2749 || _g2750) // instance initializer
+            else if (IsPrivate || IsProtected) // instance initializer
             {
                 // support for lambda behavior within the class:
-                if (_g2860._g2913(outText, Copyright_LorriVik_g406, 0, false, true) > -1)
-                    ConvertCalls(ref outText, Scope.Global, callerScopeNotSameAsConstructorName, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+                if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
+                    ConvertCalls(ref outText, VariableScope.Global, callerScopeNotSameAsConstructorName, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
             }
         }
 
-        public void _g4122(ref string outText, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction)
+        public void ProcessLocalReferences(ref string outText, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction)
         {
-            if (_g2860._g2914(outText, Copyright_LorriVik_g406, 0, true) > -1)
-                ConvertCalls(ref outText, Scope.Local, "", canChangePrototype, inIsCallBySmartPointerMemberFunction, false);
+            if (TextHelper.IndexOfToken(outText, Name, 0, true) > -1)
+                ConvertCalls(ref outText, VariableScope.Local, "", canChangePrototype, inIsCallBySmartPointerMemberFunction, false);
         }
 
-        private void ConvertCalls(ref string outText, Scope inScope, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        private void ConvertCalls(ref string outText, VariableScope inScope, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
         {
-            if (inIsCallBySmartPointerMemberFunction && !_g727._g2783 && !_g727._g2784)
+            if (inIsCallBySmartPointerMemberFunction && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
                 return;
 
             int position = -1;
-            if (inScope == Scope.Local)
+            if (inScope == VariableScope.Local)
             {
-                while ((position = _g2860._g2914(outText, Copyright_LorriVik_g406, position + 1, true)) > -1)
+                while ((position = TextHelper.IndexOfToken(outText, Name, position + 1, true)) > -1)
                 {
-                    if (App._g77)
+                    if (App.CancelRequested)
                         return;
 
-                    int trailingSpaceLength = position, parameterStart = position + Copyright_LorriVik_g406.Length;
-                    if (_g2363._g2377(outText, Copyright_LorriVik_g406, position, canChangePrototype, false))
+                    int trailingSpaceLength = position, parameterStart = position + Name.Length;
+                    if (ReferenceParser.IsLocalReference(outText, Name, position, canChangePrototype, false))
                         ConvertCall(ref outText, inCaller, inScope, inIsCallBySmartPointerMemberFunction, canChangePrototype, "", ref trailingSpaceLength, ref position, ref parameterStart, isCallBySmartPointerStatic);
                 }
             }
             else
             {
-                while ((position = _g2860._g2913(outText, Copyright_LorriVik_g406, position + 1, false, true)) > -1)
+                while ((position = TextHelper.IndexOfTokenExact(outText, Name, position + 1, false, true)) > -1)
                 {
-                    if (App._g77)
+                    if (App.CancelRequested)
                         return;
 
                     string trailingSpace;
                     int trailingSpaceLength, parameterStart;
-                    if (_g2363._g2370(outText, Copyright_LorriVik_g406, position, out trailingSpace, out trailingSpaceLength, out parameterStart) && _g2363.Copyright_LorriVik_g2376(outText, Copyright_LorriVik_g406, position, inScope, _g347, _g2752, _g2753, Copyright_LorriVik_g2751, trailingSpace, inCaller, canChangePrototype, _g214.UserCode, false))
+                    if (ReferenceParser.FindReference(outText, Name, position, out trailingSpace, out trailingSpaceLength, out parameterStart) && ReferenceParser.IsReferenceInScope(outText, Name, position, inScope, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, canChangePrototype, CodeOrigin.UserCode, false))
                         ConvertCall(ref outText, inCaller, inScope, inIsCallBySmartPointerMemberFunction, canChangePrototype, trailingSpace, ref trailingSpaceLength, ref position, ref parameterStart, isCallBySmartPointerStatic);
                 }
             }
 
-            if (_g727._g4154 && !inIsCallBySmartPointerMemberFunction)
+            if (Type.AllowsCallForm && !inIsCallBySmartPointerMemberFunction)
                 ConvertFunctionReferences(ref outText, inScope, inCaller, canChangePrototype);
         }
 
-        private void ConvertFunctionReferences(ref string outText, Scope inScope, string inCaller, bool canChangePrototype)
+        private void ConvertFunctionReferences(ref string outText, VariableScope inScope, string inCaller, bool canChangePrototype)
         {
             int position = -1;
-            while ((position = _g2860._g2913(outText, Copyright_LorriVik_g406, position + 1, false, true)) > -1)
+            while ((position = TextHelper.IndexOfTokenExact(outText, Name, position + 1, false, true)) > -1)
             {
-                if (App._g77)
+                if (App.CancelRequested)
                     return;
 
-                _g343 defaultParameters = new _g343(true, false, false, true);
+                CallParseOptions defaultParameters = new CallParseOptions(true, false, false, true);
                 string parameterList;
                 int parameterStart, parameterEnd;
                 string commentsBeforeTrailingReturnTypes;
-                if (_g2363.Copyright_LorriVik_g2371(outText, Copyright_LorriVik_g406, position, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && _g2363._g2375(outText, Copyright_LorriVik_g406, position, inScope, false, _g2752, _g2753, Copyright_LorriVik_g2751, parameterList, inCaller, defaultParameters, canChangePrototype, _g214.UserCode, null, false, false, false, false))
+                if (ReferenceParser.FindCall(outText, Name, position, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && ReferenceParser.IsCallInScope(outText, Name, position, inScope, false, ScopeKey, OwnerTypeName, ClassName, parameterList, inCaller, defaultParameters, canChangePrototype, CodeOrigin.UserCode, null, false, false, false, false))
                 {
                     int origPosition = parameterStart;
-                    _g4124._g4169(_g727, ref outText, canChangePrototype, ref parameterStart, ref parameterEnd, true, false);
+                    DefinitionType.ApplyFixes(Type, ref outText, canChangePrototype, ref parameterStart, ref parameterEnd, true, false);
                     position += (parameterStart - origPosition);
                 }
             }
         }
 
-        private void ConvertCall(ref string outText, string inCaller, Scope inScope, bool inIsCallBySmartPointerMemberFunction, bool canChangePrototype, string trailingSpace, ref int trailingSpaceLength, ref int inPosition, ref int inParameterStart, bool isCallBySmartPointerStatic)
+        private void ConvertCall(ref string outText, string inCaller, VariableScope inScope, bool inIsCallBySmartPointerMemberFunction, bool canChangePrototype, string trailingSpace, ref int trailingSpaceLength, ref int inPosition, ref int inParameterStart, bool isCallBySmartPointerStatic)
         {
-            _g4124 localLFI_Data = _g727; // will be different from what's in the map when a const member function overrides an non-const one, etc.
-            string nonStorageQualifier = _g727._g150;
-            string exceptionSpecification = _g727.Copyright_LorriVik_g3341, postNoExceptComments = _g727.Copyright_LorriVik_g151;
-            if (_g2238._g2242("", _g727._g2598, trailingSpace, ref nonStorageQualifier, ref exceptionSpecification, ref postNoExceptComments, false))
+            DefinitionType localLFI_Data = Type; // will be different from what's in the map when a const member function overrides an non-const one, etc.
+            string nonStorageQualifier = Type.TypeName;
+            string exceptionSpecification = Type.TemplateArguments, postNoExceptComments = Type.ArraySuffix;
+            if (TemplateResolver.Resolve("", Type.TemplateParameters, trailingSpace, ref nonStorageQualifier, ref exceptionSpecification, ref postNoExceptComments, false))
             {
-                _g3798._g3805(ref exceptionSpecification, ref postNoExceptComments);
-                Copyright_LorriVik_g611 newExceptHandlingType = Copyright_LorriVik_g4181._g4077._g937(nonStorageQualifier);
-                localLFI_Data = new _g4124(nonStorageQualifier, exceptionSpecification, postNoExceptComments, false, false, newExceptHandlingType, false, new Copyright_LorriVik_g2266(), false);
+                DeclarationText.NormalizeTypeParts(ref exceptionSpecification, ref postNoExceptComments);
+                TypeCategory newExceptHandlingType = MemberRegistry.Instance.GetTypeCategory(nonStorageQualifier);
+                localLFI_Data = new DefinitionType(nonStorageQualifier, exceptionSpecification, postNoExceptComments, false, false, newExceptHandlingType, false, new TemplateContext(), false);
             }
 
             int origVal = trailingSpaceLength;
-            _g4124._g4169(localLFI_Data, ref outText, canChangePrototype, ref trailingSpaceLength, ref inParameterStart, false, inIsCallBySmartPointerMemberFunction);
+            DefinitionType.ApplyFixes(localLFI_Data, ref outText, canChangePrototype, ref trailingSpaceLength, ref inParameterStart, false, inIsCallBySmartPointerMemberFunction);
             inPosition += (trailingSpaceLength - origVal);
 
             if (inIsCallBySmartPointerMemberFunction)
                 return;
 
             string typeParameters;
-            if (trailingSpace.Length == 0 && inScope == Scope.ClassLevel && inPosition < outText.Length && _g2860._g2890(outText, inPosition, Copyright_LorriVik_g406, false, true, true) && Copyright_LorriVik_g3831._g3889(ref outText, Copyright_LorriVik_g406, trailingSpace, ref inPosition, _g347, isCallBySmartPointerStatic, inCaller, out typeParameters))
+            if (trailingSpace.Length == 0 && inScope == VariableScope.ClassLevel && inPosition < outText.Length && TextHelper.StartsWithToken(outText, inPosition, Name, false, true, true) && Qualifiers.QualifyClassLevelReference(ref outText, Name, trailingSpace, ref inPosition, IsShared, isCallBySmartPointerStatic, inCaller, out typeParameters))
                 trailingSpace = typeParameters;
 
-            if (inPosition < outText.Length && _g2860._g2890(outText, inPosition, Copyright_LorriVik_g406, false, true, true)) // it was called
+            if (inPosition < outText.Length && TextHelper.StartsWithToken(outText, inPosition, Name, false, true, true)) // it was called
             {
                 string prepend = "";
-                if (_g4099.Length > 0)
+                if (NewName.Length > 0)
                 {
-                    if (_g2803 && trailingSpace.Length == 0)
+                    if (IsMember && trailingSpace.Length == 0)
                     {
-                        if (Copyright_LorriVik_g4181._g4077._g2985(_g4099) || Copyright_LorriVik_g4181._g4077._g2987(Copyright_LorriVik_g406, _g4099)) // Classname c = [](int x){return foo(x);};
-                            prepend = (_g347 ? _g2622 : Copyright_LorriVik_g3666._g3729);
+                        if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName)) // Classname c = [](int x){return foo(x);};
+                            prepend = (IsShared ? ClassName : "Me");
                     }
-                    outText = _g2838._g2840(outText, inPosition, Copyright_LorriVik_g406.Length, _g4099);
+                    outText = StringHelper.Splice(outText, inPosition, Name.Length, NewName);
                 }
-                else if (_g2803 && trailingSpace.Length == 0 && Copyright_LorriVik_g4181._g4077.Copyright_LorriVik_g2986(Copyright_LorriVik_g406)) // e.g. auto c = [](int x){return foo(x);}
-                    prepend = (_g347 ? _g2622 : Copyright_LorriVik_g3666._g3729);
+                else if (IsMember && trailingSpace.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name)) // e.g. auto c = [](int x){return foo(x);}
+                    prepend = (IsShared ? ClassName : "Me");
 
                 if (prepend.Length > 0)
                 {
@@ -205,22 +198,21 @@ namespace QuaraFen_to_VB_Converter.Copyright_LorriVik_g1023.Copyright_LorriVik_g
             }
         }
 
-        public void _g4114(List<string> prevNames, List<string> prevValues)
+        public void ReplaceType(List<string> prevNames, List<string> prevValues)
         {
             if (prevNames == null || prevValues == null || prevNames.Count != prevValues.Count)
                 return;
 
             for (int i = 0; i < prevNames.Count; i++)
             {
-                if (_g727._g150 == prevNames[i])
+                if (Type.TypeName == prevNames[i])
                 {
                     string storageQualifier, exception, postNoExcept;
-                    _g3038._g3078(prevValues[i], out storageQualifier, out exception, out postNoExcept);
-                    _g3798._g3805(ref exception, ref postNoExcept);
-                    _g727 = new _g4124(storageQualifier, exception, postNoExcept, false, false, Copyright_LorriVik_g4181._g4077._g937(storageQualifier), false, new Copyright_LorriVik_g2266(), false);
+                    DeclarationText.SplitType(prevValues[i], out storageQualifier, out exception, out postNoExcept);
+                    DeclarationText.NormalizeTypeParts(ref exception, ref postNoExcept);
+                    Type = new DefinitionType(storageQualifier, exception, postNoExcept, false, false, MemberRegistry.Instance.GetTypeCategory(storageQualifier), false, new TemplateContext(), false);
                     return;
                 }
             }
         }
     }
-}

@@ -1,44 +1,43 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
-namespace CppToCSharp
-{
-    internal sealed class FunctionData : _g2758
+    internal sealed class FunctionData : FunctionDefinition
     {
-        public readonly bool RefReturn;
+        private const string CopyFromMethodName = "CopyFrom";
 
-        public _g4124 ReturnType {get; private set;}
-        public _g4180 OwnerFunction {get; private set;}
+        public readonly bool IsVirtual;
 
-        public string OwnerName {get; private set;}
+        public DefinitionType ReturnType {get; private set;}
+        public RenameReason RenameReason {get; private set;}
 
-        public readonly bool ReturnValueUnused;
+        public string NewName {get; private set;}
+
+        public readonly bool IsPureVirtual;
         public readonly string ContextName;
 
-        public FunctionData(string name, string className, string declaration, bool isStatic, bool isVirtual, bool isDefinition, int startLine, int endLine, List<_g4033> parameters, string returnTypeBase, string returnTypeModifiers, string returnTypeSuffix, bool returnIsConst, bool hasReturnType, bool isInline, ElvaLin_g611 returnCategory, bool returnIsPointer, bool returnIsReference, ElvaLin_g2266 typeInfo, bool returnIsTemplate, _g4180 ownerFunction, string ownerName, bool refReturn, bool returnValueUnused)
-            : base(name, isDefinition, isStatic, isVirtual, className, declaration, hasReturnType, name == className, isInline, startLine, endLine, parameters, false, typeInfo._g2272)
+        public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<_g4033> parameters, string returnTypeBase, string returnTypeModifiers, string returnTypeSuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext typeInfo, bool returnIsTemplate, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual)
+            : base(name, isShared, isPrivate, isProtected, className, scopeKey, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters, false, typeInfo.TemplateParameters)
         {
-            ContextName = App._g17.Trim();
-            SetOwner(ownerFunction, ownerName);
-            RefReturn = refReturn;
-            ReturnValueUnused = returnValueUnused;
+            ContextName = App.CurrentLine.Trim();
+            SetRename(renameReason, newName);
+            IsVirtual = isVirtual;
+            IsPureVirtual = isPureVirtual;
 
-            if (hasReturnType || (ElvaLin_g346 && returnTypeBase.Length > 0))
+            if (hasReturnType || (HasNoArgumentList && returnTypeBase.Length > 0))
             {
-                ReturnType = new _g4124(returnTypeBase, returnTypeModifiers, returnTypeSuffix, returnIsPointer, returnIsReference, returnCategory, returnIsConst, typeInfo, returnIsTemplate);
+                ReturnType = new DefinitionType(returnTypeBase, returnTypeModifiers, returnTypeSuffix, returnIsPointer, returnIsReference, returnCategory, returnIsConst, typeInfo, returnIsTemplate);
             }
         }
 
-        public new FunctionData _g212
+        public new FunctionData Clone
         {
             get
             {
-                return (FunctionData) base._g212;
+                return (FunctionData) base.Clone;
             }
         }
 
-        public override bool ElvaLin_g2761
+        public override bool HasReturnTypeInfo
         {
             get
             {
@@ -46,23 +45,23 @@ namespace CppToCSharp
             }
         }
 
-        public void SetOwner(_g4180 ownerFunction, string ownerName)
+        public void SetRename(RenameReason renameReason, string newName)
         {
-            OwnerFunction = ownerFunction;
-            OwnerName = ownerName;
+            RenameReason = renameReason;
+            NewName = newName;
         }
 
         private bool CouldApplyToMemberFunctionObject
         {
             get
             {
-                return !_g345 && ReturnType != null && (ReturnType._g2783 || ReturnType._g2784);
+                return !IsConstructor && ReturnType != null && (ReturnType.HasIndirectionOperator || ReturnType.HasArrowOperator);
             }
         }
 
         public bool ProcessFunctionCall(ref string line, ref int callStart, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
         {
-            if (!_g345 && _g2622.Length > 0)
+            if (!IsConstructor && ClassName.Length > 0)
             {
                 if (objectCallOnly && !CouldApplyToMemberFunctionObject)
                 {
@@ -75,27 +74,27 @@ namespace CppToCSharp
 
                 string TypeModifiers;
 
-                if (_g2363.ElvaLin_g2371(line, ElvaLin_g406, callStart, ElvaLin_g726, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && _g2363._g2375(line, ElvaLin_g406, callStart, Scope.Global, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, ElvaLin_g726, isConst, _g214.UserCode, _g2710, _g2759, _g2760, false, false))
+                if (ReferenceParser.FindCall(line, Name, callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, Name, callStart, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
                 {
-                    if (_g347)
+                    if (IsShared)
                     {
-                        ElvaLin_g481._g494(ref line, ref Arguments, ElvaLin_g406, _g2752, ref ArgStart, ref callStart);
+                        Qualifiers.FixSharedMemberQualifier(ref line, ref Arguments, Name, ScopeKey, ref ArgStart, ref callStart);
                     }
-                    else if (_g2838._g2844(Arguments, "(New ") && _g2860._g2890(line, 0, Arguments, true, true, true))
+                    else if (StringHelper.StartsWithOrdinal(Arguments, "(New ") && TextHelper.StartsWithToken(line, 0, Arguments, true, true, true))
                     {
-                        line = _g2860._g2882(line) + "Call " + line.TrimStart();
+                        line = TextHelper.GetIndentation(line) + "Call " + line.TrimStart();
                         TypeEnd += "Call ".Length;
                         callStart += "Call ".Length;
                         ArgStart += "Call ".Length;
                     }
 
-                    if (ConvertCall(ref line, Scope.Global, scopeName, ElvaLin_g406, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, qualifyFlag))
+                    if (ConvertCall(ref line, VariableScope.Global, scopeName, Name, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, qualifyFlag))
                     {
                         return true;
                     }
                 }
 
-                if (!_g345 && ProcessFunctionReference(ref line, scopeName, Scope.Global, isConst, ref callStart))
+                if (!IsConstructor && ProcessFunctionReference(ref line, scopeName, VariableScope.Global, isConst, ref callStart))
                 {
                     return true;
                 }
@@ -104,28 +103,28 @@ namespace CppToCSharp
             return false;
         }
 
-        private bool ProcessFunctionReference(ref string line, string scopeName, Scope scope, bool isConst, ref int callStart)
+        private bool ProcessFunctionReference(ref string line, string scopeName, VariableScope scope, bool isConst, ref int callStart)
         {
-            if (!_g345 && !ElvaLin_g346)
+            if (!IsConstructor && !HasNoArgumentList)
             {
-                int VariableDereferenceIndex = _g2860._g2913(line, "= &" + _g2752 + "." + ElvaLin_g406, 0, false, true);
+                int VariableDereferenceIndex = TextHelper.IndexOfTokenExact(line, "= &" + ScopeKey + "." + Name, 0, false, true);
                 if (VariableDereferenceIndex > -1)
                 {
-                    line = _g2838._g2840(line, VariableDereferenceIndex, "= &".Length, "= ");
+                    line = StringHelper.Splice(line, VariableDereferenceIndex, "= &".Length, "= ");
                 }
 
                 int TypeEnd, ArgStart;
 
                 string Arguments;
 
-                if (_g2363._g2370(line, ElvaLin_g406, callStart, out Arguments, out TypeEnd, out ArgStart) && _g2363.ElvaLin_g2376(line, ElvaLin_g406, callStart, scope, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, isConst, _g214.UserCode, false))
+                if (ReferenceParser.FindReference(line, Name, callStart, out Arguments, out TypeEnd, out ArgStart) && ReferenceParser.IsReferenceInScope(line, Name, callStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, isConst, CodeOrigin.UserCode, false))
                 {
-                    if (TypeEnd - 1 > 0 && _g2860.ElvaLin_g2931(line, TypeEnd - 1) == ')')
+                    if (TypeEnd - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, TypeEnd - 1) == ')')
                     {
                         int i = line.LastIndexOf(')', callStart - 1);
-                        if (i - 1 > 0 && _g2860.ElvaLin_g2931(line, i - 1) == ')')
+                        if (i - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                         {
-                            int MatchingOpenParenthesisIndex2 = _g169._g182(line, i);
+                            int MatchingOpenParenthesisIndex2 = CodeText.FindOpeningParen(line, i);
                             {
                                 if (MatchingOpenParenthesisIndex2 > -1)
                                 {
@@ -145,31 +144,31 @@ namespace CppToCSharp
 
         public void ProcessClassLevelCalls(ref string line, string className, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
         {
-            if (!_g345 && _g2860._g2913(line, ElvaLin_g406, 0, false, true) > -1)
+            if (!IsConstructor && TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ProcessAllCalls(ref line, ElvaLin_g406, Scope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
             }
         }
 
         public void ProcessCalls(ref string line, string className, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
         {
-            if (_g345)
+            if (IsConstructor)
             {
                 return;
             }
 
-            if (_g347)
+            if (IsShared)
             {
-                if (_g2860._g2913(line, ElvaLin_g406, 0, false, true) > -1)
+                if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
                 {
-                    ProcessAllCalls(ref line, ElvaLin_g406, Scope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                    ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
                 }
             }
-            else if (_g2749 || _g2750)
+            else if (IsPrivate || IsProtected)
             {
-                if (_g2860._g2913(line, ElvaLin_g406, 0, false, true) > -1)
+                if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
                 {
-                    ProcessAllCalls(ref line, ElvaLin_g406, Scope.Global, scopeName, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                    ProcessAllCalls(ref line, Name, VariableScope.Global, scopeName, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
                 }
             }
         }
@@ -181,7 +180,7 @@ namespace CppToCSharp
             string Arguments;
             string TypeModifiers;
 
-            if (_g2363.ElvaLin_g2371(line, "Me.New", callStart, ElvaLin_g726, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && _g2363._g2375(line, "Me.New", callStart, Scope.ClassLevel, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, ElvaLin_g726, isConst, _g214.UserCode, _g2710, _g2759, _g2760, false, false) && ConvertCall(ref line, Scope.ClassLevel, scopeName, "Me.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
+            if (ReferenceParser.FindCall(line, "Me.New", callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, "Me.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "Me.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
             {
                 return true;
             }
@@ -196,7 +195,7 @@ namespace CppToCSharp
             string Arguments;
             string TypeModifiers;
 
-            if (_g2752 == baseClassName && _g2363.ElvaLin_g2371(line, "MyBase.New", callStart, ElvaLin_g726, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && _g2363._g2375(line, "MyBase.New", callStart, Scope.ClassLevel, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, ElvaLin_g726, isConst, _g214.UserCode, _g2710, _g2759, _g2760, false, false) && ConvertCall(ref line, Scope.ClassLevel, scopeName, "MyBase.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
+            if (ScopeKey == baseClassName && ReferenceParser.FindCall(line, "MyBase.New", callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, "MyBase.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "MyBase.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
             {
                 return true;
             }
@@ -206,15 +205,15 @@ namespace CppToCSharp
 
         public bool ProcessNamedCall(ref string line, string callName, int startIndex, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
         {
-            if (_g345 && _g2622.Length > 0)
+            if (IsConstructor && ClassName.Length > 0)
             {
-                int j = _g2860._g2913(line, callName, startIndex, false, true);
+                int j = TextHelper.IndexOfTokenExact(line, callName, startIndex, false, true);
                 int TypeEnd, ArgStart;
 
                 string Arguments;
                 string TypeModifiers;
 
-                if (_g2363.ElvaLin_g2371(line, callName, j, ElvaLin_g726, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && _g2363._g2375(line, callName, j, Scope.ClassLevel, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, ElvaLin_g726, isConst, _g214.UserCode, _g2710, _g2759, _g2760, false, false) && ConvertCall(ref line, Scope.ClassLevel, scopeName, callName, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref j, ref ArgStart, qualifyFlag))
+                if (ReferenceParser.FindCall(line, callName, j, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, callName, j, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, callName, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref j, ref ArgStart, qualifyFlag))
                 {
                     return true;
                 }
@@ -223,7 +222,7 @@ namespace CppToCSharp
             return false;
         }
 
-        private void ProcessAllCalls(ref string line, string callName, Scope scope, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        private void ProcessAllCalls(ref string line, string callName, VariableScope scope, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
         {
             if (objectCallOnly && !CouldApplyToMemberFunctionObject)
             {
@@ -231,9 +230,9 @@ namespace CppToCSharp
             }
 
             int FunctionCallStart = -1;
-            while ((FunctionCallStart = _g2860._g2913(line, callName, FunctionCallStart + 1, false, true)) > -1)
+            while ((FunctionCallStart = TextHelper.IndexOfTokenExact(line, callName, FunctionCallStart + 1, false, true)) > -1)
             {
-                if (App._g77)
+                if (App.CancelRequested)
                 {
                     return;
                 }
@@ -243,26 +242,26 @@ namespace CppToCSharp
                 string Arguments;
                 string TypeModifiers;
 
-                if (_g2363.ElvaLin_g2371(line, callName, FunctionCallStart, ElvaLin_g726, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && _g2363._g2375(line, callName, FunctionCallStart, scope, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, ElvaLin_g726, isConst, _g214.UserCode, _g2710, _g2759, _g2760, false, false))
+                if (ReferenceParser.FindCall(line, callName, FunctionCallStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, callName, FunctionCallStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
                 {
                     ConvertCall(ref line, scope, scopeName, callName, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref FunctionCallStart, ref ArgStart, qualifyFlag);
                 }
             }
 
-            if (!_g345)
+            if (!IsConstructor)
             {
                 ProcessReferences(ref line, scopeName, scope, isConst);
             }
         }
 
-        private void ProcessReferences(ref string line, string scopeName, Scope scope, bool isConst)
+        private void ProcessReferences(ref string line, string scopeName, VariableScope scope, bool isConst)
         {
-            if (!_g345 && !ElvaLin_g346)
+            if (!IsConstructor && !HasNoArgumentList)
             {
                 int VariableUse = -1;
-                while ((VariableUse = _g2860._g2913(line, ElvaLin_g406, VariableUse + 1, false, true)) > -1)
+                while ((VariableUse = TextHelper.IndexOfTokenExact(line, Name, VariableUse + 1, false, true)) > -1)
                 {
-                    if (App._g77)
+                    if (App.CancelRequested)
                     {
                         return;
                     }
@@ -271,14 +270,14 @@ namespace CppToCSharp
 
                     string Arguments;
 
-                    if (_g2363._g2370(line, ElvaLin_g406, VariableUse, out Arguments, out TypeEnd, out ArgStart) && _g2363.ElvaLin_g2376(line, ElvaLin_g406, VariableUse, scope, _g347, _g2752, _g2753, ElvaLin_g2751, Arguments, scopeName, isConst, _g214.UserCode, false) && !_g2860.ElvaLin_g2891(line, TypeEnd - 1, ElvaLin_g3666._g3668, true, false, true))
+                    if (ReferenceParser.FindReference(line, Name, VariableUse, out Arguments, out TypeEnd, out ArgStart) && ReferenceParser.IsReferenceInScope(line, Name, VariableUse, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, isConst, CodeOrigin.UserCode, false) && !CodeText.EndsWithTokenAt(line, TypeEnd - 1, "AddressOf", true, false, true))
                     {
-                        if (_g2860.ElvaLin_g2931(line, VariableUse - 1) == ')')
+                        if (CodeText.PreviousNonWhitespaceChar(line, VariableUse - 1) == ')')
                         {
                             int i = line.LastIndexOf(')', VariableUse - 1);
-                            if (_g2860.ElvaLin_g2931(line, i - 1) == ')')
+                            if (CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                             {
-                                int MatchingOpenParenthesisIndex2 = _g169._g182(line, i);
+                                int MatchingOpenParenthesisIndex2 = CodeText.FindOpeningParen(line, i);
                                 {
                                     if (MatchingOpenParenthesisIndex2 > -1)
                                     {
@@ -291,37 +290,37 @@ namespace CppToCSharp
                             }
                         }
 
-                        line = line.Insert(TypeEnd, ElvaLin_g3666._g3668 + ' ');
-                        VariableUse += ElvaLin_g3666._g3668.Length + 1;
+                        line = line.Insert(TypeEnd, "AddressOf" + ' ');
+                        VariableUse += "AddressOf".Length + 1;
                     }
                 }
             }
         }
 
-        private bool ConvertCall(ref string line, Scope scope, string scopeName, string callName, bool objectCallOnly, string qualifier, string templateArguments, bool isConst, Dictionary<string, List<int>> noCopyParameters, ref int typeStart, ref int callStart, ref int callEnd, bool qualifyFlag)
+        private bool ConvertCall(ref string line, VariableScope scope, string scopeName, string callName, bool objectCallOnly, string qualifier, string templateArguments, bool isConst, Dictionary<string, List<int>> noCopyParameters, ref int typeStart, ref int callStart, ref int callEnd, bool qualifyFlag)
         {
-            _g4124 VariableDataType_override = null;
+            DefinitionType VariableDataType_override = null;
 
             if (ReturnType != null)
             {
-                if (_g344 && templateArguments.Length == 0 && _g349 > 0)
+                if (IsTemplate && templateArguments.Length == 0 && ParameterCount > 0)
                 {
-                    templateArguments = _g2238.ElvaLin_g2241(line, callStart, callEnd, _g2710);
+                    templateArguments = TemplateResolver.Infer(line, callStart, callEnd, Parameters);
                 }
 
-                string TypeBase = ReturnType._g150;
-                string TypeModifiers = ReturnType.ElvaLin_g3341;
-                string TypeSuffix = ReturnType.ElvaLin_g151;
+                string TypeBase = ReturnType.TypeName;
+                string TypeModifiers = ReturnType.TemplateArguments;
+                string TypeSuffix = ReturnType.ArraySuffix;
 
-                if (_g2238._g2242(templateArguments, ReturnType._g2598, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
+                if (TemplateResolver.Resolve(templateArguments, ReturnType.TemplateParameters, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
                 {
-                    _g3798._g3805(ref TypeModifiers, ref TypeSuffix);
-                    VariableDataType_override = new _g4124(TypeBase, TypeModifiers, TypeSuffix, false, false, ElvaLin_g4181._g4077._g937(TypeBase), false, new ElvaLin_g2266(), false);
+                    DeclarationText.NormalizeTypeParts(ref TypeModifiers, ref TypeSuffix);
+                    VariableDataType_override = new DefinitionType(TypeBase, TypeModifiers, TypeSuffix, false, false, MemberRegistry.Instance.GetTypeCategory(TypeBase), false, new TemplateContext(), false);
                 }
-                else if (ReturnType._g4155)
+                else if (ReturnType.ResolveGenericArguments)
                 {
-                    string VariableType = ElvaLin_g4181._g4077._g3012(qualifier);
-                    VariableDataType_override = new _g4124(ReturnType._g150, VariableType, ReturnType.ElvaLin_g151, ReturnType.ElvaLin_g2606, ReturnType._g2605, ReturnType._g4157, ReturnType._g4158, new ElvaLin_g2266(), false);
+                    string VariableType = MemberRegistry.Instance.GetExpressionType(qualifier);
+                    VariableDataType_override = new DefinitionType(ReturnType.TypeName, VariableType, ReturnType.ArraySuffix, ReturnType.IsPointer, ReturnType.IsReference, ReturnType.Category, ReturnType.IsConst, new TemplateContext(), false);
                 }
                 else
                 {
@@ -334,31 +333,31 @@ namespace CppToCSharp
                 if (VariableDataType_override != null)
                 {
                     int OldTypeStart = typeStart;
-                    _g4124._g4169(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, true);
+                    DefinitionType.ApplyFixes(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, true);
                     callStart = callStart + (typeStart - OldTypeStart);
                 }
                 return true;
             }
 
-            if (!ElvaLin_g346)
+            if (!HasNoArgumentList)
             {
-                int j = _g3038.ElvaLin_g3076(line, callStart, callName, out templateArguments);
+                int j = DeclarationText.FindArgumentList(line, callStart, callName, out templateArguments);
                 if (j == -1)
                 {
                     return false;
                 }
 
-                int MatchingCloseParenthesisIndex = _g169._g177(line, j);
+                int MatchingCloseParenthesisIndex = Brackets.FindClosingParen(line, j);
                 if (MatchingCloseParenthesisIndex == -1)
                 {
                     return false;
                 }
 
-                string ParamList = _g169._g175(line, j, MatchingCloseParenthesisIndex);
+                string ParamList = Brackets.GetParenthesizedText(line, j);
 
                 if (ParamList.Length > 0)
                 {
-                    string[] Params = _g2860._g2910(ParamList, ',', false);
+                    string[] Params = TextHelper.SplitTopLevel(ParamList, ',', false);
                     string NewParams = "";
                     for (int i = 0; i < Params.Length; i++)
                     {
@@ -368,29 +367,34 @@ namespace CppToCSharp
                         }
 
                         string arg = Params[i].Trim();
-                        string TypeBase = _g2710[i]._g150;
-                        string TypeModifiers = _g2710[i]._g152;
-                        string TypeSuffix = _g2710[i].ElvaLin_g151;
-                        _g4173 DataTypeKnown;
-
-                        if (_g2238._g2242(templateArguments, _g2710[i]._g2598, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
+                        if (i >= Parameters.Count)
                         {
-                            DataTypeKnown = new _g4173(TypeBase, TypeModifiers, TypeSuffix, false);
+                            NewParams += arg;
+                            continue;
+                        }
+                        string TypeBase = Parameters[i].TypeName;
+                        string TypeModifiers = Parameters[i].TemplateArguments;
+                        string TypeSuffix = Parameters[i].ArraySuffix;
+                        ArgumentConverter DataTypeKnown;
+
+                        if (TemplateResolver.Resolve(templateArguments, Parameters[i].TemplateParameters, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
+                        {
+                            DataTypeKnown = new ArgumentConverter(TypeBase, TypeModifiers, TypeSuffix, false);
                         }
                         else
                         {
-                            DataTypeKnown = _g2710[i]._g4034;
+                            DataTypeKnown = Parameters[i].ArgumentConverter;
                         }
                         if (DataTypeKnown != null)
                         {
-                            DataTypeKnown._g4177(ref arg, false);
+                            DataTypeKnown.Convert(ref arg, false);
                         }
 
-                        if (_g2710[i]._g2607 && _g2838._g2842(arg, '{'))
+                        if (Parameters[i].IsInitializerList && StringHelper.StartsWithChar(arg, '{'))
                         {
-                            arg = ElvaLin_g3666._g1102 + " List(Of " + _g2710[i]._g2608 + ")() From " + arg;
+                            arg = "New" + " List(Of " + Parameters[i].ElementType + ")() From " + arg;
                         }
-                        else if (_g2710[i]._g2604)
+                        else if (Parameters[i].IsByReference)
                         {
                             arg = arg.TrimStart(new char[] { ' ', '&' });
                         }
@@ -401,9 +405,9 @@ namespace CppToCSharp
 
                         NewParams += arg;
                     }
-                    line = _g2838._g2840(line, j + 1, MatchingCloseParenthesisIndex - j - 1, NewParams);
+                    line = StringHelper.Splice(line, j + 1, MatchingCloseParenthesisIndex - j - 1, NewParams);
                     int TNEnd2 = MatchingCloseParenthesisIndex;
-                    MatchingCloseParenthesisIndex = _g169._g177(line, j);
+                    MatchingCloseParenthesisIndex = Brackets.FindClosingParen(line, j);
                     if (MatchingCloseParenthesisIndex < TNEnd2)
                     {
                         callEnd = callEnd - (TNEnd2 - MatchingCloseParenthesisIndex);
@@ -415,10 +419,10 @@ namespace CppToCSharp
                 }
             }
 
-            if (typeStart > 0 && callEnd < line.Length && _g2860.ElvaLin_g2931(line, typeStart - 1) == '(' && _g2860._g2929(line, callEnd) == ')')
+            if (typeStart > 0 && callEnd < line.Length && CodeText.PreviousNonWhitespaceChar(line, typeStart - 1) == '(' && TextHelper.NextNonWhitespaceChar(line, callEnd) == ')')
             {
                 int iOpen = line.LastIndexOf('(', typeStart - 1);
-                if ((line.Substring(0, iOpen).Trim() == ElvaLin_g3666._g1097 && _g2838._g2839(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == ElvaLin_g3666.ElvaLin_g1086 && _g2838._g2839(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == "DoWhile" && line.Substring(callEnd).Trim() == ")"))
+                if ((line.Substring(0, iOpen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == "DoWhile" && line.Substring(callEnd).Trim() == ")"))
                 {
                     int iClose = line.IndexOf(')', callEnd);
                     line = line.Remove(iClose, 1);
@@ -429,41 +433,41 @@ namespace CppToCSharp
                 }
             }
 
-            if (VariableDataType_override != null && callStart < line.Length && _g2860._g2890(line, callStart, callName, false, true, true))
+            if (VariableDataType_override != null && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
                 int OldTypeStart = typeStart;
-                _g4124._g4169(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, false);
+                DefinitionType.ApplyFixes(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, false);
                 callStart = callStart + (typeStart - OldTypeStart);
             }
 
-            if (!_g345 && qualifier.Length == 0 && scope == Scope.ClassLevel && callStart < line.Length && _g2860._g2890(line, callStart, callName, false, true, true))
+            if (!IsConstructor && qualifier.Length == 0 && scope == VariableScope.ClassLevel && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
                 string NewQualifier;
-                if (ElvaLin_g3831._g3889(ref line, ElvaLin_g406, qualifier, ref callStart, _g347, qualifyFlag, scopeName, out NewQualifier))
+                if (Qualifiers.QualifyClassLevelReference(ref line, Name, qualifier, ref callStart, IsShared, qualifyFlag, scopeName, out NewQualifier))
                 {
                     qualifier = NewQualifier;
                 }
             }
 
-            if (!_g345 && callStart < line.Length && _g2860._g2890(line, callStart, callName, false, true, true))
+            if (!IsConstructor && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
                 string NewParentName = "";
 
-                if (OwnerName.Length > 0)
+                if (NewName.Length > 0)
                 {
                     if (qualifier.Length == 0)
                     {
-                        if (ElvaLin_g4181._g4077._g2985(OwnerName) || ElvaLin_g4181._g4077._g2987(ElvaLin_g406, OwnerName))
+                        if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName))
                         {
-                            NewParentName = _g347 ? _g2622 : ElvaLin_g3666._g3729;
+                            NewParentName = IsShared ? ClassName : "Me";
                         }
                     }
 
-                    line = _g2838._g2840(line, callStart, callName.Length, OwnerName);
+                    line = StringHelper.Splice(line, callStart, callName.Length, NewName);
                 }
-                else if (qualifier.Length == 0 && ElvaLin_g4181._g4077.ElvaLin_g2986(ElvaLin_g406))
+                else if (qualifier.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name))
                 {
-                    NewParentName = _g347 ? _g2622 : ElvaLin_g3666._g3729;
+                    NewParentName = IsShared ? ClassName : "Me";
                 }
 
                 if (NewParentName.Length > 0)
@@ -479,20 +483,20 @@ namespace CppToCSharp
         private void CopyConstructorCheck(int parameterIndex, ref string argument, Dictionary<string, List<int>> noCopyParameters)
         {
             _g4117 Variable;
-            if (Options._g812._g830 && !_g345 && !_g2710[parameterIndex]._g2605 && ElvaLin_g4181._g4077._g939(argument, out Variable) && Variable._g727._g150 != ElvaLin_g406 && ElvaLin_g406 != _g613._g709 && !_g2838.ElvaLin_g2846(ElvaLin_g406, "DorbevoNameManglePostfix"))
+            if (Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction && !IsConstructor && !Parameters[parameterIndex].IsNoCopy && MemberRegistry.Instance.TryGetVariable(argument, out Variable) && Variable.Type.TypeName != Name && Name != CopyFromMethodName && !StringHelper.EndsWithOrdinal(Name, "DorbevoNameManglePostfix"))
             {
-                if (noCopyParameters == null || !noCopyParameters.ContainsKey(ElvaLin_g406) || !noCopyParameters[ElvaLin_g406].Contains(parameterIndex))
+                if (noCopyParameters == null || !noCopyParameters.ContainsKey(Name) || !noCopyParameters[Name].Contains(parameterIndex))
                 {
-                    if (_g999._g1003(Variable._g727._g150))
+                    if (MemberRegistry.Instance.IsCopyConstructionExcluded(Variable.Type.TypeName))
                     {
                         return;
                     }
 
-                    argument = _g2320.ElvaLin_g2356 + ' ' + Variable._g727._g150 + Variable._g727.ElvaLin_g3341 + "(" + argument + ")";
-                    ClassData TypeClass = ElvaLin_g4181._g4077._g2962(Variable._g727._g150);
-                    if (TypeClass != null && !TypeClass._g2780)
+                    argument = "New" + ' ' + Variable.Type.TypeName + Variable.Type.TemplateArguments + "(" + argument + ")";
+                    TypeInfo TypeClass = MemberRegistry.Instance.FindTypeForName(Variable.Type.TypeName);
+                    if (TypeClass != null && !TypeClass.HasCopyConstructor)
                     {
-                        _g2437._g2460(_g369.CopyConstructor);
+                        ConversionNotes.Add(NoteKind.CopyConstructor);
                     }
                 }
             }
@@ -500,7 +504,7 @@ namespace CppToCSharp
 
         public void ReplaceParameterTypes(List<string> fromTypes, List<string> toTypes)
         {
-            if (_g2710 == null || _g2710.Count == 0)
+            if (Parameters == null || Parameters.Count == 0)
             {
                 return;
             }
@@ -508,13 +512,13 @@ namespace CppToCSharp
             if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
             {
                 List<_g4033> NewParams = new List<_g4033>();
-                for (int i = 0; i < _g2710.Count; i++)
+                for (int i = 0; i < Parameters.Count; i++)
                 {
-                    _g4033 Param = _g2710[i]._g212;
+                    _g4033 Param = Parameters[i].Clone;
                     NewParams.Add(Param);
-                    Param._g2609(fromTypes, toTypes);
+                    Param.ReplaceTemplateTypes(fromTypes, toTypes);
                 }
-                _g2710 = NewParams;
+                Parameters = NewParams;
             }
         }
 
@@ -524,16 +528,15 @@ namespace CppToCSharp
             {
                 for (int i = 0; i < fromTypes.Count; i++)
                 {
-                    if (ReturnType._g150 == fromTypes[i])
+                    if (ReturnType.TypeName == fromTypes[i])
                     {
                         string TypeBase, TypeModifiers, TypeSuffix;
-                        _g3038._g3078(toTypes[i], out TypeBase, out TypeModifiers, out TypeSuffix);
-                        _g3798._g3805(ref TypeModifiers, ref TypeSuffix);
-                        ReturnType = new _g4124(TypeBase, TypeModifiers, TypeSuffix, false, false, ElvaLin_g4181._g4077._g937(TypeBase), false, new ElvaLin_g2266(), false);
+                        DeclarationText.SplitType(toTypes[i], out TypeBase, out TypeModifiers, out TypeSuffix);
+                        DeclarationText.NormalizeTypeParts(ref TypeModifiers, ref TypeSuffix);
+                        ReturnType = new DefinitionType(TypeBase, TypeModifiers, TypeSuffix, false, false, MemberRegistry.Instance.GetTypeCategory(TypeBase), false, new TemplateContext(), false);
                         return;
                     }
                 }
             }
         }
     }
-}

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal sealed class MemberRegistry : _g917
+internal sealed class MemberRegistry : DefinitionTables
 {
 	private readonly List<string> _recordedNames = new List<string>();
 
@@ -8,11 +8,11 @@ internal sealed class MemberRegistry : _g917
 	{
 	}
 
-	public void AddMethod(string name, string typeName, bool option2, bool option3, bool isShared, int parameterCount, int option6, List<_g4033> parameters, string typeText, string option9, string option10, bool option11, bool option12, bool option13, bool option14, Copyright_LorriVik_g611 kind, bool option16, bool option17, bool option18, bool keepTypeNameAsKey, Copyright_LorriVik_g2266 signature, string aliasName, bool option22, bool option23)
+	public void AddMethod(string name, string typeName, bool option2, bool option3, bool isShared, int parameterCount, int option6, List<_g4033> parameters, string typeText, string option9, string option10, bool option11, bool option12, bool option13, bool option14, TypeCategory kind, bool option16, bool option17, bool option18, bool keepTypeNameAsKey, TemplateContext signature, string aliasName, bool option22, bool option23)
 	{
 		if (option14 && isShared)
 			return;
-		_g4180 conflict = _g4180.None;
+		RenameReason conflict = RenameReason.None;
 		string ownerName, scopeKey;
 		if (keepTypeNameAsKey)
 		{
@@ -22,8 +22,8 @@ internal sealed class MemberRegistry : _g917
 		else if (typeName.Length == 0)
 		{
 			ownerName = "Globals";
-			if (Copyright_LorriVik_g4076._g4077._g2653.Length > 0)
-				scopeKey = Copyright_LorriVik_g4076._g4077._g2653 + "." + ownerName;
+			if (TypeScope.Current.NamespaceName.Length > 0)
+				scopeKey = TypeScope.Current.NamespaceName + "." + ownerName;
 			else
 				scopeKey = ownerName;
 			isShared = true;
@@ -31,87 +31,98 @@ internal sealed class MemberRegistry : _g917
 		else
 		{
 			ownerName = typeName;
-			scopeKey = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-			if (_g2964(typeName + "." + name))
-				conflict = _g4180.MemberNamedSameAsNestedType;
+			scopeKey = TypeScope.Current.QualifiedTypeName;
+			if (IsKnownType(typeName + "." + name))
+				conflict = RenameReason.MemberNamedSameAsNestedType;
 		}
-		string convertedName = Options._g237._g272(name, "", conflict != _g4180.None);
-		Copyright_LorriVik_g2266 info;
+		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
+		TemplateContext info;
 		if (signature == null)
-			info = new Copyright_LorriVik_g2266(typeText, option9);
+			info = new TemplateContext(typeText, option9);
 		else
 			info = signature;
-		_g4094 method = new _g4094(name, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
+		bool hasSameSignature = !option14 && HasMethod(name, parameterCount, parameters);
+		FunctionData method = new FunctionData(name, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
 		if (!keepTypeNameAsKey)
 		{
-			_g2583._g2584(method, _g2950);
-			if (!_g2950.ContainsKey(scopeKey))
-				_g2950.Add(scopeKey, new List<_g4094>());
-			_g2950[scopeKey].Add(method);
+			if (!MethodsByScope.ContainsKey(scopeKey))
+				MethodsByScope.Add(scopeKey, new List<FunctionData>());
+			MethodsByScope[scopeKey].Add(method);
 		}
 		_g4117 field;
 		if (!option2 && !option3)
 		{
 			if (aliasName.Length > 0)
 			{
-				_g4094 aliasMethod = new _g4094(aliasName, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
-				if (!_g2950.ContainsKey(scopeKey))
-					_g2950.Add(scopeKey, new List<_g4094>());
-				_g2950[scopeKey].Add(aliasMethod);
-				List<_g4094> aliasList;
-				if (Copyright_LorriVik_g2951.TryGetValue(aliasName, out aliasList))
+				FunctionData aliasMethod = new FunctionData(aliasName, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
+				if (!MethodsByScope.ContainsKey(scopeKey))
+					MethodsByScope.Add(scopeKey, new List<FunctionData>());
+				MethodsByScope[scopeKey].Add(aliasMethod);
+				List<FunctionData> aliasList;
+				if (MethodsByName.TryGetValue(aliasName, out aliasList))
 					aliasList.Add(aliasMethod);
 				else
-					Copyright_LorriVik_g2951.Add(aliasName, new List<_g4094>() { aliasMethod });
+					MethodsByName.Add(aliasName, new List<FunctionData>() { aliasMethod });
 			}
 			else
 			{
-				List<_g4094> nameList;
-				if (Copyright_LorriVik_g2951.TryGetValue(name, out nameList))
+				List<FunctionData> nameList;
+				if (MethodsByName.TryGetValue(name, out nameList))
 					nameList.Add(method);
 				else
-					Copyright_LorriVik_g2951.Add(name, new List<_g4094>() { method });
+					MethodsByName.Add(name, new List<FunctionData>() { method });
 			}
 		}
 		if (HasField(name, out field))
 		{
-			string newName = Options._g237.Copyright_LorriVik_g266(field.Copyright_LorriVik_g406, _g218.Field);
-			field._g4100(_g4180.FieldSameNameAsOtherClassMember, newName);
+			string newName = Options.LanguageOptions.GetConflictName(field.Name);
+			field.SetRename(RenameReason.FieldSameNameAsOtherClassMember, newName);
 			return;
 		}
-		if (!option14 && HasMethod(name, parameterCount))
-			method._g4100(_g4180.SameSignatureMethods, Options._g237.Copyright_LorriVik_g266(method.Copyright_LorriVik_g406, _g218.None));
+		if (hasSameSignature)
+			method.SetRename(RenameReason.SameSignatureMethods, Options.LanguageOptions.GetConflictName(method.Name));
 	}
 
-	private bool HasMethod(string name, int parameterCount)
+	/// <summary>
+	/// Whether the current type already has a method that VB could not tell apart from this one: the same name but for case,
+	/// and the same parameter types.
+	/// </summary>
+	private bool HasMethod(string name, int parameterCount, List<_g4033> parameters)
 	{
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (_g2950.ContainsKey(currentType))
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (MethodsByScope.ContainsKey(currentType))
 		{
-			List<_g4094> methods = _g2950[currentType];
+			List<FunctionData> methods = MethodsByScope[currentType];
 			for (int i = 0; i < methods.Count; i++)
 			{
-				if (!methods[i]._g345 && methods[i]._g349 == parameterCount && _g2860._g2888(methods[i].Copyright_LorriVik_g406, name))
+				if (!methods[i].IsConstructor && methods[i].ParameterCount == parameterCount && TextHelper.EqualsIgnoreCase(methods[i].Name, name) && HaveSameTypes(methods[i].Parameters, parameters))
 					return true;
 			}
 		}
 		return false;
 	}
 
-	public void ApplyMemberRenames(ref string code, string typeName, string text, bool option3)
+	private static bool HaveSameTypes(List<_g4033> first, List<_g4033> second)
 	{
-		_g999._g1009(ref code, typeName, text, option3, _g2950, _g2775);
+		if (first == null || second == null)
+			return true;
+		for (int i = 0; i < first.Count && i < second.Count; i++)
+		{
+			if (first[i].TypeName + first[i].TemplateArguments + first[i].ArraySuffix != second[i].TypeName + second[i].TemplateArguments + second[i].ArraySuffix)
+				return false;
+		}
+		return true;
 	}
 
-	public void RenameMethodReferences(ref string code, string typeName, bool useTypeName, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
+	public void QualifyFields(ref string code, string typeName, bool useTypeName, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
 	{
-		if (_g2950.Count == 0)
+		if (MethodsByScope.Count == 0)
 			return;
 		string scopeKey, ownerName;
 		if (typeName.Length == 0)
 		{
-			if (Copyright_LorriVik_g4076._g4077._g2653.Length > 0)
-				scopeKey = Copyright_LorriVik_g4076._g4077._g2653 + ".Globals";
+			if (TypeScope.Current.NamespaceName.Length > 0)
+				scopeKey = TypeScope.Current.NamespaceName + ".Globals";
 			else
 				scopeKey = "Globals";
 			ownerName = "Globals";
@@ -121,79 +132,91 @@ internal sealed class MemberRegistry : _g917
 			if (useTypeName)
 				scopeKey = typeName;
 			else
-				scopeKey = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
+				scopeKey = TypeScope.Current.QualifiedTypeName;
 			ownerName = typeName;
 		}
-		List<_g4094> methods;
-		if (_g2950.TryGetValue(scopeKey, out methods))
+		List<FunctionData> methods;
+		if (MethodsByScope.TryGetValue(scopeKey, out methods))
 		{
-			foreach (_g4094 method in methods)
-				method._g4104(ref code, ownerName, option3, positions, option5, option6);
+			foreach (FunctionData method in methods)
+				method.ProcessClassLevelCalls(ref code, ownerName, option3, positions, option5, option6);
 		}
 	}
 
-	public void RenameOuterMethodReferences(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
+	public void QualifyStaticFields(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
 	{
-		if (_g2950.Count == 0)
+		if (MethodsByScope.Count == 0)
 			return;
 		if (typeName.Length == 0)
 			return;
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (currentType.IndexOf('.') > -1 && Copyright_LorriVik_g4076._g4077._g2648.IndexOf('.') > -1)
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (currentType.IndexOf('.') > -1 && TypeScope.Current.TypePath.IndexOf('.') > -1)
 		{
 			int dot = currentType.LastIndexOf('.');
 			string outerType = currentType.Substring(0, dot);
-			List<_g4094> methods;
-			if (_g2950.TryGetValue(outerType, out methods))
+			List<FunctionData> methods;
+			if (MethodsByScope.TryGetValue(outerType, out methods))
 			{
-				foreach (_g4094 method in methods)
-					method._g4105(ref code, outerType, typeName, option2, positions, option4, option5);
+				foreach (FunctionData method in methods)
+					method.ProcessCalls(ref code, outerType, typeName, option2, positions, option4, option5);
+			}
+		}
+		else if (UsesGlobalsModule)
+		{
+			foreach (string globalsKey in GlobalsKeys)
+			{
+				List<FunctionData> globalMethods;
+				if (MethodsByScope.TryGetValue(globalsKey, out globalMethods))
+				{
+					foreach (FunctionData method in globalMethods)
+						method.ProcessCalls(ref code, globalsKey, typeName, option2, positions, option4, option5);
+				}
 			}
 		}
 	}
 
-	public void RenameConstructorCalls(ref string code, string typeName, List<Copyright_LorriVik_g361> baseTypes, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
+	public void QualifyBaseFields(ref string code, string typeName, List<string> baseTypes, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
 	{
 		string scopeKey, ownerName;
 		if (typeName.Length == 0)
 		{
-			if (Copyright_LorriVik_g4076._g4077._g2653.Length > 0)
-				scopeKey = Copyright_LorriVik_g4076._g4077._g2653 + ".Globals";
+			if (TypeScope.Current.NamespaceName.Length > 0)
+				scopeKey = TypeScope.Current.NamespaceName + ".Globals";
 			else
 				scopeKey = "Globals";
 			ownerName = "Globals";
 		}
 		else
 		{
-			scopeKey = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
+			scopeKey = TypeScope.Current.QualifiedTypeName;
 			ownerName = typeName;
 		}
-		if (_g2950.Count > 0)
+		if (MethodsByScope.Count > 0)
 		{
-			int mePos = _g2860._g2914(code, "Me.New", 0, true);
-			List<_g4094> methods;
-			if (mePos > -1 && _g2950.TryGetValue(scopeKey, out methods))
+			int mePos = TextHelper.IndexOfToken(code, "Me.New", 0, true);
+			List<FunctionData> methods;
+			if (mePos > -1 && MethodsByScope.TryGetValue(scopeKey, out methods))
 			{
-				foreach (_g4094 method in methods)
+				foreach (FunctionData method in methods)
 				{
-					if (method._g345 && method.Copyright_LorriVik_g4106(ref code, mePos, ownerName, option3, positions, option5))
+					if (method.IsConstructor && method.ProcessConstructorCall(ref code, mePos, ownerName, option3, positions, option5))
 						break;
 				}
 			}
 		}
-		if (!option5 && Copyright_LorriVik_g2951.Count > 0 && baseTypes != null)
+		if (!option5 && MethodsByName.Count > 0 && baseTypes != null)
 		{
-			int basePos = _g2860._g2914(code, "MyBase.New", 0, true);
+			int basePos = TextHelper.IndexOfToken(code, "MyBase.New", 0, true);
 			if (basePos > -1)
 			{
-				foreach (Copyright_LorriVik_g361 baseType in baseTypes)
+				foreach (string baseType in baseTypes)
 				{
-					List<_g4094> baseMethods;
-					if (Copyright_LorriVik_g2951.TryGetValue(baseType._g362, out baseMethods))
+					List<FunctionData> baseMethods;
+					if (MethodsByName.TryGetValue(Identifiers.GetLastSegment(baseType, -1), out baseMethods))
 					{
-						foreach (_g4094 baseMethod in baseMethods)
+						foreach (FunctionData baseMethod in baseMethods)
 						{
-							if (baseMethod._g345 && baseMethod._g4107(ref code, basePos, ownerName, baseType._g364, option3, positions, option5))
+							if (baseMethod.IsConstructor && baseMethod.ProcessBaseConstructorCall(ref code, basePos, ownerName, ResolveTypeKey(baseType), option3, positions, option5))
 								break;
 						}
 					}
@@ -203,29 +226,29 @@ internal sealed class MemberRegistry : _g917
 		if (!option5)
 		{
 			int pos = -1;
-			while ((pos = _g2860._g2914(code, Copyright_LorriVik_g3666._g1102, pos + 1, true)) > -1)
+			while ((pos = TextHelper.IndexOfToken(code, "New", pos + 1, true)) > -1)
 			{
-				if (App._g77) return;
-				int start = pos + Copyright_LorriVik_g3666._g1102.Length;
-				string identifier = _g2308._g2318(code, start);
+				if (App.CancelRequested) return;
+				int start = pos + "New".Length;
+				string identifier = CodeText.ReadQualifiedIdentifier(code, start);
 				if (identifier.Length > 0)
 				{
 					string convertedName = null;
-					foreach (string key in _g2950.Keys)
+					foreach (string key in MethodsByScope.Keys)
 					{
 						bool? inScope = null;
 						bool found = false;
-						foreach (_g4094 candidate in _g2950[key])
+						foreach (FunctionData candidate in MethodsByScope[key])
 						{
-							if (candidate._g345 && (!candidate._g2749 || key == Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656))
+							if (candidate.IsConstructor && (!candidate.IsPrivate || key == TypeScope.Current.QualifiedTypeName))
 							{
 								if (convertedName == null)
-									convertedName = _g3038.Copyright_LorriVik_g3086(identifier);
-								if (convertedName == candidate.Copyright_LorriVik_g406)
+									convertedName = Identifiers.GetLastSegment(identifier, -1);
+								if (convertedName == candidate.Name)
 								{
 									if (inScope == null)
-										inScope = _g3349._g3465(identifier, key);
-									if (inScope.Value && candidate._g4108(ref code, convertedName, start, ownerName, option3, positions, option5, option6))
+										inScope = IsTypeVisible(identifier, key);
+									if (inScope.Value && candidate.ProcessNamedCall(ref code, convertedName, start, ownerName, option3, positions, option5, option6))
 									{
 										found = true;
 										break;
@@ -241,9 +264,9 @@ internal sealed class MemberRegistry : _g917
 		}
 	}
 
-	public void RenameQualifiedMethodReferences(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
+	public void QualifyGlobalFields(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
 	{
-		if (Copyright_LorriVik_g2951.Count == 0)
+		if (MethodsByName.Count == 0)
 			return;
 		string ownerName;
 		if (typeName.Length == 0)
@@ -251,17 +274,17 @@ internal sealed class MemberRegistry : _g917
 		else
 			ownerName = typeName;
 		int dotPos = -1;
-		while ((dotPos = _g2860._g2913(code, '.', dotPos + 1)) > -1)
+		while ((dotPos = TextHelper.IndexOfToken(code, ".", dotPos + 1, false)) > -1)
 		{
-			if (App._g77) return;
+			if (App.CancelRequested) return;
 			int start = dotPos + 1;
-			string identifier = _g2308._g2317(code, start);
-			List<_g4094> methods;
-			if (identifier.Length != 0 && Copyright_LorriVik_g2951.TryGetValue(identifier, out methods))
+			string identifier = Identifiers.ReadIdentifier(code, start);
+			List<FunctionData> methods;
+			if (identifier.Length != 0 && MethodsByName.TryGetValue(identifier, out methods))
 			{
-				foreach (_g4094 method in methods)
+				foreach (FunctionData method in methods)
 				{
-					if (method._g2752 != Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656 && method._g4102(ref code, ref start, ownerName, option2, positions, option4, option5))
+					if (method.ScopeKey != TypeScope.Current.QualifiedTypeName && method.ProcessFunctionCall(ref code, ref start, ownerName, option2, positions, option4, option5))
 					{
 						dotPos = start;
 						break;
@@ -271,25 +294,25 @@ internal sealed class MemberRegistry : _g917
 		}
 	}
 
-	public _g4117 AddLocalVariable(string name, bool isParameter, string typeText, int level, bool option4, bool option5, Copyright_LorriVik_g611 kind, string option7, bool option8, string option9, bool option10, string enclosingMethodName, bool checkEnclosingMethod, bool option13)
+	public _g4117 AddLocalVariable(string name, bool isParameter, string typeText, int level, bool option4, bool option5, TypeCategory kind, string option7, bool option8, string option9, bool option10, string enclosingMethodName, bool checkEnclosingMethod, bool option13)
 	{
-		_g4180 conflict = _g4180.None;
-		if (conflict == _g4180.None)
+		RenameReason conflict = RenameReason.None;
+		if (conflict == RenameReason.None)
 			DetectConflict(true, name, false, enclosingMethodName, checkEnclosingMethod, level, out conflict);
-		string convertedName = Options._g237._g273(name, "", conflict != _g4180.None);
-		if (conflict != _g4180.None)
-			AddRenameNote(name, isParameter, conflict);
-		Copyright_LorriVik_g2266 info = new Copyright_LorriVik_g2266(typeText, option9);
+		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
+		if (conflict != RenameReason.None)
+			RecordRename(name, isParameter, conflict);
+		TemplateContext info = new TemplateContext(typeText, option9);
 		_g4117 local = new _g4117(name, false, "", "", false, false, typeText, false, option4, option5, kind, conflict, level, option7, option8, option9, option10, info, option13, convertedName);
-		if (_g2983(name))
-			_g1022._g1052(name, _g2948);
-		_g2948.Add(local);
+		if (HasLocalDefinition(name))
+			RemoveLocal(name);
+		Locals.Add(local);
 		return local;
 	}
 
-	public _g4117 AddField(string name, bool option1, bool option2, string typeName, string typeText, bool isShared, bool option6, bool option7, Copyright_LorriVik_g611 kind, string option9, int option10, bool option11, string option12, bool option13, bool option14, bool keepTypeNameAsKey, Copyright_LorriVik_g2266 signature = null)
+	public _g4117 AddField(string name, bool option1, bool option2, string typeName, string typeText, bool isShared, bool option6, bool option7, TypeCategory kind, string option9, int option10, bool option11, string option12, bool option13, bool option14, bool keepTypeNameAsKey, TemplateContext signature = null)
 	{
-		_g4180 conflict = _g4180.None;
+		RenameReason conflict = RenameReason.None;
 		string ownerName, scopeKey;
 		if (keepTypeNameAsKey)
 		{
@@ -299,8 +322,8 @@ internal sealed class MemberRegistry : _g917
 		else if (typeName.Length == 0)
 		{
 			ownerName = "Globals";
-			if (Copyright_LorriVik_g4076._g4077._g2653.Length > 0)
-				scopeKey = Copyright_LorriVik_g4076._g4077._g2653 + "." + ownerName;
+			if (TypeScope.Current.NamespaceName.Length > 0)
+				scopeKey = TypeScope.Current.NamespaceName + "." + ownerName;
 			else
 				scopeKey = ownerName;
 			isShared = true;
@@ -308,74 +331,59 @@ internal sealed class MemberRegistry : _g917
 		else
 		{
 			ownerName = typeName;
-			scopeKey = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-			if (_g2964(typeName + "." + name))
-				conflict = _g4180.MemberNamedSameAsNestedType;
+			scopeKey = TypeScope.Current.QualifiedTypeName;
+			if (IsKnownType(typeName + "." + name))
+				conflict = RenameReason.MemberNamedSameAsNestedType;
 		}
-		if (conflict == _g4180.None)
+		if (conflict == RenameReason.None)
 			DetectConflict(true, name, true, "", false, 0, out conflict);
-		string convertedName = Options._g237._g274(name, "", conflict != _g4180.None);
-		Copyright_LorriVik_g2266 info;
+		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
+		TemplateContext info;
 		if (signature == null)
-			info = new Copyright_LorriVik_g2266(typeText, option12);
+			info = new TemplateContext(typeText, option12);
 		else
 			info = signature;
 		_g4117 field = new _g4117(name, true, ownerName, scopeKey, option1, option2, typeText, isShared, option6, option7, kind, conflict, 0, option9, option11, option12, option13, info, option14, convertedName);
 		if (!keepTypeNameAsKey)
 		{
-			if (!_g2775.ContainsKey(scopeKey))
-				_g2775.Add(scopeKey, new List<_g4117>());
-			_g2775[scopeKey].Add(field);
+			if (!VariablesByScope.ContainsKey(scopeKey))
+				VariablesByScope.Add(scopeKey, new List<_g4117>());
+			VariablesByScope[scopeKey].Add(field);
 		}
 		if (!option1 && !option2)
 		{
 			List<_g4117> fields;
-			if (_g2949.TryGetValue(name, out fields))
+			if (VariablesByName.TryGetValue(name, out fields))
 				fields.Add(field);
 			else
-				_g2949.Add(name, new List<_g4117>() { field });
+				VariablesByName.Add(name, new List<_g4117>() { field });
 		}
-		if (name != Copyright_LorriVik_g3666._g3729)
+		if (name != "Me")
 		{
-			_g4115 typeRegistry = Copyright_LorriVik_g2961;
+			TypeInfo typeRegistry = CurrentTypeInfo;
 			if (typeRegistry != null)
-				typeRegistry._g2797(name, typeText, option10);
+				typeRegistry.AddMemberVariable(name, typeText, option10);
 		}
 		return field;
-	}
-
-	public void AddEnumMember(string name, string enumName, string fullEnumName)
-	{
-		if (name.Length == 0)
-			return;
-		_g4115 enumType = _g2963(fullEnumName, 0);
-		if (enumType != null)
-			enumType._g2770(name, false, _g214.UserCode, false);
-		_g4117 member = new _g4117(name, true, enumName, fullEnumName, false, false, fullEnumName, true, false, false, Copyright_LorriVik_g611.EnumType, _g4180.None, 0, "", false, "", true, new Copyright_LorriVik_g2266(), false, "");
-		if (!_g2775.ContainsKey(fullEnumName))
-			_g2775.Add(fullEnumName, new List<_g4117>());
-		_g2775[fullEnumName].Add(member);
-		List<_g4117> members;
-		if (_g2949.TryGetValue(name, out members))
-			members.Add(member);
-		else
-			_g2949.Add(name, new List<_g4117>() { member });
 	}
 
 	public void Reset()
 	{
 		_recordedNames.Clear();
-		_g925();
+		ResetTables();
 	}
 
-	public void RemoveLocalsAtLevel(int level)
+	/// <summary>
+	/// Drops the locals of the blocks that are closed when depth blocks are open (depth counts as info.Blocks does).
+	/// </summary>
+	public void SetBlockDepth(int depth)
 	{
-		_g1022.Copyright_LorriVik_g1046(level, _g2948);
+		RemoveLocalsFromLevel(LocalVariables.GetLocalLevel(depth));
 	}
 
 	public void ClearLocals()
 	{
-		_g2948.Clear();
+		Locals.Clear();
 	}
 
 	public void RecordName(string name)
@@ -383,15 +391,15 @@ internal sealed class MemberRegistry : _g917
 		_recordedNames.Add(name);
 	}
 
-	public void RenameFieldReferences(ref string code, string typeName, bool useTypeName, bool option3, bool option4, bool option5)
+	public void QualifyMethods(ref string code, string typeName, bool useTypeName, bool option3, bool option4, bool option5)
 	{
-		if (_g2775.Count == 0)
+		if (VariablesByScope.Count == 0)
 			return;
 		string scopeKey, ownerName;
 		if (typeName.Length == 0)
 		{
-			if (Copyright_LorriVik_g4076._g4077._g2653.Length > 0)
-				scopeKey = Copyright_LorriVik_g4076._g4077._g2653 + ".Globals";
+			if (TypeScope.Current.NamespaceName.Length > 0)
+				scopeKey = TypeScope.Current.NamespaceName + ".Globals";
 			else
 				scopeKey = "Globals";
 			ownerName = "Globals";
@@ -401,46 +409,58 @@ internal sealed class MemberRegistry : _g917
 			if (useTypeName)
 				scopeKey = typeName;
 			else
-				scopeKey = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
+				scopeKey = TypeScope.Current.QualifiedTypeName;
 			ownerName = typeName;
 		}
 		List<_g4117> fields;
-		if (_g2775.TryGetValue(scopeKey, out fields))
+		if (VariablesByScope.TryGetValue(scopeKey, out fields))
 		{
 			foreach (_g4117 field in fields)
-				field._g4120(ref code, ownerName, option3, option4, option5);
+				field.ProcessClassLevelReferences(ref code, ownerName, option3, option4, option5);
 		}
 	}
 
-	public void RenameOuterFieldReferences(ref string code, string typeName, bool option2, bool option3, bool option4)
+	public void QualifyStaticMethods(ref string code, string typeName, bool option2, bool option3, bool option4)
 	{
-		if (_g2775.Count == 0)
+		if (VariablesByScope.Count == 0)
 			return;
 		if (typeName.Length == 0)
 			return;
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (currentType.IndexOf('.') > -1 && Copyright_LorriVik_g4076._g4077._g2648.IndexOf('.') > -1)
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (currentType.IndexOf('.') > -1 && TypeScope.Current.TypePath.IndexOf('.') > -1)
 		{
 			int dot = currentType.LastIndexOf('.');
 			string outerType = currentType.Substring(0, dot);
 			List<_g4117> fields;
-			if (_g2775.TryGetValue(outerType, out fields))
+			if (VariablesByScope.TryGetValue(outerType, out fields))
 			{
 				foreach (_g4117 field in fields)
-					field.Copyright_LorriVik_g4121(ref code, outerType, typeName, option2, option3, option4);
+					field.ProcessOuterReferences(ref code, outerType, typeName, option2, option3, option4);
+			}
+		}
+		else if (UsesGlobalsModule)
+		{
+			foreach (string globalsKey in GlobalsKeys)
+			{
+				List<_g4117> globalFields;
+				if (VariablesByScope.TryGetValue(globalsKey, out globalFields))
+				{
+					foreach (_g4117 field in globalFields)
+						field.ProcessOuterReferences(ref code, globalsKey, typeName, option2, option3, option4);
+				}
 			}
 		}
 	}
 
-	public void RenameLocalReferences(ref string code, bool option1, bool option2)
+	public void QualifyDelegateCalls(ref string code, bool option1, bool option2)
 	{
-		foreach (_g4117 local in _g2948)
-			local._g4122(ref code, option1, option2);
+		foreach (_g4117 local in Locals)
+			local.ProcessLocalReferences(ref code, option1, option2);
 	}
 
-	public void RenameQualifiedFieldReferences(ref string code, string typeName, bool option2, bool option3, bool option4)
+	public void QualifyGlobalMethods(ref string code, string typeName, bool option2, bool option3, bool option4)
 	{
-		if (_g2949.Count == 0)
+		if (VariablesByName.Count == 0)
 			return;
 		string ownerName;
 		if (typeName.Length == 0)
@@ -448,17 +468,17 @@ internal sealed class MemberRegistry : _g917
 		else
 			ownerName = typeName;
 		int dotPos = -1;
-		while ((dotPos = _g2860._g2913(code, '.', dotPos + 1)) > -1)
+		while ((dotPos = TextHelper.IndexOfToken(code, ".", dotPos + 1, false)) > -1)
 		{
-			if (App._g77) return;
+			if (App.CancelRequested) return;
 			int start = dotPos + 1;
-			string identifier = _g2308._g2317(code, start);
+			string identifier = Identifiers.ReadIdentifier(code, start);
 			List<_g4117> fields;
-			if (identifier.Length != 0 && _g2949.TryGetValue(identifier, out fields))
+			if (identifier.Length != 0 && VariablesByName.TryGetValue(identifier, out fields))
 			{
 				foreach (_g4117 field in fields)
 				{
-					if (field._g2752 != Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656 && field._g4118(ref code, ref start, ownerName, option2, option3, option4))
+					if (field.ScopeKey != TypeScope.Current.QualifiedTypeName && field.ProcessQualifiedReference(ref code, ref start, ownerName, option2, option3, option4))
 					{
 						dotPos = start;
 						break;
@@ -470,13 +490,13 @@ internal sealed class MemberRegistry : _g917
 
 	public bool HasMethod(string name)
 	{
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (_g2950.ContainsKey(currentType))
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (MethodsByScope.ContainsKey(currentType))
 		{
-			List<_g4094> methods = _g2950[currentType];
+			List<FunctionData> methods = MethodsByScope[currentType];
 			for (int i = 0; i < methods.Count; i++)
 			{
-				if (!methods[i]._g345 && _g2860._g2888(methods[i].Copyright_LorriVik_g406, name))
+				if (!methods[i].IsConstructor && TextHelper.EqualsIgnoreCase(methods[i].Name, name))
 					return true;
 			}
 		}
@@ -485,13 +505,13 @@ internal sealed class MemberRegistry : _g917
 
 	private bool HasField(string name, out _g4117 field)
 	{
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (_g2775.ContainsKey(currentType))
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (VariablesByScope.ContainsKey(currentType))
 		{
-			List<_g4117> fields = _g2775[currentType];
+			List<_g4117> fields = VariablesByScope[currentType];
 			for (int i = 0; i < fields.Count; i++)
 			{
-				if (_g2860._g2888(fields[i].Copyright_LorriVik_g406, name))
+				if (TextHelper.EqualsIgnoreCase(fields[i].Name, name))
 				{
 					field = fields[i];
 					return true;
@@ -504,13 +524,13 @@ internal sealed class MemberRegistry : _g917
 
 	public bool HasField(string name)
 	{
-		string currentType = Copyright_LorriVik_g4076._g4077.Copyright_LorriVik_g2656;
-		if (_g2775.ContainsKey(currentType))
+		string currentType = TypeScope.Current.QualifiedTypeName;
+		if (VariablesByScope.ContainsKey(currentType))
 		{
-			List<_g4117> fields = _g2775[currentType];
+			List<_g4117> fields = VariablesByScope[currentType];
 			for (int i = 0; i < fields.Count; i++)
 			{
-				if (_g2860._g2888(fields[i].Copyright_LorriVik_g406, name))
+				if (TextHelper.EqualsIgnoreCase(fields[i].Name, name))
 					return true;
 			}
 		}
@@ -519,11 +539,11 @@ internal sealed class MemberRegistry : _g917
 
 	public bool HasLocal(string name)
 	{
-		if (!_g2308._g2313(name))
+		if (!Identifiers.IsIdentifier(name))
 			return false;
-		for (int index = 0; index < _g2948.Count; index++)
+		for (int index = 0; index < Locals.Count; index++)
 		{
-			if (_g2860._g2888(_g2948[index].Copyright_LorriVik_g406, name))
+			if (TextHelper.EqualsIgnoreCase(Locals[index].Name, name))
 				return true;
 		}
 		return false;
@@ -531,34 +551,29 @@ internal sealed class MemberRegistry : _g917
 
 	public bool HasTopLevelLocal(string name)
 	{
-		if (!_g2308._g2313(name))
+		if (!Identifiers.IsIdentifier(name))
 			return false;
-		for (int index = 0; index < _g2948.Count; index++)
+		for (int index = 0; index < Locals.Count; index++)
 		{
-			if (_g2948[index]._g2802 == 0 && _g2860._g2888(_g2948[index].Copyright_LorriVik_g406, name))
+			if (Locals[index].Level == 0 && TextHelper.EqualsIgnoreCase(Locals[index].Name, name))
 				return true;
 		}
 		return false;
 	}
 
-	public void SplitName(string fullName, out string first, out string second, out string third)
+	public bool HasInheritedMethod(List<string> baseTypes, string name)
 	{
-		Copyright_LorriVik_g3016(fullName, out first, out second, out third);
-	}
-
-	public bool HasInheritedMethod(List<Copyright_LorriVik_g361> baseTypes, string name)
-	{
-		foreach (Copyright_LorriVik_g361 baseType in baseTypes)
+		foreach (string baseType in baseTypes)
 		{
-			if (!baseType._g367)
+			if (!IsInterface(baseType))
 			{
-				List<_g4094> methods = null;
-				if (_g2950.ContainsKey(baseType._g364))
+				List<FunctionData> methods = null;
+				if (MethodsByScope.ContainsKey(baseType))
 				{
-					methods = _g2950[baseType._g364];
+					methods = MethodsByScope[baseType];
 					for (int index = 0; index < methods.Count; index++)
 					{
-						if (!methods[index]._g2749 && !methods[index]._g347 && methods[index].Copyright_LorriVik_g406 == name)
+						if (!methods[index].IsPrivate && !methods[index].IsShared && methods[index].Name == name)
 							return true;
 					}
 				}
@@ -567,76 +582,80 @@ internal sealed class MemberRegistry : _g917
 		return false;
 	}
 
-	public void AddRenameNote(string name, bool isParameter, _g4180 conflict)
+	public void RecordRename(string name, bool isParameter, RenameReason conflict)
 	{
 		switch (conflict)
 		{
-			case _g4180.None:
+			case RenameReason.None:
 				break;
 
-			case _g4180.SameNameAsType:
+			case RenameReason.SameNameAsType:
 				if (isParameter)
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The parameter " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
+					ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
 				else
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The variable " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
+					ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
 				break;
 
-			case _g4180.FieldSameNameAsOtherClassMember:
-				_g2437._g2460(Copyright_LorriVik_g2436.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields to have the same case-insensitive name as other class members:");
+			case RenameReason.FieldSameNameAsOtherClassMember:
+				ConversionNotes.Add(CommentNoteType.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields to have the same case-insensitive name as other class members:");
 				break;
 
-			case _g4180.SameNameAsEnclosingMethod:
+			case RenameReason.SameNameAsEnclosingMethod:
 				if (isParameter)
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic will not allow parameters with the same case-insensitive name as their enclosing function or property:");
+					ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic will not allow parameters with the same case-insensitive name as their enclosing function or property:");
 				else
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The local variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same case-insensitive name as their enclosing function or property:");
+					ConversionNotes.Add(CommentNoteType.Note, "The local variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same case-insensitive name as their enclosing function or property:");
 				break;
 
-			case _g4180.SameNameOtherLocal:
-				_g2437._g2460(Copyright_LorriVik_g2436.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same case-insensitive name as parameters or other local variables:");
+			case RenameReason.SameNameOtherLocal:
+				ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same case-insensitive name as parameters or other local variables:");
 				break;
 
-			case _g4180.SameNameLocalAsMethodGenericTypeParameter:
+			case RenameReason.LocalSameNameAsClassMember:
+				ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not handle local variables with the same case-insensitive name as class members well:");
+				break;
+
+			case RenameReason.SameNameLocalAsMethodGenericTypeParameter:
 				if (isParameter)
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic does not allow parameters with the same case-insensitive name as method-level generic type parameters:");
+					ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic does not allow parameters with the same case-insensitive name as method-level generic type parameters:");
 				else
-					_g2437._g2460(Copyright_LorriVik_g2436.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not allow local variables with the same case-insensitive name as method-level generic type parameters:");
+					ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not allow local variables with the same case-insensitive name as method-level generic type parameters:");
 				break;
 
-			case _g4180.SameNameFieldAsClassGenericTypeParameter:
-				_g2437._g2460(Copyright_LorriVik_g2436.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields with the same case-insensitive name as class-level generic type parameters:");
+			case RenameReason.SameNameFieldAsClassGenericTypeParameter:
+				ConversionNotes.Add(CommentNoteType.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields with the same case-insensitive name as class-level generic type parameters:");
 				break;
 
-			case _g4180.MemberNamedSameAsNestedType:
-				_g2437._g2460(_g369.MemberNamedSameAsNestedType);
+			case RenameReason.MemberNamedSameAsNestedType:
+				ConversionNotes.Add(NoteKind.MemberNamedSameAsNestedType);
 				break;
 
-			case _g4180.SameSignatureMethods:
-				_g2437._g2460(Copyright_LorriVik_g2436.Note, "The method " + name.Replace("@", "") + " was renamed since Visual Basic does not allow methods with the same case-insensitive signature:");
+			case RenameReason.SameSignatureMethods:
+				ConversionNotes.Add(CommentNoteType.Note, "The method " + name.Replace("@", "") + " was renamed since Visual Basic does not allow methods with the same case-insensitive signature:");
 				break;
 		}
 	}
 
-	private void DetectConflict(bool check, string name, bool isField, string enclosingMethodName, bool checkEnclosingMethod, int level, out _g4180 conflict)
+	private void DetectConflict(bool check, string name, bool isField, string enclosingMethodName, bool checkEnclosingMethod, int level, out RenameReason conflict)
 	{
-		conflict = _g4180.None;
+		conflict = RenameReason.None;
 		if (check)
 		{
 			if (isField)
 			{
 				if (HasField(name) || HasMethod(name))
 				{
-					conflict = _g4180.FieldSameNameAsOtherClassMember;
+					conflict = RenameReason.FieldSameNameAsOtherClassMember;
 					return;
 				}
-				List<string> typeParameters = Copyright_LorriVik_g4076._g4077._g2637;
+				List<string> typeParameters = TypeScope.Current.TemplateParameters;
 				if (typeParameters != null)
 				{
 					foreach (string typeParameter in typeParameters)
 					{
-						if (_g2860._g2888(name, typeParameter))
+						if (TextHelper.EqualsIgnoreCase(name, typeParameter))
 						{
-							conflict = _g4180.SameNameFieldAsClassGenericTypeParameter;
+							conflict = RenameReason.SameNameFieldAsClassGenericTypeParameter;
 							return;
 						}
 					}
@@ -645,23 +664,28 @@ internal sealed class MemberRegistry : _g917
 			if (!isField)
 			{
 				bool isTopLevel = level == 0;
-				if (checkEnclosingMethod && _g2860._g2889(name, enclosingMethodName))
+				if (checkEnclosingMethod && TextHelper.EqualsIgnoreCase(name, enclosingMethodName))
 				{
-					conflict = _g4180.SameNameAsEnclosingMethod;
+					conflict = RenameReason.SameNameAsEnclosingMethod;
 					return;
 				}
 				else if (!isTopLevel && HasLocal(name))
 				{
-					conflict = _g4180.SameNameOtherLocal;
+					conflict = RenameReason.SameNameOtherLocal;
 					return;
 				}
-				if (Copyright_LorriVik_g4076._g4077._g2627 != null)
+				else if (HidesMemberByCase(name))
 				{
-					foreach (string methodTypeParameter in Copyright_LorriVik_g4076._g4077._g2627)
+					conflict = RenameReason.LocalSameNameAsClassMember;
+					return;
+				}
+				if (TypeScope.Current.MethodTemplateParameters != null)
+				{
+					foreach (string methodTypeParameter in TypeScope.Current.MethodTemplateParameters)
 					{
-						if (_g2860._g2888(name, methodTypeParameter))
+						if (TextHelper.EqualsIgnoreCase(name, methodTypeParameter))
 						{
-							conflict = _g4180.SameNameLocalAsMethodGenericTypeParameter;
+							conflict = RenameReason.SameNameLocalAsMethodGenericTypeParameter;
 							return;
 						}
 					}
@@ -671,4 +695,210 @@ internal sealed class MemberRegistry : _g917
 	}
 
 	public static readonly MemberRegistry Instance = new MemberRegistry();
+
+	public static MemberRegistry Current
+	{
+		get { return Instance; }
+	}
+
+	private bool IsInterface(string typeKey)
+	{
+		TypeInfo type = FindTypeByKey(typeKey);
+		return type != null && type.IsAbstractOnly;
+	}
+
+	/// <summary>
+	/// Whether a member of the current type or of its base types has the name in VB's case-insensitive sense but not in C++'s.
+	/// </summary>
+	private bool HidesMemberByCase(string name)
+	{
+		string currentKey = TypeScope.Current.QualifiedTypeName;
+		if (currentKey.Length == 0)
+		{
+			return false;
+		}
+		List<string> keys = GetAllBaseTypeKeys(currentKey);
+		keys.Insert(0, currentKey);
+		foreach (string key in keys)
+		{
+			foreach (FunctionData method in GetMethods(key))
+			{
+				if (!method.IsConstructor && method.Name != name && TextHelper.EqualsIgnoreCase(method.Name, name))
+				{
+					return true;
+				}
+			}
+			List<_g4117> fields;
+			if (VariablesByScope.TryGetValue(key, out fields))
+			{
+				foreach (_g4117 field in fields)
+				{
+					if (field.Name != name && TextHelper.EqualsIgnoreCase(field.Name, name))
+					{
+						return true;
+					}
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The keys of the known base types of the current type, all the way up: their members are converted like its own.
+	/// </summary>
+	public HashSet<string> BaseClassNames
+	{
+		get { return new HashSet<string>(GetAllBaseTypeKeys(TypeScope.Current.QualifiedTypeName)); }
+	}
+
+	/// <summary>
+	/// The new name of the method whose header is being converted (the C++ line in App.CurrentLine), when the symbol passes renamed it.
+	/// </summary>
+	public bool TryGetRename(out string newName, out RenameReason reason)
+	{
+		FunctionData method = FindDeclaredMethod(App.CurrentLine);
+		if (method == null || method.NewName.Length == 0)
+		{
+			newName = "";
+			reason = RenameReason.None;
+			return false;
+		}
+		newName = method.NewName;
+		reason = method.RenameReason;
+		return true;
+	}
+
+	/// <summary>
+	/// The method a C++ header declares (in the current type, or in the type its "Type::" qualifier names), best by its parameter count.
+	/// </summary>
+	private FunctionData FindDeclaredMethod(string header)
+	{
+		string name = DeclarationText.GetFunctionName(header);
+		int open = DeclarationText.FindParameterListStart(header);
+		if (name.Length == 0 || open < 0)
+		{
+			return null;
+		}
+		string parameters = Brackets.GetParenthesizedText(header, open).Trim();
+		int parameterCount = parameters.Length == 0 || parameters == "void" ? 0 : TextHelper.SplitTopLevel(parameters, ',', false).Length;
+		string key = TypeScope.Current.QualifiedTypeName;
+		int nameIndex = header.LastIndexOf(name, open, System.StringComparison.Ordinal);
+		string beforeName = nameIndex > 0 ? header.Substring(0, nameIndex).TrimEnd() : "";
+		if (beforeName.EndsWith("::", System.StringComparison.Ordinal))
+		{
+			string qualifier = beforeName.Substring(beforeName.LastIndexOf(' ') + 1).TrimStart('*', '&');
+			key = ResolveTypeKey(qualifier.Substring(0, qualifier.Length - 2));
+		}
+		FunctionData found = null;
+		foreach (FunctionData method in GetMethods(key.Length > 0 ? key : GlobalsKey))
+		{
+			if (method.Name == name && !method.IsConstructor)
+			{
+				if (method.ParameterCount == parameterCount)
+				{
+					return method;
+				}
+				if (found == null)
+				{
+					found = method;
+				}
+			}
+		}
+		return found;
+	}
+
+	/// <summary>
+	/// Whether the method being declared (of the type with key sourceLocation) hides an inherited method of that name:
+	/// overridesBase when an inherited one with its parameter count is virtual, isOverload when none has its parameter count.
+	/// </summary>
+	public bool HidesInheritedMember(string methodName, string sourceLocation, HashSet<string> knownMethods, out bool overridesBase, out bool isOverload)
+	{
+		overridesBase = false;
+		isOverload = false;
+		List<string> baseKeys = GetAllBaseTypeKeys(sourceLocation);
+		if (!knownMethods.Contains(methodName) || !HasInheritedMethod(baseKeys, methodName))
+		{
+			return false;
+		}
+		FunctionData declared = FindDeclaredMethod(App.CurrentLine);
+		bool sameSignatureFound = false;
+		foreach (string baseKey in baseKeys)
+		{
+			foreach (FunctionData method in GetMethods(baseKey))
+			{
+				if (method.Name == methodName && !method.IsPrivate && !method.IsShared && !IsInterface(baseKey) && (declared == null || declared.ParameterCount == method.ParameterCount))
+				{
+					sameSignatureFound = true;
+					overridesBase |= method.IsVirtual;
+				}
+			}
+		}
+		isOverload = !sameSignatureFound;
+		return true;
+	}
+
+	/// <summary>
+	/// Makes a name the converter gives (a type it had to name) unique among those it gave: "AnonymousClass", then "AnonymousClass2", ...
+	/// </summary>
+	public void MakeUniqueName(ref string name)
+	{
+		string baseName = name;
+		int counter = 1;
+		while (_recordedNames.Contains(name) || IsKnownType(name))
+		{
+			counter++;
+			name = baseName + counter.ToString();
+		}
+		RecordName(name);
+	}
+
+	/// <summary>
+	/// Qualifies the unqualified instance members of the current type in the body of an operator that became a Shared
+	/// VB operator: they are members of the object the operator was called on (impliedObjectName). Renamed members take their new name.
+	/// </summary>
+	public void QualifyImpliedObject(ref string line, string impliedObjectName, string typeName, bool isLocalDeclaration)
+	{
+		string currentKey = TypeScope.Current.QualifiedTypeName;
+		if (typeName.Length == 0 || currentKey.Length == 0)
+		{
+			return;
+		}
+		List<string> keys = GetAllBaseTypeKeys(currentKey);
+		keys.Insert(0, currentKey);
+		foreach (string key in keys)
+		{
+			List<MemberDefinition> members = new List<MemberDefinition>(GetMethods(key));
+			List<_g4117> fields;
+			if (VariablesByScope.TryGetValue(key, out fields))
+			{
+				members.AddRange(fields);
+			}
+			foreach (MemberDefinition member in members)
+			{
+				FunctionData method = member as FunctionData;
+				if (member.IsShared || method != null && method.IsConstructor)
+				{
+					continue;
+				}
+				string newName = method != null ? method.NewName : ((_g4117)member).NewName;
+				int position = -1;
+				while ((position = TextHelper.IndexOfToken(line, member.Name, position + 1, true)) > -1)
+				{
+					int start;
+					string qualifier = CodeText.ReadQualifier(line, position, out start);
+					if (qualifier.Length == 0 && ReferenceParser.IsReferenceInScope(line, member.Name, position, VariableScope.ClassLevel, false, key, member.OwnerTypeName, member.ClassName, "", typeName, isLocalDeclaration, CodeOrigin.UserCode, false) && !(isLocalDeclaration && DeclarationText.DeclaredNameIndex(line) == position))
+					{
+						qualifier = impliedObjectName + ".";
+					}
+					else if (qualifier != impliedObjectName + ".")
+					{
+						continue;
+					}
+					string qualified = qualifier + (newName.Length > 0 ? newName : member.Name);
+					line = StringHelper.Splice(line, start, position + member.Name.Length - start, qualified);
+					position = start + qualified.Length - 1;
+				}
+			}
+		}
+	}
 }

@@ -1,27 +1,30 @@
-sealed class _g4033 : ElvaLin_g2601
+/// <summary>
+/// A parameter of a method found by the symbol passes, with the converter of the arguments passed to it.
+/// </summary>
+sealed class _g4033 : ParameterDefinition
 {
-    public _g4173 _g4034
+    public ArgumentConverter ArgumentConverter
     {
         get;
         private set;
     }
 
-    public _g4033(string name, string fullName, string containerName, bool option1, bool option2, bool option3, bool option4, string modifiers, ElvaLin_g2266 kind, string source)
-        : base(option1, option2, option3, option4, modifiers, source, name, containerName, fullName, kind)
+    public _g4033(string typeName, string arraySuffix, string templateArguments, bool isByReference, bool isNoCopy, bool isPointer, bool isInitializerList, string elementType, TemplateContext context, string name)
+        : base(isByReference, isNoCopy, isPointer, isInitializerList, elementType, name, typeName, templateArguments, arraySuffix, context)
     {
-        _g2600();
+        OnTypeChanged();
     }
 
-    new public _g4033 _g212
+    new public _g4033 Clone
     {
         get
         {
-            return (_g4033)base._g212;
+            return (_g4033)base.Clone;
         }
     }
 
-    protected override void _g2600()
+    protected override void OnTypeChanged()
     {
-        _g4034 = new _g4173(_g150, _g152, ElvaLin_g151, ElvaLin_g2606);
+        ArgumentConverter = new ArgumentConverter(TypeName, TemplateArguments, ArraySuffix, IsPointer);
     }
 }
