@@ -20,8 +20,8 @@ internal static class ConversionState
 	}
 
 	/// <summary>
-	/// Clears the state of a single file before it is converted: the type scope, the local variables, the macros
-	/// and the indentation of the current line.
+	/// Clears the state of a single file before it is converted: the type scope, the local variables, the macros,
+	/// the notes waiting for a line and the indentation of the current line.
 	/// </summary>
 	public static void Initialize()
 	{
@@ -29,6 +29,7 @@ internal static class ConversionState
 		LocalVariables.ClearTypeScope();
 		LocalVariables.ClearAll();
 		Macros.Reset();
+		ConversionNotes.ResetLine();
 		TextHelper.CurrentIndentation = "";
 	}
 }

@@ -35,15 +35,22 @@ internal static class ConversionNotes
 	public static void Add(NoteKind kind, string detail)
 	{
 		MessageInfo message = Messages[kind];
-		string text = detail == null ? message.Text : message.Text.Replace("...", detail);
-		string note = Comments.VbMarker + " " + Options.VBOptions.NoteMarker + " " + SeverityName(message.Severity) + ": " + text;
-		if (!PendingNotes.Contains(note))
-		{
-			PendingNotes.Add(note);
-		}
+		Add(message.Severity, detail == null ? message.Text : message.Text.Replace("...", detail));
 		if (message.ShowOriginalLine && originalLine == null)
 		{
 			originalLine = App.CurrentLine.Trim();
+		}
+	}
+
+	/// <summary>
+	/// Queues a note of the given severity with its own text.
+	/// </summary>
+	public static void Add(CommentNoteType severity, string text)
+	{
+		string note = Comments.VbMarker + " " + Options.VBOptions.NoteMarker + " " + SeverityName(severity) + ": " + text;
+		if (!PendingNotes.Contains(note))
+		{
+			PendingNotes.Add(note);
 		}
 	}
 

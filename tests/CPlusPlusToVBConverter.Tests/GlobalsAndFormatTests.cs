@@ -13,6 +13,7 @@ public class GlobalsAndFormatTests
 	public void GlobalMembersGatherInAGlobalsClassPerNamespace()
 	{
 		bool globals = false;
+		ConversionState.Reset();
 		Preprocessor.Preprocess("int count;\nvoid f() { }", out _, true, true, "", "", ref globals, null, null, null);
 		StringBuilder result = new StringBuilder("Public Class A");
 		StringBuilder output = result;

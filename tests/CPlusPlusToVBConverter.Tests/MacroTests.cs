@@ -17,6 +17,7 @@ public class MacroTests
 	/// </summary>
 	private List<string> Run(string source, DefineTracker tracker = null)
 	{
+		ConversionState.Reset();
 		expander = new MacroExpander();
 		bool globals = false;
 		string text = Preprocessor.Preprocess(source, out _, true, true, "", "", ref globals, null, expander, tracker ?? new DefineTracker());

@@ -205,6 +205,7 @@ r = (*this)[3];
 throw;
 throw std::runtime_error(""bad"");");
 		Assert.Equal(string.Join("\n",
+			"Imports Microsoft.VisualBasic",
 			"c = \"a\"c & ControlChars.Lf & \"\\\"c & \"\"\"\"c",
 			"s = \"He said \"\"hi\"\"\" & ControlChars.Tab & \"\\more\"",
 			"e = &H7FFFFFFF + &O17 + 10UL + 2.0F + 1E-5",
