@@ -2171,7 +2171,7 @@ internal static class Converter
             foreach (BaseTypeInfo baseType in baseTypes)
             {
                 string baseTypeName = baseType.ConvertedQualifier + baseType.Name;
-                if (implementedCount > 0 || LineClassifier.IsInterfaceBase(baseType.OriginalQualifier, baseType.TemplateArguments))
+                if (implementedCount > 0 || LineClassifier.IsInterfaceBase(baseType.OriginalQualifier + baseType.Name, baseType.TemplateArguments))
                 {
                     if (implementedCount == 0)
                     {
