@@ -57,7 +57,7 @@ internal static class LineClassifier
 						return LineKind.ClassHeader;
 				}
 			}
-			if (afterName.Length == 0 || afterName.StartsWith(":"))
+			if ((afterName.Length == 0 || afterName.StartsWith(":")) && DeclarationParser.Parse(code) == null)
 			{
 				return LineKind.MethodHeaderDeclaration;
 			}
@@ -237,6 +237,11 @@ internal static class LineClassifier
 					i = wordEnd;
 					continue;
 				}
+				if (lastIdentifier.Length > 0 && !(lastIdentifier.Length > 1 && lastIdentifier.ToUpperInvariant() == lastIdentifier))
+				{
+					// "struct tm t" declares a variable; only a macro (DLL_EXPORT) may stand before the name
+					return false;
+				}
 				lastIdentifier = word;
 				i = wordEnd;
 				nameEnd = i;
@@ -276,8 +281,8 @@ internal static class LineClassifier
 		}
 		else if (rest.Length > 0 && !rest.StartsWith("{"))
 		{
-			// "struct S var" declares a variable of the type: the name is the type's
-			return Regex.IsMatch(code.Substring(match.Length), @"^\s*\w+\s*[\*&]*\s*\w+");
+			// "struct S *p" declares a variable of the type
+			return false;
 		}
 		return true;
 	}

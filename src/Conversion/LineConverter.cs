@@ -97,6 +97,11 @@ internal static partial class LineConverter
 	internal static string CurrentMethodOwner = "";
 
 	/// <summary>
+	/// The type arguments ("(Of T)") of the qualifier of the method implementation outside its type converted last.
+	/// </summary>
+	internal static string OwnerTypeArguments = "";
+
+	/// <summary>
 	/// The accessor methods and the type of the __declspec property header converted last.
 	/// </summary>
 	private static string propertyGetter = "";
@@ -436,6 +441,11 @@ internal static partial class LineConverter
 		string original = line;
 		foreach (KeyValuePair<string, NoteKind> modifier in UnavailableModifiers)
 		{
+			if (insideMethod && modifier.Key.ToUpperInvariant() == modifier.Key)
+			{
+				// the Windows macros (WINAPI, EXPORT...) only modify declarations
+				continue;
+			}
 			if (TextHelper.IndexOfToken(line, modifier.Key, 0, true) > -1)
 			{
 				if (modifier.Key == "volatile" && Regex.IsMatch(line, @"\)\s*(const\s+)?volatile\b"))
@@ -904,8 +914,32 @@ internal static partial class LineConverter
 			return;
 		}
 		string simpleTypeName = Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(typeName), -1);
-		CurrentMethodOwner = header.Qualifier.Length > 0 && !Preparation.IsNamespace(header.QualifierType) ? header.QualifierType : simpleTypeName;
+		bool isOutsideType = header.Qualifier.Length > 0 && !Preparation.IsNamespace(header.QualifierType);
+		CurrentMethodOwner = isOutsideType ? header.QualifierType : simpleTypeName;
+		OwnerTypeArguments = isOutsideType && header.Qualifier.EndsWith(")") ? header.Qualifier.Substring(header.Qualifier.LastIndexOf("(Of ", StringComparison.Ordinal)) : "";
 		string prefix = header.Prefix;
+		string declaredTrailing = header.Trailing;
+		if (isOutsideType && simpleTypeName.Length == 0)
+		{
+			// static, virtual and override stand on the declaration in the type only
+			int prototype = Preparation.FindPrototype(header.QualifierType, header);
+			MethodHeaderParser.Header declaration = prototype > -1 ? MethodHeaderParser.Parse(StripComment(lines[prototype]).Trim().TrimEnd(';')) : null;
+			if (declaration != null)
+			{
+				foreach (string word in new[] { CppKeywords.Virtual, CppKeywords.Static })
+				{
+					if (TextHelper.IndexOfToken(declaration.Prefix, word, 0, true) > -1 && TextHelper.IndexOfToken(prefix, word, 0, true) == -1)
+					{
+						prefix = word + " " + prefix;
+					}
+				}
+				Match specifiers = Regex.Match(declaration.Trailing, @"\b(override|final)\b.*$");
+				if (specifiers.Success && TopLevelColon(declaredTrailing) == -1)
+				{
+					declaredTrailing = (declaredTrailing + " " + specifiers.Value).Trim();
+				}
+			}
+		}
 		Match access = Regex.Match(prefix, @"\b(public|private|protected|internal)\b\s*");
 		if (access.Success)
 		{
@@ -927,7 +961,7 @@ internal static partial class LineConverter
 		}
 		prefix = Regex.Replace(prefix, @"extern\s*""[^""]*""", "");
 		prefix = Regex.Replace(prefix, @"__declspec\s*\([^()]*\)", "");
-		string trailing = ConvertTrailing(header.Trailing, ref prefix);
+		string trailing = ConvertTrailing(declaredTrailing, ref prefix);
 		prefix = Regex.Replace(prefix, @"\bvoid\s*\*+", "Object ").Trim();
 		TextHelper.CollapseSpaces(ref prefix);
 		string parameters = header.Parameters.Trim() == "void" ? "" : Regex.Replace(header.Parameters, @"\bvoid\s*\*+", "Object ");
@@ -973,6 +1007,12 @@ internal static partial class LineConverter
 		}
 		methodName = name;
 		line = indentation + JoinParts(prefix, name + "(" + parameters + ")", trailing);
+	}
+
+	private static string StripComment(string line)
+	{
+		Comments.SplitComment(ref line, out _);
+		return line;
 	}
 
 	private static string JoinParts(string prefix, string signature, string trailing)
@@ -1311,6 +1351,7 @@ internal static partial class LineConverter
 	/// </summary>
 	public static void ConvertTypeName(ref string line, string typeName, int templateParameterCount, string typeKeyword, bool hasAccessModifier, string defaultAccess, bool hasNoBaseTypes)
 	{
+		CurrentMethodOwner = "";
 		string indentation = TextHelper.GetIndentation(line);
 		string code = line.Trim();
 		string access = "";

@@ -297,7 +297,20 @@ internal static class MethodHeaderParser
 			{
 				i--;
 			}
-			if (i > 0 && code[i - 1] == '>')
+			if (i > 0 && code[i - 1] == ')')
+			{
+				int open = MatchingOpen(code, i - 1);
+				if (open == -1 || string.CompareOrdinal(code, open, "(Of ", 0, 4) != 0)
+				{
+					return start;
+				}
+				i = open;
+				while (i > 0 && char.IsWhiteSpace(code[i - 1]))
+				{
+					i--;
+				}
+			}
+			else if (i > 0 && code[i - 1] == '>')
 			{
 				int depth = 0;
 				int j = i - 1;

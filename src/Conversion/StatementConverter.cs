@@ -27,37 +27,42 @@ internal static partial class StatementConverter
 	};
 
 	/// <summary>
-	/// Removes exception specifications from a declaration: "throw(...)" (with a note unless empty), noexcept and noexcept(...).
+	/// Removes the exception specification of a function header: "throw(...)" (with a note unless empty), noexcept and noexcept(...).
 	/// </summary>
 	public static void ConvertExceptionSpecifications(ref string line)
 	{
-		Match match = Regex.Match(line, @"\)\s*(const\s*)?(?<spec>throw\s*\((?<types>[^()]*)\))");
+		MethodHeaderParser.Header header = MethodHeaderParser.Parse(line);
+		if (header == null)
+		{
+			return;
+		}
+		Match match = Regex.Match(line.Substring(header.ParameterClose), @"^\)\s*(const\s*)?(?<spec>throw\s*\((?<types>[^()]*)\))");
 		if (match.Success)
 		{
 			if (match.Groups["types"].Value.Trim().Length > 0)
 			{
 				ConversionNotes.Add(NoteKind.MethodThrowClause);
 			}
-			RemoveSpecification(ref line, match.Groups["spec"]);
+			RemoveSpecification(ref line, header.ParameterClose + match.Groups["spec"].Index, match.Groups["spec"].Length);
 		}
-		Match noexcept = Regex.Match(line, @"\)\s*(const\s*)?(?<spec>noexcept(\s*\((?>[^()]+|\((?<d>)|\)(?<-d>))*\))?)");
+		Match noexcept = Regex.Match(line.Substring(header.ParameterClose), @"^\)\s*(const\s*)?(?<spec>noexcept(\s*\((?>[^()]+|\((?<d>)|\)(?<-d>))*\))?)");
 		if (noexcept.Success)
 		{
-			RemoveSpecification(ref line, noexcept.Groups["spec"]);
+			RemoveSpecification(ref line, header.ParameterClose + noexcept.Groups["spec"].Index, noexcept.Groups["spec"].Length);
 		}
 	}
 
 	/// <summary>
 	/// Removes the specification with the spaces before it.
 	/// </summary>
-	private static void RemoveSpecification(ref string line, Group specification)
+	private static void RemoveSpecification(ref string line, int index, int length)
 	{
-		int start = specification.Index;
+		int start = index;
 		while (start > 0 && line[start - 1] == ' ')
 		{
 			start--;
 		}
-		line = line.Remove(start, specification.Index + specification.Length - start);
+		line = line.Remove(start, index + length - start);
 	}
 
 	/// <summary>
@@ -362,7 +367,12 @@ internal static partial class StatementConverter
 		}
 		if (isAuto)
 		{
-			return initializer.Length > 0 ? name + " = " + (initializerKind == '=' ? initializer : initializer) : name;
+			return initializer.Length > 0 ? name + " = " + initializer : name;
+		}
+		if (pointerLevel > 0 && initializerKind == '=' && Regex.IsMatch(initializer, @"^new\s+[\w:\s]+\["))
+		{
+			// a pointer to an array created with new[] is the array
+			return name + "() As " + vbType + " = " + initializer;
 		}
 		bool isClass = pointerLevel == 0 && !isReference && TypeNames.IsConstructedType(vbType, null) && !Preparation.IsDelegate(vbType);
 		bool isCollection = IsCollection(vbType);
@@ -917,6 +927,12 @@ internal static partial class StatementConverter
 		{
 			keyword = isVoid ? "Sub" : "Function";
 		}
+		if (templateDeclaration.Length > 0 && templateDeclaration == LineConverter.OwnerTypeArguments)
+		{
+			// the template header of a class template's member implemented outside it
+			templateDeclaration = "";
+			Templates.SetMethodTypeParameters("");
+		}
 		if (templateDeclaration.Length > 0 && !isOperator && !isIndexer)
 		{
 			name += templateDeclaration;
@@ -1047,6 +1063,12 @@ internal static partial class StatementConverter
 		{
 			vbType = "String";
 			dimensions.Clear();
+		}
+		if (vbType == "String" && pointerLevel > 0)
+		{
+			// char** (and char*[]) hold strings
+			dimensions.AddRange(Repeat("", pointerLevel));
+			pointerLevel = 0;
 		}
 		bool byReference = isReference && !declaration.IsConst && !declarator.IsRValueReference || pointerLevel > 0 && TypeNames.IsValueType(vbType);
 		if (!isDelegate && info != null)
@@ -1258,6 +1280,10 @@ internal static partial class StatementConverter
 		if (isPrivate && modifiers.Contains(VbKeywords.MustOverride))
 		{
 			modifiers[modifiers.IndexOf(VbKeywords.Private)] = "Protected";
+		}
+		if (modifiers.Remove(VbKeywords.Default))
+		{
+			modifiers.Insert(0, VbKeywords.Default);
 		}
 		line = indentation + attributes + string.Join(" ", modifiers.ToArray()) + " " + code.Substring(modifiersMatch.Length);
 	}

@@ -239,7 +239,8 @@ internal static class Templates
 	}
 
 	/// <summary>
-	/// Whether the name is a type parameter of the method being converted or of a type around it.
+	/// Whether the name is a type parameter of the method being converted or of a type around it (or of the type that
+	/// owns the method implemented outside it).
 	/// </summary>
 	internal static bool IsTypeParameter(string name)
 	{
@@ -247,7 +248,9 @@ internal static class Templates
 		{
 			return true;
 		}
-		foreach (string segment in MethodHeaderParser.StripTemplateArguments(TypeScope.Current.TypeName()).Replace("::", ".").Split('.'))
+		List<string> scopes = new List<string>(MethodHeaderParser.StripTemplateArguments(TypeScope.Current.TypeName()).Replace("::", ".").Split('.'));
+		scopes.Add(LineConverter.CurrentMethodOwner);
+		foreach (string segment in scopes)
 		{
 			List<string> parameters;
 			if (GenericTypes.TryGetValue(segment, out parameters) && parameters.Contains(name))

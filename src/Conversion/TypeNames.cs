@@ -360,8 +360,8 @@ internal static class TypeNames
 		{
 			return false;
 		}
-		// C library typedef names (va_list, time_t) name no classes
-		if (vbType.IndexOf('_') > -1 && vbType.ToLowerInvariant() == vbType && !Preparation.IsKnownType(vbType))
+		// C library typedef names (va_list, time_t) and upper case typedefs (DWORD, HANDLE) name no classes
+		if ((vbType.IndexOf('_') > -1 && vbType.ToLowerInvariant() == vbType || vbType.Length > 1 && vbType.ToUpperInvariant() == vbType) && !Preparation.IsKnownType(vbType))
 		{
 			return false;
 		}
