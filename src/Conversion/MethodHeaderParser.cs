@@ -374,7 +374,8 @@ internal static class MethodHeaderParser
 	}
 
 	/// <summary>
-	/// Whether the text is the symbol of an overloadable C++ operator ("+", "==", "[]", "()", "new", "delete[]").
+	/// Whether the text is the symbol of an overloadable C++ operator ("+", "==", "[]", "()", "new", "delete[]"), or the VB
+	/// symbol a converted header has for it ("&lt;&gt;", "Mod").
 	/// </summary>
 	internal static bool IsOperatorSymbol(string symbol)
 	{
@@ -385,6 +386,8 @@ internal static class MethodHeaderParser
 			case "+=": case "-=": case "*=": case "/=": case "%=": case "^=": case "&=": case "|=": case "<<": case ">>": case ">>=": case "<<=":
 			case "==": case "!=": case "<=": case ">=": case "<=>": case "&&": case "||": case "++": case "--": case ",": case "->*": case "->":
 			case "[]": case "()": case "new": case "delete": case "new[]": case "delete[]": case "co_await":
+			// the VB symbols that the header conversion gives
+			case "<>": case "Mod": case "Xor": case "And": case "Or": case "Not": case "AndAlso": case "OrElse": case "CType":
 				return true;
 			default:
 				return false;

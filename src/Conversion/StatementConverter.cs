@@ -755,14 +755,14 @@ internal static partial class StatementConverter
 		body.Add(indentation + "{");
 		if (getter.Length > 0)
 		{
-			body.Add(inner + "Get");
+			body.Add(inner + "get");
 			body.Add(inner + "{");
 			body.Add(inner + SourceLayout.IndentUnit + "return " + getter + "();");
 			body.Add(inner + "}");
 		}
 		if (setter.Length > 0)
 		{
-			body.Add(inner + "Set");
+			body.Add(inner + "set");
 			body.Add(inner + "{");
 			body.Add(inner + SourceLayout.IndentUnit + setter + "(value);");
 			body.Add(inner + "}");
@@ -805,7 +805,7 @@ internal static partial class StatementConverter
 		closing.Add(inner + "}");
 		if (element.Length > 0)
 		{
-			closing.Add(inner + "Set");
+			closing.Add(inner + "set");
 			closing.Add(inner + "{");
 			closing.Add(inner + SourceLayout.IndentUnit + element + " = value;");
 			closing.Add(inner + "}");
@@ -819,7 +819,7 @@ internal static partial class StatementConverter
 			}
 		}
 		lines.Insert(open + 1, inner + "{");
-		lines.Insert(open + 1, inner + "Get");
+		lines.Insert(open + 1, inner + "get");
 	}
 
 	/// <summary>

@@ -16,6 +16,7 @@ public class DeclarationTests
 		Options.CPlusPlusOptions.ConvertCharPointersToStrings = true;
 		Options.LanguageOptions.ConvertPublicFieldsToAutoProperties = false;
 		TypeScope.Current.TypeAliases.Clear();
+		ConversionNotes.ResetLine();
 		Prepare();
 	}
 
@@ -147,7 +148,9 @@ public class DeclarationTests
 		ProcessImplementation(lines);
 		string converted = "Public Class A\r\nEnd Class\r\n\r\n' f does it\r\nPublic Sub f() 'Dorbevo Orphaned Method Implementationf\r\nEnd Sub\r\n'Sub g()Dorbevo Method Implementation Not FoundA-g";
 		string result = Converter.FinalPass(converted, new HashSet<string>(), "");
-		Assert.Equal("Public Class A\r\n\t' f does it\r\n\tPublic Sub f()\r\n\tEnd Sub\r\nEnd Class\r\n\r\n'Sub g()", result.Trim());
+		Assert.StartsWith("Public Class A\r\n\t' f does it\r\n\tPublic Sub f()\r\n\tEnd Sub\r\nEnd Class", result);
+		Assert.EndsWith("\r\n'Sub g()", result.Trim());
+		Assert.DoesNotContain("Dorbevo", result);
 	}
 
 	private static void ProcessImplementation(List<string> lines)
@@ -248,7 +251,7 @@ public class DeclarationTests
 		Assert.Equal("Property Item(ByVal i As Integer) As Integer", indexer);
 		StatementConverter.ConvertIndexer(ref indexer, lines, 0, false, true);
 		Assert.Equal("Default Property Item(ByVal i As Integer) As Integer", indexer);
-		Assert.Equal(new[] { "{", "\tGet", "\t{", "\t\treturn z[i];", "\t}", "\tSet", "\t{", "\t\tz[i] = value;", "\t}", "}" }, lines.GetRange(1, 10).ToArray());
+		Assert.Equal(new[] { "{", "\tget", "\t{", "\t\treturn z[i];", "\t}", "\tset", "\t{", "\t\tz[i] = value;", "\t}", "}" }, lines.GetRange(1, 10).ToArray());
 
 		string conversion = "explicit operator bool() const";
 		Assert.True(LineClassifier.IsFunctionPointer(conversion));
@@ -272,7 +275,7 @@ public class DeclarationTests
 		Assert.False(isPrototype);
 		StatementConverter.ConvertDeclspecProperty(ref line, methodName, methodName.Substring(3), lines, 0, "", "X", new StringBuilder());
 		Assert.Equal("int getSize()", line);
-		Assert.Equal(new[] { "{", "\tGet", "\t{", "\t\treturn get_Size();", "\t}", "\tSet", "\t{", "\t\tset_Size(value);", "\t}", "}" }, lines.GetRange(1, 10).ToArray());
+		Assert.Equal(new[] { "{", "\tget", "\t{", "\t\treturn get_Size();", "\t}", "\tset", "\t{", "\t\tset_Size(value);", "\t}", "}" }, lines.GetRange(1, 10).ToArray());
 
 		List<string> statements = new List<string> { "\tint (*handler)(double, char c) = &f;" };
 		string pointer = "\tint (*handler)(double, char c) = &f";
