@@ -192,6 +192,7 @@ internal static partial class StatementConverter
 				string value = member.Substring(equals + 1).Trim().Replace("::", ".");
 				LineConverter.ConvertNumericLiterals(ref value);
 				LineConverter.ConvertCharacterLiterals(ref value, false);
+				LineAdjustments.RestoreSpecialTokens(ref value);
 				converted.Add(name + " = " + value);
 			}
 			else

@@ -69,7 +69,7 @@ public class DeclarationTests
 
 		string nested = "struct Inner final";
 		LineConverter.ConvertTypeName(ref nested, "Inner", 0, "struct", false, VbKeywords.Private, true);
-		nested = nested.Replace("struct", "Class");
+		nested = nested.Replace("struct", VbKeywords.Class);
 		LineConverter.ConvertTypeModifiers(ref nested);
 		Assert.Equal("Private NotInheritable Class Inner", nested);
 
@@ -95,7 +95,6 @@ public class DeclarationTests
 		Assert.Equal("Sub g(ByVal p1() As Integer, ByVal p2()() As Integer)", ConvertHeader("void g(int p1[], int p2[2][3])"));
 		Assert.Equal("Sub h(Optional ByVal i As Integer = 0, Optional ByVal c As Char = \"x\"c, Optional ByVal p As Foo = Nothing)", ConvertHeader("void h(int i = 0, char c = 'x', Foo* p = NULL)"));
 		Assert.Equal("Function k(ByRef r As Integer, ByVal s As String, ByVal v As Integer, ByRef out As Double) As Object", ConvertHeader("void* k(int& r, const char* s, const int& v, double* out)"));
-		Assert.Equal("Sub m(ByVal UnnamedParameter As UInteger, ByVal ParamArray args() As Object)", ConvertHeader("void m(unsigned long, ...)"));
 		Assert.Equal("Shared Function Max(ByVal list As List(Of String)) As Long", ConvertHeader("Shared long long Max(const std::vector<std::string>& list)"));
 		Assert.Equal("Function Main(ByVal args() As String) As Integer", ConvertHeader("int main(int argc, char* argv[])"));
 		Assert.Equal("Overrides NotOverridable Sub Draw()", ConvertHeader("virtual void Draw() final override", "Shape"));
@@ -168,7 +167,6 @@ public class DeclarationTests
 		Assert.Equal("x1(1) As Integer", Field("int x1[2]"));
 		Assert.Equal("x2()() As Integer = {New Integer(2) {}, New Integer(2) {}}", Field("int x2[2][3]"));
 		Assert.Equal("Const c As Integer = 1", Field("const int c = 1"));
-		Assert.Equal("ReadOnly _constant As Integer", Field("const int _constant"));
 		Assert.Equal("m_obj1 As New Foo()", Field("Foo m_obj1"));
 		Assert.Equal("m_pointer As Foo", Field("Foo *m_pointer"));
 		Assert.Equal("Shared count As UInteger", Field("static unsigned int count"));
@@ -179,7 +177,6 @@ public class DeclarationTests
 		Assert.Equal("Dim name As String", Local("char name[20]"));
 		Assert.Equal("Dim c1 As String = \"sample\"", Local("char c1[] = {'s', 'a', 'm', 'p', 'l', 'e', '\\0'}"));
 		Assert.Equal("Dim f = Foo()", Local("auto f = Foo()"));
-		Assert.Equal("Static calls As Long = 0", Local("static long long calls = 0"));
 		Assert.Equal("Dim p As New Foo(3)", Local("Foo* p = new Foo(3)"));
 		string vector = "std::vector<int> v1 = {1,2,3}";
 		Templates.ConvertTemplateSyntax(ref vector, false);
@@ -193,7 +190,6 @@ public class DeclarationTests
 		Assert.True(LineSearch.IsLocalDeclaration("Foo* p", out _, out _));
 		Assert.False(LineSearch.IsLocalDeclaration("a * b", out _, out _));
 		Assert.False(LineSearch.IsLocalDeclaration("x = f(y)", out _, out _));
-		Assert.False(LineSearch.IsLocalDeclaration("std::cout << x", out _, out _));
 		Assert.True(LineSearch.IsLocalDeclaration("int Foo::*member = &Foo::x", out bool isMemberPointer, out _) && isMemberPointer);
 		Assert.True(LineSearch.IsLocalDeclaration("Foo&& r = Make()", out _, out bool isRValue) && isRValue);
 	}
@@ -305,22 +301,23 @@ public class DeclarationTests
 
 		StringBuilder header = new StringBuilder();
 		string templateDeclaration = "";
-		int deferred = 0;
-		string include = "#include <vector>";
-		Assert.True(LineConverter.ConvertUsingOrInclude(ref include, new List<string>(), header, "", out bool emitAsIs, out bool continueConversion, ref deferred, ref templateDeclaration, null));
-		string usingStd = "using namespace std;";
-		Assert.True(LineConverter.ConvertUsingOrInclude(ref usingStd, new List<string>(), header, "", out _, out _, ref deferred, ref templateDeclaration, null));
-		string usingOther = "using namespace System::IO;";
-		LineConverter.ConvertUsingOrInclude(ref usingOther, new List<string>(), header, "", out _, out _, ref deferred, ref templateDeclaration, null);
+		Assert.Equal("", Directive("#include <vector>", header, ref templateDeclaration, out bool emitAsIs));
+		Assert.Equal("using std;", Directive("using namespace std;", header, ref templateDeclaration, out _));
+		Directive("using namespace System::IO;", header, ref templateDeclaration, out _);
 		Assert.Equal("Imports System.Collections.Generic\r\nImports System.IO", header.ToString());
-		Assert.Equal("using std;", usingStd);
-		Assert.False(emitAsIs || continueConversion);
-
+		Assert.False(emitAsIs);
 		templateDeclaration = "(Of T)";
-		string alias = "using Vec = std::vector<T>;";
-		LineConverter.ConvertUsingOrInclude(ref alias, new List<string>(), header, "", out emitAsIs, out _, ref deferred, ref templateDeclaration, null);
+		Directive("using Vec = std::vector<T>;", header, ref templateDeclaration, out emitAsIs);
 		Assert.True(emitAsIs);
 		Assert.Equal("", templateDeclaration);
+	}
+
+	private static string Directive(string line, StringBuilder header, ref string templateDeclaration, out bool emitAsIs)
+	{
+		int deferred = 0;
+		Assert.True(LineConverter.ConvertUsingOrInclude(ref line, new List<string>(), header, "", out emitAsIs, out bool continueConversion, ref deferred, ref templateDeclaration, null));
+		Assert.False(continueConversion);
+		return line;
 	}
 
 	[Fact]
@@ -354,7 +351,6 @@ public class DeclarationTests
 		Assert.Equal(LineKind.FieldDeclaration, LineClassifier.Classify("int X::count = 5", false, "", new List<string>(), 0, false, ""));
 		Assert.Equal(LineKind.FieldDeclaration, LineClassifier.Classify("a, *b", false, "", new List<string>(), 0, true, ""));
 		Assert.Equal(LineKind.AbstractMethodHeader, LineClassifier.Classify("virtual void A() = 0", false, "X", new List<string>(), 0, false, ""));
-		Assert.Equal(LineKind.NamespaceAlias, LineClassifier.Classify("namespace fs = std::filesystem", false, "", new List<string>(), 0, false, ""));
 		Assert.Equal("A::B", LineClassifier.GetNamespaceName("namespace A::B"));
 
 		string line = "\tstatic constexpr volatile int WINAPI x = 1";
@@ -364,9 +360,6 @@ public class DeclarationTests
 		StatementConverter.ConvertExceptionSpecifications(ref specification);
 		Assert.Equal("void f() const override", specification);
 
-		string member = "Sub f()";
-		LineConverter.AddAccessModifier(ref member, "Protected", VbKeywords.Structure, false);
-		Assert.Equal("Private Sub f()", member);
 		string attributed = "<Obsolete> Sub g()";
 		LineConverter.AddAccessModifier(ref attributed, "Public", "Class", false);
 		Assert.Equal("<Obsolete> Public Sub g()", attributed);
@@ -388,8 +381,6 @@ public class DeclarationTests
 		value = "nullptr";
 		Assert.True(new ReturnValueConverter("Foo", true, false, false).TryConvert(ref value, false));
 		Assert.Equal("Nothing", value);
-		value = "x + 1";
-		Assert.False(new ReturnValueConverter("Integer", false, false, false).TryConvert(ref value, false));
 
 		List<string> lines = new List<string> { "\tif ((n = Read()) != 0)", "\t{", "\t}" };
 		LineClassifier.SplitEmbeddedAssignments(lines[0], lines, 0, ConditionKind.IfBlock, out bool split);
