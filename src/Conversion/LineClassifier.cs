@@ -419,7 +419,6 @@ internal static class LineClassifier
 		if (parameters.Count > 0)
 		{
 			declaration = "(Of " + string.Join(", ", parameters.ToArray()) + ")";
-			ConversionNotes.Add(NoteKind.CPlusTemplateSpecifierWasReplaced);
 		}
 		constraint = string.Join(";", constraints.ToArray());
 	}
@@ -430,12 +429,13 @@ internal static class LineClassifier
 	}
 
 	/// <summary>
-	/// Lines that VB has no use for and that leave nothing behind: an empty statement and a friend class declaration.
+	/// Lines that VB has no use for and that leave nothing behind: an empty statement, a friend class declaration and the
+	/// header of an extern "C" block (whose braces then open and close no VB block).
 	/// </summary>
 	public static bool IsIgnorable(string line)
 	{
 		string code = line.Trim();
-		if (code == ";")
+		if (code == ";" || Regex.IsMatch(code, @"^extern\s*""C(\+\+)?""$"))
 		{
 			return true;
 		}

@@ -27,7 +27,6 @@ internal static partial class LineConverter
 	private const string ProcessOnlyStart = "Dorbevo Process Only Start";
 	private const string ProcessOnlyEnd = "Dorbevo Process Only End";
 	private const string AnonymousNamespaceEnd = "Dorbevo Anonymous Namespace End";
-	private const string DllImportAttribute = "<System.Runtime.InteropServices.DllImport(\"\")>";
 
 	private static readonly Regex ConvertedDeclaration = new Regex(@"^(Public|Private|Protected|Friend|Shared|Const|ReadOnly|Static|Implements|Inherits)\s", RegexOptions.Compiled);
 
@@ -95,6 +94,12 @@ internal static partial class LineConverter
 	/// The type whose method header was converted last (also for an implementation written outside its type).
 	/// </summary>
 	internal static string CurrentMethodOwner = "";
+
+	/// <summary>
+	/// Whether the method header converted last implements a member outside its type ("X::f"; an operator function
+	/// outside types, which also goes into a type, is none).
+	/// </summary>
+	internal static bool IsMemberOutsideType;
 
 	/// <summary>
 	/// The type arguments ("(Of T)") of the qualifier of the method implementation outside its type converted last.
@@ -717,7 +722,7 @@ internal static partial class LineConverter
 		{
 			if (OrphanedMethods.IsImplementationOutsideType(kind, line))
 			{
-				string owner = header.QualifierType;
+				string owner = OrphanedMethods.OwnerType(header);
 				string condition = Preparation.PrototypeCondition(owner, header, index, lines);
 				if (condition.Length > 0)
 				{
@@ -726,7 +731,7 @@ internal static partial class LineConverter
 					needsEndIf = true;
 					return;
 				}
-				if (Preparation.IsKnownType(owner) && !header.IsDestructor && header.Name != owner && !Preparation.HasDeclaration(owner, header))
+				if (header.Qualifier.Length > 0 && Preparation.IsKnownType(owner) && !header.IsDestructor && header.Name != owner && !Preparation.HasDeclaration(owner, header))
 				{
 					ConversionNotes.Add(NoteKind.MethodDeclarationNotFound);
 				}
@@ -914,15 +919,16 @@ internal static partial class LineConverter
 			return;
 		}
 		string simpleTypeName = Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(typeName), -1);
-		bool isOutsideType = header.Qualifier.Length > 0 && !Preparation.IsNamespace(header.QualifierType);
-		CurrentMethodOwner = isOutsideType ? header.QualifierType : simpleTypeName;
+		bool isOutsideType = simpleTypeName.Length == 0 && OrphanedMethods.OwnerType(header).Length > 0;
+		CurrentMethodOwner = isOutsideType ? OrphanedMethods.OwnerType(header) : simpleTypeName;
+		IsMemberOutsideType = isOutsideType && header.Qualifier.Length > 0;
 		OwnerTypeArguments = isOutsideType && header.Qualifier.EndsWith(")") ? header.Qualifier.Substring(header.Qualifier.LastIndexOf("(Of ", StringComparison.Ordinal)) : "";
 		string prefix = header.Prefix;
 		string declaredTrailing = header.Trailing;
 		if (isOutsideType && simpleTypeName.Length == 0)
 		{
 			// static, virtual and override stand on the declaration in the type only
-			int prototype = Preparation.FindPrototype(header.QualifierType, header);
+			int prototype = Preparation.FindPrototype(CurrentMethodOwner, header);
 			MethodHeaderParser.Header declaration = prototype > -1 ? MethodHeaderParser.Parse(StripComment(lines[prototype]).Trim().TrimEnd(';')) : null;
 			if (declaration != null)
 			{
@@ -1347,11 +1353,16 @@ internal static partial class LineConverter
 
 	/// <summary>
 	/// Gives a type header its access (the C++/CLI one, else the default access of the enclosing type, else Public)
-	/// and MustInherit when the type has pure virtual methods; a template specialization loses its arguments.
+	/// and MustInherit when the type has pure virtual methods; a template specialization loses its arguments, and a
+	/// template gets the note that it became a generic type.
 	/// </summary>
 	public static void ConvertTypeName(ref string line, string typeName, int templateParameterCount, string typeKeyword, bool hasAccessModifier, string defaultAccess, bool hasNoBaseTypes)
 	{
 		CurrentMethodOwner = "";
+		if (templateParameterCount > 0)
+		{
+			ConversionNotes.Add(NoteKind.CPlusTemplateSpecifierWasReplaced);
+		}
 		string indentation = TextHelper.GetIndentation(line);
 		string code = line.Trim();
 		string access = "";
@@ -1366,6 +1377,11 @@ internal static partial class LineConverter
 			access = defaultAccess.Length > 0 ? defaultAccess : VbKeywords.Public;
 		}
 		int nameIndex = typeName.Length > 0 ? TextHelper.IndexOfToken(code, typeName, 0, true) : -1;
+		if (nameIndex > -1 && StatementConverter.EscapeName(typeName) != typeName)
+		{
+			code = code.Substring(0, nameIndex) + StatementConverter.EscapeName(typeName) + code.Substring(nameIndex + typeName.Length);
+			nameIndex++;
+		}
 		if (nameIndex > -1)
 		{
 			int after = nameIndex + typeName.Length;

@@ -55,7 +55,8 @@ internal static class OrphanedMethods
 	}
 
 	/// <summary>
-	/// Whether a method header with a body implements a member of a type outside that type ("X::f", X no namespace).
+	/// Whether a method header with a body implements a member of a type outside that type ("X::f", X no namespace),
+	/// or is an operator function outside types, which VB declares in the type of its operand.
 	/// </summary>
 	public static bool IsImplementationOutsideType(LineKind kind, string line)
 	{
@@ -64,7 +65,32 @@ internal static class OrphanedMethods
 			return false;
 		}
 		MethodHeaderParser.Header header = MethodHeaderParser.Parse(line.Trim());
-		return header != null && header.Qualifier.Length > 0 && !Preparation.IsNamespace(header.QualifierType);
+		return header != null && OwnerType(header).Length > 0;
+	}
+
+	/// <summary>
+	/// The type that an implementation outside types belongs to: the qualifier's type, or for an operator function the
+	/// first parameter type that the file defines; "" for a free function.
+	/// </summary>
+	internal static string OwnerType(MethodHeaderParser.Header header)
+	{
+		if (header.Qualifier.Length > 0)
+		{
+			return Preparation.IsNamespace(header.QualifierType) ? "" : header.QualifierType;
+		}
+		if (!header.IsOperator)
+		{
+			return "";
+		}
+		foreach (string parameter in header.ParameterList)
+		{
+			DeclarationParser.Declaration declaration = DeclarationParser.ParseParameter(parameter);
+			if (declaration != null && Preparation.IsKnownType(Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(declaration.Type), -1)) && !Preparation.IsEnum(declaration.Type))
+			{
+				return Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(declaration.Type), -1);
+			}
+		}
+		return "";
 	}
 
 	/// <summary>
@@ -183,14 +209,15 @@ internal static class OrphanedMethods
 				lines.Add("Namespace " + pending.NamespaceName);
 				indentation = SourceLayout.IndentUnit;
 			}
+			string typeName = pending.Owner + Templates.GenericDeclaration(pending.Owner);
 			if (duplicatedClasses != null)
 			{
 				duplicatedClasses.Add(pending.Owner);
-				lines.Add(indentation + "Public Class " + pending.Owner);
+				lines.Add(indentation + "Public Class " + typeName);
 			}
 			else
 			{
-				lines.Add(indentation + "Partial Public Class " + pending.Owner);
+				lines.Add(indentation + "Partial Public Class " + typeName);
 			}
 			foreach (string implementationLine in pending.Lines)
 			{

@@ -193,7 +193,7 @@ internal static class Preparation
 	/// <summary>
 	/// The parameter types of a header without names and default values: "int,constchar*".
 	/// </summary>
-	internal static string Signature(MethodHeaderParser.Header header)
+	private static string Signature(MethodHeaderParser.Header header)
 	{
 		List<string> types = new List<string>();
 		foreach (string parameter in header.ParameterList)

@@ -213,6 +213,9 @@ internal static partial class StatementConverter
 		{
 			string memberLine = indentation + converted[i];
 			Keywords.Escape(ref memberLine);
+			int nameEnd = memberLine.IndexOf(' ', indentation.Length);
+			string memberName = nameEnd == -1 ? memberLine.Substring(indentation.Length) : memberLine.Substring(indentation.Length, nameEnd - indentation.Length);
+			memberLine = indentation + EscapeName(memberName) + memberLine.Substring(indentation.Length + memberName.Length);
 			output.Append((output.Length > 0 ? "\r\n" : "") + memberLine);
 			if (i == converted.Count - 1 && lineComment.Length > 0)
 			{
@@ -331,6 +334,7 @@ internal static partial class StatementConverter
 	private static string ConvertDeclarator(DeclarationParser.Declaration declaration, DeclarationParser.Declarator declarator, string name, bool allowConstruction, bool allowInitializer, out string vbType, out bool isConstant)
 	{
 		isConstant = false;
+		name = EscapeName(name);
 		string baseType = TypeNames.NormalizeBuiltIn(declaration.Type).Length > 0 && TypeNames.IsBuiltIn(declaration.Type) ? TypeNames.NormalizeBuiltIn(declaration.Type) : declaration.Type;
 		bool isAuto = declaration.Type == "auto";
 		int pointerLevel = 0;
@@ -378,7 +382,6 @@ internal static partial class StatementConverter
 		bool isClass = pointerLevel == 0 && !isReference && TypeNames.IsConstructedType(vbType, null) && !Preparation.IsDelegate(vbType);
 		bool isCollection = IsCollection(vbType);
 		string newKeyword = Options.VBOptions.UseAsNew ? " As New " : " As " + vbType + " = New ";
-		string constructorCall = Options.VBOptions.UseAsNew ? vbType : "";
 		if (initializerKind == '\0')
 		{
 			if (isClass && allowConstruction)
@@ -428,6 +431,15 @@ internal static partial class StatementConverter
 		}
 		isConstant = declarator.PointerLevel == 0 && IsConstantExpression(initializer);
 		return name + " As " + vbType + " = " + initializer;
+	}
+
+	/// <summary>
+	/// A declared name that VB reserves in just this spelling ("Get", "Step") in brackets; Keywords.Escape takes the other spellings.
+	/// </summary>
+	internal static string EscapeName(string name)
+	{
+		string keyword;
+		return VbKeywords.Reserved.TryGetValue(name, out keyword) && keyword == name ? "[" + name + "]" : name;
 	}
 
 	private static string[] Repeat(string text, int count)
@@ -900,7 +912,7 @@ internal static partial class StatementConverter
 			string symbol = name.Substring("operator".Length).Trim();
 			keyword = "";
 			name = "operator " + symbol;
-			bool isOrphan = typeName.Length == 0 && LineConverter.CurrentMethodOwner.Length > 0 && !isStatic;
+			bool isOrphan = typeName.Length == 0 && LineConverter.IsMemberOutsideType && !isStatic;
 			if (symbol == "()" || isOrphan && (symbol == "->" || symbol == "*" && parameters.Length == 0))
 			{
 				keyword = "Function";
@@ -927,6 +939,7 @@ internal static partial class StatementConverter
 		else
 		{
 			keyword = isVoid ? "Sub" : "Function";
+			name = EscapeName(name);
 		}
 		if (templateDeclaration.Length > 0 && templateDeclaration == LineConverter.OwnerTypeArguments)
 		{
@@ -936,6 +949,7 @@ internal static partial class StatementConverter
 		}
 		if (templateDeclaration.Length > 0 && !isOperator && !isIndexer)
 		{
+			ConversionNotes.Add(NoteKind.CPlusTemplateSpecifierWasReplaced);
 			name += templateDeclaration;
 			templateInfos[header.Name] = new TemplateInfo();
 		}
@@ -1078,6 +1092,7 @@ internal static partial class StatementConverter
 			renamed = registered != parameterName;
 			parameterName = registered;
 		}
+		parameterName = EscapeName(parameterName);
 		StringBuilder result = new StringBuilder();
 		bool isOptional = declarator.InitializerKind == '=' || declarator.InitializerKind == '{';
 		if (isOptional)

@@ -276,6 +276,15 @@ internal static class Templates
 	}
 
 	/// <summary>
+	/// The generic declaration ("(Of K, V)") of a generic type the code declares, or "".
+	/// </summary>
+	internal static string GenericDeclaration(string name)
+	{
+		List<string> parameters;
+		return GenericTypes.TryGetValue(name, out parameters) ? "(Of " + string.Join(", ", parameters.ToArray()) + ")" : "";
+	}
+
+	/// <summary>
 	/// Records the base types of the type declared last: those with template arguments name templates.
 	/// </summary>
 	public static void RegisterBaseTypes(List<string> baseTypeNames)
