@@ -14,16 +14,6 @@ internal static partial class LineConverter
 	/// </summary>
 	public const string CallOperatorName = "functorMethod";
 
-	/// <summary>
-	/// The comment line that starts the lines of an embedded header file (the file name follows).
-	/// </summary>
-	public const string SourceFileStartMarker = "//Dorbevo Source File Start ";
-
-	/// <summary>
-	/// The comment line that ends the lines of an embedded header file.
-	/// </summary>
-	public const string SourceFileEndMarker = "//Dorbevo Source File End";
-
 	private const string ProcessOnlyStart = "Dorbevo Process Only Start";
 	private const string ProcessOnlyEnd = "Dorbevo Process Only End";
 	private const string AnonymousNamespaceEnd = "Dorbevo Anonymous Namespace End";
@@ -118,18 +108,20 @@ internal static partial class LineConverter
 	private static bool isDllImport;
 
 	/// <summary>
-	/// Keeps the stack of embedded source files: a start marker pushes the file name, an end marker pops it.
+	/// Keeps the stack of embedded header files: the comment line "Tangible Original File Option Start foo.h" that the
+	/// preprocessor puts before a header's text pushes the file name, the end line pops it.
 	/// </summary>
 	public static void TrackSourceFileMarker(string line, Stack<string> sourceFiles, out bool isMarker)
 	{
 		isMarker = false;
 		string code = line.Trim();
-		if (code.StartsWith(SourceFileStartMarker, StringComparison.Ordinal))
+		string start = Comments.CppMarker + Options.CPlusPlusOptions.OriginalFileOptionStart;
+		if (code.StartsWith(start, StringComparison.Ordinal))
 		{
-			sourceFiles.Push(code.Substring(SourceFileStartMarker.Length).Trim());
+			sourceFiles.Push(code.Substring(start.Length).Trim());
 			isMarker = true;
 		}
-		else if (code.StartsWith(SourceFileEndMarker, StringComparison.Ordinal))
+		else if (code.StartsWith(Comments.CppMarker + Options.CPlusPlusOptions.OriginalFileOptionEnd, StringComparison.Ordinal))
 		{
 			if (sourceFiles.Count > 0)
 			{
