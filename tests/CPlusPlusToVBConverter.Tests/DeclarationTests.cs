@@ -15,7 +15,8 @@ public class DeclarationTests
 		Options.CPlusPlusOptions.ConvertCharArraysToStrings = true;
 		Options.CPlusPlusOptions.ConvertCharPointersToStrings = true;
 		Options.LanguageOptions.ConvertPublicFieldsToAutoProperties = false;
-		TypeScope.Current.TypeAliases.Clear();
+		TypeScope.Current.Reset();
+		App.IsSnippet = false;
 		ConversionNotes.ResetLine();
 		Prepare();
 	}
