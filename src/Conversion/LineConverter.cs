@@ -917,11 +917,12 @@ internal static partial class LineConverter
 		OwnerTypeArguments = isOutsideType && header.Qualifier.EndsWith(")") ? header.Qualifier.Substring(header.Qualifier.LastIndexOf("(Of ", StringComparison.Ordinal)) : "";
 		string prefix = header.Prefix;
 		string declaredTrailing = header.Trailing;
+		string declaredParameters = header.Parameters;
 		if (isOutsideType && simpleTypeName.Length == 0)
 		{
 			// static, virtual and override stand on the declaration in the type only
-			int prototype = Preparation.FindPrototype(CurrentMethodOwner, header);
-			MethodHeaderParser.Header declaration = prototype > -1 ? MethodHeaderParser.Parse(StripComment(lines[prototype]).Trim().TrimEnd(';')) : null;
+			string prototype = Preparation.FindPrototype(CurrentMethodOwner, header);
+			MethodHeaderParser.Header declaration = prototype.Length > 0 ? MethodHeaderParser.Parse(prototype) : null;
 			if (declaration != null)
 			{
 				foreach (string word in new[] { CppKeywords.Virtual, CppKeywords.Static })
@@ -936,6 +937,7 @@ internal static partial class LineConverter
 				{
 					declaredTrailing = (declaredTrailing + " " + specifiers.Value).Trim();
 				}
+				declaredParameters = WithDefaultValues(header.ParameterList, declaration.ParameterList, declaredParameters);
 			}
 		}
 		Match access = Regex.Match(prefix, @"\b(public|private|protected|internal)\b\s*");
@@ -962,7 +964,7 @@ internal static partial class LineConverter
 		string trailing = ConvertTrailing(declaredTrailing, ref prefix);
 		prefix = Regex.Replace(prefix, @"\bvoid\s*\*+", "Object ").Trim();
 		TextHelper.CollapseSpaces(ref prefix);
-		string parameters = header.Parameters.Trim() == "void" ? "" : Regex.Replace(header.Parameters, @"\bvoid\s*\*+", "Object ");
+		string parameters = declaredParameters.Trim() == "void" ? "" : Regex.Replace(declaredParameters, @"\bvoid\s*\*+", "Object ");
 		string name = header.Name;
 		if (header.IsDestructor)
 		{
@@ -1007,10 +1009,31 @@ internal static partial class LineConverter
 		line = indentation + JoinParts(prefix, name + "(" + parameters + ")", trailing);
 	}
 
-	private static string StripComment(string line)
+	/// <summary>
+	/// The parameters of an implementation with the default values that only its declaration gives.
+	/// </summary>
+	private static string WithDefaultValues(string[] parameters, string[] declared, string parameterText)
 	{
-		Comments.SplitComment(ref line, out _);
-		return line;
+		if (parameters.Length != declared.Length)
+		{
+			return parameterText;
+		}
+		List<string> merged = new List<string>();
+		bool changed = false;
+		for (int i = 0; i < parameters.Length; i++)
+		{
+			DeclarationParser.Declaration declaration = DeclarationParser.ParseParameter(declared[i]);
+			if (parameters[i].IndexOf('=') == -1 && declaration != null && declaration.Declarators[0].InitializerKind == '=')
+			{
+				merged.Add(parameters[i] + " = " + declaration.Declarators[0].Initializer);
+				changed = true;
+			}
+			else
+			{
+				merged.Add(parameters[i]);
+			}
+		}
+		return changed ? string.Join(", ", merged.ToArray()) : parameterText;
 	}
 
 	private static string JoinParts(string prefix, string signature, string trailing)

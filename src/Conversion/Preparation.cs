@@ -29,10 +29,9 @@ internal static class Preparation
 		public string Name = "";
 		public string Signature = "";
 		public int ParameterCount;
-		public int LineIndex;
+		public string Text = "";
 		public bool IsImplementation;
 		public bool IsOutsideType;
-		public string Body = "";
 		public string Condition = "";
 	}
 
@@ -54,6 +53,11 @@ internal static class Preparation
 	private static readonly Dictionary<string, string> StaticInitializers = new Dictionary<string, string>(StringComparer.Ordinal);
 	private static readonly List<MethodEntry> Methods = new List<MethodEntry>();
 	private static readonly HashSet<string> Delegates = new HashSet<string>(StringComparer.Ordinal);
+
+	/// <summary>
+	/// The implementations outside their types converted so far (header and body), to tell a repeated one.
+	/// </summary>
+	private static readonly HashSet<string> ConvertedImplementations = new HashSet<string>(StringComparer.Ordinal);
 
 	/// <summary>
 	/// Scans the types of the file. A template header that shares its line with the declaration is put on a line of its own first.
@@ -144,6 +148,7 @@ internal static class Preparation
 	public static void CollectMethods(List<string> lines)
 	{
 		Methods.Clear();
+		ConvertedImplementations.Clear();
 		OrphanedMethods.Reset();
 		Walk(lines, (index, code, scopes, followedByBlock) =>
 		{
@@ -172,20 +177,9 @@ internal static class Preparation
 			entry.Name = header.Name;
 			entry.Signature = Signature(header);
 			entry.ParameterCount = header.ParameterList.Length;
-			entry.LineIndex = index;
+			entry.Text = statement;
 			entry.IsImplementation = followedByBlock;
 			entry.Condition = CurrentCondition(lines, index);
-			if (followedByBlock)
-			{
-				int open = LineSearch.NextCodeLine(lines, index + 1, true);
-				int close = FindBlockEnd(lines, open);
-				StringBuilder body = new StringBuilder();
-				for (int i = open; i <= close && close > -1; i++)
-				{
-					body.Append(lines[i].Trim()).Append('\n');
-				}
-				entry.Body = body.ToString();
-			}
 			Methods.Add(entry);
 		}, null);
 	}
@@ -264,25 +258,37 @@ internal static class Preparation
 	}
 
 	/// <summary>
-	/// The line index of the type's declaration of the method, or -1.
+	/// The text of the type's declaration of the method ("static int f(int a = 0)"), or "".
 	/// </summary>
-	internal static int FindPrototype(string ownerType, MethodHeaderParser.Header header)
+	internal static string FindPrototype(string ownerType, MethodHeaderParser.Header header)
 	{
 		MethodEntry entry = FindMethod(ownerType, header, false);
-		return entry == null ? -1 : entry.LineIndex;
+		return entry == null ? "" : entry.Text;
 	}
 
 	/// <summary>
-	/// Whether the implementation at the index repeats, body and all, one earlier in the file.
+	/// Whether the implementation whose header is at the index repeats, body and all, one converted before in the file.
 	/// </summary>
 	internal static bool IsRepeatedImplementation(List<string> lines, int index)
 	{
-		MethodEntry current = Methods.Find(entry => entry.LineIndex == index && entry.IsImplementation);
-		if (current == null)
+		string header = lines[index];
+		Comments.SplitComment(ref header, out _);
+		string implementation = header.Trim() + "\n" + BodyText(lines, LineSearch.NextCodeLine(lines, index + 1, true));
+		return !ConvertedImplementations.Add(implementation);
+	}
+
+	/// <summary>
+	/// The lines of the block that opens at the index, trimmed, one per line.
+	/// </summary>
+	private static string BodyText(List<string> lines, int open)
+	{
+		int close = FindBlockEnd(lines, open);
+		StringBuilder body = new StringBuilder();
+		for (int i = open; i <= close && close > -1; i++)
 		{
-			return false;
+			body.Append(lines[i].Trim()).Append('\n');
 		}
-		return Methods.Exists(entry => entry != current && entry.LineIndex < index && entry.IsImplementation && entry.OwnerType == current.OwnerType && entry.Name == current.Name && entry.Signature == current.Signature && entry.Body == current.Body);
+		return body.ToString();
 	}
 
 	/// <summary>

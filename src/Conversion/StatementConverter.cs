@@ -733,8 +733,7 @@ internal static partial class StatementConverter
 		bool isExplicit = TextHelper.IndexOfToken(header.Prefix, "explicit", 0, true) > -1;
 		if (!isExplicit && header.Qualifier.Length > 0)
 		{
-			int prototype = Preparation.FindPrototype(header.QualifierType, header);
-			isExplicit = prototype > -1 && TextHelper.IndexOfToken(lines[prototype], "explicit", 0, true) > -1;
+			isExplicit = TextHelper.IndexOfToken(Preparation.FindPrototype(header.QualifierType, header), "explicit", 0, true) > -1;
 		}
 		string owner = Templates.InjectedClassName(header.Qualifier.Length > 0 ? header.QualifierType : Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(TypeScope.Current.TypeName()), -1));
 		target = TypeNames.ToVb(target);
@@ -1257,7 +1256,7 @@ internal static partial class StatementConverter
 	/// <summary>
 	/// Puts the modifiers of a finished method header in order: duplicates go, and combinations VB refuses are mended
 	/// (Overridable on a Private or Shared method, Overridable with Overrides, a Private MustOverride becomes Protected,
-	/// Shared on an operator that became a method).
+	/// Shared on an operator that became a method); the object parameter of an operator of a generic type gets its type arguments.
 	/// </summary>
 	public static void FinishMethodHeader(ref string line, string methodName, BlockKind blockKind)
 	{
@@ -1302,5 +1301,6 @@ internal static partial class StatementConverter
 			modifiers.Insert(0, VbKeywords.Default);
 		}
 		line = indentation + attributes + string.Join(" ", modifiers.ToArray()) + " " + code.Substring(modifiersMatch.Length);
+		line = Regex.Replace(line, @"(?<=\bImpliedObject As )(?<type>\w+)\b(?!\()", match => Templates.InjectedClassName(match.Value));
 	}
 }

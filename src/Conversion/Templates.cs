@@ -262,12 +262,17 @@ internal static class Templates
 	}
 
 	/// <summary>
-	/// Inside a generic type its plain name means the type with its own parameters, as in C++: "Point" is "Point(Of T)".
+	/// Inside a generic type (or a member of it implemented outside) its plain name means the type with its own
+	/// parameters, as in C++: "Point" is "Point(Of T)".
 	/// </summary>
 	internal static string InjectedClassName(string name)
 	{
 		List<string> parameters;
 		string current = Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(TypeScope.Current.TypeName()), -1);
+		if (current.Length == 0)
+		{
+			current = LineConverter.CurrentMethodOwner;
+		}
 		if (name == current && GenericTypes.TryGetValue(name, out parameters))
 		{
 			return name + "(Of " + string.Join(", ", parameters.ToArray()) + ")";
