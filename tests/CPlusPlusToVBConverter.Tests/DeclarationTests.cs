@@ -15,6 +15,7 @@ public class DeclarationTests
 		Options.CPlusPlusOptions.ConvertCharArraysToStrings = true;
 		Options.CPlusPlusOptions.ConvertCharPointersToStrings = true;
 		Options.LanguageOptions.ConvertPublicFieldsToAutoProperties = false;
+		Options.LanguageOptions.CombineNestedNamespaces = false;
 		TypeScope.Current.Reset();
 		App.IsSnippet = false;
 		ConversionNotes.ResetLine();
@@ -353,6 +354,12 @@ public class DeclarationTests
 		Assert.Equal(LineKind.FieldDeclaration, LineClassifier.Classify("a, *b", false, "", new List<string>(), 0, true, ""));
 		Assert.Equal(LineKind.AbstractMethodHeader, LineClassifier.Classify("virtual void A() = 0", false, "X", new List<string>(), 0, false, ""));
 		Assert.Equal("A::B", LineClassifier.GetNamespaceName("namespace A::B"));
+		Options.LanguageOptions.CombineNestedNamespaces = true;
+		List<string> namespaces = new List<string> { "namespace A", "{", "namespace B", "{", "}", "}" };
+		string outer = namespaces[0];
+		string name = "A";
+		NamingHelper.ConvertNestedNamespace(ref outer, namespaces, 0, ref name);
+		Assert.Equal(new[] { "namespace A::B", "A::B", "ignore" }, new[] { outer, name, namespaces[2] });
 
 		string line = "\tstatic constexpr volatile int WINAPI x = 1";
 		LineConverter.ConvertModifiers(ref line, false);
