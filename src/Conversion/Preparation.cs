@@ -150,6 +150,7 @@ internal static class Preparation
 		Methods.Clear();
 		ConvertedImplementations.Clear();
 		OrphanedMethods.Reset();
+		string[] conditions = Conditions(lines, lines.Count);
 		Walk(lines, (index, code, scopes, followedByBlock) =>
 		{
 			if (scopes.Exists(scope => scope.Kind == "function"))
@@ -179,7 +180,7 @@ internal static class Preparation
 			entry.ParameterCount = header.ParameterList.Length;
 			entry.Text = statement;
 			entry.IsImplementation = followedByBlock;
-			entry.Condition = CurrentCondition(lines, index);
+			entry.Condition = conditions[index];
 			Methods.Add(entry);
 		}, null);
 	}
@@ -221,7 +222,7 @@ internal static class Preparation
 	internal static string PrototypeCondition(string ownerType, MethodHeaderParser.Header header, int implementationIndex, List<string> lines)
 	{
 		MethodEntry prototype = FindMethod(ownerType, header, false);
-		if (prototype == null || prototype.Condition.Length == 0 || prototype.Condition == CurrentCondition(lines, implementationIndex))
+		if (prototype == null || prototype.Condition.Length == 0 || prototype.Condition == Conditions(lines, implementationIndex + 1)[implementationIndex])
 		{
 			return "";
 		}
@@ -418,29 +419,32 @@ internal static class Preparation
 	}
 
 	/// <summary>
-	/// The innermost preprocessor condition around the line ("#if X", "#ifdef Y"), or "".
+	/// For each of the first count lines, the innermost preprocessor condition around it ("#if X", "#ifdef Y"), or "".
 	/// </summary>
-	private static string CurrentCondition(List<string> lines, int index)
+	private static string[] Conditions(List<string> lines, int count)
 	{
+		string[] result = new string[count];
 		Stack<string> conditions = new Stack<string>();
-		for (int i = 0; i < index && i < lines.Count; i++)
+		for (int i = 0; i < count && i < lines.Count; i++)
 		{
+			result[i] = conditions.Count > 0 ? conditions.Peek() : "";
 			string code = lines[i].Trim();
-			if (Regex.IsMatch(code, @"^#\s*if"))
+			// the C++ directives, and the VB ones inserted while converting (#End If)
+			if (Regex.IsMatch(code, @"^#\s*if", RegexOptions.IgnoreCase))
 			{
 				conditions.Push(code);
 			}
-			else if (Regex.IsMatch(code, @"^#\s*(else|elif)") && conditions.Count > 0)
+			else if (Regex.IsMatch(code, @"^#\s*(else|elif)", RegexOptions.IgnoreCase) && conditions.Count > 0)
 			{
 				conditions.Pop();
 				conditions.Push(code);
 			}
-			else if (Regex.IsMatch(code, @"^#\s*endif") && conditions.Count > 0)
+			else if (Regex.IsMatch(code, @"^#\s*end\s*if", RegexOptions.IgnoreCase) && conditions.Count > 0)
 			{
 				conditions.Pop();
 			}
 		}
-		return conditions.Count > 0 ? conditions.Peek() : "";
+		return result;
 	}
 
 	/// <summary>
