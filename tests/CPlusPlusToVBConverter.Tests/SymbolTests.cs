@@ -273,7 +273,7 @@ void GlobalFunction(int a);
 		Converter.ConverterInfo info = EnterMethod("Derived", "Run");
 		LocalVariables.Add("f", "Functor", false, info);
 		LocalVariables.Add("p", "Pointer", false, info);
-		Assert.Equal("x = f.Invoke(3) + p.Dereference().Count", Qualify("x = f(3) + p.Count", info));
+		Assert.Equal("x = f.functorMethod(3) + p.Dereference().Count", Qualify("x = f(3) + p.Count", info));
 		Assert.Equal("p.reset()", Qualify("p.reset()", info));
 	}
 
