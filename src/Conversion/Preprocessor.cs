@@ -369,7 +369,7 @@ internal static partial class Preprocessor
 				continue;
 			}
 			string headerPath = FindHeader(folder, fileName, includeFile);
-			if (headerPath == null)
+			if (headerPath == null || PreprocessedFiles.IsOmittedFile(includeFile))
 			{
 				return;
 			}
@@ -378,6 +378,7 @@ internal static partial class Preprocessor
 			headerLines.Add(Comments.CppMarker + Options.CPlusPlusOptions.OriginalFileOptionEnd + " " + includeFile);
 			lines.RemoveAt(i);
 			lines.InsertRange(i, headerLines);
+			PreprocessedFiles.RegisterSourceFile(Path.Combine(IncludePaths.CurrentDirectory, fileName));
 			return;
 		}
 	}

@@ -95,7 +95,7 @@ public class StringFunctionsTests
 		Assert.Equal("p = StringFunctions.StrChr(s, \"c\"c) & StringFunctions.StrTok(Nothing, \" \")", Calls("p = strchr(s, \"c\"c) & strtok_s(Nothing, \" \", context)"));
 		_g4005._g4017(ref code);
 		Assert.StartsWith("\r\n\r\n' Helper class added by C++ to VB Converter:\r\n\r\n", code);
-		Assert.Contains("Friend Module StringFunctions\r", code);
+		Assert.Contains("Friend Module StringFunctions\r\n", code);
 		Assert.Contains("Public Function StrChr(", code);
 		string again = "";
 		_g4005._g4017(ref again);

@@ -21,7 +21,7 @@ internal static class _g4005
         {
             this.className = className;
             this.FileName = fileName;
-            this.ClassText = classText;
+            this.ClassText = classText.Replace("\r\n", "\r").Replace("\r", "\r\n");
         }
 
         public void MarkUsed()
