@@ -106,6 +106,6 @@ public class StringFunctionsTests
 		Calls("p = strstr(s, t)");
 		_g4005._g4018(folder + Path.DirectorySeparatorChar);
 		Assert.Equal(new[] { Path.Combine(folder, "LumoraStringFunctions.vb") }, Directory.GetFiles(folder));
-		Assert.Equal(HelperClasses.StringFunctionsClassText.Replace("\r", "\r\n"), File.ReadAllText(Path.Combine(folder, "LumoraStringFunctions.vb")));
+		Assert.Equal(HelperClasses.StringFunctionsClassText.Replace("\r", "\r\n") + "\r\n", File.ReadAllText(Path.Combine(folder, "LumoraStringFunctions.vb")));
 	}
 }
