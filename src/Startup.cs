@@ -15,9 +15,9 @@ internal static class Startup
 	{
 		Application.EnableVisualStyles();
 		MainForm = new MainForm();
-		if (args.Length > 0)
+		IsCommandLine = args.Length > 0;
+		if (IsCommandLine)
 		{
-			IsCommandLine = true;
 			ProjectConversion.ConvertFromCommandLine(args, false);
 			return;
 		}

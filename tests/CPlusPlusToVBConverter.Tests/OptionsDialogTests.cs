@@ -12,6 +12,8 @@ public class OptionsDialogTests
 	[Fact]
 	public void MiscellaneousOptionsRefuseAnEmptyRenamingTagAndSaveValidOnes()
 	{
+		string fileExtensions = Options.CPlusPlusOptions.FileExtensions;
+		bool copyNonCodeFiles = Options.LanguageOptions.CopyNonCodeFiles;
 		using (MiscOptionsForm form = new MiscOptionsForm())
 		{
 			form.Show();
@@ -37,6 +39,10 @@ public class OptionsDialogTests
 			Assert.Equal(".cpp;.c;.hpp;.h;.cc", Options.CPlusPlusOptions.FileExtensions);
 		}
 		Assert.Equal("_Conflict", TestEnvironment.ReadAfterRestart("Options.LanguageOptions", "ConflictRenamingTag"));
+		Options.LanguageOptions.ConflictRenamingTag = "_Renamed";
+		Options.LanguageOptions.ConflictRenamingIsSuffix = true;
+		Options.CPlusPlusOptions.FileExtensions = fileExtensions;
+		Options.LanguageOptions.CopyNonCodeFiles = copyNonCodeFiles;
 	}
 
 	[Fact]
@@ -59,5 +65,7 @@ public class OptionsDialogTests
 		{
 			Assert.Equal(!omitByVal, TestEnvironment.Field<CheckBox>(form, "chkOmitByVal").Checked);
 		}
+		Options.VBOptions.OmitByVal = omitByVal;
+		Options.VBOptions.ArraySpecifierAfterType = false;
 	}
 }

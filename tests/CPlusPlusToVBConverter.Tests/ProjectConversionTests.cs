@@ -120,10 +120,8 @@ public class ProjectConversionTests : IDisposable
 	{
 		string source = WriteProject();
 		string destination = Path.Combine(folder, "dest");
-		using (MainForm form = new MainForm())
+		TestEnvironment.RunWindow(form =>
 		{
-			typeof(Startup).GetProperty("MainForm").SetValue(null, form);
-			form.Show();
 			Button convertFolder = TestEnvironment.Field<Button>(form, "cmdConvertFolder");
 
 			form.SourceFolder = Path.Combine(folder, "missing");
@@ -164,7 +162,7 @@ public class ProjectConversionTests : IDisposable
 			Assert.True(File.Exists(Path.Combine(destination, "shape.vb")));
 			Assert.False(File.Exists(Path.Combine(destination, "main.vb")));
 			Assert.Equal(new List<string> { Path.Combine(source, "main.cpp") }, TangibleSettings.GetOmittedFiles(source));
-		}
+		});
 	}
 
 	[Fact]

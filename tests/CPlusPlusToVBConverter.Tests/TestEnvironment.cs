@@ -67,6 +67,34 @@ internal static class TestEnvironment
 	}
 
 	/// <summary>
+	/// Starts the program without arguments, as a user does, runs the actions in its open main window and closes it.
+	/// </summary>
+	public static void RunWindow(Action<MainForm> actions)
+	{
+		Exception failure = null;
+		Timer start = new Timer { Interval = 100 };
+		start.Tick += (sender, e) =>
+		{
+			start.Stop();
+			try
+			{
+				actions(Startup.MainForm);
+			}
+			catch (Exception exception)
+			{
+				failure = exception;
+			}
+			Startup.MainForm.Close();
+		};
+		start.Start();
+		Startup.Main(new string[0]);
+		if (failure != null)
+		{
+			throw new Exception(failure.Message, failure);
+		}
+	}
+
+	/// <summary>
 	/// Reads a static property of the program in a fresh application domain, as the program reads it after a restart.
 	/// </summary>
 	public static object ReadAfterRestart(string typeName, string propertyName)
