@@ -293,7 +293,7 @@ internal static class TextHelper
 	public static string[] SplitTopLevel(string text, char separator, bool keepEmpty)
 	{
 		List<string> parts = new List<string>();
-		int depth = 0;
+		Stack<char> open = new Stack<char>();
 		int partStart = 0;
 		for (int i = 0; i < text.Length; i++)
 		{
@@ -306,13 +306,13 @@ internal static class TextHelper
 			char c = text[i];
 			if (c == '(' || c == '[' || c == '{' || c == '<' && IsTemplateOpen(text, i))
 			{
-				depth++;
+				open.Push(c);
 			}
-			else if ((c == ')' || c == ']' || c == '}' || c == '>' && depth > 0 && IsTemplateClose(text, i)) && depth > 0)
+			else if (open.Count > 0 && (c == ')' && open.Peek() == '(' || c == ']' && open.Peek() == '[' || c == '}' && open.Peek() == '{' || c == '>' && open.Peek() == '<' && IsTemplateClose(text, i)))
 			{
-				depth--;
+				open.Pop();
 			}
-			else if (c == separator && depth == 0)
+			else if (c == separator && open.Count == 0)
 			{
 				parts.Add(text.Substring(partStart, i - partStart).Trim());
 				partStart = i + 1;

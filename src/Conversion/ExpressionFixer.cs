@@ -162,11 +162,18 @@ internal static class ExpressionFixer
 	}
 
 	/// <summary>
-	/// The conditional operator "a ? b : c" becomes "If(a, b, c)", nested ones included.
+	/// The C++ expressions that VB writes as its inline forms: a lambda "[captures](int x) { return x + 1; }" becomes
+	/// "Function(x As int) x + 1" (a lambda of several statements a multi-line Function or Sub, its body converted on
+	/// its own), and the conditional operator "a ? b : c" becomes "If(a, b, c)", nested ones included.
 	/// </summary>
 	public static void ConvertTernary(ref string line)
 	{
-		if (line.IndexOf('?') == -1 || TextHelper.StartsWithToken(line, 0, '#', true))
+		if (TextHelper.StartsWithToken(line, 0, '#', true))
+		{
+			return;
+		}
+		ConvertLambdas(ref line);
+		if (line.IndexOf('?') == -1)
 		{
 			return;
 		}
@@ -393,5 +400,81 @@ internal static class ExpressionFixer
 			}
 		}
 		return null;
+	}
+
+	private static void ConvertLambdas(ref string line)
+	{
+		for (int open = TextHelper.IndexOfToken(line, "[", 0, false); open > -1; open = TextHelper.IndexOfToken(line, "[", open + 1, false))
+		{
+			int previous = CodeScanner.PreviousCodeIndex(line, open);
+			if (previous > -1 && "=(,{".IndexOf(line[previous]) == -1 && CodeScanner.PreviousWord(line, open) != "return")
+			{
+				continue;
+			}
+			int captureEnd = Brackets.FindClosingParen(line, open);
+			int next = captureEnd == -1 ? -1 : CodeScanner.NextCodeIndex(line, captureEnd + 1);
+			string parameters = "";
+			if (next > -1 && line[next] == '(')
+			{
+				int parametersEnd = Brackets.FindClosingParen(line, next);
+				if (parametersEnd == -1)
+				{
+					continue;
+				}
+				parameters = line.Substring(next + 1, parametersEnd - next - 1);
+				next = line.IndexOf('{', parametersEnd);
+			}
+			int bodyEnd = next > -1 && line[next] == '{' ? Brackets.FindClosingParen(line, next) : -1;
+			if (bodyEnd == -1 || line.Substring(captureEnd + 1, next - captureEnd - 1).Trim().Length > 0 && parameters.Length == 0 && line.Substring(captureEnd + 1, next - captureEnd - 1).Trim() != "()")
+			{
+				continue;
+			}
+			string lambda = VbLambda(LambdaParameters(parameters), line.Substring(next + 1, bodyEnd - next - 1), TextHelper.GetIndentation(line));
+			line = line.Substring(0, open) + lambda + line.Substring(bodyEnd + 1);
+		}
+	}
+
+	/// <summary>
+	/// "int x, const std::string& s" becomes "x As int, s As std::string": the names first, as VB declares them.
+	/// </summary>
+	private static string LambdaParameters(string parameters)
+	{
+		List<string> converted = new List<string>();
+		foreach (string parameter in TextHelper.SplitTopLevel(parameters, ',', false))
+		{
+			string text = parameter.Replace("const ", "").Replace("&", " ").Replace("*", " ").Trim();
+			int nameStart = text.LastIndexOf(' ');
+			converted.Add(nameStart == -1 || text.EndsWith("auto") ? text.Substring(nameStart + 1) : text.Substring(nameStart + 1) + " As " + text.Substring(0, nameStart).Trim());
+		}
+		return string.Join(", ", converted);
+	}
+
+	private static string VbLambda(string parameters, string body, string indentation)
+	{
+		string[] statements = TextHelper.SplitTopLevel(body.Trim().TrimEnd(';'), ';', false);
+		if (statements.Length == 1 && TextHelper.StartsWithToken(statements[0], 0, "return", true, true, true))
+		{
+			return "Function(" + parameters + ") " + statements[0].Trim().Substring("return".Length).Trim();
+		}
+		if (statements.Length == 1)
+		{
+			return "Sub(" + parameters + ") " + statements[0].Trim();
+		}
+		bool returnsValue = false;
+		foreach (string statement in statements)
+		{
+			returnsValue |= TextHelper.StartsWithToken(statement, 0, "return ", true, true, false);
+		}
+		string kind = returnsValue ? "Function" : "Sub";
+		string converted = Converter.ConvertFragment(string.Join("\n", Array.ConvertAll(statements, statement => statement.Trim() + ";")));
+		string result = kind + "(" + parameters + ")";
+		foreach (string convertedLine in TextHelper.SplitLines(converted))
+		{
+			if (convertedLine.Trim().Length > 0)
+			{
+				result += "\r\n" + indentation + SourceLayout.IndentUnit + convertedLine.Trim();
+			}
+		}
+		return result + "\r\n" + indentation + "End " + kind;
 	}
 }

@@ -425,11 +425,12 @@ internal static class Expressions
 	}
 
 	/// <summary>
-	/// Member access that VB writes otherwise: an explicit call of the function call operator "x.operator()(a)" calls
-	/// the converted operator method; std::move and std::forward give the object itself.
+	/// Member access that VB writes otherwise: the members of the standard containers, an explicit call of the function
+	/// call operator "x.operator()(a)" calls the converted operator method; std::move and std::forward give the object itself.
 	/// </summary>
 	public static void ConvertMemberAccess(ref string line)
 	{
+		ConvertContainerMembers(ref line);
 		line = TextHelper.ReplaceText(line, ".operator()(", "." + LineConverter.CallOperatorName + "(", true, false, true);
 		foreach (string function in new[] { "std::move", "std::forward" })
 		{
@@ -454,6 +455,103 @@ internal static class Expressions
 				index = TextHelper.IndexOfToken(line, function, index + 1, true);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The members of the standard containers that the .NET collections name otherwise, by the collection the receiver's
+	/// declared type converted to: push_back is Add, size() is Count, empty() is "Count = 0", insert(make_pair(k, v)) is
+	/// Add(k, v), erase is Remove, count is ContainsKey or Contains, stack and queue pushes and pops their own methods.
+	/// </summary>
+	private static void ConvertContainerMembers(ref string line)
+	{
+		for (int dot = TextHelper.IndexOfToken(line, ".", 0, false); dot > 0; dot = TextHelper.IndexOfToken(line, ".", dot + 1, false))
+		{
+			string member = Identifiers.ReadIdentifier(line, dot + 1);
+			int open = dot + 1 + member.Length;
+			if (member.Length == 0 || open >= line.Length || line[open] != '(')
+			{
+				continue;
+			}
+			int close = Brackets.FindClosingParen(line, open);
+			int receiverStart = CodeScanner.OperandStart(line, dot);
+			if (close == -1 || receiverStart < 0 || receiverStart >= dot)
+			{
+				continue;
+			}
+			string receiver = line.Substring(receiverStart, dot - receiverStart);
+			string collection = Identifiers.ReadIdentifier(MemberRegistry.Current.GetExpressionType(receiver), 0);
+			string arguments = line.Substring(open + 1, close - open - 1).Trim();
+			string replacement = ContainerMember(collection, receiver, member, arguments);
+			if (replacement != null)
+			{
+				line = line.Substring(0, receiverStart) + replacement + line.Substring(close + 1);
+				dot = receiverStart;
+			}
+		}
+	}
+
+	private static string ContainerMember(string collection, string receiver, string member, string arguments)
+	{
+		bool isList = collection == "List";
+		bool isDictionary = collection == "Dictionary" || collection == "SortedDictionary";
+		bool isSet = collection == "HashSet" || collection == "SortedSet";
+		bool isStack = collection == "Stack";
+		bool isQueue = collection == "Queue";
+		if (!isList && !isDictionary && !isSet && !isStack && !isQueue)
+		{
+			return null;
+		}
+		switch (member)
+		{
+			case "size":
+				return receiver + ".Count";
+			case "empty":
+				return receiver + ".Count = 0";
+			case "clear":
+				return receiver + ".Clear()";
+			case "push_back":
+				return isList ? receiver + ".Add(" + arguments + ")" : null;
+			case "push_front":
+				return isList ? receiver + ".Insert(0, " + arguments + ")" : null;
+			case "pop_back":
+				return isList ? receiver + ".RemoveAt(" + receiver + ".Count - 1)" : null;
+			case "front":
+				return isList ? receiver + "(0)" : isQueue ? receiver + ".Peek()" : null;
+			case "back":
+				return isList ? receiver + "(" + receiver + ".Count - 1)" : null;
+			case "top":
+				return isStack ? receiver + ".Peek()" : null;
+			case "push":
+				return isStack ? receiver + ".Push(" + arguments + ")" : isQueue ? receiver + ".Enqueue(" + arguments + ")" : null;
+			case "pop":
+				return isStack ? receiver + ".Pop()" : isQueue ? receiver + ".Dequeue()" : null;
+			case "count":
+				return isDictionary ? receiver + ".ContainsKey(" + arguments + ")" : isSet ? receiver + ".Contains(" + arguments + ")" : null;
+			case "erase":
+				return isDictionary || isSet ? receiver + ".Remove(" + arguments + ")" : null;
+			case "insert":
+				if (isSet)
+				{
+					return receiver + ".Add(" + arguments + ")";
+				}
+				return isDictionary ? receiver + ".Add(" + PairArguments(arguments) + ")" : null;
+			default:
+				return null;
+		}
+	}
+
+	/// <summary>
+	/// The key and value of a pair argument: "std::make_pair(k, v)", "pair(k, v)" or "{k, v}" give "k, v".
+	/// </summary>
+	private static string PairArguments(string argument)
+	{
+		int open = argument.IndexOf(argument.StartsWith("{") ? '{' : '(');
+		string name = open > 0 ? argument.Substring(0, open) : "";
+		if (open > -1 && (open == 0 || name.EndsWith("make_pair") || name.EndsWith("pair")) && Brackets.FindClosingParen(argument, open) == argument.Length - 1)
+		{
+			return argument.Substring(open + 1, argument.Length - open - 2).Trim();
+		}
+		return argument;
 	}
 
 	/// <summary>

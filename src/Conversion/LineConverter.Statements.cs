@@ -57,13 +57,29 @@ internal static partial class LineConverter
 	/// <summary>
 	/// Statements that are handled completely here (the line is then finished): inline assembly, static_assert and
 	/// coroutine statements become commented-out lines with a note, __leave becomes Exit Try. "if constexpr" and
-	/// "if consteval" lose the keyword (with a note) and go on as plain if statements.
+	/// "if consteval" lose the keyword (with a note) and go on as plain if statements. The variable arguments of a
+	/// "..." parameter list are the ParamArray "args": va_start(x) sets the index x to 0, va_arg(x, T) reads args(x) as
+	/// a T and moves the index on.
 	/// </summary>
 	public static bool ConvertSpecialStatement(ref string line, bool insideMethod, List<string> lines, int index)
 	{
 		string word = CodeScanner.FirstWord(line);
+		int argument = TextHelper.IndexOfToken(line, "va_arg", 0, true);
+		int argumentOpen = argument == -1 ? -1 : CodeScanner.NextCodeIndex(line, argument + "va_arg".Length);
+		if (argumentOpen > -1 && line[argumentOpen] == '(' && Brackets.FindClosingParen(line, argumentOpen) > -1)
+		{
+			string[] parts = TextHelper.SplitTopLevel(Brackets.GetParenthesizedText(line, argumentOpen), ',', false);
+			if (parts.Length == 2)
+			{
+				line = line.Substring(0, argument) + "(" + parts[1] + ")args[" + parts[0] + "]" + line.Substring(Brackets.FindClosingParen(line, argumentOpen) + 1);
+				lines.Insert(index + 1, TextHelper.GetIndentation(line) + parts[0] + "++;");
+			}
+		}
 		switch (word)
 		{
+			case "va_start":
+				line = TextHelper.GetIndentation(line) + TextHelper.SplitTopLevel(Brackets.GetParenthesizedText(line, line.IndexOf('(')), ',', false)[0] + " = 0";
+				return true;
 			case "asm":
 			case "_asm":
 			case "__asm":

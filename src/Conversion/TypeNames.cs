@@ -54,7 +54,8 @@ internal static class TypeNames
 		{ "ptrdiff_t", "Integer" },
 		{ "intptr_t", "IntPtr" },
 		{ "uintptr_t", "UIntPtr" },
-		{ "nullptr_t", "Object" }
+		{ "nullptr_t", "Object" },
+		{ "va_list", "Integer" }
 	};
 
 	/// <summary>

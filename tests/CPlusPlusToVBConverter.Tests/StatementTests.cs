@@ -224,6 +224,39 @@ throw std::runtime_error(""bad"");");
 	}
 
 	[Fact]
+	public void ContainerMembersLambdasAndVariableArgumentsTakeVbForms()
+	{
+		string vb = Convert(@"std::vector<int> v;
+std::map<std::string, int> m;
+v.push_back(1);
+n = v.size();
+has = m.count(""a"");
+m.insert(std::make_pair(""a"", 1));
+e = m.empty();
+auto twice = [](int x) { return x * 2; };
+auto log = [&](int k) { total += k; count++; };
+va_start(x);
+y = va_arg(x, int);");
+		Assert.Equal(string.Join("\n",
+			"Imports System.Collections.Generic",
+			"Dim v As New List(Of Integer)()",
+			"Dim m As New Dictionary(Of String, Integer)()",
+			"v.Add(1)",
+			"n = v.Count",
+			"has = m.ContainsKey(\"a\")",
+			"m.Add(\"a\", 1)",
+			"e = m.Count = 0",
+			"Dim twice = Function(x As Integer) x * 2",
+			"Dim log = Sub(k As Integer)",
+			"total += k",
+			"count += 1",
+			"End Sub",
+			"x = 0",
+			"y = CInt(args(x))",
+			"x += 1"), vb);
+	}
+
+	[Fact]
 	public void FinalPassCleansUpTheVbLines()
 	{
 		bool singleLineIf = Options.VBOptions.SingleLineIfStatements;

@@ -26,6 +26,7 @@ public class TextHelperTests
 	public void SplitsAtTopLevelOnly()
 	{
 		Assert.Equal(new[] { "int a = f(1, 2)", "std::map<int, char> m", "char c = ','" }, TextHelper.SplitTopLevel("int a = f(1, 2), std::map<int, char> m, char c = ','", ',', false));
+		Assert.Equal(new[] { "i = If(a > b, a, b)", "j" }, TextHelper.SplitTopLevel("i = If(a > b, a, b), j", ',', false));
 	}
 
 	[Fact]
