@@ -17,6 +17,7 @@ public class StatementTests
 	private static string Convert(string statements)
 	{
 		SnippetTracker.TakeInferredLocals();
+		App.IsSnippet = true;
 		string main = Converter.MainPass(statements.Replace("\r\n", "\n"), false, false, true, false, "", null, null, null);
 		return Lines(Converter.FinalPass(main, null, "", true));
 	}
@@ -238,6 +239,7 @@ auto log = [&](int k) { total += k; count++; };
 va_start(x);
 y = va_arg(x, int);");
 		Assert.Equal(string.Join("\n",
+			"Option Infer On",
 			"Imports System.Collections.Generic",
 			"Dim v As New List(Of Integer)()",
 			"Dim m As New Dictionary(Of String, Integer)()",
