@@ -84,6 +84,10 @@ internal static class LineClassifier
 			}
 			return LineKind.MethodHeaderDeclaration;
 		}
+		if (typeName.Length == 0 && header == null && StatementConverter.IsStaticMemberDefinition(code))
+		{
+			return LineKind.MethodHeaderDeclaration;
+		}
 		if (DeclarationParser.Parse(code) != null || typeName.Length == 0 && StatementConverter.StaticMemberDefinition.IsMatch(code) && header == null)
 		{
 			return LineKind.FieldDeclaration;

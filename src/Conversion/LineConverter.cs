@@ -507,11 +507,17 @@ internal static partial class LineConverter
 	}
 
 	/// <summary>
-	/// A forward declaration of a type ("class Foo;") and a friend function declaration are commented out with a note.
+	/// A forward declaration of a type ("class Foo;") and a friend function declaration are commented out with a note;
+	/// the definition of a static field outside its type goes (its declaration in the type took its value).
 	/// </summary>
 	public static bool HandleForwardDeclaration(ref string line, List<string> lines, int index)
 	{
 		string code = line.Trim();
+		if (StatementConverter.IsStaticMemberDefinition(code))
+		{
+			line = TextHelper.GetIndentation(line);
+			return true;
+		}
 		if (TextHelper.StartsWithToken(code, 0, "friend", false, true, true))
 		{
 			if (BlockFollows(lines, index))

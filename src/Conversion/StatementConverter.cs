@@ -21,6 +21,16 @@ internal static partial class StatementConverter
 	/// </summary>
 	internal static readonly Regex StaticMemberDefinition = new Regex(@"^[\w\s:<>(),\*&]*?[\s\*&](?<type>[\w:]+(\(Of [^)]*\)|<[^=]*>)?)::(?<name>\w+)\s*(=.*|\(.*\)|\{.*\})?$", RegexOptions.Compiled);
 
+	/// <summary>
+	/// Whether the line outside any type defines a static field of a type ("int X::count = 5"), whose value the field's
+	/// declaration in its type takes, so that the line itself goes.
+	/// </summary>
+	internal static bool IsStaticMemberDefinition(string code)
+	{
+		Match definition = StaticMemberDefinition.Match(code);
+		return definition.Success && TypeScope.Current.TypeDepth == 0 && !Preparation.IsNamespace(Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(definition.Groups["type"].Value), -1)) && DeclarationParser.Parse(code) == null;
+	}
+
 	private static readonly HashSet<string> Collections = new HashSet<string>(StringComparer.Ordinal)
 	{
 		"List", "LinkedList", "Dictionary", "SortedDictionary", "HashSet", "SortedSet", "Stack", "Queue"
@@ -241,12 +251,6 @@ internal static partial class StatementConverter
 		if (enclosingTypeName.Length > 0)
 		{
 			code = enclosingTypeName + " " + code;
-		}
-		Match outsideDefinition = StaticMemberDefinition.Match(code);
-		if (outsideDefinition.Success && TypeScope.Current.TypeDepth == 0 && !Preparation.IsNamespace(Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(outsideDefinition.Groups["type"].Value), -1)) && DeclarationParser.Parse(code) == null)
-		{
-			line = indentation;
-			return;
 		}
 		DeclarationParser.Declaration declaration = DeclarationParser.Parse(code);
 		if (declaration == null)

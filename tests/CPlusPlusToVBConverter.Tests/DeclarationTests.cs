@@ -350,7 +350,10 @@ public class DeclarationTests
 		Assert.True(LineClassifier.IsUsingNamespace("protected :", out string access) && access == "Protected");
 		Assert.False(LineClassifier.IsUsingNamespace("label:", out _));
 		Assert.True(LineClassifier.IsGotoLabel("label:"));
-		Assert.Equal(LineKind.FieldDeclaration, LineClassifier.Classify("int X::count = 5", false, "", new List<string>(), 0, false, ""));
+		Assert.Equal(LineKind.MethodHeaderDeclaration, LineClassifier.Classify("int X::count = 5", false, "", new List<string>(), 0, false, ""));
+		string definition = "\tint X::count = 5";
+		Assert.True(LineConverter.HandleForwardDeclaration(ref definition, new List<string> { definition }, 0));
+		Assert.Equal("\t", definition);
 		Assert.Equal(LineKind.FieldDeclaration, LineClassifier.Classify("a, *b", false, "", new List<string>(), 0, true, ""));
 		Assert.Equal(LineKind.AbstractMethodHeader, LineClassifier.Classify("virtual void A() = 0", false, "X", new List<string>(), 0, false, ""));
 		Assert.Equal("A::B", LineClassifier.GetNamespaceName("namespace A::B"));
