@@ -459,8 +459,9 @@ internal static class Expressions
 
 	/// <summary>
 	/// The members of the standard containers that the .NET collections name otherwise, by the collection the receiver's
-	/// declared type converted to: push_back is Add, size() is Count, empty() is "Count = 0", insert(make_pair(k, v)) is
-	/// Add(k, v), erase is Remove, count is ContainsKey or Contains, stack and queue pushes and pops their own methods.
+	/// declared type stands for: push_back is Add, size() is Count, empty() is "Count = 0", insert(make_pair(k, v)) is
+	/// Add(k, v), erase is Remove, count is ContainsKey or Contains, stack and queue pushes and pops their own methods;
+	/// an exception's what() is its Message.
 	/// </summary>
 	private static void ConvertContainerMembers(ref string line)
 	{
@@ -479,7 +480,7 @@ internal static class Expressions
 				continue;
 			}
 			string receiver = line.Substring(receiverStart, dot - receiverStart);
-			string collection = Identifiers.ReadIdentifier(MemberRegistry.Current.GetExpressionType(receiver), 0);
+			string collection = CollectionName(MemberRegistry.Current.GetExpressionType(receiver));
 			string arguments = line.Substring(open + 1, close - open - 1).Trim();
 			string replacement = ContainerMember(collection, receiver, member, arguments);
 			if (replacement != null)
@@ -490,8 +491,46 @@ internal static class Expressions
 		}
 	}
 
+	/// <summary>
+	/// The .NET collection (or Exception) that a declared type, C++ or already VB, stands for: std::vector and List are
+	/// "List", std::map and Dictionary "Dictionary", ...
+	/// </summary>
+	private static string CollectionName(string typeText)
+	{
+		string name = Identifiers.ReadIdentifier(typeText.StartsWith("std::") ? typeText.Substring(5) : typeText, 0);
+		switch (name)
+		{
+			case "vector":
+			case "deque":
+			case "list":
+				return "List";
+			case "map":
+			case "unordered_map":
+			case "multimap":
+				return "Dictionary";
+			case "set":
+			case "unordered_set":
+			case "multiset":
+				return "HashSet";
+			case "stack":
+				return "Stack";
+			case "queue":
+				return "Queue";
+			case "exception":
+			case "runtime_error":
+			case "logic_error":
+				return "Exception";
+			default:
+				return name;
+		}
+	}
+
 	private static string ContainerMember(string collection, string receiver, string member, string arguments)
 	{
+		if (collection == "Exception" && member == "what" && arguments.Length == 0)
+		{
+			return receiver + ".Message";
+		}
 		bool isList = collection == "List";
 		bool isDictionary = collection == "Dictionary" || collection == "SortedDictionary";
 		bool isSet = collection == "HashSet" || collection == "SortedSet";

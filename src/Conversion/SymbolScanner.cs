@@ -193,7 +193,7 @@ internal static class SymbolScanner
 			return true;
 		}
 		string firstWord = Identifiers.ReadIdentifier(trimmed, 0);
-		return trimmed.IndexOf('(') < 0 && !IsTypeHeader(trimmed) && !ControlKeywords.Contains(firstWord) && firstWord != "namespace" && firstWord != "extern" && firstWord != "inline" && trimmed.IndexOf(' ') > -1;
+		return trimmed.IndexOf('(') < 0 && !IsTypeHeader(StripTemplate(trimmed, out _)) && !ControlKeywords.Contains(firstWord) && firstWord != "namespace" && firstWord != "extern" && firstWord != "inline" && trimmed.IndexOf(' ') > -1;
 	}
 
 	/// <summary>

@@ -60,6 +60,12 @@ public:
 	Derived* operator->();
 	void reset();
 };
+
+template <typename T>
+class Bag
+{
+	std::vector<T> items;
+};
 }
 
 int globalValue;
@@ -142,6 +148,7 @@ void GlobalFunction(int a);
 		Assert.True(registry.FindTypeByKey("Shapes.Functor").HasCallOperator);
 		Assert.True(registry.QualifyInheritedMembers);
 		Assert.Contains(registry.GetFields("Shapes.Base"), field => field.Name == "Total" && field.IsShared);
+		Assert.Contains(registry.GetFields("Shapes.Bag"), field => field.Name == "items");
 		Assert.Contains(registry.GetMethods("Shapes.Derived"), method => method.Name == "Print" && method.ParameterCount == 2);
 		Assert.DoesNotContain(registry.GetMethods("Shapes.Derived"), method => method.Name.StartsWith("operator"));
 		Assert.Contains(registry.GetMethods("Globals"), method => method.Name == "GlobalFunction" && method.IsShared);
