@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Expression conversions of a statement line: increments, assignments, string literals, library calls and
@@ -9,7 +10,10 @@ using System.Text;
 /// </summary>
 internal static class Expressions
 {
-	private const string AmpersandToken = "ConverterTempAmpersand";
+	/// <summary>
+	/// Stands for the VB concatenation operator '&amp;' until the line is converted (the operator conversions would take '&amp;' for C++'s).
+	/// </summary>
+	internal const string AmpersandToken = "ConverterTempAmpersand";
 
 	/// <summary>
 	/// C library functions and their .NET counterparts.
@@ -33,8 +37,14 @@ internal static class Expressions
 		{ "LONG_MAX", "Integer.MaxValue" }, { "LONG_MIN", "Integer.MinValue" }, { "ULONG_MAX", "UInteger.MaxValue" },
 		{ "LLONG_MAX", "Long.MaxValue" }, { "LLONG_MIN", "Long.MinValue" }, { "ULLONG_MAX", "ULong.MaxValue" },
 		{ "SHRT_MAX", "Short.MaxValue" }, { "SHRT_MIN", "Short.MinValue" }, { "USHRT_MAX", "UShort.MaxValue" }, { "UCHAR_MAX", "Byte.MaxValue" },
-		{ "DBL_MAX", "Double.MaxValue" }, { "FLT_MAX", "Single.MaxValue" }, { "M_PI", "Math.PI" }, { "M_E", "Math.E" }, { "EOF", "-1" }
+		{ "DBL_MAX", "Double.MaxValue" }, { "FLT_MAX", "Single.MaxValue" }, { "M_PI", "Math.PI" }, { "M_E", "Math.E" }, { "EOF", "-1" },
+		{ "RAND_MAX", "Integer.MaxValue" }
 	};
+
+	/// <summary>
+	/// The argument of srand that seeds with the time: time(NULL) or time(0), also cast.
+	/// </summary>
+	private static readonly Regex TimeSeed = new Regex(@"^(?<cast>C[A-Z]\w*\(\s*)?time\(\s*(?:Nothing|NULL|nullptr|0)?\s*\)(?(cast)\s*\))$");
 
 	/// <summary>
 	/// The last touch of every line the main pass writes: placeholders of the conversion are put back, trailing
@@ -460,7 +470,8 @@ internal static class Expressions
 	/// <summary>
 	/// The members of the standard containers that the .NET collections name otherwise, by the collection the receiver's
 	/// declared type converted to: push_back is Add, size() is Count, empty() is "Count = 0", insert(make_pair(k, v)) is
-	/// Add(k, v), erase is Remove, count is ContainsKey or Contains, stack and queue pushes and pops their own methods.
+	/// Add(k, v), erase is Remove, count is ContainsKey or Contains, stack and queue pushes and pops their own methods;
+	/// a vector's resize and swap are the Resize and Swap of the VectorHelper module.
 	/// </summary>
 	private static void ConvertContainerMembers(ref string line)
 	{
@@ -479,13 +490,19 @@ internal static class Expressions
 				continue;
 			}
 			string receiver = line.Substring(receiverStart, dot - receiverStart);
-			string collection = Identifiers.ReadIdentifier(MemberRegistry.Current.GetExpressionType(receiver), 0);
+			// the declared type of a field is known in its C++ form
+			string collection = Identifiers.ReadIdentifier(TypeNames.ToVb(MemberRegistry.Current.GetExpressionType(receiver)), 0);
 			string arguments = line.Substring(open + 1, close - open - 1).Trim();
 			string replacement = ContainerMember(collection, receiver, member, arguments);
 			if (replacement != null)
 			{
 				line = line.Substring(0, receiverStart) + replacement + line.Substring(close + 1);
 				dot = receiverStart;
+				if (member == "resize" || member == "swap")
+				{
+					// the VectorHelper module's extension methods Resize and Swap
+					_g4005._g4014(HelperClassType.VectorHelper);
+				}
 			}
 		}
 	}
@@ -529,6 +546,10 @@ internal static class Expressions
 				return isDictionary ? receiver + ".ContainsKey(" + arguments + ")" : isSet ? receiver + ".Contains(" + arguments + ")" : null;
 			case "erase":
 				return isDictionary || isSet ? receiver + ".Remove(" + arguments + ")" : null;
+			case "resize":
+				return isList && arguments.Length > 0 && TextHelper.SplitTopLevel(arguments, ',', false).Length <= 2 ? receiver + ".Resize(" + arguments + ")" : null;
+			case "swap":
+				return isList && arguments.Length > 0 && TextHelper.SplitTopLevel(arguments, ',', false).Length == 1 ? receiver + ".Swap(" + arguments + ")" : null;
 			case "insert":
 				if (isSet)
 				{
@@ -556,10 +577,12 @@ internal static class Expressions
 
 	/// <summary>
 	/// Calls of C library functions become calls of their .NET counterparts: sqrt(x) is Math.Sqrt(x), min is
-	/// Math.Min, exit is Environment.Exit, assert is Debug.Assert.
+	/// Math.Min, exit is Environment.Exit, assert is Debug.Assert; the random number functions call the
+	/// RandomNumbers helper module.
 	/// </summary>
 	public static void ConvertCalls(ref string line)
 	{
+		ConvertRandomCalls(ref line);
 		foreach (KeyValuePair<string, string> function in LibraryFunctions)
 		{
 			int index = TextHelper.IndexOfToken(line, function.Key, 0, true);
@@ -574,6 +597,72 @@ internal static class Expressions
 				}
 				index = TextHelper.IndexOfToken(line, function.Key, index + 1, true);
 			}
+		}
+	}
+
+	/// <summary>
+	/// The C random number functions (unless the code defines its own) call the RandomNumbers helper module (marked used):
+	/// rand() is NextNumber(), "rand() % n" is NextNumber(n), as is random(n); srand(x) is Seed(x), srand(time(NULL)) and
+	/// randomize() are Seed().
+	/// </summary>
+	private static void ConvertRandomCalls(ref string line)
+	{
+		foreach (string function in new[] { "rand", "srand", "random", "randomize" })
+		{
+			int index = TextHelper.IndexOfToken(line, function, 0, true);
+			// a function of the code's own keeps its name
+			while (index > -1 && !MemberRegistry.Current.IsFunctionName(function))
+			{
+				int open = CodeScanner.NextCodeIndex(line, index + function.Length);
+				int close = open < line.Length && line[open] == '(' && (index == 0 || line[index - 1] != '.') ? Brackets.FindClosingParen(line, open) : -1;
+				int end = close + 1;
+				string call = close == -1 ? null : RandomNumbersCall(line, index, function, line.Substring(open + 1, close - open - 1).Trim(), ref end);
+				if (call != null)
+				{
+					line = line.Substring(0, index) + call + line.Substring(end);
+					_g4005._g4014(HelperClassType.RandomNumbersHelper);
+					index += call.Length - function.Length;
+				}
+				index = TextHelper.IndexOfToken(line, function, index + function.Length, true);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The call of the RandomNumbers module for the call of the random number function at index (end is where the
+	/// replaced text ends: after "Mod n" when rand() is taken modulo n), or null.
+	/// </summary>
+	private static string RandomNumbersCall(string line, int index, string function, string argument, ref int end)
+	{
+		string module = HelperClasses.RandomNumberClassName;
+		switch (function)
+		{
+			case "rand":
+				if (argument.Length > 0)
+				{
+					return null;
+				}
+				int modulo = CodeScanner.NextCodeIndex(line, end);
+				int previous = CodeScanner.PreviousCodeIndex(line, index);
+				// in "a * rand() % n" the product is taken modulo n
+				bool followsProduct = previous > -1 && (line[previous] == '*' || line[previous] == '/' || line[previous] == '\\') || CodeScanner.PreviousWord(line, index) == "Mod";
+				if (!followsProduct && TextHelper.StartsWithToken(line, modulo, "Mod", false, true, true))
+				{
+					int ceilingEnd = CodeScanner.OperandEnd(line, modulo + "Mod".Length);
+					string ceiling = CodeScanner.StripParentheses(line.Substring(modulo + "Mod".Length, ceilingEnd - modulo - "Mod".Length));
+					if (ceiling.Length > 0)
+					{
+						end = ceilingEnd;
+						return module + ".NextNumber(" + ceiling + ")";
+					}
+				}
+				return module + ".NextNumber()";
+			case "random":
+				return argument.Length > 0 && TextHelper.SplitTopLevel(argument, ',', false).Length == 1 ? module + ".NextNumber(" + argument + ")" : null;
+			case "srand":
+				return argument.Length > 0 ? module + ".Seed(" + (TimeSeed.IsMatch(argument) ? "" : argument) + ")" : null;
+			default:
+				return argument.Length == 0 ? module + ".Seed()" : null;
 		}
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Conversion of statement lines: the statements that VB writes differently, literals, new/delete, casts,
@@ -52,6 +53,40 @@ internal static partial class LineConverter
 		{ "range_error", "ArithmeticException" }, { "bad_alloc", "OutOfMemoryException" }, { "bad_cast", "InvalidCastException" }
 	};
 
+	/// <summary>
+	/// The console output streams and what VB writes to.
+	/// </summary>
+	private static readonly Dictionary<string, string> OutputStreams = new Dictionary<string, string>(StringComparer.Ordinal)
+	{
+		{ "cout", "Console" }, { "wcout", "Console" }, { "cerr", "Console.Error" }, { "wcerr", "Console.Error" }, { "clog", "Console.Error" }, { "wclog", "Console.Error" }
+	};
+
+	/// <summary>
+	/// The stream manipulators that are left out of a console output statement, with a note.
+	/// </summary>
+	private static readonly Dictionary<string, NoteKind> OutputManipulators = new Dictionary<string, NoteKind>(StringComparer.Ordinal)
+	{
+		{ "boolalpha", NoteKind.CoutBoolAlpha }, { "noboolalpha", NoteKind.CoutNoBoolAlpha }, { "oct", NoteKind.CoutOct },
+		{ "showbase", NoteKind.CoutShowBase }, { "noshowbase", NoteKind.CoutNoShowBase }, { "showpoint", NoteKind.CoutShowPoint },
+		{ "noshowpoint", NoteKind.CoutNoShowPoint }, { "showpos", NoteKind.CoutShowPos }, { "noshowpos", NoteKind.CoutNoShowPos },
+		{ "unitbuf", NoteKind.CoutUnitBuf }, { "nounitbuf", NoteKind.CoutNoUnitBuf }, { "uppercase", NoteKind.CoutUppercase },
+		{ "nouppercase", NoteKind.CoutNoUppercase }, { "flush", NoteKind.CoutFlush }, { "internal", NoteKind.CoutInternal },
+		{ "setbase", NoteKind.CoutSetBase }, { "setfill", NoteKind.CoutSetFill }
+	};
+
+	/// <summary>
+	/// The stream manipulators that are left out of a console input statement, with a note.
+	/// </summary>
+	private static readonly Dictionary<string, NoteKind> InputManipulators = new Dictionary<string, NoteKind>(StringComparer.Ordinal)
+	{
+		{ "boolalpha", NoteKind.CinBoolAlpha }, { "noboolalpha", NoteKind.CinNoBoolAlpha }, { "hex", NoteKind.CinHex }, { "oct", NoteKind.CinOct }
+	};
+
+	/// <summary>
+	/// getline(cin, s): a line read into s.
+	/// </summary>
+	private static readonly Regex ReadLine = new Regex(@"^(std::)?getline\s*\(\s*(std::)?w?cin\s*,\s*(?<target>[^,]+?)\s*\)$");
+
 	private static readonly string[] RemovedStatementStarts = { "(void)", "static_cast<void>", "static_cast(Of void)", "UNREFERENCED_PARAMETER(", "Q_UNUSED(", "va_end(", "__noop" };
 
 	/// <summary>
@@ -63,6 +98,7 @@ internal static partial class LineConverter
 	/// </summary>
 	public static bool ConvertSpecialStatement(ref string line, bool insideMethod, List<string> lines, int index)
 	{
+		ConvertStreamStatement(ref line, lines, index);
 		string word = CodeScanner.FirstWord(line);
 		int argument = TextHelper.IndexOfToken(line, "va_arg", 0, true);
 		int argumentOpen = argument == -1 ? -1 : CodeScanner.NextCodeIndex(line, argument + "va_arg".Length);
@@ -111,6 +147,129 @@ internal static partial class LineConverter
 				return false;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A statement on the console streams: "cout &lt;&lt; a &lt;&lt; b &lt;&lt; endl" writes "Console.WriteLine(a &amp; b)" (Write where
+	/// no endl, '\n' or closing "\n" ends the line; cerr and clog write to Console.Error), "cin &gt;&gt; x" reads the variable
+	/// with the ConsoleInput module (marked used), converted to its declared type, and getline(cin, s) is "s = Console.ReadLine()".
+	/// What the statement writes after an endl, or reads after its first variable, goes on as a statement of its own on the
+	/// next line. Manipulators without a VB counterpart are left out, with a note.
+	/// </summary>
+	private static void ConvertStreamStatement(ref string line, List<string> lines, int index)
+	{
+		string code = line.Trim();
+		string word = CodeScanner.FirstWord(code);
+		if (word != "std" && word != "getline" && !OutputStreams.ContainsKey(word) && word != "cin" && word != "wcin")
+		{
+			return;
+		}
+		string indentation = TextHelper.GetIndentation(line);
+		Match readLine = ReadLine.Match(code);
+		if (readLine.Success)
+		{
+			line = indentation + readLine.Groups["target"].Value + " = Console.ReadLine()";
+			return;
+		}
+		List<string> parts = CodeScanner.SplitTopLevel(code, "<<");
+		string writer;
+		if (parts.Count > 1 && OutputStreams.TryGetValue(StreamItem(parts[0]), out writer))
+		{
+			List<string> pieces = new List<string>();
+			bool endsLine = false;
+			int next = 1;
+			while (next < parts.Count && !endsLine)
+			{
+				string piece = parts[next++].Trim();
+				if (StreamItem(piece) == "endl" || piece == "'\\n'" || piece == "\"\\n\"")
+				{
+					endsLine = true;
+				}
+				else if (next == parts.Count && piece.EndsWith("\\n\"") && !piece.EndsWith("\\\\n\"") && piece.StartsWith("\"") && TextHelper.SkipNonCode(piece, 0) == piece.Length)
+				{
+					endsLine = true;
+					pieces.Add(piece.Substring(0, piece.Length - 3) + "\"");
+				}
+				else if (!IsManipulator(piece, OutputManipulators))
+				{
+					pieces.Add(piece);
+				}
+			}
+			ContinueOnNextLine(parts, next, "<<", indentation, lines, index);
+			line = indentation + writer + (endsLine ? ".WriteLine(" : ".Write(") + string.Join(" " + Expressions.AmpersandToken + " ", pieces.ToArray()) + ")";
+			return;
+		}
+		parts = CodeScanner.SplitTopLevel(code, ">>");
+		string stream = parts.Count > 1 ? StreamItem(parts[0]) : "";
+		if (stream == "cin" || stream == "wcin")
+		{
+			int next = 1;
+			while (next < parts.Count && IsManipulator(parts[next], InputManipulators))
+			{
+				next++;
+			}
+			if (next == parts.Count)
+			{
+				line = indentation;
+				return;
+			}
+			string target = parts[next++].Trim();
+			ContinueOnNextLine(parts, next, ">>", indentation, lines, index);
+			line = indentation + target + " = " + ConsoleRead(target);
+			_g4005._g4014(HelperClassType.ConsoleInput);
+		}
+	}
+
+	/// <summary>
+	/// An item of a stream statement without its std:: qualifier.
+	/// </summary>
+	private static string StreamItem(string item)
+	{
+		item = item.Trim();
+		return item.StartsWith("std::", StringComparison.Ordinal) ? item.Substring("std::".Length).TrimStart() : item;
+	}
+
+	/// <summary>
+	/// Whether the item is one of the manipulators (called with arguments or not); if so its note is added.
+	/// </summary>
+	private static bool IsManipulator(string item, Dictionary<string, NoteKind> manipulators)
+	{
+		string name = StreamItem(item);
+		string manipulator = Identifiers.ReadIdentifier(name, 0);
+		string arguments = name.Substring(manipulator.Length).Trim();
+		NoteKind note;
+		if (manipulators.TryGetValue(manipulator, out note) && (arguments.Length == 0 || CodeScanner.IsEnclosedInParentheses(arguments)))
+		{
+			ConversionNotes.Add(note);
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Puts the stream statement made of the stream (parts[0]) and the parts from first on as the next line to convert.
+	/// </summary>
+	private static void ContinueOnNextLine(List<string> parts, int first, string streamOperator, string indentation, List<string> lines, int index)
+	{
+		if (first < parts.Count)
+		{
+			lines.Insert(index + 1, indentation + parts[0].Trim() + " " + streamOperator + " " + string.Join(" " + streamOperator + " ", parts.GetRange(first, parts.Count - first).ToArray()).Trim() + ";");
+		}
+	}
+
+	/// <summary>
+	/// The ConsoleInput call that reads the next word into the target, converted to the target's declared type where it is known.
+	/// </summary>
+	private static string ConsoleRead(string target)
+	{
+		string read = HelperClasses.ConsoleInputClassName + ".ReadToWhiteSpace(True)";
+		string function;
+		if (!ConversionFunctions.TryGetValue(TypeNames.ToVb(MemberRegistry.Current.GetExpressionType(target)), out function) || function == "CStr" || function == "CObj")
+		{
+			return read;
+		}
+		// a char reads the first character of the word
+		return (function == "ChrW" ? "CChar" : function) + "(" + read + ")";
 	}
 
 	private static void CommentOutFollowingBlock(List<string> lines, int index)
@@ -604,7 +763,8 @@ internal static partial class LineConverter
 
 	/// <summary>
 	/// A delete statement releases the reference: "delete p" and "delete[] p" become "p = Nothing"; "delete this"
-	/// becomes "Me.Dispose()".
+	/// becomes "Me.Dispose()", and "delete[] p" of objects with a destructor disposes of each with the ArrayHelper module
+	/// (marked used): "Arrays.DeleteArray(p)".
 	/// </summary>
 	public static void ConvertDeleteStatements(ref string line)
 	{
@@ -613,7 +773,8 @@ internal static partial class LineConverter
 			return;
 		}
 		string target = line.Trim().Substring("delete".Length).Trim();
-		if (target.StartsWith("[", StringComparison.Ordinal))
+		bool isArray = target.StartsWith("[", StringComparison.Ordinal);
+		if (isArray)
 		{
 			int close = target.IndexOf(']');
 			target = close == -1 ? target : target.Substring(close + 1).Trim();
@@ -628,10 +789,25 @@ internal static partial class LineConverter
 		{
 			line = indentation + "Me.Dispose()";
 		}
+		else if (isArray && HasDisposableElements(target))
+		{
+			line = indentation + HelperClasses.ArrayHelperClassName + "." + HelperClasses.DeleteArrayMethodName + "(" + target + ")";
+			_g4005._g4014(HelperClassType.ArrayHelper);
+		}
 		else
 		{
 			line = indentation + target + " = Nothing";
 		}
+	}
+
+	/// <summary>
+	/// Whether the array's elements are objects of a class with a destructor (that VB disposes).
+	/// </summary>
+	private static bool HasDisposableElements(string array)
+	{
+		string elementType = Identifiers.ReadIdentifier(Identifiers.GetLastSegment(TypeNames.ToVb(MemberRegistry.Current.GetExpressionType(array)), -1), 0);
+		TypeInfo type = elementType.Length == 0 ? null : MemberRegistry.Current.FindType(elementType, 0);
+		return type != null && (type.HasDestructor || type.ImplementsDispose);
 	}
 
 	/// <summary>

@@ -27,6 +27,22 @@ internal static partial class StatementConverter
 	};
 
 	/// <summary>
+	/// The integer types (VB names) that a count of elements has.
+	/// </summary>
+	private static readonly HashSet<string> IntegerTypes = new HashSet<string>(StringComparer.Ordinal)
+	{
+		"Integer", "UInteger", "Long", "ULong", "Short", "UShort", "Byte", "SByte"
+	};
+
+	/// <summary>
+	/// The default values, of just that type, that VB infers a list's element type from.
+	/// </summary>
+	private static readonly Dictionary<string, string> DefaultValues = new Dictionary<string, string>(StringComparer.Ordinal)
+	{
+		{ "Integer", "0" }, { "Double", "0.0" }, { "Boolean", "False" }, { "String", "\"\"" }
+	};
+
+	/// <summary>
 	/// Removes the exception specification of a function header: "throw(...)" (with a note unless empty), noexcept and noexcept(...).
 	/// </summary>
 	public static void ConvertExceptionSpecifications(ref string line)
@@ -364,6 +380,11 @@ internal static partial class StatementConverter
 			{
 				if (dimensions.Count == 1 && dimensions[0].Length > 0)
 				{
+					string instances = allowConstruction && declarator.PointerLevel == 0 ? DefaultInstances(vbType, dimensions[0]) : null;
+					if (instances != null)
+					{
+						return name + "() As " + vbType + " = " + instances;
+					}
 					return name + "(" + UpperBound(dimensions[0]) + ") As " + vbType;
 				}
 				return name + rank + " As " + vbType + JaggedArrayInitializer(vbType, dimensions);
@@ -395,6 +416,11 @@ internal static partial class StatementConverter
 			if (isCollection && initializerKind == '{')
 			{
 				return name + newKeyword + vbType + "()" + (initializer.Length > 0 ? " From {" + FormatList(initializer) + "}" : "");
+			}
+			string sizedList = initializerKind == '(' && pointerLevel == 0 ? SizedList(vbType, initializer) : null;
+			if (sizedList != null)
+			{
+				return name + " As " + vbType + " = " + sizedList;
 			}
 			if (pointerLevel == 0 && (isClass || isCollection))
 			{
@@ -463,6 +489,98 @@ internal static partial class StatementConverter
 			return (size - 1).ToString();
 		}
 		return dimension.Trim() + " - 1";
+	}
+
+	/// <summary>
+	/// The creation of an array whose elements C++ constructs (the ArrayHelper module, marked used): for a class
+	/// "Arrays.InitializeWithDefaultInstances(Of T)(size)", for std::string "Arrays.InitializeStringArrayWithDefaultInstances(size)";
+	/// null for other element types.
+	/// </summary>
+	private static string DefaultInstances(string vbType, string size)
+	{
+		string call;
+		if (vbType == "String")
+		{
+			call = HelperClasses.InitializeStringArrayWithDefaultInstancesMethodName + "(" + size.Trim() + ")";
+		}
+		else if (TypeNames.IsConstructedType(vbType, null) && !Preparation.IsDelegate(vbType))
+		{
+			call = HelperClasses.InitializeWithDefaultInstancesMethodName + "(Of " + vbType + ")(" + size.Trim() + ")";
+		}
+		else
+		{
+			return null;
+		}
+		_g4005._g4014(HelperClassType.ArrayHelper);
+		return HelperClasses.ArrayHelperClassName + "." + call;
+	}
+
+	/// <summary>
+	/// The list that a vector declared with a size starts as (the VectorHelper module, marked used): "std::vector&lt;int&gt; v(10)"
+	/// is "VectorHelper.InitializedList(10, 0)", "v(n, x)" "InitializedList(Of T)(n, x)", and a vector of vectors
+	/// "g(n, std::vector&lt;int&gt;(m[, x]))" "VectorHelper.NestedList(n, m, 0)"; null for the other constructors (a copy, iterators).
+	/// </summary>
+	private static string SizedList(string vbType, string initializer)
+	{
+		const string ListPrefix = "List(Of ";
+		string[] arguments = TextHelper.SplitTopLevel(initializer, ',', false);
+		if (!vbType.StartsWith(ListPrefix) || arguments.Length == 0 || arguments.Length > 2 || !IsCount(arguments[0]))
+		{
+			return null;
+		}
+		string elementType = vbType.Substring(ListPrefix.Length, vbType.Length - ListPrefix.Length - 1);
+		string value = arguments.Length == 2 ? arguments[1].Trim() : null;
+		int innerOpen = value != null && value.EndsWith(")") ? CodeScanner.FindOpeningBracket(value, value.Length - 1) : -1;
+		string innerConstruction = innerOpen > 0 ? value.Substring(0, innerOpen).Trim() : "";
+		string call;
+		if (elementType.StartsWith(ListPrefix) && (innerConstruction == elementType || Regex.IsMatch(innerConstruction, @"^(std::)?(vector|deque)\s*(<.*>|\(Of .*\))$")))
+		{
+			string[] innerArguments = TextHelper.SplitTopLevel(value.Substring(innerOpen + 1, value.Length - innerOpen - 2), ',', false);
+			if (innerArguments.Length == 0 || innerArguments.Length > 2 || !IsCount(innerArguments[0]))
+			{
+				return null;
+			}
+			string innerType = elementType.Substring(ListPrefix.Length, elementType.Length - ListPrefix.Length - 1);
+			call = "NestedList" + ListArguments(innerType, arguments[0].Trim() + ", " + innerArguments[0].Trim(), innerArguments.Length == 2 ? innerArguments[1].Trim() : null);
+		}
+		else
+		{
+			call = "InitializedList" + ListArguments(elementType, arguments[0].Trim(), value);
+		}
+		_g4005._g4014(HelperClassType.VectorHelper);
+		return HelperClasses.VectorHelperClassName + "." + call;
+	}
+
+	/// <summary>
+	/// The arguments of a VectorHelper list: the sizes and the value given, or else the element type's default value
+	/// ("(10, 0)"; "(Of T)(10, Nothing)" where VB cannot infer T from it).
+	/// </summary>
+	private static string ListArguments(string elementType, string sizes, string value)
+	{
+		string defaultValue;
+		if (value == null && DefaultValues.TryGetValue(elementType, out defaultValue))
+		{
+			return "(" + sizes + ", " + defaultValue + ")";
+		}
+		return "(Of " + elementType + ")(" + sizes + ", " + (value ?? "Nothing") + ")";
+	}
+
+	/// <summary>
+	/// Whether a constructor argument is a count of elements rather than a container or an iterator to copy from:
+	/// an integer literal, an expression of an integer type, or one of unknown type that takes no begin or end.
+	/// </summary>
+	private static bool IsCount(string argument)
+	{
+		if (CodeScanner.IsIntegerLiteral(argument))
+		{
+			return true;
+		}
+		string type = MemberRegistry.Current.GetExpressionType(argument);
+		if (type.Length > 0)
+		{
+			return IntegerTypes.Contains(TypeNames.ToVb(type));
+		}
+		return !Regex.IsMatch(argument, @"\b(c?r?begin|c?r?end|data)\s*\(") && argument.IndexOf('{') == -1;
 	}
 
 	/// <summary>
