@@ -27,7 +27,8 @@ namespace CPlusToVBConverter
 		/// <summary>
 		/// Re-indents the code with tabs by its block structure (type, method, property, If…Then/ElseIf/Else, Select Case/Case,
 		/// For/Next, Do/Loop, While, Try/Catch/Finally, SyncLock, Using, With, multi-line lambdas); preprocessor lines and comments
-		/// stand at the level of the code around them, a continued line (" _") one level deeper. Lines inside a multi-line
+		/// stand at the level of the code around them, a continued line (" _") one level deeper but the declaration after an
+	/// attribute line, which stands at the attribute's level and may open its block. Lines inside a multi-line
 		/// string literal are left alone. Trailing whitespace goes, and runs of blank lines become one blank line.
 		/// </summary>
 		public static void Format(ref string code)
@@ -37,6 +38,7 @@ namespace CPlusToVBConverter
 			Stack<string> blocks = new Stack<string>();
 			bool blankPending = false;
 			bool continued = false;
+			bool afterAttribute = false;
 			bool insideString = false;
 			for (int i = 0; i < lines.Length; i++)
 			{
@@ -70,7 +72,7 @@ namespace CPlusToVBConverter
 				}
 
 				string opens = null;
-				if (continued)
+				if (continued && !afterAttribute)
 				{
 					level++;
 				}
@@ -117,6 +119,7 @@ namespace CPlusToVBConverter
 					blocks.Push(opens);
 				}
 				continued = statement.EndsWith(" _");
+				afterAttribute = continued && statement.StartsWith("<") && statement.EndsWith("> _");
 				insideString = EndsInsideString(trimmed, false);
 			}
 			code = string.Join("\r\n", result);

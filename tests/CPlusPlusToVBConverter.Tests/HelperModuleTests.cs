@@ -17,7 +17,8 @@ public class HelperModuleTests
 	private static string Convert(string cpp, out string modules)
 	{
 		ConversionState.Reset();
-		string vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", "");
+		string vb = "";
+		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", ""));
 		int marker = vb.IndexOf(Marker);
 		modules = marker == -1 ? "" : vb.Substring(marker);
 		string code = marker == -1 ? vb : vb.Substring(0, marker);
@@ -56,7 +57,8 @@ public class HelperModuleTests
 		AssertModule("ConsoleInput", modules);
 
 		ConversionState.Reset();
-		string notes = CPlusToVBConverter.LanguageConverterAsync.Convert("cout << showpos << \"x\\n\";", true, "", "");
+		string notes = "";
+		TestEnvironment.OnUiThread(() => notes = CPlusToVBConverter.LanguageConverterAsync.Convert("cout << showpos << \"x\\n\";", true, "", ""));
 		Assert.StartsWith("' C++ TO VB CONVERTER TASK: The cout 'showpos' manipulator is not converted by C++ to VB Converter:\r\n", notes);
 		Assert.Contains("\r\nConsole.WriteLine(\"x\")", notes);
 		Assert.DoesNotContain(Marker, notes);

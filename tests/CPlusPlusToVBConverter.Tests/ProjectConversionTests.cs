@@ -37,13 +37,16 @@ public class ProjectConversionTests : IDisposable
 		Console.SetOut(output);
 		try
 		{
-			Startup.Main(args);
+			TestEnvironment.OnUiThread(() =>
+			{
+				Startup.Main(args);
+				// The run ends with Application.Exit; its quit message would close the next message box of the tests at once.
+				Application.DoEvents();
+			});
 		}
 		finally
 		{
 			Console.SetOut(console);
-			// The run ends with Application.Exit; its quit message would close the next message box of the tests at once.
-			Application.DoEvents();
 		}
 		return output.ToString();
 	}

@@ -8,17 +8,62 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Keeps the settings store of the tests in a folder of their own, and answers the message boxes that the window shows.
+/// Keeps the settings store of the tests in a folder of their own, runs the window's code on a thread of its own and
+/// answers the message boxes that the window shows.
 /// </summary>
 internal static class TestEnvironment
 {
 	public static readonly string Folder = Path.Combine(Path.GetTempPath(), "CPlusPlusToVBConverter.Tests." + Guid.NewGuid().ToString("N"));
+
+	private static readonly System.Collections.Concurrent.BlockingCollection<Action> uiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
 
 	static TestEnvironment()
 	{
 		Directory.CreateDirectory(Folder);
 		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
 		Environment.SetEnvironmentVariable("APPDATA", Folder);
+		System.Threading.Thread uiThread = new System.Threading.Thread(() =>
+		{
+			foreach (Action work in uiWork.GetConsumingEnumerable())
+			{
+				work();
+			}
+		});
+		uiThread.IsBackground = true;
+		uiThread.SetApartmentState(System.Threading.ApartmentState.STA);
+		uiThread.Start();
+	}
+
+	/// <summary>
+	/// Runs the action on the one thread of the tests that uses Windows Forms, as the program uses its main thread:
+	/// the forms, their message loop and the BackgroundWorkers of the conversions reporting back to it.
+	/// </summary>
+	public static void OnUiThread(Action action)
+	{
+		Exception failure = null;
+		using (System.Threading.ManualResetEventSlim done = new System.Threading.ManualResetEventSlim())
+		{
+			uiWork.Add(() =>
+			{
+				try
+				{
+					action();
+				}
+				catch (Exception exception)
+				{
+					failure = exception;
+				}
+				finally
+				{
+					done.Set();
+				}
+			});
+			done.Wait();
+		}
+		if (failure != null)
+		{
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+		}
 	}
 
 	public static void Use()
@@ -71,27 +116,30 @@ internal static class TestEnvironment
 	/// </summary>
 	public static void RunWindow(Action<MainForm> actions)
 	{
-		Exception failure = null;
-		Timer start = new Timer { Interval = 100 };
-		start.Tick += (sender, e) =>
+		OnUiThread(() =>
 		{
-			start.Stop();
-			try
+			Exception failure = null;
+			Timer start = new Timer { Interval = 100 };
+			start.Tick += (sender, e) =>
 			{
-				actions(Startup.MainForm);
-			}
-			catch (Exception exception)
+				start.Stop();
+				try
+				{
+					actions(Startup.MainForm);
+				}
+				catch (Exception exception)
+				{
+					failure = exception;
+				}
+				Startup.MainForm.Close();
+			};
+			start.Start();
+			Startup.Main(new string[0]);
+			if (failure != null)
 			{
-				failure = exception;
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
 			}
-			Startup.MainForm.Close();
-		};
-		start.Start();
-		Startup.Main(new string[0]);
-		if (failure != null)
-		{
-			throw new Exception(failure.Message, failure);
-		}
+		});
 	}
 
 	/// <summary>
