@@ -66,8 +66,11 @@ internal class MainForm : FormBase
 
 		txtSourceFolder.Text = SavedDirectories.LastCppFileDir;
 		txtDestinationFolder.Text = SavedDirectories.LastConversionFolder;
-		txtSourceFolder.Leave += (sender, e) => SavedDirectories.LastCppFileDir = SourceFolder;
-		txtDestinationFolder.Leave += (sender, e) => SavedDirectories.LastConversionFolder = DestinationFolder;
+		FormClosed += (sender, e) =>
+		{
+			SavedDirectories.LastCppFileDir = SourceFolder;
+			SavedDirectories.LastConversionFolder = DestinationFolder;
+		};
 		lnkDestination.LinkClicked += (sender, e) => OpenDestination();
 		cmdConvertFolder.Click += (sender, e) => ProjectConversion.ConvertFolder(false);
 		cmdConvert.Click += (sender, e) => SnippetConversion.ConvertFile("", "", false);

@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Xunit;
 
 public class MainFormTests
@@ -10,20 +11,17 @@ public class MainFormTests
 	[Fact]
 	public void FolderFieldsAreKeptBetweenRuns()
 	{
-		TestEnvironment.OnUiThread(() =>
+		TestEnvironment.RunWindow(form =>
 		{
-			using (MainForm form = new MainForm())
-			{
-				form.SourceFolder = "/home/user/cpp";
-				form.DestinationFolder = "/home/user/vb";
-			}
-			Assert.Equal("/home/user/cpp", TestEnvironment.ReadAfterRestart("SavedDirectories", "LastCppFileDir"));
-			Assert.Equal("/home/user/vb", TestEnvironment.ReadAfterRestart("SavedDirectories", "LastConversionFolder"));
-			using (MainForm form = new MainForm())
-			{
-				Assert.Equal("/home/user/cpp", form.SourceFolder);
-				Assert.Equal("/home/user/vb", form.DestinationFolder);
-			}
+			TestEnvironment.Field<TextBox>(form, "txtSourceFolder").Text = "/home/user/cpp";
+			TestEnvironment.Field<TextBox>(form, "txtDestinationFolder").Text = "/home/user/vb";
+		});
+		Assert.Equal("/home/user/cpp", TestEnvironment.ReadAfterRestart("SavedDirectories", "LastCppFileDir"));
+		Assert.Equal("/home/user/vb", TestEnvironment.ReadAfterRestart("SavedDirectories", "LastConversionFolder"));
+		TestEnvironment.RunWindow(form =>
+		{
+			Assert.Equal("/home/user/cpp", form.SourceFolder);
+			Assert.Equal("/home/user/vb", form.DestinationFolder);
 		});
 	}
 }
