@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Bracket matching that skips literals and comments.
 /// </summary>
@@ -37,5 +39,42 @@ internal static class Brackets
 	{
 		int closeIndex = FindClosingParen(text, openIndex);
 		return closeIndex == -1 ? text.Substring(openIndex + 1) : text.Substring(openIndex + 1, closeIndex - openIndex - 1);
+	}
+
+	/// <summary>
+	/// The index of the bracket that opens the one that closes at closeIndex, or -1. Literals are skipped.
+	/// </summary>
+	public static int FindOpeningBracket(string text, int closeIndex)
+	{
+		char close = text[closeIndex];
+		char open = close == ')' ? '(' : close == ']' ? '[' : '{';
+		int depth = 0;
+		int opening = -1;
+		List<int> stack = new List<int>();
+		for (int i = 0; i <= closeIndex; i++)
+		{
+			int end = TextHelper.SkipNonCode(text, i);
+			if (end != i)
+			{
+				i = end - 1;
+				continue;
+			}
+			if (text[i] == open)
+			{
+				stack.Add(i);
+				depth++;
+			}
+			else if (text[i] == close && depth > 0)
+			{
+				depth--;
+				opening = stack[stack.Count - 1];
+				stack.RemoveAt(stack.Count - 1);
+				if (i == closeIndex)
+				{
+					return opening;
+				}
+			}
+		}
+		return -1;
 	}
 }

@@ -109,43 +109,6 @@ internal static class CodeScanner
 	}
 
 	/// <summary>
-	/// The index of the bracket that opens the one that closes at closeIndex, or -1. Literals are skipped.
-	/// </summary>
-	public static int FindOpeningBracket(string text, int closeIndex)
-	{
-		char close = text[closeIndex];
-		char open = close == ')' ? '(' : close == ']' ? '[' : '{';
-		int depth = 0;
-		int opening = -1;
-		List<int> stack = new List<int>();
-		for (int i = 0; i <= closeIndex; i++)
-		{
-			int end = TextHelper.SkipNonCode(text, i);
-			if (end != i)
-			{
-				i = end - 1;
-				continue;
-			}
-			if (text[i] == open)
-			{
-				stack.Add(i);
-				depth++;
-			}
-			else if (text[i] == close && depth > 0)
-			{
-				depth--;
-				opening = stack[stack.Count - 1];
-				stack.RemoveAt(stack.Count - 1);
-				if (i == closeIndex)
-				{
-					return opening;
-				}
-			}
-		}
-		return -1;
-	}
-
-	/// <summary>
 	/// The end (exclusive) of the operand that starts at index: prefix operators, then a literal, an identifier chain
 	/// or a bracketed group, with its member accesses, calls and indexes.
 	/// </summary>
@@ -245,7 +208,7 @@ internal static class CodeScanner
 			char c = text[i];
 			if (c == ')' || c == ']' || c == '}')
 			{
-				int open = FindOpeningBracket(text, i);
+				int open = Brackets.FindOpeningBracket(text, i);
 				if (open == -1)
 				{
 					return i + 1;

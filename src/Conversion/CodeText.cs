@@ -42,38 +42,6 @@ internal static class CodeText
 	}
 
 	/// <summary>
-	/// The index of the '(' that the ')' at closeIndex closes, or -1 (literals and comments are skipped).
-	/// </summary>
-	public static int FindOpeningParen(string text, int closeIndex)
-	{
-		Stack<int> openings = new Stack<int>();
-		for (int i = 0; i < text.Length && i <= closeIndex; i++)
-		{
-			int end = TextHelper.SkipNonCode(text, i);
-			if (end != i)
-			{
-				i = end - 1;
-			}
-			else if (text[i] == '(')
-			{
-				openings.Push(i);
-			}
-			else if (text[i] == ')')
-			{
-				if (i == closeIndex)
-				{
-					return openings.Count > 0 ? openings.Peek() : -1;
-				}
-				if (openings.Count > 0)
-				{
-					openings.Pop();
-				}
-			}
-		}
-		return -1;
-	}
-
-	/// <summary>
 	/// The name qualified with '.' or "::" at the index, after any whitespace ("ns.Type" for "ns::Type").
 	/// </summary>
 	public static string ReadQualifiedIdentifier(string text, int index)
@@ -142,7 +110,7 @@ internal static class CodeText
 			}
 			if (text[i] == ')' || text[i] == ']')
 			{
-				int open = text[i] == ')' ? FindOpeningParen(text, i) : text.LastIndexOf('[', i);
+				int open = text[i] == ')' ? Brackets.FindOpeningBracket(text, i) : text.LastIndexOf('[', i);
 				if (open < 0)
 				{
 					break;

@@ -91,7 +91,7 @@ internal sealed class DefinitionType
 		}
 		if (isCall && !smartPointerOnly && classInfo.HasCallOperator && end > start && line[end - 1] == ')')
 		{
-			int open = CodeText.FindOpeningParen(line, end - 1);
+			int open = Brackets.FindOpeningBracket(line, end - 1);
 			if (open > start)
 			{
 				string invoke = "." + LineConverter.CallOperatorName;

@@ -233,7 +233,7 @@ internal static class ExpressionFixer
 			char c = line[i];
 			if (c == ')' || c == ']' || c == '}')
 			{
-				int open = CodeScanner.FindOpeningBracket(line, i);
+				int open = Brackets.FindOpeningBracket(line, i);
 				if (open == -1)
 				{
 					return i + 1;

@@ -534,7 +534,7 @@ internal static partial class StatementConverter
 		}
 		string elementType = vbType.Substring(ListPrefix.Length, vbType.Length - ListPrefix.Length - 1);
 		string value = arguments.Length == 2 ? arguments[1].Trim() : null;
-		int innerOpen = value != null && value.EndsWith(")") ? CodeScanner.FindOpeningBracket(value, value.Length - 1) : -1;
+		int innerOpen = value != null && value.EndsWith(")") ? Brackets.FindOpeningBracket(value, value.Length - 1) : -1;
 		string innerConstruction = innerOpen > 0 ? value.Substring(0, innerOpen).Trim() : "";
 		string call;
 		if (elementType.StartsWith(ListPrefix) && (innerConstruction == elementType || Regex.IsMatch(innerConstruction, @"^(std::)?(vector|deque)\s*(<.*>|\(Of .*\))$")))

@@ -334,7 +334,7 @@ internal static class Statements
 			char c = bound[i];
 			if (c == ')' || c == ']')
 			{
-				i = CodeScanner.FindOpeningBracket(bound, i);
+				i = Brackets.FindOpeningBracket(bound, i);
 				if (i <= 0)
 				{
 					break;

@@ -124,7 +124,7 @@ using System.Collections.Generic;
                         int i = line.LastIndexOf(')', callStart - 1);
                         if (i - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                         {
-                            int MatchingOpenParenthesisIndex2 = CodeText.FindOpeningParen(line, i);
+                            int MatchingOpenParenthesisIndex2 = Brackets.FindOpeningBracket(line, i);
                             {
                                 if (MatchingOpenParenthesisIndex2 > -1)
                                 {
@@ -277,7 +277,7 @@ using System.Collections.Generic;
                             int i = line.LastIndexOf(')', VariableUse - 1);
                             if (CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                             {
-                                int MatchingOpenParenthesisIndex2 = CodeText.FindOpeningParen(line, i);
+                                int MatchingOpenParenthesisIndex2 = Brackets.FindOpeningBracket(line, i);
                                 {
                                     if (MatchingOpenParenthesisIndex2 > -1)
                                     {
