@@ -9,14 +9,6 @@ using System.Text;
 internal static class CodeScanner
 {
 	/// <summary>
-	/// Whether the character can be part of an identifier or a number.
-	/// </summary>
-	public static bool IsWordChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
-	}
-
-	/// <summary>
 	/// The index of the last character before index that is not whitespace, or -1.
 	/// </summary>
 	public static int PreviousCodeIndex(string text, int index)
@@ -49,7 +41,7 @@ internal static class CodeScanner
 	{
 		int end = PreviousCodeIndex(text, index) + 1;
 		int start = end;
-		while (start > 0 && IsWordChar(text[start - 1]))
+		while (start > 0 && Identifiers.IsIdentifierChar(text[start - 1]))
 		{
 			start--;
 		}
@@ -72,7 +64,7 @@ internal static class CodeScanner
 		{
 			return true;
 		}
-		if (!IsWordChar(c))
+		if (!Identifiers.IsIdentifierChar(c))
 		{
 			return false;
 		}
@@ -134,7 +126,7 @@ internal static class CodeScanner
 		if (literalEnd != i && (text[i] == '"' || text[i] == '\''))
 		{
 			i = literalEnd;
-			if (i < text.Length && text[i] == 'c' && (i + 1 >= text.Length || !IsWordChar(text[i + 1])))
+			if (i < text.Length && text[i] == 'c' && (i + 1 >= text.Length || !Identifiers.IsIdentifierChar(text[i + 1])))
 			{
 				i++;
 			}
@@ -148,10 +140,10 @@ internal static class CodeScanner
 			}
 			i = close + 1;
 		}
-		else if (IsWordChar(text[i]) || text[i] == '.')
+		else if (Identifiers.IsIdentifierChar(text[i]) || text[i] == '.')
 		{
 			i++;
-			while (i < text.Length && (IsWordChar(text[i]) || text[i] == '.' && (i + 1 >= text.Length || !char.IsDigit(text[i - 1]) || char.IsDigit(text[i + 1]))))
+			while (i < text.Length && (Identifiers.IsIdentifierChar(text[i]) || text[i] == '.' && (i + 1 >= text.Length || !char.IsDigit(text[i - 1]) || char.IsDigit(text[i + 1]))))
 			{
 				i++;
 			}
@@ -172,10 +164,10 @@ internal static class CodeScanner
 				}
 				i = close + 1;
 			}
-			else if (text[next] == '.' && next + 1 < text.Length && (IsWordChar(text[next + 1]) || text[next + 1] == '~'))
+			else if (text[next] == '.' && next + 1 < text.Length && (Identifiers.IsIdentifierChar(text[next + 1]) || text[next + 1] == '~'))
 			{
 				i = next + 2;
-				while (i < text.Length && IsWordChar(text[i]))
+				while (i < text.Length && Identifiers.IsIdentifierChar(text[i]))
 				{
 					i++;
 				}
@@ -183,7 +175,7 @@ internal static class CodeScanner
 			else if (next + 1 < text.Length && (text[next] == ':' && text[next + 1] == ':' || text[next] == '-' && text[next + 1] == '>'))
 			{
 				i = next + 2;
-				while (i < text.Length && (IsWordChar(text[i]) || text[i] == '~'))
+				while (i < text.Length && (Identifiers.IsIdentifierChar(text[i]) || text[i] == '~'))
 				{
 					i++;
 				}
@@ -214,7 +206,7 @@ internal static class CodeScanner
 					return i + 1;
 				}
 				i = open - 1;
-				if (i >= 0 && (IsWordChar(text[i]) || text[i] == ')' || text[i] == ']'))
+				if (i >= 0 && (Identifiers.IsIdentifierChar(text[i]) || text[i] == ')' || text[i] == ']'))
 				{
 					continue;
 				}
@@ -234,13 +226,13 @@ internal static class CodeScanner
 				i--;
 				continue;
 			}
-			if (IsWordChar(c))
+			if (Identifiers.IsIdentifierChar(c))
 			{
-				while (i > 0 && IsWordChar(text[i - 1]))
+				while (i > 0 && Identifiers.IsIdentifierChar(text[i - 1]))
 				{
 					i--;
 				}
-				if (i > 1 && text[i - 1] == '.' && (IsWordChar(text[i - 2]) || text[i - 2] == ')' || text[i - 2] == ']'))
+				if (i > 1 && text[i - 1] == '.' && (Identifiers.IsIdentifierChar(text[i - 2]) || text[i - 2] == ')' || text[i - 2] == ']'))
 				{
 					i -= 2;
 					continue;

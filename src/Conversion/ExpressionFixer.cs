@@ -218,7 +218,7 @@ internal static class ExpressionFixer
 			prefix += " ";
 		}
 		string suffix = line.Substring(end);
-		if (suffix.Length > 0 && CodeScanner.IsWordChar(suffix[0]))
+		if (suffix.Length > 0 && Identifiers.IsIdentifierChar(suffix[0]))
 		{
 			suffix = " " + suffix;
 		}
@@ -259,7 +259,7 @@ internal static class ExpressionFixer
 					return i + 1;
 				}
 			}
-			if (CodeScanner.IsWordChar(c) && (i == 0 || !CodeScanner.IsWordChar(line[i - 1])))
+			if (Identifiers.IsIdentifierChar(c) && (i == 0 || !Identifiers.IsIdentifierChar(line[i - 1])))
 			{
 				string word = Identifiers.ReadIdentifier(line, i);
 				if (word == "return" || word == "Return" || word == "throw" || word == "Throw" || word == "co_return")

@@ -214,7 +214,7 @@ internal static class Expressions
 				result.Append(line[i]);
 				continue;
 			}
-			if (line[i] != '"' || end < line.Length && line[end] == 'c' && (end + 1 >= line.Length || !CodeScanner.IsWordChar(line[end + 1])))
+			if (line[i] != '"' || end < line.Length && line[end] == 'c' && (end + 1 >= line.Length || !Identifiers.IsIdentifierChar(line[end + 1])))
 			{
 				result.Append(line, i, end - i);
 				i = end - 1;
@@ -283,7 +283,7 @@ internal static class Expressions
 		string text = result.ToString();
 		foreach (string prefix in new[] { "u8R", "LR", "uR", "UR", "u8", "L", "u", "U", "R" })
 		{
-			if (text.EndsWith(prefix, StringComparison.Ordinal) && (text.Length == prefix.Length || !CodeScanner.IsWordChar(text[text.Length - prefix.Length - 1])))
+			if (text.EndsWith(prefix, StringComparison.Ordinal) && (text.Length == prefix.Length || !Identifiers.IsIdentifierChar(text[text.Length - prefix.Length - 1])))
 			{
 				result.Length -= prefix.Length;
 				return prefix.EndsWith("R", StringComparison.Ordinal);

@@ -419,7 +419,7 @@ internal static class LineAdjustments
 	private static bool StartsOperand(string line, int index)
 	{
 		int next = CodeScanner.NextCodeIndex(line, index);
-		return next < line.Length && (CodeScanner.IsWordChar(line[next]) || line[next] == '(' || line[next] == '"' || line[next] == '-' || line[next] == '.');
+		return next < line.Length && (Identifiers.IsIdentifierChar(line[next]) || line[next] == '(' || line[next] == '"' || line[next] == '-' || line[next] == '.');
 	}
 
 	/// <summary>
@@ -711,7 +711,7 @@ internal static class LineAdjustments
 		{
 			int outerClose = Brackets.FindClosingParen(code, index);
 			int innerClose = Brackets.FindClosingParen(code, index + 1);
-			bool isCall = index > 0 && (CodeScanner.IsWordChar(code[index - 1]) || code[index - 1] == ')');
+			bool isCall = index > 0 && (Identifiers.IsIdentifierChar(code[index - 1]) || code[index - 1] == ')');
 			if (!isCall && outerClose > -1 && innerClose == outerClose - 1)
 			{
 				code = code.Substring(0, outerClose) + code.Substring(outerClose + 1);

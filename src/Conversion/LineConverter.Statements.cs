@@ -405,7 +405,7 @@ internal static partial class LineConverter
 		int length = result.Length;
 		foreach (string prefix in new[] { "u8", "L", "u", "U" })
 		{
-			if (length >= prefix.Length && result.ToString(length - prefix.Length, prefix.Length) == prefix && (length == prefix.Length || !CodeScanner.IsWordChar(result[length - prefix.Length - 1])))
+			if (length >= prefix.Length && result.ToString(length - prefix.Length, prefix.Length) == prefix && (length == prefix.Length || !Identifiers.IsIdentifierChar(result[length - prefix.Length - 1])))
 			{
 				result.Length = length - prefix.Length;
 				return;
@@ -502,13 +502,13 @@ internal static partial class LineConverter
 		{
 			char c = code[i];
 			bool startsNumber = char.IsDigit(c) || c == '.' && i + 1 < code.Length && char.IsDigit(code[i + 1]);
-			if (!startsNumber || i > 0 && (CodeScanner.IsWordChar(code[i - 1]) || code[i - 1] == '.' || code[i - 1] == '&'))
+			if (!startsNumber || i > 0 && (Identifiers.IsIdentifierChar(code[i - 1]) || code[i - 1] == '.' || code[i - 1] == '&'))
 			{
 				result.Append(c);
 				continue;
 			}
 			int end = i;
-			while (end < code.Length && (CodeScanner.IsWordChar(code[end]) || code[end] == '.' || (code[end] == '+' || code[end] == '-') && (code[end - 1] == 'e' || code[end - 1] == 'E') && !IsHexStart(code, i)))
+			while (end < code.Length && (Identifiers.IsIdentifierChar(code[end]) || code[end] == '.' || (code[end] == '+' || code[end] == '-') && (code[end - 1] == 'e' || code[end - 1] == 'E') && !IsHexStart(code, i)))
 			{
 				end++;
 			}
@@ -722,7 +722,7 @@ internal static partial class LineConverter
 		while (i < line.Length)
 		{
 			char c = line[i];
-			if (CodeScanner.IsWordChar(c) || c == '.' || c == '*' || c == ' ' && i + 1 < line.Length && (CodeScanner.IsWordChar(line[i + 1]) && IsTypeWordContinuation(line, i + 1) || line[i + 1] == '*'))
+			if (Identifiers.IsIdentifierChar(c) || c == '.' || c == '*' || c == ' ' && i + 1 < line.Length && (Identifiers.IsIdentifierChar(line[i + 1]) && IsTypeWordContinuation(line, i + 1) || line[i + 1] == '*'))
 			{
 				i++;
 			}
@@ -930,11 +930,11 @@ internal static partial class LineConverter
 				{
 					string previousWord = CodeScanner.PreviousWord(result.ToString(), result.Length);
 					int previous = CodeScanner.PreviousCodeIndex(result.ToString(), result.Length);
-					if (previousWord == "std" && (result.Length == 3 || !CodeScanner.IsWordChar(result[result.Length - 4]) && result[result.Length - 4] != '.'))
+					if (previousWord == "std" && (result.Length == 3 || !Identifiers.IsIdentifierChar(result[result.Length - 4]) && result[result.Length - 4] != '.'))
 					{
 						result.Length -= 3;
 					}
-					else if (previous > -1 && (CodeScanner.IsWordChar(result[previous]) || result[previous] == '>' || result[previous] == ')'))
+					else if (previous > -1 && (Identifiers.IsIdentifierChar(result[previous]) || result[previous] == '>' || result[previous] == ')'))
 					{
 						result.Append('.');
 					}
@@ -986,7 +986,7 @@ internal static partial class LineConverter
 			{
 				int memberStart = index + name.Length + 1;
 				int memberEnd = memberStart;
-				while (memberEnd < code.Length && (CodeScanner.IsWordChar(code[memberEnd]) || code[memberEnd] == '~' && memberEnd == memberStart))
+				while (memberEnd < code.Length && (Identifiers.IsIdentifierChar(code[memberEnd]) || code[memberEnd] == '~' && memberEnd == memberStart))
 				{
 					memberEnd++;
 				}
@@ -1233,7 +1233,7 @@ internal static partial class LineConverter
 				return;
 			}
 			int previous = CodeScanner.PreviousCodeIndex(line, open);
-			if (previous > -1 && (CodeScanner.IsWordChar(line[previous]) || line[previous] == ')' || line[previous] == ']') && !IsExpressionKeyword(CodeScanner.PreviousWord(line, open)))
+			if (previous > -1 && (Identifiers.IsIdentifierChar(line[previous]) || line[previous] == ')' || line[previous] == ']') && !IsExpressionKeyword(CodeScanner.PreviousWord(line, open)))
 			{
 				continue;
 			}
@@ -1252,8 +1252,8 @@ internal static partial class LineConverter
 				continue;
 			}
 			char first = line[operandStart];
-			bool startsOperand = CodeScanner.IsWordChar(first) || first == '"' || first == '\'' || first == '(' && (isKnownType || isPointer) || (first == '-' || first == '~' || first == '!') && (isKnownType || isPointer);
-			if (!startsOperand || !(isKnownType || isPointer) && !CodeScanner.IsWordChar(first) && first != '"')
+			bool startsOperand = Identifiers.IsIdentifierChar(first) || first == '"' || first == '\'' || first == '(' && (isKnownType || isPointer) || (first == '-' || first == '~' || first == '!') && (isKnownType || isPointer);
+			if (!startsOperand || !(isKnownType || isPointer) && !Identifiers.IsIdentifierChar(first) && first != '"')
 			{
 				continue;
 			}
@@ -1358,7 +1358,7 @@ internal static partial class LineConverter
 			{
 				depth--;
 			}
-			else if (depth == 0 && !CodeScanner.IsWordChar(c) && c != ' ' && c != '.' && c != ':')
+			else if (depth == 0 && !Identifiers.IsIdentifierChar(c) && c != ' ' && c != '.' && c != ':')
 			{
 				return false;
 			}
@@ -1468,7 +1468,7 @@ internal static partial class LineConverter
 		else if (name.Length > 0)
 		{
 			int nameEnd = name.Length;
-			while (nameEnd < thrown.Length && (thrown[nameEnd] == '.' || CodeScanner.IsWordChar(thrown[nameEnd])))
+			while (nameEnd < thrown.Length && (thrown[nameEnd] == '.' || Identifiers.IsIdentifierChar(thrown[nameEnd])))
 			{
 				nameEnd++;
 			}

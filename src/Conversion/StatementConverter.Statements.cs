@@ -29,7 +29,7 @@ internal static partial class StatementConverter
 			}
 			int nameStart = CodeScanner.NextCodeIndex(line, index + 1);
 			int nameEnd = nameStart;
-			while (nameEnd < line.Length && (CodeScanner.IsWordChar(line[nameEnd]) || line[nameEnd] == ':' || line[nameEnd] == '.'))
+			while (nameEnd < line.Length && (Identifiers.IsIdentifierChar(line[nameEnd]) || line[nameEnd] == ':' || line[nameEnd] == '.'))
 			{
 				nameEnd++;
 			}
@@ -61,7 +61,7 @@ internal static partial class StatementConverter
 			bool isUnary = !CodeScanner.FollowsOperand(line, index);
 			bool isAssignment = next < line.Length && line[next] == '=';
 			bool isPointerArithmetic = next < line.Length && line[next] == '(' && Brackets.FindClosingParen(line, next) > -1 && CodeScanner.SplitTopLevel(line.Substring(next + 1, Brackets.FindClosingParen(line, next) - next - 1), "+").Count > 1;
-			if (!isUnary || isAssignment || isPointerArithmetic || next >= line.Length || !(CodeScanner.IsWordChar(line[next]) || line[next] == '(' || line[next] == '*' || line[next] == ' '))
+			if (!isUnary || isAssignment || isPointerArithmetic || next >= line.Length || !(Identifiers.IsIdentifierChar(line[next]) || line[next] == '(' || line[next] == '*' || line[next] == ' '))
 			{
 				index = TextHelper.IndexOfToken(line, "*", index + 1, false);
 				continue;
@@ -203,7 +203,7 @@ internal static partial class StatementConverter
 		}
 		string typeName = declaration.TrimEnd();
 		int nameStart = typeName.Length;
-		while (nameStart > 0 && CodeScanner.IsWordChar(typeName[nameStart - 1]))
+		while (nameStart > 0 && Identifiers.IsIdentifierChar(typeName[nameStart - 1]))
 		{
 			nameStart--;
 		}
@@ -264,7 +264,7 @@ internal static partial class StatementConverter
 		string target = initializer.Substring(0, assignments[0]).Trim();
 		string start = initializer.Substring(assignments[0] + 1).Trim();
 		int nameStart = target.Length;
-		while (nameStart > 0 && CodeScanner.IsWordChar(target[nameStart - 1]))
+		while (nameStart > 0 && Identifiers.IsIdentifierChar(target[nameStart - 1]))
 		{
 			nameStart--;
 		}
