@@ -104,11 +104,6 @@ internal static class TextHelper
 		return i < text.Length && text[i] == '\'' ? i + 1 : -1;
 	}
 
-	private static bool IsIdentifierChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
-	}
-
 	private static bool MatchesAt(string text, int index, string token, bool ignoreCase, bool wholeWord)
 	{
 		if (token.Length == 0 || index + token.Length > text.Length || string.Compare(text, index, token, 0, token.Length, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) != 0)
@@ -117,12 +112,12 @@ internal static class TextHelper
 		}
 		if (wholeWord)
 		{
-			if (IsIdentifierChar(token[0]) && index > 0 && IsIdentifierChar(text[index - 1]))
+			if (Identifiers.IsIdentifierChar(token[0]) && index > 0 && Identifiers.IsIdentifierChar(text[index - 1]))
 			{
 				return false;
 			}
 			int after = index + token.Length;
-			if (IsIdentifierChar(token[token.Length - 1]) && after < text.Length && IsIdentifierChar(text[after]))
+			if (Identifiers.IsIdentifierChar(token[token.Length - 1]) && after < text.Length && Identifiers.IsIdentifierChar(text[after]))
 			{
 				return false;
 			}
@@ -328,7 +323,7 @@ internal static class TextHelper
 
 	private static bool IsTemplateOpen(string text, int index)
 	{
-		return index > 0 && (IsIdentifierChar(text[index - 1]) || text[index - 1] == ' ') && text.IndexOf('>', index) > -1 && (index + 1 >= text.Length || text[index + 1] != '<' && text[index + 1] != '=');
+		return index > 0 && (Identifiers.IsIdentifierChar(text[index - 1]) || text[index - 1] == ' ') && text.IndexOf('>', index) > -1 && (index + 1 >= text.Length || text[index + 1] != '<' && text[index + 1] != '=');
 	}
 
 	private static bool IsTemplateClose(string text, int index)
