@@ -31,7 +31,7 @@ internal static class DeferredLines
 		{
 			return;
 		}
-		int close = Preparation.FindBlockEnd(lines, open);
+		int close = BlockScanner.FindClosingBrace(lines, open);
 		int openBlocks = 0;
 		foreach (Block block in info.Blocks)
 		{

@@ -331,7 +331,7 @@ internal static partial class LineConverter
 			int open = LineSearch.NextCodeLine(lines, index + 1, true);
 			if (open > -1 && lines[open].Trim() == "{")
 			{
-				int close = Preparation.FindBlockEnd(lines, open);
+				int close = BlockScanner.FindClosingBrace(lines, open);
 				List<string> names = new List<string>();
 				if (close > -1)
 				{
@@ -1225,7 +1225,7 @@ internal static partial class LineConverter
 		ConversionNotes.Add(NoteKind.FunctionTryBlock);
 		string indentation = TextHelper.GetIndentation(lines[index]);
 		int open = LineSearch.NextCodeLine(lines, next + 1, true);
-		int end = Preparation.FindBlockEnd(lines, open);
+		int end = BlockScanner.FindClosingBrace(lines, open);
 		while (end > -1)
 		{
 			int after = LineSearch.NextCodeLine(lines, end + 1, true);
@@ -1234,7 +1234,7 @@ internal static partial class LineConverter
 				break;
 			}
 			int catchOpen = LineSearch.NextCodeLine(lines, after + 1, true);
-			int catchEnd = Preparation.FindBlockEnd(lines, catchOpen);
+			int catchEnd = BlockScanner.FindClosingBrace(lines, catchOpen);
 			if (catchEnd == -1)
 			{
 				break;

@@ -34,8 +34,8 @@ internal static class NamingHelper
 			{
 				return;
 			}
-			int innerClose = Preparation.FindBlockEnd(lines, innerOpen);
-			int outerClose = Preparation.FindBlockEnd(lines, open);
+			int innerClose = BlockScanner.FindClosingBrace(lines, innerOpen);
+			int outerClose = BlockScanner.FindClosingBrace(lines, open);
 			if (innerClose == -1 || outerClose == -1 || LineSearch.NextCodeLine(lines, innerClose + 1, true) != outerClose)
 			{
 				return;

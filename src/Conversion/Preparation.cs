@@ -283,7 +283,7 @@ internal static class Preparation
 	/// </summary>
 	private static string BodyText(List<string> lines, int open)
 	{
-		int close = FindBlockEnd(lines, open);
+		int close = BlockScanner.FindClosingBrace(lines, open);
 		StringBuilder body = new StringBuilder();
 		for (int i = open; i <= close && close > -1; i++)
 		{
@@ -445,37 +445,6 @@ internal static class Preparation
 			}
 		}
 		return result;
-	}
-
-	/// <summary>
-	/// The index of the '}' that closes the block opened by the '{' line at openIndex, or -1.
-	/// </summary>
-	internal static int FindBlockEnd(List<string> lines, int openIndex)
-	{
-		if (openIndex < 0)
-		{
-			return -1;
-		}
-		int depth = 0;
-		for (int i = openIndex; i < lines.Count; i++)
-		{
-			string code = lines[i];
-			Comments.SplitComment(ref code, out _);
-			code = code.Trim();
-			if (code == "{")
-			{
-				depth++;
-			}
-			else if (code.StartsWith("}"))
-			{
-				depth--;
-				if (depth == 0)
-				{
-					return i;
-				}
-			}
-		}
-		return -1;
 	}
 
 	/// <summary>

@@ -912,7 +912,7 @@ internal static partial class StatementConverter
 	public static void ConvertIndexer(ref string line, List<string> lines, int index, bool isPrototype, bool returnsReference)
 	{
 		int open = isPrototype ? -1 : LineSearch.NextCodeLine(lines, index + 1, true);
-		int close = open > -1 && lines[open].Trim() == "{" ? Preparation.FindBlockEnd(lines, open) : -1;
+		int close = open > -1 && lines[open].Trim() == "{" ? BlockScanner.FindClosingBrace(lines, open) : -1;
 		string element = "";
 		if (close > -1 && returnsReference)
 		{
@@ -1364,7 +1364,7 @@ internal static partial class StatementConverter
 		{
 			return false;
 		}
-		int close = Preparation.FindBlockEnd(lines, open);
+		int close = BlockScanner.FindClosingBrace(lines, open);
 		for (int i = open + 1; i < close; i++)
 		{
 			if (TextHelper.StartsWithToken(lines[i], 0, CppKeywords.Static, true, true, true))
