@@ -250,13 +250,11 @@ internal static class CodeScanner
 	}
 
 	/// <summary>
-	/// Splits the text at each occurrence of the separator that stands outside literals and brackets.
+	/// The indexes of the characters that stand outside literals, comments and brackets (brackets themselves left out).
 	/// </summary>
-	public static List<string> SplitTopLevel(string text, string separator)
+	public static IEnumerable<int> TopLevelIndexes(string text)
 	{
-		List<string> parts = new List<string>();
 		int depth = 0;
-		int partStart = 0;
 		for (int i = 0; i < text.Length; i++)
 		{
 			int end = TextHelper.SkipNonCode(text, i);
@@ -274,11 +272,26 @@ internal static class CodeScanner
 			{
 				depth--;
 			}
-			else if (depth == 0 && string.CompareOrdinal(text, i, separator, 0, separator.Length) == 0)
+			else if (depth == 0)
+			{
+				yield return i;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Splits the text at each occurrence of the separator that stands outside literals and brackets.
+	/// </summary>
+	public static List<string> SplitTopLevel(string text, string separator)
+	{
+		List<string> parts = new List<string>();
+		int partStart = 0;
+		foreach (int i in TopLevelIndexes(text))
+		{
+			if (i >= partStart && string.CompareOrdinal(text, i, separator, 0, separator.Length) == 0)
 			{
 				parts.Add(text.Substring(partStart, i - partStart));
 				partStart = i + separator.Length;
-				i = partStart - 1;
 			}
 		}
 		parts.Add(text.Substring(partStart));
@@ -291,36 +304,11 @@ internal static class CodeScanner
 	public static List<int> TopLevelAssignments(string text)
 	{
 		List<int> found = new List<int>();
-		int depth = 0;
-		for (int i = 0; i < text.Length; i++)
+		foreach (int i in TopLevelIndexes(text))
 		{
-			int end = TextHelper.SkipNonCode(text, i);
-			if (end != i)
+			if (text[i] == '=' && (i + 1 == text.Length || text[i + 1] != '=') && (i == 0 || "=!<>".IndexOf(text[i - 1]) == -1))
 			{
-				i = end - 1;
-				continue;
-			}
-			char c = text[i];
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if ((c == ')' || c == ']' || c == '}') && depth > 0)
-			{
-				depth--;
-			}
-			else if (c == '=' && depth == 0)
-			{
-				bool doubled = i + 1 < text.Length && text[i + 1] == '=';
-				char before = i > 0 ? text[i - 1] : ' ';
-				if (doubled)
-				{
-					i++;
-				}
-				else if (before != '=' && before != '!' && before != '<' && before != '>')
-				{
-					found.Add(i);
-				}
+				found.Add(i);
 			}
 		}
 		return found;

@@ -1096,31 +1096,10 @@ internal static partial class LineConverter
 	/// </summary>
 	private static int TopLevelColon(string text)
 	{
-		int depth = 0;
-		for (int i = 0; i < text.Length; i++)
+		foreach (int i in CodeScanner.TopLevelIndexes(text))
 		{
-			int end = TextHelper.SkipNonCode(text, i);
-			if (end != i)
+			if (text[i] == ':' && (i + 1 == text.Length || text[i + 1] != ':') && (i == 0 || text[i - 1] != ':'))
 			{
-				i = end - 1;
-				continue;
-			}
-			char c = text[i];
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-			}
-			else if (c == ':' && depth == 0)
-			{
-				if (i + 1 < text.Length && text[i + 1] == ':')
-				{
-					i++;
-					continue;
-				}
 				return i;
 			}
 		}

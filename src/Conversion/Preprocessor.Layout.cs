@@ -570,30 +570,7 @@ internal static partial class Preprocessor
 	/// </summary>
 	private static bool HasAssignment(string text)
 	{
-		int depth = 0;
-		for (int i = 0; i < text.Length; i++)
-		{
-			int end = TextHelper.SkipNonCode(text, i);
-			if (end != i)
-			{
-				i = end - 1;
-				continue;
-			}
-			char c = text[i];
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-			}
-			else if (c == '=' && depth == 0 && (i == 0 || "=!<>+-*/%&|^".IndexOf(text[i - 1]) == -1) && (i + 1 == text.Length || text[i + 1] != '='))
-			{
-				return true;
-			}
-		}
-		return false;
+		return CodeScanner.TopLevelAssignments(text).Exists(i => i == 0 || "+-*/%&|^".IndexOf(text[i - 1]) == -1);
 	}
 
 	/// <summary>
