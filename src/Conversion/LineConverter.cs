@@ -513,7 +513,7 @@ internal static partial class LineConverter
 	public static bool HandleForwardDeclaration(ref string line, List<string> lines, int index)
 	{
 		string code = line.Trim();
-		if (StatementConverter.IsStaticMemberDefinition(code))
+		if (StatementConverter.IsStaticMemberDefinition(code) && !BlockFollows(lines, index))
 		{
 			line = TextHelper.GetIndentation(line);
 			return true;

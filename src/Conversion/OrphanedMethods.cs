@@ -5,8 +5,9 @@ using System.Text.RegularExpressions;
 /// <summary>
 /// Method implementations written outside their type ("void X::f() { }"). MainPass converts them where they stand and
 /// tags their header with "Dorbevo Orphaned Method Implementation&lt;name&gt;[:namespace]", recording the owner type of each
-/// in order; FinalPass moves them into their type: in a file conversion before the "End Class" of the type, in a
-/// snippet into a Partial Class appended at the end. Prototypes without implementation are tagged
+/// in order; FinalPass moves them into their type: in a file conversion before the "End Class" of the type (or, when
+/// another file declares the type, into a Partial Class where they stand), in a snippet into a Partial Class appended
+/// at the end. Prototypes without implementation are tagged
 /// "Dorbevo Method Implementation Not Found..." and get the note in FinalPass.
 /// </summary>
 internal static class OrphanedMethods
@@ -101,7 +102,10 @@ internal static class OrphanedMethods
 	public static bool HandleMethodImplementationsOutsideTypeDeclarations(ref string line, List<string> lines, ref int index, out bool isDuplicateOrOrphaned)
 	{
 		isDuplicateOrOrphaned = false;
-		AnnotateOwners(lines);
+		if (AnnotateOwners(lines) && WrapImplementationsOfTypesDeclaredElsewhere(lines))
+		{
+			line = lines[index].TrimEnd('\r');
+		}
 		int notFound = line.IndexOf(NotFoundTag, StringComparison.Ordinal);
 		if (notFound > -1)
 		{
@@ -233,13 +237,13 @@ internal static class OrphanedMethods
 	}
 
 	/// <summary>
-	/// Writes into each tag the owner recorded for it, once per list of lines: "Tag{Owner}name".
+	/// Writes into each tag the owner recorded for it, once per list of lines: "Tag{Owner}name" (true when it did).
 	/// </summary>
-	private static void AnnotateOwners(List<string> lines)
+	private static bool AnnotateOwners(List<string> lines)
 	{
 		if (ReferenceEquals(lines, annotatedLines))
 		{
-			return;
+			return false;
 		}
 		annotatedLines = lines;
 		int ordinal = 0;
@@ -254,6 +258,57 @@ internal static class OrphanedMethods
 			ordinal++;
 			lines[i] = lines[i].Insert(tag + Tag.Length, "{" + owner + "}");
 		}
+		return true;
+	}
+
+	/// <summary>
+	/// File conversion: the tagged implementations of a type that another file of the folder declares are put, with the
+	/// comment lines above each (indented as the header at least), into a partial class of that type where they stand
+	/// (those of one type that follow each other into one); true when any were.
+	/// </summary>
+	private static bool WrapImplementationsOfTypesDeclaredElsewhere(List<string> lines)
+	{
+		bool wrapped = false;
+		for (int i = 0; i < lines.Count; i++)
+		{
+			string owner = OwnerOf(lines[i]);
+			if (owner.Length == 0 || TypeNamespace(lines, owner) != null)
+			{
+				continue;
+			}
+			string indentation = TextHelper.GetIndentation(lines[i]);
+			int start = i;
+			while (start > 0 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
+			{
+				start--;
+			}
+			int last = BlockEnd(lines, i);
+			for (int next = last + 1; next < lines.Count; next++)
+			{
+				if (OwnerOf(lines[next]) == owner)
+				{
+					last = BlockEnd(lines, next);
+				}
+				else if (lines[next].Trim().Length > 0 && !lines[next].Trim().StartsWith(Comments.VbMarker))
+				{
+					break;
+				}
+			}
+			for (int j = start; j <= last; j++)
+			{
+				string movedLine = StripTag(lines[j], out _);
+				if (movedLine.Trim().StartsWith(Comments.VbMarker) && TextHelper.GetIndentation(movedLine).Length < indentation.Length)
+				{
+					movedLine = TextHelper.NormalizeIndentation(indentation + movedLine.TrimStart());
+				}
+				lines[j] = movedLine.Trim().Length > 0 ? SourceLayout.IndentUnit + movedLine : movedLine;
+			}
+			lines.Insert(last + 1, indentation + "End Class");
+			lines.Insert(start, indentation + "Partial Public Class " + owner + Templates.GenericDeclaration(owner));
+			i = last + 2;
+			wrapped = true;
+		}
+		return wrapped;
 	}
 
 	private static string OwnerOf(string line)

@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 /// The per-file scan that MainPass runs before converting the lines: which types the file defines (their fields,
 /// whether they are abstract or C++/CLI value types and interfaces, the enums), which methods are implemented
 /// where (so that a prototype can be matched with its implementation), and the type conversion of declaration lines.
+/// In a folder conversion the implementations outside their types and the static field values of the files converted
+/// before stay known: the headers, converted after the source files, match their prototypes and fields with them.
 /// </summary>
 internal static class Preparation
 {
@@ -67,7 +69,10 @@ internal static class Preparation
 		Types.Clear();
 		Enums.Clear();
 		Namespaces.Clear();
-		StaticInitializers.Clear();
+		if (App.IsSnippet)
+		{
+			StaticInitializers.Clear();
+		}
 		Delegates.Clear();
 		SplitTemplateHeaders(lines);
 		Walk(lines, (index, code, scopes, followedByBlock) =>
@@ -143,11 +148,20 @@ internal static class Preparation
 	}
 
 	/// <summary>
+	/// Starts a folder conversion with no implementations or static field values of other files known.
+	/// </summary>
+	public static void BeginFolder()
+	{
+		Methods.Clear();
+		StaticInitializers.Clear();
+	}
+
+	/// <summary>
 	/// Scans the method headers of the file: the prototypes and implementations with their owner types.
 	/// </summary>
 	public static void CollectMethods(List<string> lines)
 	{
-		Methods.Clear();
+		Methods.RemoveAll(entry => App.IsSnippet || !entry.IsOutsideType || !entry.IsImplementation);
 		ConvertedImplementations.Clear();
 		OrphanedMethods.Reset();
 		string[] conditions = Conditions(lines, lines.Count);

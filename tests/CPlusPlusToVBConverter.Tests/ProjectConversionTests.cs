@@ -102,6 +102,30 @@ public class ProjectConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void AClassDeclaredInAHeaderGetsTheImplementationsAndValuesOfItsSourceFile()
+	{
+		WriteFile("pair/shape.h", "#pragma once\nclass Shape\n{\npublic:\n\tShape(double w);\n\tdouble Area() const;\n\tvoid Grow(double by);\n\tvoid Unused();\n\tstatic int Count;\nprivate:\n\tdouble width;\n};\n");
+		WriteFile("pair/shape.cpp", "#include \"shape.h\"\nint Shape::Count = 5;\nShape::Shape(double w)\n{\n\twidth = w;\n}\ndouble Shape::Area() const\n{\n\treturn width * width;\n}\nvoid Shape::Grow(double by)\n{\n\twidth += by;\n}\n");
+		string destination = Path.Combine(folder, "dest");
+
+		RunCommandLine(Path.Combine(folder, "pair"), destination);
+
+		string implementation = File.ReadAllText(Path.Combine(destination, "shape.vb"));
+		string[] lines = implementation.Trim('\uFEFF', '\r', '\n').Split(new[] { "\r\n" }, StringSplitOptions.None);
+		Assert.Equal("Partial Public Class Shape", lines[0]);
+		Assert.Equal("End Class", lines[lines.Length - 1]);
+		Assert.Contains("\tPublic Sub New(ByVal w As Double)", lines);
+		Assert.Contains("\tPublic Function Area() As Double", lines);
+		Assert.Contains("\tPublic Sub Grow(ByVal by As Double)", lines);
+		Assert.DoesNotContain("could not be found", implementation);
+		string declaration = File.ReadAllText(Path.Combine(destination, "shape.h.vb"));
+		Assert.Contains("Public Shared Count As Integer = 5", declaration);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(declaration, "could not be found"));
+		Assert.Contains("'Sub Unused()", declaration);
+		Assert.DoesNotContain("Area", declaration);
+	}
+
+	[Fact]
 	public void CommandLineReportsWhatStopsAFolderConversion()
 	{
 		string source = WriteProject();
