@@ -701,6 +701,7 @@ static class ProjectConversion
 		WorkerArguments args = e.Argument as WorkerArguments;
 
 		CPlusToVBConverter.ProjectSession.Begin();
+		Preparation.BeginFolder(args.ConvertedContentByFileName.Values);
 
 		System.Collections.Generic.HashSet<string> convertedMembers = new System.Collections.Generic.HashSet<string>();
 		System.Collections.Generic.List<string> constantFiles = new System.Collections.Generic.List<string>();

@@ -7,12 +7,11 @@ namespace CPlusToVBConverter
 	internal static class ProjectSession
 	{
 		/// <summary>
-		/// Starts the final pass of a folder conversion with no helper module marked as used and nothing known of other files.
+		/// Starts the final pass of a folder conversion with no helper module marked as used.
 		/// </summary>
 		public static void Begin()
 		{
 			_g4005.ElvaLin_g4016();
-			Preparation.BeginFolder();
 		}
 
 		/// <summary>

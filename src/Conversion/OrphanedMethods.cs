@@ -264,7 +264,8 @@ internal static class OrphanedMethods
 	/// <summary>
 	/// File conversion: the tagged implementations of a type that another file of the folder declares are put, with the
 	/// comment lines above each (indented as the header at least), into a partial class of that type where they stand
-	/// (those of one type that follow each other into one); true when any were.
+	/// (those of one type that follow each other into one), in the type's namespace when they stand outside namespaces;
+	/// true when any were.
 	/// </summary>
 	private static bool WrapImplementationsOfTypesDeclaredElsewhere(List<string> lines)
 	{
@@ -277,6 +278,9 @@ internal static class OrphanedMethods
 				continue;
 			}
 			string indentation = TextHelper.GetIndentation(lines[i]);
+			StripTag(lines[i], out string implementationNamespace);
+			string namespaceName = implementationNamespace.Length == 0 ? Preparation.FolderTypeNamespace(owner) : "";
+			string wrapper = namespaceName.Length > 0 ? SourceLayout.IndentUnit : "";
 			int start = i;
 			while (start > 0 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
 			{
@@ -288,6 +292,7 @@ internal static class OrphanedMethods
 				if (OwnerOf(lines[next]) == owner)
 				{
 					last = BlockEnd(lines, next);
+					next = last;
 				}
 				else if (lines[next].Trim().Length > 0 && !lines[next].Trim().StartsWith(Comments.VbMarker))
 				{
@@ -301,11 +306,21 @@ internal static class OrphanedMethods
 				{
 					movedLine = TextHelper.NormalizeIndentation(indentation + movedLine.TrimStart());
 				}
-				lines[j] = movedLine.Trim().Length > 0 ? SourceLayout.IndentUnit + movedLine : movedLine;
+				lines[j] = movedLine.Trim().Length > 0 ? wrapper + SourceLayout.IndentUnit + movedLine : movedLine;
 			}
-			lines.Insert(last + 1, indentation + "End Class");
-			lines.Insert(start, indentation + "Partial Public Class " + owner + Templates.GenericDeclaration(owner));
-			i = last + 2;
+			int added = 2;
+			if (namespaceName.Length > 0)
+			{
+				lines.Insert(last + 1, indentation + "End Namespace");
+				added += 2;
+			}
+			lines.Insert(last + 1, indentation + wrapper + "End Class");
+			lines.Insert(start, indentation + wrapper + "Partial Public Class " + owner + Templates.GenericDeclaration(owner));
+			if (namespaceName.Length > 0)
+			{
+				lines.Insert(start, indentation + "Namespace " + namespaceName);
+			}
+			i = last + added;
 			wrapped = true;
 		}
 		return wrapped;

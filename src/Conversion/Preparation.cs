@@ -148,12 +148,38 @@ internal static class Preparation
 	}
 
 	/// <summary>
-	/// Starts a folder conversion with no implementations or static field values of other files known.
+	/// The namespaces ("a.b", "" at the top) of the types that the files of the folder conversion define, by name.
 	/// </summary>
-	public static void BeginFolder()
+	private static readonly Dictionary<string, string> FolderTypeNamespaces = new Dictionary<string, string>(StringComparer.Ordinal);
+
+	/// <summary>
+	/// Starts a folder conversion of the sources: no implementations or static field values of other files known yet,
+	/// and the namespace of each type that the sources define.
+	/// </summary>
+	public static void BeginFolder(IEnumerable<string> sources)
 	{
 		Methods.Clear();
 		StaticInitializers.Clear();
+		FolderTypeNamespaces.Clear();
+		foreach (string source in sources)
+		{
+			Walk(new List<string>(TextHelper.SplitLines(Preprocessor.NormalizeSource(source, false, ""))), (index, code, scopes, followedByBlock) =>
+			{
+				if (followedByBlock && scopes.TrueForAll(scope => scope.Kind == "namespace") && LineClassifier.TryParseTypeHeader(StripTemplateHeader(code), out string keyword, out string name, out _, out _) && keyword != "enum" && name.Length > 0)
+				{
+					FolderTypeNamespaces[name] = string.Join(".", scopes.ConvertAll(scope => scope.Name.Replace("::", ".")));
+				}
+			}, null);
+		}
+	}
+
+	/// <summary>
+	/// The namespace of a type that a file of the folder conversion defines ("" at the top, or when none does).
+	/// </summary>
+	internal static string FolderTypeNamespace(string typeName)
+	{
+		string namespaceName;
+		return FolderTypeNamespaces.TryGetValue(typeName, out namespaceName) ? namespaceName : "";
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -104,19 +105,19 @@ public class ProjectConversionTests : IDisposable
 	[Fact]
 	public void AClassDeclaredInAHeaderGetsTheImplementationsAndValuesOfItsSourceFile()
 	{
-		WriteFile("pair/shape.h", "#pragma once\nclass Shape\n{\npublic:\n\tShape(double w);\n\tdouble Area() const;\n\tvoid Grow(double by);\n\tvoid Unused();\n\tstatic int Count;\nprivate:\n\tdouble width;\n};\n");
-		WriteFile("pair/shape.cpp", "#include \"shape.h\"\nint Shape::Count = 5;\nShape::Shape(double w)\n{\n\twidth = w;\n}\ndouble Shape::Area() const\n{\n\treturn width * width;\n}\nvoid Shape::Grow(double by)\n{\n\twidth += by;\n}\n");
+		WriteFile("pair/shape.h", "#pragma once\nnamespace geo\n{\nclass Shape\n{\npublic:\n\tShape(double w);\n\tdouble Area() const;\n\tvoid Grow(double by);\n\tvoid Unused();\n\tstatic int Count;\nprivate:\n\tdouble width;\n};\n}\n");
+		WriteFile("pair/shape.cpp", "#include \"shape.h\"\nusing namespace geo;\nint Shape::Count = 5;\nShape::Shape(double w)\n{\n\twidth = w;\n}\ndouble Shape::Area() const\n{\n\treturn width * width;\n}\nvoid Shape::Grow(double by)\n{\n\twidth += by;\n}\n");
 		string destination = Path.Combine(folder, "dest");
 
 		RunCommandLine(Path.Combine(folder, "pair"), destination);
 
 		string implementation = File.ReadAllText(Path.Combine(destination, "shape.vb"));
 		string[] lines = implementation.Trim('\uFEFF', '\r', '\n').Split(new[] { "\r\n" }, StringSplitOptions.None);
-		Assert.Equal("Partial Public Class Shape", lines[0]);
-		Assert.Equal("End Class", lines[lines.Length - 1]);
-		Assert.Contains("\tPublic Sub New(ByVal w As Double)", lines);
-		Assert.Contains("\tPublic Function Area() As Double", lines);
-		Assert.Contains("\tPublic Sub Grow(ByVal by As Double)", lines);
+		Assert.Equal(new[] { "Imports geo", "", "Namespace geo", "\tPartial Public Class Shape" }, lines.Take(4));
+		Assert.Equal(new[] { "\tEnd Class", "End Namespace" }, lines.Skip(lines.Length - 2));
+		Assert.Contains("\t\tPublic Sub New(ByVal w As Double)", lines);
+		Assert.Contains("\t\tPublic Function Area() As Double", lines);
+		Assert.Contains("\t\tPublic Sub Grow(ByVal by As Double)", lines);
 		Assert.DoesNotContain("could not be found", implementation);
 		string declaration = File.ReadAllText(Path.Combine(destination, "shape.h.vb"));
 		Assert.Contains("Public Shared Count As Integer = 5", declaration);
