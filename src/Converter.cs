@@ -15,6 +15,7 @@ internal static class Converter
         public string EnclosingTypeName = "";
 
         public bool InsideMethod, HasDestructor, SignatureAdjusted, UsesImpliedObject, ReturnsByReference, IsStaticMethod, NeedsStaticLocals, StaticLocalsEmitted, CallsBaseDispose, InsideEnum, InsideInterface;
+        public bool InsideOwnerType;
         public ReturnValueConverter ReturnConverter = null;
         public string EnumName = "", DefaultAccess = "", CurrentNamespace = "", TemplateDeclaration = "";
         public int CaseLabelCounter = 0;
@@ -1334,6 +1335,10 @@ internal static class Converter
                     {
                         if (TextHelper.StartsWithToken(sourceFileLine, 0, Comments.VbMarker, true, true, true))
                         {
+                            if (App.IsSnippet && OrphanedMethods.IsAboveRelocatedImplementation(sourceFileLines, sourceFileLineIndex))
+                            {
+                                continue;
+                            }
                             appendLineComment = true;
                             CommentFormatter.Convert( ref sourceFileLine, ref lineComment );
                         }
@@ -1599,6 +1604,14 @@ internal static class Converter
         if (!isPrototype && !isFunctionPointer && !isExternalDeclaration)
         {
             info.InsideMethod = true;
+            if (isOutsideType && LineConverter.IsMemberOutsideType)
+            {
+                // the body sees the members of its type as it does inside the type (the type's key taken relative to the namespace)
+                string ownerKey = MemberRegistry.Current.ResolveTypeKey(LineConverter.CurrentMethodOwner);
+                string namespacePrefix = TypeScope.Current.NamespaceName.Length > 0 ? TypeScope.Current.NamespaceName + "." : "";
+                TypeScope.Current.RegisterType(ownerKey.StartsWith(namespacePrefix) && ownerKey.Length > namespacePrefix.Length ? ownerKey.Substring(namespacePrefix.Length) : LineConverter.CurrentMethodOwner, null, TypeKind.ClassType, null, null, false, false);
+                info.InsideOwnerType = true;
+            }
 
             if (isDestructor)
             {
@@ -2427,6 +2440,11 @@ internal static class Converter
                     if (info.CallsBaseDispose)
                     {
                         result.Append("\r\n" + TextHelper.GetIndentation(sourceFileLine) + SourceLayout.IndentUnit + "MyBase.Dispose()");
+                    }
+                    if (info.InsideOwnerType)
+                    {
+                        TypeScope.Current.ExitType();
+                        info.InsideOwnerType = false;
                     }
                     ResetMethodState(info);
                 }

@@ -801,6 +801,18 @@ static class ProjectConversion
 				}
 			}
 
+			// the folder's headers that the file includes are scanned with it, so that their types and globals are known
+			foreach (System.Text.RegularExpressions.Match include in System.Text.RegularExpressions.Regex.Matches(convertedContent, @"^\s*#\s*include\s*""(?<file>[^""]+)""", System.Text.RegularExpressions.RegexOptions.Multiline))
+			{
+				foreach (string header in args.ConvertedContentByFileName.Keys)
+				{
+					if (header != file && string.Equals(Path.GetFileName(header), Path.GetFileName(include.Groups["file"].Value), StringComparison.OrdinalIgnoreCase))
+					{
+						imports = imports + "\r\n" + Preprocessor.NormalizeSource(args.ConvertedContentByFileName[header], false, Path.GetFileName(header));
+					}
+				}
+			}
+
 			if (imports.Length > 0)
 			{
 				convertedContent = "Dorbevo Process Only Start\r\n" + imports + "\r\nDorbevo Process Only End\r\n" + convertedContent;

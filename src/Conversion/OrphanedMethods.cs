@@ -190,6 +190,15 @@ internal static class OrphanedMethods
 		}
 		int last = BlockEnd(lines, index);
 		string indentation = TextHelper.GetIndentation(lines[index]);
+		int start = index;
+		while (start > 0 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
+		{
+			start--;
+		}
+		for (int j = start; j < index; j++)
+		{
+			pending.Lines.Add(lines[j].Trim());
+		}
 		pending.Lines.Add(line.Trim() + (lineComment.Trim().Length > 0 ? " " + Comments.VbMarker + lineComment : ""));
 		for (int j = index + 1; j <= last; j++)
 		{
@@ -197,6 +206,26 @@ internal static class OrphanedMethods
 			lines[j] = "ignore";
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Snippet conversion: whether the comment line at the index stands above an implementation that RelocateImplementation
+	/// takes out, so that it moves with it.
+	/// </summary>
+	public static bool IsAboveRelocatedImplementation(List<string> lines, int index)
+	{
+		int next = index;
+		while (next < lines.Count && lines[next].Trim().StartsWith(Comments.VbMarker))
+		{
+			next++;
+		}
+		if (next == lines.Count || lines[next].IndexOf(Tag, StringComparison.Ordinal) == -1)
+		{
+			return false;
+		}
+		AnnotateOwners(lines);
+		string owner = OwnerOf(lines[next]);
+		return owner.Length > 0 && TypeNamespace(lines, owner) != null;
 	}
 
 	/// <summary>
