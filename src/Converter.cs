@@ -1164,6 +1164,7 @@ internal static class Converter
             }
         }
 
+        CPlusToVBConverter.HelperCode.AddImports(headerOutput.ToString());
         if (headerOutput.Length > 0)
         {
             if (result.Length > 0)

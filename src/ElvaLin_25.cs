@@ -919,6 +919,10 @@ static class ProjectConversion
 			{
 				withMemberDefinitions.Insert(0, field + "\r\n\r\n");
 			}
+			if (CPlusToVBConverter.HelperCode.Imports.Length > 0)
+			{
+				withMemberDefinitions.Insert(0, CPlusToVBConverter.HelperCode.Imports + "\r\n\r\n");
+			}
 			FileHelper.WriteFile(args.DestinationDir + Path.DirectorySeparatorChar + "ConversionGlobals" + App.TargetFileExtension, withMemberDefinitions.ToString(), System.Text.Encoding.UTF8);
 		}
 

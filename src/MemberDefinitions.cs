@@ -4,17 +4,19 @@ using System.Text;
 
 /// <summary>
 /// Gathers the field declarations of the globals file: the fields declared between the global members (outside any type)
-/// are taken out of their places, a field that several files declared is kept once, and all go to the top of the file.
+/// are taken out of their places, a field that several files declared is kept once, and all go to the top of the file;
+/// the fields of a class of the globals file (the Globals class of a namespace) stay in their places, each once.
 /// </summary>
 internal sealed class MemberDefinitions
 {
 	private static readonly string[] AccessModifiers = { "Public", "Private", "Friend", "Protected" };
-	private static readonly string[] FieldModifiers = { "Public", "Private", "Friend", "Protected", "Shared", "ReadOnly", "Const", "WithEvents", "Dim", "Shadows" };
+	private static readonly string[] FieldModifiers = { "Public", "Private", "Friend", "Protected", "Shared", "ReadOnly", "Const", "WithEvents", "Dim", "Shadows", "Partial", "NotInheritable", "MustInherit" };
 	private static readonly string[] TypeKeywords = { "Class", "Structure", "Module", "Interface", "Enum" };
 	private static readonly string[] MemberKeywords = { "Sub", "Function", "Property", "Operator", "Event", "Delegate", "Declare", "Class", "Structure", "Module", "Interface", "Enum" };
 
 	private readonly List<string> fields = new List<string>();
 	private readonly HashSet<string> fieldNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+	private readonly HashSet<string> classFieldNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 	private int typeDepth;
 
 	/// <summary>
@@ -39,11 +41,23 @@ internal sealed class MemberDefinitions
 		}
 		if (Array.IndexOf(TypeKeywords, words[index]) > -1)
 		{
-			typeDepth++;
+			if (typeDepth++ == 0)
+			{
+				classFieldNames.Clear();
+			}
 			return;
 		}
-		if (typeDepth > 0 || Array.IndexOf(AccessModifiers, words[0]) == -1 || Array.IndexOf(MemberKeywords, words[index]) > -1)
+		if (typeDepth > 1 || Array.IndexOf(AccessModifiers, words[0]) == -1 || Array.IndexOf(MemberKeywords, words[index]) > -1)
 		{
+			return;
+		}
+		if (typeDepth == 1)
+		{
+			// a field of a class of the globals (the Globals class) stays in it, once
+			if (!classFieldNames.Add(words[index]))
+			{
+				member = "";
+			}
 			return;
 		}
 		if (fieldNames.Add(words[index]))

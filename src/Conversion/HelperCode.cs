@@ -18,6 +18,8 @@ namespace CPlusToVBConverter
 
 		private static readonly List<string> namespaceNames = new List<string>();
 		private static readonly Dictionary<string, StringBuilder> builders = new Dictionary<string, StringBuilder>(StringComparer.Ordinal);
+		private static readonly List<string> imports = new List<string>();
+		private static bool gatheredSinceImports;
 
 		public static bool HasHelperCode
 		{
@@ -65,6 +67,7 @@ namespace CPlusToVBConverter
 				builders.Add(namespaceName, builder);
 				namespaceNames.Add(namespaceName);
 			}
+			gatheredSinceImports = true;
 			return builder;
 		}
 
@@ -128,8 +131,33 @@ namespace CPlusToVBConverter
 			return text.ToString();
 		}
 
+		/// <summary>
+		/// The Imports lines, once each, of the files whose members the Globals classes gathered (the top of a folder's globals file).
+		/// </summary>
+		public static string Imports
+		{
+			get { return string.Join("\r\n", imports); }
+		}
+
+		/// <summary>
+		/// Keeps the Imports lines of the file just converted when it wrote members to the Globals classes.
+		/// </summary>
+		public static void AddImports(string header)
+		{
+			foreach (string line in TextHelper.SplitLines(header))
+			{
+				if (gatheredSinceImports && line.StartsWith("Imports ", StringComparison.Ordinal) && !imports.Contains(line.Trim()))
+				{
+					imports.Add(line.Trim());
+				}
+			}
+			gatheredSinceImports = false;
+		}
+
 		public static void Reset()
 		{
+			imports.Clear();
+			gatheredSinceImports = false;
 			namespaceNames.Clear();
 			builders.Clear();
 		}

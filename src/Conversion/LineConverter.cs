@@ -758,7 +758,7 @@ internal static partial class LineConverter
 			}
 			return;
 		}
-		if (Preparation.HasDeclaration("", header) && HasLaterImplementation(header, lines, index))
+		if (Preparation.HasDeclaration("", header) && (HasLaterImplementation(header, lines, index) || Preparation.HasImplementationOutsideType("", header)))
 		{
 			alreadyHandled = true;
 			return;

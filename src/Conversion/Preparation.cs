@@ -7,8 +7,8 @@ using System.Text.RegularExpressions;
 /// The per-file scan that MainPass runs before converting the lines: which types the file defines (their fields,
 /// whether they are abstract or C++/CLI value types and interfaces, the enums), which methods are implemented
 /// where (so that a prototype can be matched with its implementation), and the type conversion of declaration lines.
-/// In a folder conversion the implementations outside their types and the static field values of the files converted
-/// before stay known: the headers, converted after the source files, match their prototypes and fields with them.
+/// In a folder conversion the implementations outside their types, those of free functions and the static field values of
+/// the files converted before stay known: the headers, converted after the source files, match their prototypes and fields with them.
 /// </summary>
 internal static class Preparation
 {
@@ -187,7 +187,7 @@ internal static class Preparation
 	/// </summary>
 	public static void CollectMethods(List<string> lines)
 	{
-		Methods.RemoveAll(entry => App.IsSnippet || !entry.IsOutsideType || !entry.IsImplementation);
+		Methods.RemoveAll(entry => App.IsSnippet || !entry.IsOutsideType && entry.OwnerType.Length > 0 || !entry.IsImplementation);
 		ConvertedImplementations.Clear();
 		OrphanedMethods.Reset();
 		string[] conditions = Conditions(lines, lines.Count);
@@ -239,7 +239,7 @@ internal static class Preparation
 	}
 
 	/// <summary>
-	/// Whether the file implements the method outside its type ("Owner::name(...) { }"), matching the parameter types
+	/// Whether the file implements the method outside its type ("Owner::name(...) { }"), or the free function (owner ""), matching the parameter types
 	/// (or, when these differ in spelling, the only implementation with that number of parameters).
 	/// </summary>
 	internal static bool HasImplementationOutsideType(string ownerType, MethodHeaderParser.Header header)
@@ -281,7 +281,7 @@ internal static class Preparation
 			{
 				continue;
 			}
-			if (implementationOutside && (!entry.IsImplementation || !entry.IsOutsideType) || !implementationOutside && entry.IsOutsideType)
+			if (implementationOutside && (!entry.IsImplementation || !entry.IsOutsideType && ownerType.Length > 0) || !implementationOutside && entry.IsOutsideType)
 			{
 				continue;
 			}

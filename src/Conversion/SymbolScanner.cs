@@ -856,10 +856,6 @@ internal static class SymbolScanner
 	/// </summary>
 	private static void ScanFields(string text, LookupScope kind, ScopeKind scope, ClassData type, string access)
 	{
-		if (StartsWithWord(text, "extern"))
-		{
-			return;
-		}
 		bool isStatic, isVirtual, isConst;
 		string declaration = StripSpecifiers(text, out isStatic, out isVirtual, out isConst);
 		bool isShared = isStatic || type == null;

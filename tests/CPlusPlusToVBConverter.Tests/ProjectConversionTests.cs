@@ -155,6 +155,25 @@ public class ProjectConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void GlobalsSpreadOverAFolderGoIntoTheGlobalsClassWithTheirImports()
+	{
+		WriteFile("globals/nums.h", "#pragma once\n#include <vector>\nextern std::vector<int> nums;\nvoid fill();\nvoid unused();\n");
+		WriteFile("globals/nums.cpp", "#include \"nums.h\"\nstd::vector<int> nums;\nvoid fill()\n{\n\tnums.push_back(1);\n}\n");
+		WriteFile("globals/geo.h", "#pragma once\nnamespace geo\n{\nclass Point\n{\npublic:\n\tint x;\n};\n}\n");
+		WriteFile("globals/main.cpp", "#include <iostream>\n#include \"nums.h\"\n#include \"geo.h\"\nusing namespace geo;\nint main()\n{\n\tPoint p;\n\tfill();\n\tnums.push_back(p.x);\n\tstd::cout << nums.size() << std::endl;\n\treturn 0;\n}\n");
+		string destination = Path.Combine(folder, "dest");
+
+		RunCommandLine(Path.Combine(folder, "globals"), destination);
+
+		string globals = File.ReadAllText(Path.Combine(destination, "ConversionGlobals.vb")).Trim('\uFEFF');
+		Assert.StartsWith("Imports System.Collections.Generic\r\nImports geo\r\n\r\nPartial Friend NotInheritable Class Globals\r\n\tPublic Shared nums As New List(Of Integer)()\r\n", globals);
+		Assert.Contains("nums.Add(p.x)", globals);
+		Assert.Contains("Console.WriteLine(nums.Count)", globals);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(globals, "could not be found"));
+		Assert.Contains("'Sub unused()", globals);
+	}
+
+	[Fact]
 	public void CommandLineReportsWhatStopsAFolderConversion()
 	{
 		string source = WriteProject();
