@@ -144,9 +144,13 @@ namespace CPlusToVBConverter
 		/// </summary>
 		public static void AddImports(string header)
 		{
+			if (!gatheredSinceImports)
+			{
+				return;
+			}
 			foreach (string line in TextHelper.SplitLines(header))
 			{
-				if (gatheredSinceImports && line.StartsWith("Imports ", StringComparison.Ordinal) && !imports.Contains(line.Trim()))
+				if (line.StartsWith("Imports ", StringComparison.Ordinal) && !imports.Contains(line.Trim()))
 				{
 					imports.Add(line.Trim());
 				}

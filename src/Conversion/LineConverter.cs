@@ -14,8 +14,8 @@ internal static partial class LineConverter
 	/// </summary>
 	public const string CallOperatorName = "functorMethod";
 
-	private const string ProcessOnlyStart = "Dorbevo Process Only Start";
-	private const string ProcessOnlyEnd = "Dorbevo Process Only End";
+	internal const string ProcessOnlyStart = "Dorbevo Process Only Start";
+	internal const string ProcessOnlyEnd = "Dorbevo Process Only End";
 	private const string AnonymousNamespaceEnd = "Dorbevo Anonymous Namespace End";
 
 	private static readonly Regex ConvertedDeclaration = new Regex(@"^(Public|Private|Protected|Friend|Shared|Const|ReadOnly|Static|Implements|Inherits)\s", RegexOptions.Compiled);

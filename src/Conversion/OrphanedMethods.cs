@@ -136,11 +136,7 @@ internal static class OrphanedMethods
 			{
 				continue;
 			}
-			int start = i;
-			while (start > index + 1 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
-			{
-				start--;
-			}
+			int start = CommentRunStart(lines, i, index + 1);
 			int last = BlockEnd(lines, i);
 			if (moved.Count > 0 || start > index + 1 && lines[index + 1].Trim().Length > 0)
 			{
@@ -190,11 +186,7 @@ internal static class OrphanedMethods
 		}
 		int last = BlockEnd(lines, index);
 		string indentation = TextHelper.GetIndentation(lines[index]);
-		int start = index;
-		while (start > 0 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
-		{
-			start--;
-		}
+		int start = CommentRunStart(lines, index, 0);
 		for (int j = start; j < index; j++)
 		{
 			pending.Lines.Add(lines[j].Trim());
@@ -310,11 +302,7 @@ internal static class OrphanedMethods
 			StripTag(lines[i], out string implementationNamespace);
 			string namespaceName = implementationNamespace.Length == 0 ? Preparation.FolderTypeNamespace(owner) : "";
 			string wrapper = namespaceName.Length > 0 ? SourceLayout.IndentUnit : "";
-			int start = i;
-			while (start > 0 && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
-			{
-				start--;
-			}
+			int start = CommentRunStart(lines, i, 0);
 			int last = BlockEnd(lines, i);
 			for (int next = last + 1; next < lines.Count; next++)
 			{
@@ -353,6 +341,19 @@ internal static class OrphanedMethods
 			wrapped = true;
 		}
 		return wrapped;
+	}
+
+	/// <summary>
+	/// The index of the first of the comment lines right above the line at the index (not above first), or the index.
+	/// </summary>
+	private static int CommentRunStart(List<string> lines, int index, int first)
+	{
+		int start = index;
+		while (start > first && lines[start - 1].Trim().StartsWith(Comments.VbMarker))
+		{
+			start--;
+		}
+		return start;
 	}
 
 	private static string OwnerOf(string line)

@@ -114,7 +114,7 @@ internal static class SymbolScanner
 		StringBuilder code = new StringBuilder();
 		foreach (string line in TextHelper.SplitLines(source))
 		{
-			if (!line.TrimStart().StartsWith("#", StringComparison.Ordinal) && !line.StartsWith("Dorbevo Process Only", StringComparison.Ordinal))
+			if (!line.TrimStart().StartsWith("#", StringComparison.Ordinal) && line.Trim() != LineConverter.ProcessOnlyStart && line.Trim() != LineConverter.ProcessOnlyEnd)
 			{
 				code.Append(line).Append('\n');
 			}
