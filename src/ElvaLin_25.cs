@@ -801,24 +801,32 @@ static class ProjectConversion
 				}
 			}
 
-			// the folder's headers that the file includes are scanned with it, so that their types and globals are known
-			foreach (System.Text.RegularExpressions.Match include in System.Text.RegularExpressions.Regex.Matches(convertedContent, @"^\s*#\s*include\s*""(?<file>[^""]+)""", System.Text.RegularExpressions.RegexOptions.Multiline))
+			// the folder's headers that the file includes, and those that they include, are scanned with it, so that their types and globals are known
+			System.Collections.Generic.List<string> included = new System.Collections.Generic.List<string> { file };
+			string includedHeaders = "";
+			for (int i = 0; i < included.Count; i++)
 			{
-				foreach (string header in args.ConvertedContentByFileName.Keys)
+				foreach (System.Text.RegularExpressions.Match include in System.Text.RegularExpressions.Regex.Matches(i == 0 ? convertedContent : args.ConvertedContentByFileName[included[i]], @"^\s*#\s*include\s*""(?<file>[^""]+)""", System.Text.RegularExpressions.RegexOptions.Multiline))
 				{
-					if (header != file && string.Equals(Path.GetFileName(header), Path.GetFileName(include.Groups["file"].Value), StringComparison.OrdinalIgnoreCase))
+					foreach (string header in args.ConvertedContentByFileName.Keys)
 					{
-						imports = imports + "\r\n" + Preprocessor.NormalizeSource(args.ConvertedContentByFileName[header], false, Path.GetFileName(header));
+						if (!included.Contains(header) && string.Equals(Path.GetFileName(header), Path.GetFileName(include.Groups["file"].Value), StringComparison.OrdinalIgnoreCase))
+						{
+							included.Add(header);
+							includedHeaders = includedHeaders + "\r\n" + Preprocessor.NormalizeSource(args.ConvertedContentByFileName[header], false, Path.GetFileName(header));
+						}
 					}
 				}
 			}
+			imports += includedHeaders;
 
 			if (imports.Length > 0)
 			{
 				convertedContent = "Dorbevo Process Only Start\r\n" + imports + "\r\nDorbevo Process Only End\r\n" + convertedContent;
 			}
 
-			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup, destFile);
+			// the globals that the included headers declare are reached through the Globals class too
+			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup || Preprocessor.HasGlobalMembers(includedHeaders, false), destFile);
 			if (App.CancelRequested)
 			{
 				return;

@@ -6,14 +6,15 @@
 internal static class ReferenceParser
 {
 	/// <summary>
-	/// A use of the name at position that is not followed by an argument list.
+	/// A use of the name at position that is not followed by an argument list; where indexed, the name may be followed by
+	/// its index in parentheses (VB's form of "a[i]").
 	/// </summary>
-	public static bool FindReference(string line, string name, int position, out string qualifier, out int start, out int end)
+	public static bool FindReference(string line, string name, int position, out string qualifier, out int start, out int end, bool indexed = false)
 	{
 		qualifier = "";
 		start = position;
 		end = position + name.Length;
-		if (position < 0 || !TextHelper.StartsWithToken(line, position, name, false, true, true) || TextHelper.NextNonWhitespaceChar(line, end) == '(' || IsTypePosition(line, position))
+		if (position < 0 || !TextHelper.StartsWithToken(line, position, name, false, true, true) || !indexed && TextHelper.NextNonWhitespaceChar(line, end) == '(' || IsTypePosition(line, position))
 		{
 			return false;
 		}

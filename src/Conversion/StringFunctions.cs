@@ -436,6 +436,20 @@ internal static class StringFunctions
 	}
 
 	/// <summary>
+	/// Whether the object before the '.' at that index is of a type of the converted code that declares the member.
+	/// </summary>
+	private static bool DeclaresMember(string line, int dot, string member)
+	{
+		int receiverStart = CodeScanner.OperandStart(line, dot);
+		if (receiverStart < 0 || receiverStart >= dot)
+		{
+			return false;
+		}
+		string typeKey = MemberRegistry.Current.ResolveTypeKey(MemberRegistry.Current.GetExpressionType(line.Substring(receiverStart, dot - receiverStart)));
+		return typeKey.Length > 0 && MemberRegistry.Current.HasMember(typeKey, member);
+	}
+
+	/// <summary>
 	/// Replaces each call of the member (from its '.' to its closing parenthesis) by the text that the replacement
 	/// makes of its arguments; where the replacement gives null the call stays.
 	/// </summary>
@@ -452,7 +466,7 @@ internal static class StringFunctions
 			}
 			int closeIndex = openIndex < line.Length && line[openIndex] == '(' ? Brackets.FindClosingParen(line, openIndex) : -1;
 			string text = null;
-			if (closeIndex > -1)
+			if (closeIndex > -1 && !DeclaresMember(line, index, member))
 			{
 				text = replacement(TextHelper.SplitTopLevel(line.Substring(openIndex + 1, closeIndex - openIndex - 1), ',', false));
 			}

@@ -66,6 +66,18 @@ public class StringFunctionsTests
 	}
 
 	[Fact]
+	public void SizeAndEmptyOfAClassThatDeclaresThemStayItsCalls()
+	{
+		string cpp = "#include <vector>\n#include <string>\n#include <iostream>\nclass NameQueue\n{\npublic:\n\tint size() const { return (int)names.size(); }\n\tbool empty() const { return names.empty(); }\nprivate:\n\tstd::vector<std::string> names;\n};\nint main()\n{\n\tNameQueue q;\n\tstd::string name;\n\tif (!q.empty())\n\t\tstd::cout << q.size() + name.size() << std::endl;\n\treturn 0;\n}\n";
+		string vb = "";
+		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", ""));
+
+		Assert.Contains("Return names.Count = 0", vb);
+		Assert.Contains("If Not q.empty() Then", vb);
+		Assert.Contains("Console.WriteLine(q.size() + name.Length)", vb);
+	}
+
+	[Fact]
 	public void CharArraysAndPointersBecomeStringsWhenTheOptionsSaySo()
 	{
 		Options.CPlusPlusOptions.ConvertCharArraysToStrings = true;

@@ -122,7 +122,7 @@ using System.Collections.Generic;
 
                     string trailingSpace;
                     int trailingSpaceLength, parameterStart;
-                    if (ReferenceParser.FindReference(outText, Name, position, out trailingSpace, out trailingSpaceLength, out parameterStart) && ReferenceParser.IsReferenceInScope(outText, Name, position, inScope, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, canChangePrototype, CodeOrigin.UserCode, false))
+                    if (ReferenceParser.FindReference(outText, Name, position, out trailingSpace, out trailingSpaceLength, out parameterStart, !Type.AllowsCallForm) && ReferenceParser.IsReferenceInScope(outText, Name, position, inScope, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, canChangePrototype, CodeOrigin.UserCode, false))
                         ConvertCall(ref outText, inCaller, inScope, inIsCallBySmartPointerMemberFunction, canChangePrototype, trailingSpace, ref trailingSpaceLength, ref position, ref parameterStart, isCallBySmartPointerStatic);
                 }
             }
