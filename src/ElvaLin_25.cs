@@ -825,8 +825,8 @@ static class ProjectConversion
 				convertedContent = "Dorbevo Process Only Start\r\n" + imports + "\r\nDorbevo Process Only End\r\n" + convertedContent;
 			}
 
-			// the globals that the included headers declare are reached through the Globals class too
-			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup || Preprocessor.HasGlobalMembers(includedHeaders, false), destFile);
+			// the globals that the included headers declare (as the first pass found them) are reached through the Globals class too
+			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup || included.Exists(path => args.HasMSVCStartupByFilePath[path]), destFile);
 			if (App.CancelRequested)
 			{
 				return;

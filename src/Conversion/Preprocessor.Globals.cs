@@ -26,7 +26,7 @@ internal static partial class Preprocessor
 	/// (for "::name" references) and tells whether they need the Globals class: a free function definition, or a global
 	/// variable (in a snippet only beside types or functions and without bare statements, which make it a statement snippet).
 	/// </summary>
-	internal static bool HasGlobalMembers(string layout, bool isSnippet)
+	private static bool HasGlobalMembers(string layout, bool isSnippet)
 	{
 		Stack<ScopeKind> scopes = new Stack<ScopeKind>();
 		StringBuilder pending = new StringBuilder();
