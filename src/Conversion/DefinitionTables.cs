@@ -127,7 +127,7 @@ internal abstract class DefinitionTables
 		while (true)
 		{
 			string key = scope.Length > 0 ? scope + "." + name : name;
-			if (types.ContainsKey(key))
+			if (types.ContainsKey(key) && IsOfArity(types[key], templateArguments))
 			{
 				return key;
 			}
@@ -140,12 +140,20 @@ internal abstract class DefinitionTables
 		}
 		foreach (string key in types.Keys)
 		{
-			if (key.EndsWith("." + name, StringComparison.Ordinal))
+			if (key.EndsWith("." + name, StringComparison.Ordinal) && IsOfArity(types[key], templateArguments))
 			{
 				return key;
 			}
 		}
 		return "";
+	}
+
+	/// <summary>
+	/// A type named with template arguments is a template (VB tells "Stack(Of T)" from a class Stack by its arity).
+	/// </summary>
+	private static bool IsOfArity(TypeInfo type, string templateArguments)
+	{
+		return templateArguments.Length == 0 || type.TemplateParameters.Count > 0;
 	}
 
 	/// <summary>

@@ -485,7 +485,7 @@ internal static class Expressions
 			}
 			int close = Brackets.FindClosingParen(line, open);
 			int receiverStart = CodeScanner.OperandStart(line, dot);
-			if (close == -1 || receiverStart < 0 || receiverStart >= dot)
+			if (close == -1 || receiverStart < 0 || receiverStart >= dot || StringFunctions.DeclaresMember(line, dot, member))
 			{
 				continue;
 			}

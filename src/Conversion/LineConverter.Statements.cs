@@ -1127,7 +1127,8 @@ internal static partial class LineConverter
 	/// <summary>
 	/// Casts: "(int)x" and "static_cast&lt;int&gt;(x)" become "CInt(x)" (and the other conversion functions),
 	/// casts to other types become CType(x, T); dynamic_cast becomes TryCast; reinterpret_cast and const_cast get a note.
-	/// Functional casts of built-in types ("double(x)") become conversion functions too.
+	/// Functional casts of built-in types ("double(x)") become conversion functions too, and a temporary object of a class of
+	/// the converted code ("Vec2(x, y)") is created with New.
 	/// </summary>
 	public static void ConvertCasts(ref string line)
 	{
@@ -1390,6 +1391,22 @@ internal static partial class LineConverter
 					}
 				}
 				index = TextHelper.IndexOfToken(line, typeName, index + 1, true);
+			}
+		}
+		// a temporary object of a class of the converted code ("Vec2(x, y)") is created with New
+		for (int open = TextHelper.IndexOfToken(line, "(", 0, false); open > 0; open = TextHelper.IndexOfToken(line, "(", open + 1, false))
+		{
+			int start = open;
+			while (start > 0 && Identifiers.IsIdentifierChar(line[start - 1]))
+			{
+				start--;
+			}
+			TypeInfo type = start == open || start > 0 && line[start - 1] == '.' || line.Substring(open).StartsWith("(Of ", StringComparison.Ordinal) ? null : MemberRegistry.Current.FindTypeForName(line.Substring(start, open - start));
+			string previousWord = CodeScanner.PreviousWord(line, start);
+			if (type != null && type.Kind == TypeKind.ClassType && previousWord != "New" && previousWord != VbKeywords.As && previousWord != "Of")
+			{
+				line = line.Insert(start, "New ");
+				open += 4;
 			}
 		}
 	}

@@ -438,7 +438,7 @@ internal static class StringFunctions
 	/// <summary>
 	/// Whether the object before the '.' at that index is of a type of the converted code that declares the member.
 	/// </summary>
-	private static bool DeclaresMember(string line, int dot, string member)
+	internal static bool DeclaresMember(string line, int dot, string member)
 	{
 		int receiverStart = CodeScanner.OperandStart(line, dot);
 		if (receiverStart < 0 || receiverStart >= dot)

@@ -176,10 +176,10 @@ public class ProjectConversionTests : IDisposable
 	[Fact]
 	public void AClassReachesTheGlobalsFunctionsAndBaseClassThatTheFolderHeadersItIncludesDeclare()
 	{
-		WriteFile("queue/config.h", "#pragma once\n#include <vector>\nextern int maxSize;\nextern std::vector<int> nums;\nint clampSize(int v);\n");
-		WriteFile("queue/config.cpp", "#include \"config.h\"\nint maxSize = 8;\nstd::vector<int> nums;\nint clampSize(int v)\n{\n\treturn v > maxSize ? maxSize : v;\n}\n");
+		WriteFile("queue/config.h", "#pragma once\n#include <vector>\nextern int maxSize;\nextern std::vector<int> nums;\nextern int limits[3];\nint clampSize(int v);\n");
+		WriteFile("queue/config.cpp", "#include \"config.h\"\nint maxSize = 8;\nstd::vector<int> nums;\nint limits[3] = {1, 2, 3};\nint clampSize(int v)\n{\n\treturn v > maxSize ? maxSize : v;\n}\n");
 		WriteFile("queue/queue.h", "#pragma once\n#include <vector>\nclass NameQueue\n{\npublic:\n\tNameQueue(int limit);\n\tint first();\nprivate:\n\tstd::vector<int> names;\n\tint limit;\n};\n");
-		WriteFile("queue/queue.cpp", "#include \"queue.h\"\n#include \"config.h\"\nNameQueue::NameQueue(int limit)\n{\n\tthis->limit = clampSize(limit);\n}\nint NameQueue::first()\n{\n\treturn names.size() >= maxSize ? nums[0] : 0;\n}\n");
+		WriteFile("queue/queue.cpp", "#include \"queue.h\"\n#include \"config.h\"\nNameQueue::NameQueue(int limit)\n{\n\tthis->limit = clampSize(limit);\n}\nint NameQueue::first()\n{\n\treturn names.size() >= maxSize ? nums[0] : limits[1];\n}\n");
 		WriteFile("queue/shape.h", "#pragma once\nclass Shape\n{\npublic:\n\tShape(int sides);\nprotected:\n\tint sides;\n};\n");
 		WriteFile("queue/circle.h", "#pragma once\n#include \"shape.h\"\nclass Circle : public Shape\n{\npublic:\n\tCircle(double radius);\nprivate:\n\tdouble radius;\n};\n");
 		WriteFile("queue/circle.cpp", "#include \"circle.h\"\nCircle::Circle(double radius) : Shape(0)\n{\n\tthis->radius = radius;\n}\n");
@@ -189,7 +189,7 @@ public class ProjectConversionTests : IDisposable
 
 		string queue = File.ReadAllText(Path.Combine(destination, "queue.vb"));
 		Assert.Contains("Me.limit = Globals.clampSize(limit)", queue);
-		Assert.Contains("names.Count >= Globals.maxSize, Globals.nums(0), 0)", queue);
+		Assert.Contains("names.Count >= Globals.maxSize, Globals.nums(0), Globals.limits(1))", queue);
 		Assert.Contains("MyBase.New(0)", File.ReadAllText(Path.Combine(destination, "circle.vb")));
 	}
 

@@ -75,6 +75,13 @@ public class StringFunctionsTests
 		Assert.Contains("Return names.Count = 0", vb);
 		Assert.Contains("If Not q.empty() Then", vb);
 		Assert.Contains("Console.WriteLine(q.size() + name.Length)", vb);
+
+		cpp = "#include <stack>\nclass Stack\n{\npublic:\n\tvoid push(int v) { items[++topIndex] = v; }\n\tbool empty() const { return topIndex < 0; }\nprivate:\n\tint items[100];\n\tint topIndex = -1;\n};\nint main()\n{\n\tStack s;\n\tstd::stack<int> library;\n\ts.push(10);\n\tlibrary.push(20);\n\treturn s.empty() || library.empty() ? 1 : 0;\n}\n";
+		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", ""));
+
+		Assert.Contains("s.push(10)", vb);
+		Assert.Contains("library.Push(20)", vb);
+		Assert.Contains("Return If(s.empty() OrElse library.Count = 0, 1, 0)", vb);
 	}
 
 	[Fact]

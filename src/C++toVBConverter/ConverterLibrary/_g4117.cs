@@ -148,6 +148,7 @@ using System.Collections.Generic;
                     int origPosition = parameterStart;
                     DefinitionType.ApplyFixes(Type, ref outText, canChangePrototype, ref parameterStart, ref parameterEnd, true, false);
                     position += (parameterStart - origPosition);
+                    QualifyReference(ref outText, inCaller, inScope, parameterList, ref position, false);
                 }
             }
         }
@@ -168,9 +169,15 @@ using System.Collections.Generic;
             DefinitionType.ApplyFixes(localLFI_Data, ref outText, canChangePrototype, ref trailingSpaceLength, ref inParameterStart, false, inIsCallBySmartPointerMemberFunction);
             inPosition += (trailingSpaceLength - origVal);
 
-            if (inIsCallBySmartPointerMemberFunction)
-                return;
+            if (!inIsCallBySmartPointerMemberFunction)
+                QualifyReference(ref outText, inCaller, inScope, trailingSpace, ref inPosition, isCallBySmartPointerStatic);
+        }
 
+        /// <summary>
+        /// Gives the use of the name at the position its new name, and the qualifier that VB needs where the use has none.
+        /// </summary>
+        private void QualifyReference(ref string outText, string inCaller, VariableScope inScope, string trailingSpace, ref int inPosition, bool isCallBySmartPointerStatic)
+        {
             string typeParameters;
             if (trailingSpace.Length == 0 && inScope == VariableScope.ClassLevel && inPosition < outText.Length && TextHelper.StartsWithToken(outText, inPosition, Name, false, true, true) && Qualifiers.QualifyClassLevelReference(ref outText, Name, trailingSpace, ref inPosition, IsShared, isCallBySmartPointerStatic, inCaller, out typeParameters))
                 trailingSpace = typeParameters;
