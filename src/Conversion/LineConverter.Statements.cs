@@ -1401,9 +1401,8 @@ internal static partial class LineConverter
 			{
 				start--;
 			}
-			TypeInfo type = start == open || start > 0 && line[start - 1] == '.' || line.Substring(open).StartsWith("(Of ", StringComparison.Ordinal) ? null : MemberRegistry.Current.FindTypeForName(line.Substring(start, open - start));
-			string previousWord = CodeScanner.PreviousWord(line, start);
-			if (type != null && type.Kind == TypeKind.ClassType && previousWord != "New" && previousWord != VbKeywords.As && previousWord != "Of")
+			TypeInfo type = start == open || start > 0 && line[start - 1] == '.' || line.Substring(open).StartsWith("(Of ", StringComparison.Ordinal) || ReferenceParser.IsTypePosition(line, start) ? null : MemberRegistry.Current.FindTypeForName(line.Substring(start, open - start));
+			if (type != null && type.Kind == TypeKind.ClassType)
 			{
 				line = line.Insert(start, "New ");
 				open += 4;

@@ -162,7 +162,7 @@ internal static class ReferenceParser
 	/// <summary>
 	/// Whether the name at position stands where VB expects a type: after "New", "As", "Of", "Inherits" or "Implements".
 	/// </summary>
-	private static bool IsTypePosition(string line, int position)
+	internal static bool IsTypePosition(string line, int position)
 	{
 		int end = position - 1;
 		while (end >= 0 && line[end] == ' ')
