@@ -107,6 +107,7 @@ internal static class LineClassifier
 	{
 		string simpleTypeName = Identifiers.GetLastSegment(MethodHeaderParser.StripTemplateArguments(typeName), -1);
 		string prefix = RemoveSpecifiers(header.Prefix);
+		prefix = prefix.StartsWith("const ", StringComparison.Ordinal) ? prefix.Substring(6) : prefix;
 		if (prefix.Length == 0)
 		{
 			bool isConstructor = header.Name == simpleTypeName || header.Qualifier.Length > 0 && header.Name == header.QualifierType;

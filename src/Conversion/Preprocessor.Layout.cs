@@ -58,6 +58,11 @@ internal static partial class Preprocessor
 		private bool controlHeaderOpen;
 		private bool controlHeaderStarted;
 
+		/// <summary>
+		/// The text of a header that ended its line (its statement starts fresh on the next line), for a { that opens its block there.
+		/// </summary>
+		private string lineEndHeader;
+
 		public LayoutScanner(string text)
 		{
 			this.text = text;
@@ -248,6 +253,11 @@ internal static partial class Preprocessor
 			char next = NextCodeChar(after);
 			if (next == '{' || next == ';' || next == '\0')
 			{
+				if (next == '\0')
+				{
+					lineEndHeader = statement.ToString();
+					statement.Clear();
+				}
 				return;
 			}
 			if (returnIndentation == null)
@@ -272,13 +282,15 @@ internal static partial class Preprocessor
 		private void EndStatement(string nextIndentation)
 		{
 			statement.Clear();
+			lineEndHeader = null;
 			controlHeaderOpen = false;
 			splitIndentation = nextIndentation;
 		}
 
 		private void OpenBrace()
 		{
-			string prefix = statement.ToString().Trim();
+			string prefix = ((statement.Length == 0 ? lineEndHeader : null) ?? statement.ToString()).Trim();
+			lineEndHeader = null;
 			if (parenthesisDepth > 0 || inlineBraces > 0 || !IsBlockBrace(prefix))
 			{
 				braces.Push(new Brace());

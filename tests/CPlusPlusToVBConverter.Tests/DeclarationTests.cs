@@ -101,6 +101,7 @@ public class DeclarationTests
 		Assert.Equal("Function Main(ByVal args() As String) As Integer", ConvertHeader("int main(int argc, char* argv[])"));
 		Assert.Equal("Overrides NotOverridable Sub Draw()", ConvertHeader("virtual void Draw() final override", "Shape"));
 		Assert.Equal("virtual Function Area() As Double = 0", ConvertHeader("virtual double Area() const = 0", "Shape"));
+		Assert.Equal(LineKind.MethodHeader, LineClassifier.Classify("const std::string& getLabel() const", true, "Person", new List<string>(), 0, false, ""));
 
 		string pure = "Public MustOverride Sub A() = 0";
 		LineConverter.RemovePureSpecifier(ref pure);

@@ -28,6 +28,7 @@ public class PreprocessorTests
 		Assert.Equal(new[] { "do", "{", "\tx();", "} while (c);" }, Layout("do { x(); } while (c);"));
 		Assert.Equal(new[] { "if (c)", "\tx = 1;", "else", "\ty = 2;", "a = 1;", "b = 2; // two" }, Layout("if (c) x = 1; else y = 2;\na = 1; b = 2; // two"));
 		Assert.Equal(new[] { "for (i = 0; i < n; i++)", "\ts += i;", "while (p) ;" }, Layout("for (i = 0; i < n; i++) s += i;\nwhile (p) ;"));
+		Assert.Equal(new[] { "for (;;)", "\tif (a[i] > b)", "\t\tb = a[i];", "do", "{", "\tx();", "} while (c);" }, Layout("for (;;)\n\tif (a[i] > b) b = a[i];\ndo\n{\n\tx();\n} while (c);"));
 		Assert.Equal(new[] { "switch (k)", "{", "\tcase 1:", "\t\tx();", "\t\tbreak;", "\tdefault:", "\t\tz();", "}" }, Layout("switch (k) { case 1: x(); break; default: z(); }"));
 		Assert.Equal(new[] { "try", "{", "\tt();", "}", "catch (...)", "{", "}" }, Layout("try { t(); } catch (...) {}"));
 		Assert.Equal(new[] { "struct S", "{", "\tint a;", "} s;", "enum E", "{", "\tA, B", "};" }, Layout("struct S { int a; } s;\nenum E { A, B };"));
