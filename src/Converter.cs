@@ -1610,7 +1610,8 @@ internal static class Converter
                 // the body sees the members of its type as it does inside the type (the type's key taken relative to the namespace)
                 string ownerKey = MemberRegistry.Current.ResolveTypeKey(LineConverter.CurrentMethodOwner);
                 string namespacePrefix = TypeScope.Current.NamespaceName.Length > 0 ? TypeScope.Current.NamespaceName + "." : "";
-                TypeScope.Current.RegisterType(ownerKey.StartsWith(namespacePrefix) && ownerKey.Length > namespacePrefix.Length ? ownerKey.Substring(namespacePrefix.Length) : LineConverter.CurrentMethodOwner, null, TypeKind.ClassType, null, null, false, false);
+                TypeInfo owner = MemberRegistry.Current.FindTypeByKey(ownerKey);
+                TypeScope.Current.RegisterType(ownerKey.StartsWith(namespacePrefix) && ownerKey.Length > namespacePrefix.Length ? ownerKey.Substring(namespacePrefix.Length) : LineConverter.CurrentMethodOwner, null, TypeKind.ClassType, owner != null ? owner.BaseTypes : null, null, false, false);
                 info.InsideOwnerType = true;
             }
 

@@ -129,8 +129,8 @@ public class ProjectConversionTests : IDisposable
 	[Fact]
 	public void MethodsImplementedOutsideTheirClassSeeItsMembersInTheWindowAndInAFolder()
 	{
-		string header = "#pragma once\n#include <string>\n#include <vector>\nclass Inventory\n{\npublic:\n\tvoid add(const std::string& name);\n\tint count() const;\n\tdouble Balance();\nprivate:\n\tstd::vector<std::string> items;\n\tdouble balance;\n};\n";
-		string source = "#include \"inventory.h\"\nvoid Inventory::add(const std::string& name)\n{\n\titems.push_back(name);\n}\nint Inventory::count() const\n{\n\treturn (int)items.size();\n}\ndouble Inventory::Balance()\n{\n\treturn balance;\n}\n";
+		string header = "#pragma once\n#include <string>\n#include <vector>\nclass Inventory\n{\npublic:\n\tvoid add(const std::string& name);\n\tint count() const;\n\tdouble Balance();\nprivate:\n\tstd::vector<std::string> items;\n\tdouble balance;\n};\nclass Shelf : public Inventory\n{\npublic:\n\tint total();\n};\n";
+		string source = "#include \"inventory.h\"\nvoid Inventory::add(const std::string& name)\n{\n\titems.push_back(name);\n}\nint Inventory::count() const\n{\n\treturn (int)items.size();\n}\ndouble Inventory::Balance()\n{\n\treturn balance;\n}\nint Shelf::total()\n{\n\treturn Inventory::count() + 1;\n}\n";
 		WriteFile("inventory/inventory.h", header);
 		WriteFile("inventory/inventory.cpp", source);
 		string destination = Path.Combine(folder, "dest");
@@ -149,6 +149,7 @@ public class ProjectConversionTests : IDisposable
 			Assert.Contains("items.Add(name)", vb);
 			Assert.Contains("Return CInt(items.Count)", vb);
 			Assert.Contains("Return balance_Renamed", vb);
+			Assert.Contains("Return MyBase.count() + 1", vb);
 		}
 		Assert.Contains("End Class\r\n\r\nPartial Public Class Inventory", window);
 		Assert.Contains("\t' ORIGINAL LINE: int Inventory::count() const\r\n\tPublic Function count() As Integer", window);
