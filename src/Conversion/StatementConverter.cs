@@ -1322,7 +1322,7 @@ internal static partial class StatementConverter
 				bool isClass = fieldType.Length > 0 && !fieldType.EndsWith("*") && !fieldType.EndsWith("&") && TypeNames.IsConstructedType(vbFieldType, null) && !Preparation.IsDelegate(vbFieldType);
 				if (isClass && arguments.Length > 0)
 				{
-					assignments.Add(indentation + "Me." + simpleName + " = New " + vbFieldType + "(" + arguments + ");");
+					assignments.Add(indentation + "Me." + simpleName + " = " + (SizedList(vbFieldType, arguments) ?? "New " + vbFieldType + "(" + arguments + ")") + ";");
 				}
 				else if (arguments.Length > 0)
 				{

@@ -848,7 +848,7 @@ internal static class SymbolScanner
 		bool isPointer = typeText.IndexOf('*') > -1;
 		bool isInitializerList = typeName == "std::initializer_list" || typeName == "initializer_list";
 		string elementType = isInitializerList && templateArguments.Length > 2 ? templateArguments.Substring(1, templateArguments.Length - 2).Trim() : "";
-		return new _g4033(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && (isReference || isPointer), isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
+		return new _g4033(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && isReference || isPointer, isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
 	}
 
 	/// <summary>

@@ -114,13 +114,13 @@ public class DeclarationTests
 	[Fact]
 	public void ConstructorsInitializeInTheirBodyAndDestructorsDispose()
 	{
-		List<string> lines = Prepare("class Test", "{", "int m_a;", "Foo m_obj;", "int* m_p;", "Test(int v) : Base(v), m_a(v), m_obj(1, 2), m_p(NULL)", "{", "}", "~Test()", "{", "}", "};");
-		string header = ConvertHeader(lines, 5, LineKind.MethodHeader, "Test", out bool isConstructor, out _);
+		List<string> lines = Prepare("class Test", "{", "int m_a;", "Foo m_obj;", "int* m_p;", "std::vector<double> m_v;", "Test(int v) : Base(v), m_a(v), m_obj(1, 2), m_p(NULL), m_v(v, 0.5)", "{", "}", "~Test()", "{", "}", "};");
+		string header = ConvertHeader(lines, 6, LineKind.MethodHeader, "Test", out bool isConstructor, out _);
 		Assert.True(isConstructor);
 		Assert.Equal("Sub New(ByVal v As Integer)", header);
-		Assert.Equal(new[] { "{", "\tMyBase.New(v);", "\tMe.m_a = v;", "\tMe.m_obj = New Foo(1, 2);", "\tMe.m_p = NULL;", "}" }, lines.GetRange(6, 6).ToArray());
+		Assert.Equal(new[] { "{", "\tMyBase.New(v);", "\tMe.m_a = v;", "\tMe.m_obj = New Foo(1, 2);", "\tMe.m_p = NULL;", "\tMe.m_v = VectorHelper.InitializedList(Of Double)(v, 0.5);", "}" }, lines.GetRange(7, 7).ToArray());
 
-		Assert.Equal("Public Sub Dispose()", ConvertHeader(lines, 12, LineKind.MethodHeader, "Test", out _, out bool isDestructor));
+		Assert.Equal("Public Sub Dispose()", ConvertHeader(lines, 14, LineKind.MethodHeader, "Test", out _, out bool isDestructor));
 		Assert.True(isDestructor);
 	}
 

@@ -227,13 +227,14 @@ throw std::runtime_error(""bad"");");
 	[Fact]
 	public void ATemporaryObjectOfAClassOfTheCodeIsCreatedWithNew()
 	{
-		string cpp = "#include <vector>\nclass Vec2\n{\npublic:\n\tdouble x, y;\n\tVec2(double x, double y) : x(x), y(y) {}\n\tVec2 scaled(double k) const { return Vec2(x * k, y * k); }\n};\nint main()\n{\n\tstd::vector<Vec2> list;\n\tlist.push_back(Vec2(1, 2));\n\tVec2 q(0, 0);\n\treturn int(q.x);\n}\n";
+		string cpp = "#include <vector>\nclass Vec2\n{\npublic:\n\tdouble x, y;\n\tVec2(double x, double y) : x(x), y(y) {}\n\tVec2 scaled(double k) const { return Vec2(x * k, y * k); }\n};\ndouble norm(Vec2* v) { return v->x; }\nint main()\n{\n\tstd::vector<Vec2> list;\n\tlist.push_back(Vec2(1, 2));\n\tVec2 q(0, 0);\n\tdouble n = norm(&q);\n\treturn int(q.x);\n}\n";
 		string vb = "";
 		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", ""));
 
 		Assert.Contains("Return New Vec2(x * k, y * k)", vb);
 		Assert.Contains("list.Add(New Vec2(1, 2))", vb);
 		Assert.Contains("Dim q As New Vec2(0, 0)", vb);
+		Assert.Contains("Dim n As Double = norm(q)", vb);
 		Assert.Contains("Return CInt(q.x)", vb);
 	}
 
