@@ -2381,7 +2381,7 @@ internal static class Converter
 
                     string blockIndentation = TextHelper.GetIndentation(sourceFileLine);
                     info.Blocks.Push(new Block(BlockKind.IfBlock, BraceState.WaitingForClosingBrace, blockIndentation));
-                    result.Append("\r\n" + blockIndentation + VbKeywords.If + " True " + VbKeywords.Then);
+                    output.Append("\r\n" + blockIndentation + VbKeywords.If + " True " + VbKeywords.Then);
                 }
             }
             else if (currentBlock.State == BraceState.WaitingForOpeningBrace)
@@ -2391,7 +2391,7 @@ internal static class Converter
 
             if (lineComment.Length > 0)
             {
-                result.Append(" " + Comments.VbMarker + lineComment);
+                output.Append(" " + Comments.VbMarker + lineComment);
                 lineComment = "";
             }
 

@@ -32,6 +32,10 @@ public class GlobalsAndFormatTests
 		string line = "::count = ::GetTickCount() + ::f() + std::max(a, b);";
 		GlobalsModule.QualifyType(ref line, "");
 		Assert.Equal("DorbevoGlobalScope.count = GetTickCount() + DorbevoGlobalScope.f() + std::max(a, b);", line);
+
+		string vb = "";
+		TestEnvironment.OnUiThread(() => vb = LanguageConverterAsync.Convert("class A\n{\n};\nint main()\n{\n\t{ // scoped\n\t\tint a = 1;\n\t}\n\treturn 0;\n}\n", true, "", ""));
+		Assert.Contains("End Class\r\n\r\nFriend NotInheritable Class Globals\r\n\tPublic Shared Function Main() As Integer\r\n\t\tIf True Then ' scoped\r\n\t\t\tDim a As Integer = 1\r\n\t\tEnd If", vb);
 	}
 
 	[Fact]
