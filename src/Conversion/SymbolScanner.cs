@@ -848,7 +848,7 @@ internal static class SymbolScanner
 		bool isPointer = typeText.IndexOf('*') > -1;
 		bool isInitializerList = typeName == "std::initializer_list" || typeName == "initializer_list";
 		string elementType = isInitializerList && templateArguments.Length > 2 ? templateArguments.Substring(1, templateArguments.Length - 2).Trim() : "";
-		return new _g4033(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && isReference || isPointer, isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
+		return new _g4033(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && isReference || isPointer || arraySuffix.Length > 0, isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
 	}
 
 	/// <summary>
@@ -925,7 +925,7 @@ internal static class SymbolScanner
 					allPure &= method.IsPureVirtual;
 				}
 			}
-			type.IsAbstractOnly = type.Kind == TypeKind.ClassType && hasMethods && allPure && registry.GetFields(type.Key).Count == 0;
+			type.IsAbstractOnly = type.Kind == TypeKind.ClassType && hasMethods && allPure && registry.GetFields(type.Key).Count == 0 && !type.HasDestructor;
 		}
 		foreach (TypeInfo type in registry.Types)
 		{

@@ -88,6 +88,11 @@ public class DeclarationTests
 		Assert.Equal("Public MustInherit class Shape", line);
 		Assert.True(NamingHelper.IsValueTypeName("Point"));
 		Assert.False(NamingHelper.IsValueTypeName("Shape"));
+
+		string vb = "";
+		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert("class Shape\n{\npublic:\n\tvirtual ~Shape() {}\n\tvirtual double area() = 0;\n};\nclass Square : public Shape\n{\npublic:\n\tdouble area() override { return 1; }\n};\n", true, "", ""));
+		Assert.StartsWith("Public MustInherit Class Shape\r\n\tImplements System.IDisposable", vb);
+		Assert.Contains("\tPublic MustOverride Function area() As Double\r\nEnd Class\r\nPublic Class Square\r\n\tInherits Shape", vb);
 	}
 
 	[Fact]
