@@ -509,7 +509,7 @@ internal static class Expressions
 
 	private static string ContainerMember(string collection, string receiver, string member, string arguments)
 	{
-		if (collection == "Exception" && member == "what" && arguments.Length == 0)
+		if (collection.EndsWith("Exception", StringComparison.Ordinal) && member == "what" && arguments.Length == 0)
 		{
 			return receiver + ".Message";
 		}

@@ -227,7 +227,7 @@ throw std::runtime_error(""bad"");");
 	[Fact]
 	public void ATemporaryObjectOfAClassOfTheCodeIsCreatedWithNew()
 	{
-		string cpp = "#include <vector>\nclass Vec2\n{\npublic:\n\tdouble x, y;\n\tVec2(double x, double y) : x(x), y(y) {}\n\tVec2 scaled(double k) const { return Vec2(x * k, y * k); }\n};\ndouble norm(Vec2* v) { return v->x; }\nint main()\n{\n\tstd::vector<Vec2> list;\n\tlist.push_back(Vec2(1, 2));\n\tVec2 q(0, 0);\n\tdouble n = norm(&q);\n\treturn int(q.x);\n}\n";
+		string cpp = "#include <vector>\nclass Vec2\n{\npublic:\n\tdouble x, y;\n\tVec2(double x, double y) : x(x), y(y) {}\n\tVec2 scaled(double k) const { return Vec2(x * k, y * k); }\n};\ndouble norm(Vec2* v) { return v->x; }\ndouble first(Vec2 v[]) { return v[0].x; }\ndouble twice(Vec2 w[]) { return first(w); }\nint main()\n{\n\tstd::vector<Vec2> list;\n\tlist.push_back(Vec2(1, 2));\n\tVec2 q(0, 0);\n\tdouble n = norm(&q);\n\treturn int(q.x);\n}\n";
 		string vb = "";
 		TestEnvironment.OnUiThread(() => vb = CPlusToVBConverter.LanguageConverterAsync.Convert(cpp, true, "", ""));
 
@@ -235,6 +235,7 @@ throw std::runtime_error(""bad"");");
 		Assert.Contains("list.Add(New Vec2(1, 2))", vb);
 		Assert.Contains("Dim q As New Vec2(0, 0)", vb);
 		Assert.Contains("Dim n As Double = norm(q)", vb);
+		Assert.Contains("Return first(w)", vb);
 		Assert.Contains("Return CInt(q.x)", vb);
 	}
 
@@ -247,6 +248,8 @@ v.push_back(1);
 n = v.size();
 has = m.count(""a"");
 m.insert(std::make_pair(""a"", 1));
+std::out_of_range err(""x"");
+w = err.what();
 e = m.empty();
 auto twice = [](int x) { return x * 2; };
 auto log = [&](int k) { total += k; count++; };
@@ -261,6 +264,8 @@ y = va_arg(x, int);");
 			"n = v.Count",
 			"has = m.ContainsKey(\"a\")",
 			"m.Add(\"a\", 1)",
+			"Dim err As New ArgumentOutOfRangeException(\"x\")",
+			"w = err.Message",
 			"e = m.Count = 0",
 			"Dim twice = Function(x As Integer) x * 2",
 			"Dim log = Sub(k As Integer)",
