@@ -34,7 +34,7 @@ internal static class Comments
 			}
 			markerLength = line[i] == '\'' ? 1 : 2;
 			string text = line.Substring(i + markerLength, end - i - markerLength);
-			if (line[i + 1] == '*' && text.EndsWith("*/"))
+			if (markerLength == 2 && line[i + 1] == '*' && text.EndsWith("*/"))
 			{
 				text = text.Substring(0, text.Length - 2);
 			}

@@ -444,7 +444,7 @@ internal static class ExpressionFixer
 		{
 			string text = parameter.Replace("const ", "").Replace("&", " ").Replace("*", " ").Trim();
 			int nameStart = text.LastIndexOf(' ');
-			converted.Add(nameStart == -1 || text.EndsWith("auto") ? text.Substring(nameStart + 1) : text.Substring(nameStart + 1) + " As " + text.Substring(0, nameStart).Trim());
+			converted.Add(nameStart == -1 || text.Substring(0, nameStart).Trim() == "auto" ? text.Substring(nameStart + 1) : text.Substring(nameStart + 1) + " As " + text.Substring(0, nameStart).Trim());
 		}
 		return string.Join(", ", converted);
 	}

@@ -598,6 +598,11 @@ internal static class Expressions
 				{
 					line = line.Substring(0, index) + function.Value + line.Substring(open);
 					index += function.Value.Length;
+					int close = function.Key == "round" ? Brackets.FindClosingParen(line, index) : -1;
+					if (close > -1)
+					{
+						line = line.Insert(close, ", MidpointRounding.AwayFromZero");
+					}
 				}
 				index = TextHelper.IndexOfToken(line, function.Key, index + 1, true);
 			}

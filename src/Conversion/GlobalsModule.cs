@@ -41,7 +41,7 @@ internal static class GlobalsModule
 			{
 				before--;
 			}
-			if (before >= 0 && (Identifiers.IsIdentifierChar(line[before]) || line[before] == '>' || line[before] == ':'))
+			if (before >= 0 && (Identifiers.IsIdentifierChar(line[before]) && (before == index - 1 || !VbKeywords.Reserved.ContainsKey(CodeScanner.PreviousWord(line, index)) && !CppKeywords.All.Contains(CodeScanner.PreviousWord(line, index))) || line[before] == '>' || line[before] == ':'))
 			{
 				index = TextHelper.IndexOfToken(line, "::", index + 2, false);
 				continue;

@@ -256,7 +256,7 @@ internal static class Macros
 				}
 				string word = body.Substring(index, wordEnd - index);
 				string value;
-				bool pasted = result.Length > 0 && result[result.Length - 1] == PasteMark || body.Substring(wordEnd).TrimStart().StartsWith("##");
+				bool pasted = result.ToString().TrimEnd().EndsWith(PasteMark.ToString(), StringComparison.Ordinal) || body.Substring(wordEnd).TrimStart().StartsWith("##");
 				result.Append((pasted ? values : expandedValues).TryGetValue(word, out value) ? value : word);
 				index = wordEnd;
 				continue;

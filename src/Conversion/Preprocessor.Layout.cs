@@ -84,7 +84,7 @@ internal static partial class Preprocessor
 					}
 					string line = text.Substring(i, lineEnd - i);
 					string trimmed = line.Trim();
-					if (trimmed.Length == 0 || trimmed.StartsWith("#") || trimmed.StartsWith(Comments.CppMarker))
+					if (trimmed.Length == 0 || trimmed.StartsWith("#") || trimmed.StartsWith(Comments.CppMarker) || output.Count > 0 && output[output.Count - 1].EndsWith("\\"))
 					{
 						output.Add(line.TrimEnd());
 						i = lineEnd + 1;

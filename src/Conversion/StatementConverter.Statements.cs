@@ -67,7 +67,7 @@ internal static partial class StatementConverter
 				continue;
 			}
 			line = line.Remove(index, 1);
-			if (index > 0 && line[index - 1] == '(')
+			if (index > 0 && line[index - 1] == '(' && !CodeScanner.FollowsOperand(line, index - 1))
 			{
 				int close = Brackets.FindClosingParen(line, index - 1);
 				string inner = close == -1 ? "" : line.Substring(index, close - index);

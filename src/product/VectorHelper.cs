@@ -49,7 +49,7 @@ internal static partial class HelperClasses
 	    "\tPublic Function NestedList(Of T)(ByVal outerSize As Integer, ByVal innerSize As Integer) As List(Of List(Of T))\r" +
 	    "\t\tDim temp As New List(Of List(Of T))()\r" +
 	    "\t\tFor count As Integer = 1 To outerSize\r" +
-	    "\t\t\ttemp.Add(New List(Of T)(innerSize))\r" +
+	    "\t\t\ttemp.Add(InitializedList(Of T)(innerSize, Nothing))\r" +
 	    "\t\tNext count\r" +
 	    "\r" +
 	    "\t\tReturn temp\r" +

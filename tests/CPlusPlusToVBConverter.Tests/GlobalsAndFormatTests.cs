@@ -32,6 +32,9 @@ public class GlobalsAndFormatTests
 		string line = "::count = ::GetTickCount() + ::f() + std::max(a, b);";
 		GlobalsModule.QualifyType(ref line, "");
 		Assert.Equal("DorbevoGlobalScope.count = GetTickCount() + DorbevoGlobalScope.f() + std::max(a, b);", line);
+		line = "Return ::count + New ::Foo().x";
+		GlobalsModule.QualifyType(ref line, "");
+		Assert.Equal("Return DorbevoGlobalScope.count + New Foo().x", line);
 
 		string vb = "";
 		TestEnvironment.OnUiThread(() => vb = LanguageConverterAsync.Convert("class A\n{\n};\nint main()\n{\n\t{ // scoped\n\t\tint a = 1;\n\t}\n\treturn 0;\n}\n", true, "", ""));

@@ -42,12 +42,12 @@ public class MacroTests
 	[Fact]
 	public void MacrosAreReplacedFromTheirDefinitionOn()
 	{
-		List<string> lines = Run("a = XX;\n#define XX YY\n#define MAX_TEST(y, z)y>z?y:z\n#define CONCAT(x,y) x##y\n#define STRINGIZE(s) #s\n#define CHARIZE(a) #@a\n" +
+		List<string> lines = Run("a = XX;\n#define XX YY\n#define MAX_TEST(y, z)y>z?y:z\n#define CONCAT(x,y) x##y\n#define PASTE(x, y) x ## y\n#define STRINGIZE(s) #s\n#define CHARIZE(a) #@a\n" +
 			"#define VARIADIC(a, ...) SomeFunction(a, __VA_ARGS__)\n#define LOG(f, ...) printf(f, ## __VA_ARGS__)\n#define TWICE(x) ((x) * 2)\n#define QUAD(x) TWICE(TWICE(x))\n" +
-			"XX; s = \"XX\"; p = MAX_TEST;\nint i = MAX_TEST(2, f(3, 4));\ny = CONCAT(A, B) + STRINGIZE(test) + CHARIZE(c);\nVARIADIC(x, y, z); LOG(\"a\");\nq = QUAD(n + 1);\n#undef XX\nXX;");
+			"XX; s = \"XX\"; p = MAX_TEST;\nint i = MAX_TEST(2, f(3, 4));\ny = CONCAT(A, B) + PASTE(n, XX) + STRINGIZE(test) + CHARIZE(c);\nVARIADIC(x, y, z); LOG(\"a\");\nq = QUAD(n + 1);\n#undef XX\nXX;");
 		Assert.Equal("a = XX;", lines[0]);
 		Assert.Equal("#define MAX_TEST(y, z)y>z?y:z", lines[2]);
-		Assert.Equal(new[] { "YY; s = \"XX\"; p = MAX_TEST;", "int i = 2>f(3, 4)?2:f(3, 4);", "y = AB + \"test\" + 'c';", "SomeFunction(x, y, z); printf(\"a\");", "q = ((((n + 1) * 2)) * 2);", "#undef XX", "XX;" }, lines.GetRange(10, 7));
+		Assert.Equal(new[] { "YY; s = \"XX\"; p = MAX_TEST;", "int i = 2>f(3, 4)?2:f(3, 4);", "y = AB + nXX + \"test\" + 'c';", "SomeFunction(x, y, z); printf(\"a\");", "q = ((((n + 1) * 2)) * 2);", "#undef XX", "XX;" }, lines.GetRange(11, 7));
 	}
 
 	[Fact]

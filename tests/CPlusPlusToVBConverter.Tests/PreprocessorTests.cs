@@ -33,6 +33,7 @@ public class PreprocessorTests
 		Assert.Equal(new[] { "try", "{", "\tt();", "}", "catch (...)", "{", "}" }, Layout("try { t(); } catch (...) {}"));
 		Assert.Equal(new[] { "struct S", "{", "\tint a;", "} s;", "enum E", "{", "\tA, B", "};" }, Layout("struct S { int a; } s;\nenum E { A, B };"));
 		Assert.Equal(new[] { "OpTest OpTest::operator =(OpTest o)", "{", "}", "A() : m{1}, n(2)", "{", "}" }, Layout("OpTest OpTest::operator =(OpTest o){}\nA() : m{1}, n(2) {}"));
+		Assert.Equal(new[] { "#define SWAP(a, b) { \\", "\tint t = a; a = b; b = t; }", "x = 1;" }, Layout("#define SWAP(a, b) { \\\n\tint t = a; a = b; b = t; }\nx = 1;"));
 	}
 
 	[Fact]

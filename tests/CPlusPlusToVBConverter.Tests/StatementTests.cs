@@ -195,12 +195,13 @@ e = 0x7FFFFFFF + 017 + 10UL + 2.f + 1e-5;
 y = (unsigned char)c + (Foo*)ptr + static_cast<double>(i);
 z = dynamic_cast<Derived*>(base);
 v = *(arr + 3) + (*p).x;
+f(*p);
 n = sizeof(arr) / sizeof(arr[0]) + sizeof(short);
 q = new Foo(1, 2);
 a = new Foo[n];
 delete q;
 obj.~Foo();
-m = std::min(a, b) + sqrt(INT_MAX);
+m = std::min(a, b) + sqrt(INT_MAX) + round(x);
 r = (*this)[3];
 (void)unused;
 throw;
@@ -213,12 +214,13 @@ throw std::runtime_error(""bad"");");
 			"y = CByte(c) + CType(ptr, Foo) + CDbl(i)",
 			"z = TryCast(base, Derived)",
 			"v = arr(3) + p.x",
+			"f(p)",
 			"n = arr.Length + 2",
 			"q = New Foo(1, 2)",
 			"a = New Foo(n - 1){}",
 			"q = Nothing",
 			"obj.Dispose()",
-			"m = Math.Min(a, b) + Math.Sqrt(Integer.MaxValue)",
+			"m = Math.Min(a, b) + Math.Sqrt(Integer.MaxValue) + Math.Round(x, MidpointRounding.AwayFromZero)",
 			"r = Me.Item(3)",
 			"Throw",
 			"Throw New Exception(\"bad\")"), vb);
@@ -252,6 +254,7 @@ std::out_of_range err(""x"");
 w = err.what();
 e = m.empty();
 auto twice = [](int x) { return x * 2; };
+auto same = [](const auto& s) { return s; };
 auto log = [&](int k) { total += k; count++; };
 va_start(x);
 y = va_arg(x, int);");
@@ -268,6 +271,7 @@ y = va_arg(x, int);");
 			"w = err.Message",
 			"e = m.Count = 0",
 			"Dim twice = Function(x As Integer) x * 2",
+			"Dim same = Function(s) s",
 			"Dim log = Sub(k As Integer)",
 			"total += k",
 			"count += 1",

@@ -55,6 +55,11 @@ public class TextHelperTests
 		Comments.SplitComment(ref line, out comment);
 		Assert.Equal("c = '\\'';", line);
 		Assert.Equal(" converted note", comment);
+
+		line = "x = 1 '";
+		Comments.SplitComment(ref line, out comment);
+		Assert.Equal("x = 1", line);
+		Assert.Equal("", comment);
 	}
 
 	[Fact]

@@ -66,6 +66,9 @@ public class WindowTests
 			samples.DropDownItems.Cast<ToolStripMenuItem>().Single(item => item.Text == "Inheritance").PerformClick();
 			Assert.StartsWith("class DerivedClass : public BaseClass", form.SourceCode);
 			Assert.Equal("Public Class DerivedClass\r\n\tInherits BaseClass\r\n\r\n\tPublic Overrides Sub MethodOverrideOne()\r\n\tEnd Sub\r\n\tPublic Overrides NotOverridable Sub MethodOverrideTwo()\r\n\tEnd Sub\r\nEnd Class", form.ConvertedCode);
+			CPlusToVBConverter.SampleLoader.LoadSample(false, "Switch");
+			Assert.StartsWith("class DerivedClass : public BaseClass", form.SourceCode);
+			Assert.Contains("Select Case", form.ConvertedCode);
 		});
 	}
 

@@ -24,8 +24,8 @@ namespace CPlusToVBConverter
 				if (loadSourceFromSample)
 				{
 					Startup.MainForm.SourceCode = source;
-					Startup.MainForm.ConvertedCode = sampleTarget;
 				}
+				Startup.MainForm.ConvertedCode = sampleTarget;
 			}
 			finally
 			{

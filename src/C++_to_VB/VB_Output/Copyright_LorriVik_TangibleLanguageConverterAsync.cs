@@ -9,12 +9,16 @@ namespace CPlusToVBConverter
 		// Create a BackgroundWorker to run asynchronously.
 		private static readonly BackgroundWorker worker;
 
+		// The exception that stopped the last conversion on the worker, for Convert to throw again.
+		private static System.Exception workerError;
+
 		static LanguageConverterAsync()
 		{
 			worker = new BackgroundWorker();
 			worker.WorkerReportsProgress = true;
 			worker.WorkerSupportsCancellation = true;
 			worker.DoWork += Worker_DoWork;
+			worker.RunWorkerCompleted += (sender, e) => workerError = e.Error;
 		}
 
 		private class ConversionArguments
@@ -156,6 +160,10 @@ namespace CPlusToVBConverter
 					while (worker.IsBusy)
 					{
 						Application.DoEvents();
+					}
+					if (workerError != null)
+					{
+						System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(workerError).Throw();
 					}
 				}
 				return args.ConvertedSource;

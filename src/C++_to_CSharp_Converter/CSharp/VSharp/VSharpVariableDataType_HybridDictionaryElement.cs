@@ -111,6 +111,10 @@ using System.Collections.Generic;
                 if (VariableDereferenceIndex > -1)
                 {
                     line = StringHelper.Splice(line, VariableDereferenceIndex, "= &".Length, "= ");
+                    if (VariableDereferenceIndex < callStart)
+                    {
+                        --callStart;
+                    }
                 }
 
                 int TypeEnd, ArgStart;
@@ -422,7 +426,7 @@ using System.Collections.Generic;
             if (typeStart > 0 && callEnd < line.Length && CodeText.PreviousNonWhitespaceChar(line, typeStart - 1) == '(' && TextHelper.NextNonWhitespaceChar(line, callEnd) == ')')
             {
                 int iOpen = line.LastIndexOf('(', typeStart - 1);
-                if ((line.Substring(0, iOpen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == "DoWhile" && line.Substring(callEnd).Trim() == ")"))
+                if ((line.Substring(0, iOpen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (StringHelper.RemoveWhitespace(line.Substring(0, iOpen)) == "DoWhile" && line.Substring(callEnd).Trim() == ")"))
                 {
                     int iClose = line.IndexOf(')', callEnd);
                     line = line.Remove(iClose, 1);
@@ -524,7 +528,7 @@ using System.Collections.Generic;
 
         public void ReplaceReturnType(List<string> fromTypes, List<string> toTypes)
         {
-            if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
+            if (ReturnType != null && fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
             {
                 for (int i = 0; i < fromTypes.Count; i++)
                 {
