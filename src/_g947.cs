@@ -341,21 +341,21 @@ internal static partial class _g947
                     string argument = _g169._g175(code, firstParenPosition, parenEndPosition);
 
                     if (argument.Length > 0 && _g2860._g2910(argument, ',', false).Length == 1)
-                        code = _g2838._g2840(code, position, 1 + parenEndPosition - position, " ! Double.IsInfinity(" + argument + ") && ! Double.IsNaN(" + argument + ")");
+                        code = _g2838._g2840(code, position, 1 + parenEndPosition - position, "(! Double.IsInfinity(" + argument + ") && ! Double.IsNaN(" + argument + "))");
                 }
             }
         }
 
         if (!_g607._g608("isinf", 1))
         {
-            string csName = "System.Math.IsInfinity";
+            string csName = "System.Double.IsInfinity";
             Copyright_LorriVik_g2491._g2502(ref code, "isinf", csName, 1);
             Copyright_LorriVik_g2491._g2502(ref code, "std::isinf", csName, 1);
         }
 
         if (!_g607._g608("isnan", 1))
         {
-            string csName = "System.Math.IsNaN";
+            string csName = "System.Double.IsNaN";
             Copyright_LorriVik_g2491._g2502(ref code, "isnan", csName, 1);
             Copyright_LorriVik_g2491._g2502(ref code, "std::isnan", csName, 1);
         }
@@ -452,6 +452,7 @@ internal static partial class _g947
                     }
                     else
                     {
+                        code = code.Insert(parenEndPosition, ", System.MidpointRounding.AwayFromZero");
                         code = _g2838._g2840(code, position, "round".Length, "System.Math.Round");
                     }
                 }

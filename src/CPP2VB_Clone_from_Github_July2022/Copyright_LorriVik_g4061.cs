@@ -200,7 +200,7 @@ internal class Copyright_LorriVik_g4061 : _g2805
 
 	public bool Copyright_LorriVik_g4076(ref string line, string searchName, int startIndex, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
 	{
-		if (Copyright_LorriVik_g341 && _g2674.Length > 0)
+		if (!Copyright_LorriVik_g341 && _g2674.Length > 0)
 		{
 			int searchPosition = _g2918._g2964(line, searchName, startIndex, false, true);
 			string callerType, classInstance;
@@ -369,7 +369,7 @@ internal class Copyright_LorriVik_g4061 : _g2805
 		if (classNameStart > 0 && classNameEnd < line.Length && _g2918._g2982(line, classNameStart - 1) == '(' && _g2918._g2980(line, classNameEnd) == ')')
 		{
 			int ifOrWhileParen = line.LastIndexOf('(', classNameStart - 1);
-			if (((line.Substring(0, ifOrWhileParen).Trim() == _g3638.Copyright_LorriVik_g1101 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then") || (line.Substring(0, ifOrWhileParen).Trim() == _g3638._g1090 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then")) || (line.Substring(0, ifOrWhileParen).Trim() == "DoWhile" && line.Substring(classNameEnd).Trim() == ")"))
+			if (((line.Substring(0, ifOrWhileParen).Trim() == _g3638.Copyright_LorriVik_g1101 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then") || (line.Substring(0, ifOrWhileParen).Trim() == _g3638._g1090 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then")) || (Copyright_LorriVik_g2886._g2887(line.Substring(0, ifOrWhileParen)) == "DoWhile" && line.Substring(classNameEnd).Trim() == ")"))
 			{
 				int closeParenLocation = line.IndexOf(')', classNameEnd);
 				line = line.Remove(closeParenLocation, 1);

@@ -173,7 +173,7 @@ internal static partial class StlMemberConverter
             }
             else if (App.IsPython)
             {
-                Source = StringHelper.ReplaceRange(Source, startIndex, endIndex + ".back()".Length - startIndex, "[len(" + variableName + ") - 1]");
+                Source = StringHelper.ReplaceRange(Source, endIndex, ".back()".Length, "[len(" + variableName + ") - 1]");
             }
             return true;
         }
@@ -285,7 +285,7 @@ internal static partial class StlMemberConverter
                                         {
                                             ConversionNotes.AddNote(NoteKind.NoEquivalentToCompareParameterOfStandardSort_CPlusToDotNet);
                                             string comparer = arguments[1].Trim();
-                                            Source = StringHelper.GetIndentation(Source) + variableName + ".Sort(" + comparer + ");";
+                                            Source = StringHelper.GetIndentation(Source) + "System.Array.Sort(" + variableName + ", " + comparer + ")" + (App.IsCSharp ? ";" : "");
                                             startIndex = StringHelper.IndexOfWord(Source, variableName, 0, true);
                                             endIndex = startIndex + variableName.Length;
 
@@ -348,7 +348,7 @@ internal static partial class StlMemberConverter
 
                                 if (argumentsList.Length == 2 && argumentsList[0].Trim() == variableName + ".rbegin()" && argumentsList[1].Trim() == variableName + ".rend()")
                                 {
-                                    Source = StringHelper.ReplaceRange(Source, i + 1, closeIndex - i - 1, variableName + ".begin(), " + variableName + ".end(), std::greater<int>()");
+                                    Source = StringHelper.ReplaceRange(Source, i + 1, closeIndex - i - 1, variableName + ".begin(), " + variableName + ".end(), std::greater");
                                 }
                             }
                         }

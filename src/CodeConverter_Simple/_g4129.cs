@@ -367,7 +367,7 @@ class _g4129:_g2798
         if(start > 0 && (end < line.Length && (Copyright_LorriVik_g2911._g2974(line, start -  1) == '(' && Copyright_LorriVik_g2911._g2972(line, end) == ')')))
         {
             int openParen = line.LastIndexOf('(', start -  1);
-            if((((line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1074 && _g2879._g2880(line.Substring(end)) == ")Then") || (line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1060 && _g2879._g2880(line.Substring(end)) == ")Then")) || (line.Substring(0, openParen).Trim() == "DoWhile" && line.Substring(end).Trim() == ")")))
+            if((((line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1074 && _g2879._g2880(line.Substring(end)) == ")Then") || (line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1060 && _g2879._g2880(line.Substring(end)) == ")Then")) || (_g2879._g2880(line.Substring(0, openParen)) == "DoWhile" && line.Substring(end).Trim() == ")")))
             {
                 int closeParen = line.IndexOf(')', end);
                 line = line.Remove(closeParen, 1);

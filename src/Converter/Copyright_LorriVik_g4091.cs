@@ -794,7 +794,7 @@ internal class VariableTypeInfo : _g2645
 		{
 			int idx = line.IndexOf('[', end);
 
-			if (line[idx + 1] != '"')
+			if (idx + 1 < line.Length && line[idx + 1] != '"')
 			{
 				int close = _g172._g180(line, idx);
 				if (close > -1)

@@ -122,7 +122,7 @@ internal sealed class Conversion_CPlusPlusEquivalent : VariableTypeBase
 			}
 		}
 
-		if (fundamentalType == FundamentalType.None && App.CollectUnknownTypes)
+		if (!declarationFound && fundamentalType == FundamentalType.None && App.CollectUnknownTypes)
 		{
 			UnknownTypes.Register(TypeName);
 		}

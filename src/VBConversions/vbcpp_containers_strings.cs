@@ -69,7 +69,7 @@ internal static partial class vbcpp_containers_strings
 
 								{
 
-									line = ConvertUtil.LeadingWhiteSpace(line) + "If Not " + x + ".ContainsKey(" + key + ") : " + x + ".Add(" + key + ", " + value + ")";
+									line = ConvertUtil.LeadingWhiteSpace(line) + "If Not " + x + ".ContainsKey(" + key + ") Then " + x + ".Add(" + key + ", " + value + ")";
 
 								}
 
@@ -1284,6 +1284,8 @@ internal static partial class vbcpp_containers_strings
 					code = sz + ".CompareOrdinal(" + x + ", " + parameters[0].Trim() + ")";
 
 					line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, code);
+
+					replace_OK = true;
 
 					break;
 

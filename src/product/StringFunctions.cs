@@ -18,8 +18,8 @@ internal static partial class HelperClasses
 	    "\t' C++ code where a single character in a character array is replaced.\r" +
 	    "\t' ------------------------------------------------------------------------------------\r" +
 	    "\tPublic Function ChangeCharacter(ByVal sourceString As String, ByVal charIndex As Integer, ByVal newChar As Char) As String\r" +
-	    "\t\tReturn If(charIndex > 0, sourceString.Substring(0, charIndex), \"\")\r" +
-	    "\t\t\t& newChar.ToString() & If(charIndex < sourceString.Length - 1, sourceString.Substring(charIndex + 1), \"\")\r" +
+	    "\t\tReturn If(charIndex > 0, sourceString.Substring(0, charIndex), \"\") &\r" +
+	    "\t\t\tnewChar.ToString() & If(charIndex < sourceString.Length - 1, sourceString.Substring(charIndex + 1), \"\")\r" +
 	    "\tEnd Function\r" +
 	    "\r" +
 	    "\t' ------------------------------------------------------------------------------------\r" +

@@ -126,5 +126,6 @@ public class StringFunctionsTests
 		_g4005._g4018(folder + Path.DirectorySeparatorChar);
 		Assert.Equal(new[] { Path.Combine(folder, "LumoraStringFunctions.vb") }, Directory.GetFiles(folder));
 		Assert.Equal(HelperClasses.StringFunctionsClassText.Replace("\r", "\r\n") + "\r\n", File.ReadAllText(Path.Combine(folder, "LumoraStringFunctions.vb")));
+		Assert.DoesNotContain(File.ReadAllLines(Path.Combine(folder, "LumoraStringFunctions.vb")), line => line.TrimStart().StartsWith("&"));
 	}
 }

@@ -731,7 +731,7 @@ internal static partial class Module_Conversion_3
 							}
 						}
 
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "() With { " + glow + " }");
+						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + (App._g14 ? "() { " : "() With { ") + glow + " }");
 					}
                     else
                     {
@@ -864,6 +864,11 @@ internal static partial class Module_Conversion_3
 
 					for (int j = 0; j < fields[i]._g869; j++)
 					{
+						if (valueIndex + 1 == values.Length)
+						{
+							break;
+						}
+
 						if (j > 0)
 						{
 							text += ", ";
@@ -912,6 +917,11 @@ internal static partial class Module_Conversion_3
 
 					for (int l = 0; l < fields[k]._g869; l++)
 					{
+						if (valueIndex + 1 == values.Length)
+						{
+							break;
+						}
+
 						if (l > 0)
 						{
 							text += ", ";
@@ -960,6 +970,11 @@ internal static partial class Module_Conversion_3
 
 					for (int n = 0; n < fields[m]._g869; n++)
 					{
+						if (valueIndex + 1 == values.Length)
+						{
+							break;
+						}
+
 						if (n > 0)
 						{
 							text += ", ";

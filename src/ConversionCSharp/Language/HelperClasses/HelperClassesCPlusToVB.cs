@@ -52,7 +52,7 @@ Friend Module " + VectorHelperClassName + @"
 	Public Function NestedList(Of T)(ByVal outerSize As Integer, ByVal innerSize As Integer) As List(Of List(Of T))
 		Dim temp As New List(Of List(Of T))()
 		For count As Integer = 1 To outerSize
-			temp.Add(New List(Of T)(innerSize))
+			temp.Add(InitializedList(Of T)(innerSize, Nothing))
 		Next count
 
 		Return temp
@@ -250,8 +250,8 @@ Friend Module " + StringFunctionsClassName + @"
 	'	C++ code where a single character in a character array is replaced.
 	'------------------------------------------------------------------------------------
 	Public Function ChangeCharacter(ByVal sourceString As String, ByVal charIndex As Integer, ByVal newChar As Char) As String
-		Return If(charIndex > 0, sourceString.Substring(0, charIndex), """")
-			& newChar.ToString() & If(charIndex < sourceString.Length - 1, sourceString.Substring(charIndex + 1), """")
+		Return If(charIndex > 0, sourceString.Substring(0, charIndex), """") &
+			newChar.ToString() & If(charIndex < sourceString.Length - 1, sourceString.Substring(charIndex + 1), """")
 	End Function
 
 	'------------------------------------------------------------------------------------

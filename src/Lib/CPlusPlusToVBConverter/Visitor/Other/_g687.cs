@@ -227,7 +227,7 @@ internal static partial class _g687
 
 		if (App._g15 || App._g17)
 		{
-			if (!_g563._g569("fmod", 1))
+			if (!_g563._g569("fmod", 2))
 			{
 				if (App._g15)
 					mapping = "Math.floorMod";
@@ -236,14 +236,14 @@ internal static partial class _g687
 				else
 					mapping = "";
 
-				_g2527.Copyright_LorriVik_g2541(ref code, "fmod", mapping, 1);
-				_g2527.Copyright_LorriVik_g2541(ref code, "std::fmod", mapping, 1);
+				_g2527.Copyright_LorriVik_g2541(ref code, "fmod", mapping, 2);
+				_g2527.Copyright_LorriVik_g2541(ref code, "std::fmod", mapping, 2);
 			}
 		}
 
 		if (App._g15 || App._g17)
 		{
-			if (!_g563._g569("hypot", 1))
+			if (!_g563._g569("hypot", 2))
 			{
 				if (App._g15)
 					mapping = "Math.hypot";
@@ -275,9 +275,9 @@ internal static partial class _g687
 					if (argument.Length > 0 && Copyright_LorriVik_g2911._g2955(argument, ',', false).Length == 1)
 					{
 						if (App._g15)
-							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfISFINITE, functionArgumentsCloseParenIndex + 1 - indexOfISFINITE, " ! Double.isInfinite(" + argument + ") && ! Double.isNaN(" + argument + ")");
+							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfISFINITE, functionArgumentsCloseParenIndex + 1 - indexOfISFINITE, "(! Double.isInfinite(" + argument + ") && ! Double.isNaN(" + argument + "))");
 						else if (App._g35)
-							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfISFINITE, functionArgumentsCloseParenIndex + 1 - indexOfISFINITE, " ! Double.IsInfinity(" + argument + ") && ! Double.IsNaN(" + argument + ")");
+							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfISFINITE, functionArgumentsCloseParenIndex + 1 - indexOfISFINITE, "(! Double.IsInfinity(" + argument + ") && ! Double.IsNaN(" + argument + "))");
 						else if (App._g17)
 						{
 							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfISFINITE, "isfinite".Length, "math.isfinite");
@@ -290,9 +290,9 @@ internal static partial class _g687
 		if (!_g563._g569("isinf", 1))
 		{
 			if (App._g15)
-				mapping = "Math.isInfinite";
+				mapping = "Double.isInfinite";
 			else if (App._g35)
-				mapping = "System.Math.IsInfinity";
+				mapping = "System.Double.IsInfinity";
 			else if (App._g17)
 				mapping = "math.isinf";
 			else
@@ -305,9 +305,9 @@ internal static partial class _g687
 		if (!_g563._g569("isnan", 1))
 		{
 			if (App._g15)
-				mapping = "Math.isNaN";
+				mapping = "Double.isNaN";
 			else if (App._g35)
-				mapping = "System.Math.IsNaN";
+				mapping = "System.Double.IsNaN";
 			else if (App._g17)
 				mapping = "math.isnan";
 			else
@@ -522,7 +522,10 @@ internal static partial class _g687
 							}
 						}
 						else
+						{
+							code = code.Insert(functionArgumentsCloseParenIndex, ", System.MidpointRounding.AwayFromZero");
 							code = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(code, indexOfROUND, "round".Length, "System.Math.Round");
+						}
 					}
 				}
 			}

@@ -108,7 +108,7 @@ namespace Copyright_LorriVik
                 if (HasArgs)
                 {
                     if (text.CharAtFast(posAfterFindMinusArgs) != '(')
-                        break;
+                        continue;
 
                     int posLeftParen = text.IndexOf('(', posAfterFindMinusArgs);
                     int posRightParen = text.GetSectionEnd(posLeftParen);
