@@ -41,7 +41,9 @@ internal static class GlobalsModule
 			{
 				before--;
 			}
-			if (before >= 0 && (Identifiers.IsIdentifierChar(line[before]) && (before == index - 1 || !VbKeywords.Reserved.ContainsKey(CodeScanner.PreviousWord(line, index)) && !CppKeywords.All.Contains(CodeScanner.PreviousWord(line, index))) || line[before] == '>' || line[before] == ':'))
+			string previousWord = CodeScanner.PreviousWord(line, index);
+			bool followsKeyword = before < index - 1 && (VbKeywords.Reserved.ContainsKey(previousWord) || CppKeywords.All.Contains(previousWord));
+			if (before >= 0 && (Identifiers.IsIdentifierChar(line[before]) && !followsKeyword || line[before] == '>' || line[before] == ':'))
 			{
 				index = TextHelper.IndexOfToken(line, "::", index + 2, false);
 				continue;

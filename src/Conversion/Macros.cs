@@ -222,7 +222,7 @@ internal static class Macros
 			char c = body[index];
 			if (c == '#' && index + 1 < body.Length && body[index + 1] == '#')
 			{
-				index += 2;
+				index = CodeScanner.NextCodeIndex(body, index + 2);
 				string next = Identifiers.ReadIdentifier(body, index);
 				string value;
 				if (next.Length > 0 && values.TryGetValue(next, out value) && value.Length == 0 && definition.IsVariadic && next == parameters[parameters.Count - 1])
@@ -256,7 +256,7 @@ internal static class Macros
 				}
 				string word = body.Substring(index, wordEnd - index);
 				string value;
-				bool pasted = result.ToString().TrimEnd().EndsWith(PasteMark.ToString(), StringComparison.Ordinal) || body.Substring(wordEnd).TrimStart().StartsWith("##");
+				bool pasted = result.Length > 0 && result[result.Length - 1] == PasteMark || body.Substring(wordEnd).TrimStart().StartsWith("##");
 				result.Append((pasted ? values : expandedValues).TryGetValue(word, out value) ? value : word);
 				index = wordEnd;
 				continue;
