@@ -26,14 +26,14 @@ internal abstract class DefinitionTables
 	/// </summary>
 	protected readonly Dictionary<string, List<FunctionData>> MethodsByName = new Dictionary<string, List<FunctionData>>();
 
-	protected readonly Dictionary<string, List<_g4117>> VariablesByScope = new Dictionary<string, List<_g4117>>();
+	protected readonly Dictionary<string, List<VariableData>> VariablesByScope = new Dictionary<string, List<VariableData>>();
 
-	protected readonly Dictionary<string, List<_g4117>> VariablesByName = new Dictionary<string, List<_g4117>>();
+	protected readonly Dictionary<string, List<VariableData>> VariablesByName = new Dictionary<string, List<VariableData>>();
 
 	/// <summary>
 	/// The locals and parameters of the method being converted, in the order of their declaration.
 	/// </summary>
-	protected readonly List<_g4117> Locals = new List<_g4117>();
+	protected readonly List<VariableData> Locals = new List<VariableData>();
 
 	private readonly Dictionary<string, TypeInfo> types = new Dictionary<string, TypeInfo>();
 
@@ -361,10 +361,10 @@ internal abstract class DefinitionTables
 		{
 			yield return method;
 		}
-		List<_g4117> variables;
+		List<VariableData> variables;
 		if (VariablesByScope.TryGetValue(key, out variables))
 		{
-			foreach (_g4117 variable in variables)
+			foreach (VariableData variable in variables)
 			{
 				yield return variable;
 			}
@@ -391,10 +391,10 @@ internal abstract class DefinitionTables
 		return false;
 	}
 
-	public List<_g4117> GetFields(string key)
+	public List<VariableData> GetFields(string key)
 	{
-		List<_g4117> variables;
-		return VariablesByScope.TryGetValue(key, out variables) ? variables : new List<_g4117>();
+		List<VariableData> variables;
+		return VariablesByScope.TryGetValue(key, out variables) ? variables : new List<VariableData>();
 	}
 
 	public List<FunctionData> GetMethods(string key)
@@ -430,7 +430,7 @@ internal abstract class DefinitionTables
 	/// </summary>
 	public bool HasLocal(string name, bool exact)
 	{
-		foreach (_g4117 local in Locals)
+		foreach (VariableData local in Locals)
 		{
 			if (exact ? local.Name == name : TextHelper.EqualsIgnoreCase(local.Name, name))
 			{
@@ -461,12 +461,12 @@ internal abstract class DefinitionTables
 		Locals.RemoveAll(local => local.Level >= level);
 	}
 
-	public void ForgetLocal(_g4117 local)
+	public void ForgetLocal(VariableData local)
 	{
 		Locals.Remove(local);
 	}
 
-	public bool IsLocalRegistered(_g4117 local)
+	public bool IsLocalRegistered(VariableData local)
 	{
 		return Locals.Contains(local);
 	}
@@ -477,7 +477,7 @@ internal abstract class DefinitionTables
 	/// </summary>
 	public bool NeedsQualifier(string name)
 	{
-		foreach (_g4117 local in Locals)
+		foreach (VariableData local in Locals)
 		{
 			if (local.Name != name && TextHelper.EqualsIgnoreCase(VbName(local), name))
 			{
@@ -487,7 +487,7 @@ internal abstract class DefinitionTables
 		return false;
 	}
 
-	private static string VbName(_g4117 local)
+	private static string VbName(VariableData local)
 	{
 		return local.NewName.Length > 0 ? local.NewName : local.Name;
 	}
@@ -497,7 +497,7 @@ internal abstract class DefinitionTables
 	/// </summary>
 	public bool NewNameNeedsQualifier(string newName)
 	{
-		foreach (_g4117 local in Locals)
+		foreach (VariableData local in Locals)
 		{
 			if (TextHelper.EqualsIgnoreCase(VbName(local), newName))
 			{
@@ -512,7 +512,7 @@ internal abstract class DefinitionTables
 	/// </summary>
 	public bool RenamedMemberNeedsQualifier(string name, string newName)
 	{
-		foreach (_g4117 local in Locals)
+		foreach (VariableData local in Locals)
 		{
 			if (local.Name != name && TextHelper.EqualsIgnoreCase(local.NewName, newName))
 			{
@@ -558,7 +558,7 @@ internal abstract class DefinitionTables
 	/// <summary>
 	/// The local, field (of the current type or its bases) or global variable an expression names, if it is just a name.
 	/// </summary>
-	public bool TryGetVariable(string expression, out _g4117 variable)
+	public bool TryGetVariable(string expression, out VariableData variable)
 	{
 		string name = expression.Trim();
 		if (name.StartsWith("Me.", StringComparison.Ordinal))
@@ -599,12 +599,12 @@ internal abstract class DefinitionTables
 		return false;
 	}
 
-	private _g4117 FindVariable(string key, string name)
+	private VariableData FindVariable(string key, string name)
 	{
-		List<_g4117> variables;
+		List<VariableData> variables;
 		if (VariablesByScope.TryGetValue(key, out variables))
 		{
-			foreach (_g4117 variable in variables)
+			foreach (VariableData variable in variables)
 			{
 				if (variable.Name == name)
 				{
@@ -645,7 +645,7 @@ internal abstract class DefinitionTables
 					typeText = TypeScope.Current.QualifiedTypeName;
 					continue;
 				}
-				_g4117 variable;
+				VariableData variable;
 				if (TryGetVariable(name, out variable))
 				{
 					typeText = VariableTypeText(variable, hasArguments);
@@ -675,7 +675,7 @@ internal abstract class DefinitionTables
 		return typeText;
 	}
 
-	private static string VariableTypeText(_g4117 variable, bool indexed)
+	private static string VariableTypeText(VariableData variable, bool indexed)
 	{
 		DefinitionType type = variable.Type;
 		return type.TypeName + type.TemplateArguments + (indexed ? "" : type.ArraySuffix);
@@ -690,7 +690,7 @@ internal abstract class DefinitionTables
 		keys.Insert(0, key);
 		foreach (string typeKey in keys)
 		{
-			_g4117 variable = FindVariable(typeKey, name);
+			VariableData variable = FindVariable(typeKey, name);
 			if (variable != null)
 			{
 				return VariableTypeText(variable, isCall);

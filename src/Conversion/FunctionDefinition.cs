@@ -37,13 +37,13 @@ internal abstract class FunctionDefinition : MemberDefinition
 		get { return RequiredParameterCount < ParameterCount; }
 	}
 
-	public List<_g4033> Parameters { get; protected set; }
+	public List<ParameterData> Parameters { get; protected set; }
 
 	public bool ReturnsValue { get; private set; }
 
 	public CallParseOptions CallOptions { get; private set; }
 
-	protected FunctionDefinition(string name, bool isShared, bool isPrivate, bool isProtected, string className, string scopeKey, bool returnsValue, bool isConstructor, bool isVariadic, int parameterCount, int requiredParameterCount, List<_g4033> parameters, bool hasNoArgumentList, List<string> templateParameters)
+	protected FunctionDefinition(string name, bool isShared, bool isPrivate, bool isProtected, string className, string scopeKey, bool returnsValue, bool isConstructor, bool isVariadic, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, bool hasNoArgumentList, List<string> templateParameters)
 		: base(name, isShared, isPrivate, isProtected, className, scopeKey)
 	{
 		ReturnsValue = returnsValue;
@@ -51,7 +51,7 @@ internal abstract class FunctionDefinition : MemberDefinition
 		IsVariadic = isVariadic;
 		ParameterCount = parameterCount;
 		RequiredParameterCount = requiredParameterCount;
-		Parameters = parameters ?? new List<_g4033>();
+		Parameters = parameters ?? new List<ParameterData>();
 		HasNoArgumentList = hasNoArgumentList;
 		TemplateParameters = templateParameters ?? new List<string>();
 		IsTemplate = TemplateParameters.Count > 0;

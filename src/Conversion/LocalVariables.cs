@@ -16,7 +16,7 @@ internal static class LocalVariables
 	/// <summary>
 	/// The locals the current line declared, with the converter info and the number of blocks open when it declared them.
 	/// </summary>
-	private static readonly List<_g4117> lineLocals = new List<_g4117>();
+	private static readonly List<VariableData> lineLocals = new List<VariableData>();
 	private static ConverterInfo lineInfo;
 	private static int lineBlockCount;
 
@@ -49,7 +49,7 @@ internal static class LocalVariables
 		bool checkEnclosingMethod = methodBlock != null && (methodBlock.Kind == BlockKind.FunctionBlock || methodBlock.Kind == BlockKind.PropertyBlock || methodBlock.Kind == BlockKind.GetBlock);
 
 		MemberRegistry registry = MemberRegistry.Instance;
-		_g4117 local = registry.AddLocalVariable(name, isParameter, baseTypeName, level, isPointer, isReference, registry.GetTypeCategory(typeName), arraySuffix, isConstType, templateArguments, false, info.MethodName, checkEnclosingMethod, false);
+		VariableData local = registry.AddLocalVariable(name, isParameter, baseTypeName, level, isPointer, isReference, registry.GetTypeCategory(typeName), arraySuffix, isConstType, templateArguments, false, info.MethodName, checkEnclosingMethod, false);
 		if (isParameter && methodBlock == null)
 		{
 			registry.ForgetLocal(local);
@@ -123,7 +123,7 @@ internal static class LocalVariables
 	{
 		if (lineInfo != null && lineInfo.Blocks.Count > lineBlockCount)
 		{
-			foreach (_g4117 local in lineLocals)
+			foreach (VariableData local in lineLocals)
 			{
 				local.MoveToLevel(local.Level + lineInfo.Blocks.Count - lineBlockCount);
 			}

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A parameter of a method found by the symbol passes (the base of _g4033): how the arguments passed to it are converted.
+/// A parameter of a method found by the symbol passes (the base of ParameterData): how the arguments passed to it are converted.
 /// </summary>
 internal abstract class ParameterDefinition
 {

@@ -62,7 +62,7 @@ internal static class ReferenceParser
 	/// <summary>
 	/// Whether the call at position is one of the definition in the scope (see IsReferenceInScope) whose parameters take its arguments.
 	/// </summary>
-	public static bool IsCallInScope(string line, string name, int position, VariableScope scope, bool isShared, string scopeKey, string ownerTypeName, string className, string qualifier, string callerName, CallParseOptions options, bool isDeclaration, CodeOrigin origin, System.Collections.Generic.List<_g4033> parameters, bool isVariadic, bool hasOptionalParameters, bool ignoreLocals, bool ignoreArguments)
+	public static bool IsCallInScope(string line, string name, int position, VariableScope scope, bool isShared, string scopeKey, string ownerTypeName, string className, string qualifier, string callerName, CallParseOptions options, bool isDeclaration, CodeOrigin origin, System.Collections.Generic.List<ParameterData> parameters, bool isVariadic, bool hasOptionalParameters, bool ignoreLocals, bool ignoreArguments)
 	{
 		if (!IsReferenceInScope(line, name, position, scope, isShared, scopeKey, ownerTypeName, className, qualifier, callerName, isDeclaration, origin, ignoreLocals))
 		{

@@ -21,13 +21,13 @@ internal sealed class RenameTracker
 		{ "Marshal", "System.Runtime.InteropServices" }, { "StructLayout", "System.Runtime.InteropServices" }
 	};
 
-	private readonly List<_g4117> renamedLocals = new List<_g4117>();
+	private readonly List<VariableData> renamedLocals = new List<VariableData>();
 	private readonly List<string> neededNamespaces = new List<string>();
 
 	/// <summary>
 	/// Renames the local in the lines that follow, until it goes out of scope.
 	/// </summary>
-	public void Add(_g4117 local)
+	public void Add(VariableData local)
 	{
 		renamedLocals.Add(local);
 	}
@@ -49,7 +49,7 @@ internal sealed class RenameTracker
 			{
 				return word;
 			}
-			foreach (_g4117 local in renamedLocals)
+			foreach (VariableData local in renamedLocals)
 			{
 				if (local.Name == word)
 				{

@@ -721,7 +721,7 @@ internal static class SymbolScanner
 			returnTypeText = declaration.Substring(declaration.IndexOf("->", close, StringComparison.Ordinal) + 2).Trim();
 			returnTypeText = returnTypeText.Split('=', '{')[0].Trim();
 		}
-		List<_g4033> parameters = new List<_g4033>();
+		List<ParameterData> parameters = new List<ParameterData>();
 		int requiredCount = 0;
 		bool isVariadic = false;
 		TypeScope.Current.SetTemplateParameters(templateParameters);
@@ -837,7 +837,7 @@ internal static class SymbolScanner
 		}
 	}
 
-	private static _g4033 CreateParameter(string declaration)
+	private static ParameterData CreateParameter(string declaration)
 	{
 		string typeText, name, arraySuffix;
 		SplitDeclaration(declaration, out typeText, out name, out arraySuffix);
@@ -848,7 +848,7 @@ internal static class SymbolScanner
 		bool isPointer = typeText.IndexOf('*') > -1;
 		bool isInitializerList = typeName == "std::initializer_list" || typeName == "initializer_list";
 		string elementType = isInitializerList && templateArguments.Length > 2 ? templateArguments.Substring(1, templateArguments.Length - 2).Trim() : "";
-		return new _g4033(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && isReference || isPointer || arraySuffix.Length > 0, isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
+		return new ParameterData(typeName, arraySuffix + typeSuffix, templateArguments, isReference && !isConst, isConst && isReference || isPointer || arraySuffix.Length > 0, isPointer, isInitializerList, elementType, new TemplateContext(typeName, templateArguments), name);
 	}
 
 	/// <summary>

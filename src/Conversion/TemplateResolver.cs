@@ -10,7 +10,7 @@ internal static class TemplateResolver
 	/// The template arguments ("(Of A, B)") that the arguments of the call between callStart and callEnd give the template
 	/// parameters its parameters are declared with, or "" when they do not all follow.
 	/// </summary>
-	public static string Infer(string line, int callStart, int callEnd, List<_g4033> parameters)
+	public static string Infer(string line, int callStart, int callEnd, List<ParameterData> parameters)
 	{
 		int open = line.IndexOf('(', callStart);
 		if (open < 0 || open >= callEnd)

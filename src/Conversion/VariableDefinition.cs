@@ -1,5 +1,5 @@
 /// <summary>
-/// A field or global variable found by the symbol passes, or a local or parameter declared in a method (the base of _g4117).
+/// A field or global variable found by the symbol passes, or a local or parameter declared in a method (the base of VariableData).
 /// </summary>
 internal abstract class VariableDefinition : MemberDefinition
 {

@@ -181,7 +181,7 @@ void GlobalFunction(int a);
 	{
 		Converter.ConverterInfo info = EnterMethod("Base", "Run");
 		Assert.Equal("count_Renamed", LocalVariables.Add("count", "int", false, info));
-		_g4117 local;
+		VariableData local;
 		Assert.True(registry.TryGetVariable("count", out local));
 		Assert.Equal(RenameReason.LocalSameNameAsClassMember, local.RenameReason);
 		Assert.Equal("Count = count_Renamed + other.count", Qualify("Count = count + other.count", info));

@@ -8,7 +8,7 @@ internal sealed class MemberRegistry : DefinitionTables
 	{
 	}
 
-	public void AddMethod(string name, string typeName, bool option2, bool option3, bool isShared, int parameterCount, int option6, List<_g4033> parameters, string typeText, string option9, string option10, bool option11, bool option12, bool option13, bool option14, TypeCategory kind, bool option16, bool option17, bool option18, bool keepTypeNameAsKey, TemplateContext signature, string aliasName, bool option22, bool option23)
+	public void AddMethod(string name, string typeName, bool option2, bool option3, bool isShared, int parameterCount, int option6, List<ParameterData> parameters, string typeText, string option9, string option10, bool option11, bool option12, bool option13, bool option14, TypeCategory kind, bool option16, bool option17, bool option18, bool keepTypeNameAsKey, TemplateContext signature, string aliasName, bool option22, bool option23)
 	{
 		if (option14 && isShared)
 			return;
@@ -49,7 +49,7 @@ internal sealed class MemberRegistry : DefinitionTables
 				MethodsByScope.Add(scopeKey, new List<FunctionData>());
 			MethodsByScope[scopeKey].Add(method);
 		}
-		_g4117 field;
+		VariableData field;
 		if (!option2 && !option3)
 		{
 			if (aliasName.Length > 0)
@@ -87,7 +87,7 @@ internal sealed class MemberRegistry : DefinitionTables
 	/// Whether the current type already has a method that VB could not tell apart from this one: the same name but for case,
 	/// and the same parameter types.
 	/// </summary>
-	private bool HasMethod(string name, int parameterCount, List<_g4033> parameters)
+	private bool HasMethod(string name, int parameterCount, List<ParameterData> parameters)
 	{
 		string currentType = TypeScope.Current.QualifiedTypeName;
 		if (MethodsByScope.ContainsKey(currentType))
@@ -102,7 +102,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		return false;
 	}
 
-	private static bool HaveSameTypes(List<_g4033> first, List<_g4033> second)
+	private static bool HaveSameTypes(List<ParameterData> first, List<ParameterData> second)
 	{
 		if (first == null || second == null)
 			return true;
@@ -294,7 +294,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		}
 	}
 
-	public _g4117 AddLocalVariable(string name, bool isParameter, string typeText, int level, bool option4, bool option5, TypeCategory kind, string option7, bool option8, string option9, bool option10, string enclosingMethodName, bool checkEnclosingMethod, bool option13)
+	public VariableData AddLocalVariable(string name, bool isParameter, string typeText, int level, bool option4, bool option5, TypeCategory kind, string option7, bool option8, string option9, bool option10, string enclosingMethodName, bool checkEnclosingMethod, bool option13)
 	{
 		RenameReason conflict = RenameReason.None;
 		if (conflict == RenameReason.None)
@@ -303,14 +303,14 @@ internal sealed class MemberRegistry : DefinitionTables
 		if (conflict != RenameReason.None)
 			RecordRename(name, isParameter, conflict);
 		TemplateContext info = new TemplateContext(typeText, option9);
-		_g4117 local = new _g4117(name, false, "", "", false, false, typeText, false, option4, option5, kind, conflict, level, option7, option8, option9, option10, info, option13, convertedName);
+		VariableData local = new VariableData(name, false, "", "", false, false, typeText, false, option4, option5, kind, conflict, level, option7, option8, option9, option10, info, option13, convertedName);
 		if (HasLocalDefinition(name))
 			RemoveLocal(name);
 		Locals.Add(local);
 		return local;
 	}
 
-	public _g4117 AddField(string name, bool option1, bool option2, string typeName, string typeText, bool isShared, bool option6, bool option7, TypeCategory kind, string option9, int option10, bool option11, string option12, bool option13, bool option14, bool keepTypeNameAsKey, TemplateContext signature = null)
+	public VariableData AddField(string name, bool option1, bool option2, string typeName, string typeText, bool isShared, bool option6, bool option7, TypeCategory kind, string option9, int option10, bool option11, string option12, bool option13, bool option14, bool keepTypeNameAsKey, TemplateContext signature = null)
 	{
 		RenameReason conflict = RenameReason.None;
 		string ownerName, scopeKey;
@@ -343,20 +343,20 @@ internal sealed class MemberRegistry : DefinitionTables
 			info = new TemplateContext(typeText, option12);
 		else
 			info = signature;
-		_g4117 field = new _g4117(name, true, ownerName, scopeKey, option1, option2, typeText, isShared, option6, option7, kind, conflict, 0, option9, option11, option12, option13, info, option14, convertedName);
+		VariableData field = new VariableData(name, true, ownerName, scopeKey, option1, option2, typeText, isShared, option6, option7, kind, conflict, 0, option9, option11, option12, option13, info, option14, convertedName);
 		if (!keepTypeNameAsKey)
 		{
 			if (!VariablesByScope.ContainsKey(scopeKey))
-				VariablesByScope.Add(scopeKey, new List<_g4117>());
+				VariablesByScope.Add(scopeKey, new List<VariableData>());
 			VariablesByScope[scopeKey].Add(field);
 		}
 		if (!option1 && !option2)
 		{
-			List<_g4117> fields;
+			List<VariableData> fields;
 			if (VariablesByName.TryGetValue(name, out fields))
 				fields.Add(field);
 			else
-				VariablesByName.Add(name, new List<_g4117>() { field });
+				VariablesByName.Add(name, new List<VariableData>() { field });
 		}
 		if (name != "Me")
 		{
@@ -412,10 +412,10 @@ internal sealed class MemberRegistry : DefinitionTables
 				scopeKey = TypeScope.Current.QualifiedTypeName;
 			ownerName = typeName;
 		}
-		List<_g4117> fields;
+		List<VariableData> fields;
 		if (VariablesByScope.TryGetValue(scopeKey, out fields))
 		{
-			foreach (_g4117 field in fields)
+			foreach (VariableData field in fields)
 				field.ProcessClassLevelReferences(ref code, ownerName, option3, option4, option5);
 		}
 	}
@@ -431,10 +431,10 @@ internal sealed class MemberRegistry : DefinitionTables
 		{
 			int dot = currentType.LastIndexOf('.');
 			string outerType = currentType.Substring(0, dot);
-			List<_g4117> fields;
+			List<VariableData> fields;
 			if (VariablesByScope.TryGetValue(outerType, out fields))
 			{
-				foreach (_g4117 field in fields)
+				foreach (VariableData field in fields)
 					field.ProcessOuterReferences(ref code, outerType, typeName, option2, option3, option4);
 			}
 		}
@@ -442,10 +442,10 @@ internal sealed class MemberRegistry : DefinitionTables
 		{
 			foreach (string globalsKey in GlobalsKeys)
 			{
-				List<_g4117> globalFields;
+				List<VariableData> globalFields;
 				if (VariablesByScope.TryGetValue(globalsKey, out globalFields))
 				{
-					foreach (_g4117 field in globalFields)
+					foreach (VariableData field in globalFields)
 						field.ProcessOuterReferences(ref code, globalsKey, typeName, option2, option3, option4);
 				}
 			}
@@ -454,7 +454,7 @@ internal sealed class MemberRegistry : DefinitionTables
 
 	public void QualifyDelegateCalls(ref string code, bool option1, bool option2)
 	{
-		foreach (_g4117 local in Locals)
+		foreach (VariableData local in Locals)
 			local.ProcessLocalReferences(ref code, option1, option2);
 	}
 
@@ -473,10 +473,10 @@ internal sealed class MemberRegistry : DefinitionTables
 			if (App.CancelRequested) return;
 			int start = dotPos + 1;
 			string identifier = Identifiers.ReadIdentifier(code, start);
-			List<_g4117> fields;
+			List<VariableData> fields;
 			if (identifier.Length != 0 && VariablesByName.TryGetValue(identifier, out fields))
 			{
-				foreach (_g4117 field in fields)
+				foreach (VariableData field in fields)
 				{
 					if (field.ScopeKey != TypeScope.Current.QualifiedTypeName && field.ProcessQualifiedReference(ref code, ref start, ownerName, option2, option3, option4))
 					{
@@ -503,12 +503,12 @@ internal sealed class MemberRegistry : DefinitionTables
 		return false;
 	}
 
-	private bool HasField(string name, out _g4117 field)
+	private bool HasField(string name, out VariableData field)
 	{
 		string currentType = TypeScope.Current.QualifiedTypeName;
 		if (VariablesByScope.ContainsKey(currentType))
 		{
-			List<_g4117> fields = VariablesByScope[currentType];
+			List<VariableData> fields = VariablesByScope[currentType];
 			for (int i = 0; i < fields.Count; i++)
 			{
 				if (TextHelper.EqualsIgnoreCase(fields[i].Name, name))
@@ -527,7 +527,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		string currentType = TypeScope.Current.QualifiedTypeName;
 		if (VariablesByScope.ContainsKey(currentType))
 		{
-			List<_g4117> fields = VariablesByScope[currentType];
+			List<VariableData> fields = VariablesByScope[currentType];
 			for (int i = 0; i < fields.Count; i++)
 			{
 				if (TextHelper.EqualsIgnoreCase(fields[i].Name, name))
@@ -728,10 +728,10 @@ internal sealed class MemberRegistry : DefinitionTables
 					return true;
 				}
 			}
-			List<_g4117> fields;
+			List<VariableData> fields;
 			if (VariablesByScope.TryGetValue(key, out fields))
 			{
-				foreach (_g4117 field in fields)
+				foreach (VariableData field in fields)
 				{
 					if (field.Name != name && TextHelper.EqualsIgnoreCase(field.Name, name))
 					{
@@ -868,7 +868,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		foreach (string key in keys)
 		{
 			List<MemberDefinition> members = new List<MemberDefinition>(GetMethods(key));
-			List<_g4117> fields;
+			List<VariableData> fields;
 			if (VariablesByScope.TryGetValue(key, out fields))
 			{
 				members.AddRange(fields);
@@ -880,7 +880,7 @@ internal sealed class MemberRegistry : DefinitionTables
 				{
 					continue;
 				}
-				string newName = method != null ? method.NewName : ((_g4117)member).NewName;
+				string newName = method != null ? method.NewName : ((VariableData)member).NewName;
 				int position = -1;
 				while ((position = TextHelper.IndexOfToken(line, member.Name, position + 1, true)) > -1)
 				{

@@ -15,7 +15,7 @@ using System.Collections.Generic;
         public readonly bool IsPureVirtual;
         public readonly string ContextName;
 
-        public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<_g4033> parameters, string returnTypeBase, string returnTypeModifiers, string returnTypeSuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext typeInfo, bool returnIsTemplate, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual)
+        public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, string returnTypeBase, string returnTypeModifiers, string returnTypeSuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext typeInfo, bool returnIsTemplate, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual)
             : base(name, isShared, isPrivate, isProtected, className, scopeKey, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters, false, typeInfo.TemplateParameters)
         {
             ContextName = App.CurrentLine.Trim();
@@ -486,7 +486,7 @@ using System.Collections.Generic;
 
         private void CopyConstructorCheck(int parameterIndex, ref string argument, Dictionary<string, List<int>> noCopyParameters)
         {
-            _g4117 Variable;
+            VariableData Variable;
             if (Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction && !IsConstructor && !Parameters[parameterIndex].IsNoCopy && MemberRegistry.Instance.TryGetVariable(argument, out Variable) && Variable.Type.TypeName != Name && Name != CopyFromMethodName && !StringHelper.EndsWithOrdinal(Name, "DorbevoNameManglePostfix"))
             {
                 if (noCopyParameters == null || !noCopyParameters.ContainsKey(Name) || !noCopyParameters[Name].Contains(parameterIndex))
@@ -515,10 +515,10 @@ using System.Collections.Generic;
 
             if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
             {
-                List<_g4033> NewParams = new List<_g4033>();
+                List<ParameterData> NewParams = new List<ParameterData>();
                 for (int i = 0; i < Parameters.Count; i++)
                 {
-                    _g4033 Param = Parameters[i].Clone;
+                    ParameterData Param = Parameters[i].Clone;
                     NewParams.Add(Param);
                     Param.ReplaceTemplateTypes(fromTypes, toTypes);
                 }

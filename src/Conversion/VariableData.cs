@@ -4,20 +4,20 @@ using System.Collections.Generic;
     /// <summary>
     /// A field, local or parameter, which converts the uses of its name: its new name, a qualifier where VB needs one, and the fixes its type needs.
     /// </summary>
-    internal sealed class _g4117 : VariableDefinition
+    internal sealed class VariableData : VariableDefinition
     {
         public DefinitionType Type { get; private set; }
         public RenameReason RenameReason { get; private set; }
         public string NewName { get; private set; }
 
-        public _g4117(string name, bool isMember, string className, string scopeKey, bool isPrivate, bool isProtected, string typeName, bool isShared, bool isPointer, bool isReference, TypeCategory category, RenameReason renameReason, int level, string arraySuffix, bool isConstType, string templateArguments, bool isConst, TemplateContext context, bool resolveGenericArguments, string newName)
+        public VariableData(string name, bool isMember, string className, string scopeKey, bool isPrivate, bool isProtected, string typeName, bool isShared, bool isPointer, bool isReference, TypeCategory category, RenameReason renameReason, int level, string arraySuffix, bool isConstType, string templateArguments, bool isConst, TemplateContext context, bool resolveGenericArguments, string newName)
             : base(name, isMember, isConst, isShared, isPrivate, isProtected, className, scopeKey, level)
         {
             SetRename(renameReason, newName);
             Type = new DefinitionType(typeName, templateArguments, arraySuffix, isPointer, isReference, category, isConstType, context, resolveGenericArguments);
         }
 
-        public new _g4117 Clone { get { return (_g4117)base.Clone; } }
+        public new VariableData Clone { get { return (VariableData)base.Clone; } }
 
         public void SetRename(RenameReason renameReason, string newName)
         {
