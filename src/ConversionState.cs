@@ -11,7 +11,7 @@ internal static class ConversionState
 	{
 		App.CancelRequested = false;
 		CPlusToVBConverter.HelperCode.Reset();
-		_g4005.ElvaLin_g4016();
+		HelperClassRegistry.ResetAll();
 		CPlusToVBConverter.ConversionFooter.Reset();
 		GlobalsModule.ClearGlobalNames();
 		PreprocessedFiles.Reset();

@@ -11,7 +11,7 @@ namespace CPlusToVBConverter
 		/// </summary>
 		public static void Begin()
 		{
-			_g4005.ElvaLin_g4016();
+			HelperClassRegistry.ResetAll();
 		}
 
 		/// <summary>
@@ -19,7 +19,7 @@ namespace CPlusToVBConverter
 		/// </summary>
 		public static void End(string destinationDirectory)
 		{
-			_g4005._g4018(destinationDirectory);
+			HelperClassRegistry.WriteUsedClassFiles(destinationDirectory);
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace CPlusToVBConverter
 				string code = text.ToString();
 				if (App.IsSnippet)
 				{
-					_g4005._g4017(ref code);
+					HelperClassRegistry.AppendUsedClasses(ref code);
 				}
 				return code;
 			}

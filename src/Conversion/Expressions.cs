@@ -501,7 +501,7 @@ internal static class Expressions
 				if (member == "resize" || member == "swap")
 				{
 					// the VectorHelper module's extension methods Resize and Swap
-					_g4005._g4014(HelperClassType.VectorHelper);
+					HelperClassRegistry.MarkUsed(HelperClassType.VectorHelper);
 				}
 			}
 		}
@@ -629,7 +629,7 @@ internal static class Expressions
 				if (call != null)
 				{
 					line = line.Substring(0, index) + call + line.Substring(end);
-					_g4005._g4014(HelperClassType.RandomNumbersHelper);
+					HelperClassRegistry.MarkUsed(HelperClassType.RandomNumbersHelper);
 					index += call.Length - function.Length;
 				}
 				index = TextHelper.IndexOfToken(line, function, index + function.Length, true);

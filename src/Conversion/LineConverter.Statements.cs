@@ -216,7 +216,7 @@ internal static partial class LineConverter
 			string target = parts[next++].Trim();
 			ContinueOnNextLine(parts, next, ">>", indentation, lines, index);
 			line = indentation + target + " = " + ConsoleRead(target);
-			_g4005._g4014(HelperClassType.ConsoleInput);
+			HelperClassRegistry.MarkUsed(HelperClassType.ConsoleInput);
 		}
 	}
 
@@ -792,7 +792,7 @@ internal static partial class LineConverter
 		else if (isArray && HasDisposableElements(target))
 		{
 			line = indentation + HelperClasses.ArrayHelperClassName + "." + HelperClasses.DeleteArrayMethodName + "(" + target + ")";
-			_g4005._g4014(HelperClassType.ArrayHelper);
+			HelperClassRegistry.MarkUsed(HelperClassType.ArrayHelper);
 		}
 		else
 		{

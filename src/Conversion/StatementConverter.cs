@@ -515,7 +515,7 @@ internal static partial class StatementConverter
 		{
 			return null;
 		}
-		_g4005._g4014(HelperClassType.ArrayHelper);
+		HelperClassRegistry.MarkUsed(HelperClassType.ArrayHelper);
 		return HelperClasses.ArrayHelperClassName + "." + call;
 	}
 
@@ -551,7 +551,7 @@ internal static partial class StatementConverter
 		{
 			call = "InitializedList" + ListArguments(elementType, arguments[0].Trim(), value);
 		}
-		_g4005._g4014(HelperClassType.VectorHelper);
+		HelperClassRegistry.MarkUsed(HelperClassType.VectorHelper);
 		return HelperClasses.VectorHelperClassName + "." + call;
 	}
 

@@ -130,7 +130,7 @@ internal static class StringFunctions
 			bool converted = ReplaceCalls(ref line, function.Key, (arguments, isStatement) => arguments.Length == argumentCount ? HelperClasses.StringFunctionsClassName + "." + function.Value + "(" + string.Join(", ", arguments, 0, Math.Min(argumentCount, 2)) + ")" : null);
 			if (converted)
 			{
-				_g4005._g4014(HelperClassType.StringFunctionsHelper);
+				HelperClassRegistry.MarkUsed(HelperClassType.StringFunctionsHelper);
 			}
 		}
 	}

@@ -6,7 +6,7 @@ public class StringFunctionsTests
 	public StringFunctionsTests()
 	{
 		TestEnvironment.Use();
-		_g4005.ElvaLin_g4016();
+		HelperClassRegistry.ResetAll();
 	}
 
 	private static string Calls(string line)
@@ -108,22 +108,22 @@ public class StringFunctionsTests
 	{
 		string code = "";
 		Calls("n = strlen(s)");
-		_g4005._g4017(ref code);
+		HelperClassRegistry.AppendUsedClasses(ref code);
 		Assert.Equal("", code);
 
 		Assert.Equal("p = StringFunctions.StrChr(s, \"c\"c) & StringFunctions.StrTok(Nothing, \" \")", Calls("p = strchr(s, \"c\"c) & strtok_s(Nothing, \" \", context)"));
-		_g4005._g4017(ref code);
+		HelperClassRegistry.AppendUsedClasses(ref code);
 		Assert.StartsWith("\r\n\r\n' Helper class added by C++ to VB Converter:\r\n\r\n", code);
 		Assert.Contains("Friend Module StringFunctions\r\n", code);
 		Assert.Contains("Public Function StrChr(", code);
 		string again = "";
-		_g4005._g4017(ref again);
+		HelperClassRegistry.AppendUsedClasses(ref again);
 		Assert.Equal("", again);
 
 		string folder = Path.Combine(TestEnvironment.Folder, "HelperModules");
 		Directory.CreateDirectory(folder);
 		Calls("p = strstr(s, t)");
-		_g4005._g4018(folder + Path.DirectorySeparatorChar);
+		HelperClassRegistry.WriteUsedClassFiles(folder + Path.DirectorySeparatorChar);
 		Assert.Equal(new[] { Path.Combine(folder, "LumoraStringFunctions.vb") }, Directory.GetFiles(folder));
 		Assert.Equal(HelperClasses.StringFunctionsClassText.Replace("\r", "\r\n") + "\r\n", File.ReadAllText(Path.Combine(folder, "LumoraStringFunctions.vb")));
 		Assert.DoesNotContain(File.ReadAllLines(Path.Combine(folder, "LumoraStringFunctions.vb")), line => line.TrimStart().StartsWith("&"));

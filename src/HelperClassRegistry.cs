@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-internal static class _g4005
+internal static class HelperClassRegistry
 {
     private sealed class HelperClassEntry
     {
@@ -35,7 +35,7 @@ internal static class _g4005
         }
     }
 
-    static _g4005()
+    static HelperClassRegistry()
     {
         helperClasses = new Dictionary<HelperClassType, HelperClassEntry>();
         InitializeHelperClasses();
@@ -52,7 +52,7 @@ internal static class _g4005
         helperClasses.Add(HelperClassType.ConsoleInput, new HelperClassEntry(HelperClasses.ConsoleInputClassName, "Lumora" + HelperClasses.ConsoleInputClassName + App.TargetFileExtension, HelperClasses.ConsoleInputClassText));
     }
 
-    public static void _g4014(HelperClassType helperType)
+    public static void MarkUsed(HelperClassType helperType)
     {
         if (helperClasses.ContainsKey(helperType))
         {
@@ -60,34 +60,34 @@ internal static class _g4005
         }
     }
 
-    public static bool _g4015(HelperClassType helperType)
+    public static bool IsUsed(HelperClassType helperType)
     {
         return helperClasses.ContainsKey(helperType) && helperClasses[helperType].IsUsed;
     }
 
-    public static void ElvaLin_g4016()
+    public static void ResetAll()
     {
         foreach (var pair in helperClasses)
         {
-            helperClasses[pair.Key].Reset();
+            pair.Value.Reset();
         }
     }
 
-    public static void _g4017(ref string code)
+    public static void AppendUsedClasses(ref string code)
     {
         foreach (var pair in helperClasses)
         {
-            if (helperClasses[pair.Key].IsUsed)
+            if (pair.Value.IsUsed)
             {
                 string helperText = "\r\n\r\n" + Comments.VbMarker + " Helper class added by " + App.ProductName + ":";
-                helperText += "\r\n\r\n" + helperClasses[pair.Key].ClassText;
+                helperText += "\r\n\r\n" + pair.Value.ClassText;
                 code += helperText;
-                helperClasses[pair.Key].Reset();
+                pair.Value.Reset();
             }
         }
     }
 
-    public static void _g4018(string folderPath)
+    public static void WriteUsedClassFiles(string folderPath)
     {
         if (StringHelper.EndsWithChar(folderPath, '\\'))
         {
@@ -99,10 +99,10 @@ internal static class _g4005
         }
         foreach (var pair in helperClasses)
         {
-            if (helperClasses[pair.Key].IsUsed)
+            if (pair.Value.IsUsed)
             {
-                string filePath = folderPath + Path.DirectorySeparatorChar + helperClasses[pair.Key].FileName;
-                string text = helperClasses[pair.Key].ClassText;
+                string filePath = folderPath + Path.DirectorySeparatorChar + pair.Value.FileName;
+                string text = pair.Value.ClassText;
                 if (!StringHelper.EndsWithOrdinal(text, "\r\n"))
                 {
                     text += "\r\n";
@@ -112,13 +112,13 @@ internal static class _g4005
         }
     }
 
-    public static bool _g4019
+    public static bool AnyUsed
     {
         get
         {
             foreach (var pair in helperClasses)
             {
-                if (helperClasses[pair.Key].IsUsed)
+                if (pair.Value.IsUsed)
                 {
                     return true;
                 }
