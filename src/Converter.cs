@@ -1047,14 +1047,14 @@ internal static class Converter
                         {
                             if (MemberRegistry.Current.QualifyInheritedMembers)
                             {
-                                QualifyMethodCalls(ref sourceFileLine, info, lineKind, isLocalDeclaration, out bool ignoreLine, true);
+                                QualifyVariableReferences(ref sourceFileLine, info, lineKind, isLocalDeclaration, out bool ignoreLine, true);
                                 if (ignoreLine)
                                 {
                                     return false;
                                 }
                                 if (!info.InsideInterface && lineKind == LineKind.Other)
                                 {
-                                    QualifyMemberReferences(ref sourceFileLine, info, lineKind, isLocalDeclaration, identifierUsage, true);
+                                    QualifyMethodCalls(ref sourceFileLine, info, lineKind, isLocalDeclaration, identifierUsage, true);
                                 }
                             }
                         }
@@ -1071,14 +1071,14 @@ internal static class Converter
 
                         if (lineKind == LineKind.Other || lineKind == LineKind.FieldDeclaration)
                         {
-                            QualifyMethodCalls(ref sourceFileLine, info, lineKind, isLocalDeclaration, out _, false);
+                            QualifyVariableReferences(ref sourceFileLine, info, lineKind, isLocalDeclaration, out _, false);
                             if (sourceFileLine == "ignore")
                             {
                                 return false;
                             }
                             if (!info.InsideInterface && lineKind == LineKind.Other)
                             {
-                                QualifyMemberReferences(ref sourceFileLine, info, lineKind, isLocalDeclaration, identifierUsage, false);
+                                QualifyMethodCalls(ref sourceFileLine, info, lineKind, isLocalDeclaration, identifierUsage, false);
                             }
                             LineConverter.ConvertDestructorCalls(ref sourceFileLine, info.HasDestructor);
                             StringFunctions.ConvertStringComparisons(ref sourceFileLine);
@@ -1211,10 +1211,10 @@ internal static class Converter
         }
     }
 
-    private static void QualifyMemberReferences(ref string sourceFileLine, ConverterInfo info, LineKind lineKind, bool isLocalDeclaration, Dictionary<string, List<int>> identifierUsage, bool firstPass)
+    private static void QualifyMethodCalls(ref string sourceFileLine, ConverterInfo info, LineKind lineKind, bool isLocalDeclaration, Dictionary<string, List<int>> identifierUsage, bool firstPass)
     {
         bool isDeclaration = isLocalDeclaration || lineKind == LineKind.FieldDeclaration;
-        MemberRegistry.Current.QualifyFields(ref sourceFileLine, TypeScope.Current.TypeName(), false, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameMethodReferences(ref sourceFileLine, TypeScope.Current.TypeName(), false, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
         if (TypeScope.Current.TypeName().Length > 0)
         {
             HashSet<string> baseClassNames = MemberRegistry.Current.BaseClassNames;
@@ -1222,19 +1222,19 @@ internal static class Converter
             {
                 foreach (string baseClassName in baseClassNames)
                 {
-                    MemberRegistry.Current.QualifyFields(ref sourceFileLine, baseClassName, true, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
+                    MemberRegistry.Current.RenameMethodReferences(ref sourceFileLine, baseClassName, true, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
                 }
             }
         }
-        MemberRegistry.Current.QualifyStaticFields(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
-        MemberRegistry.Current.QualifyBaseFields(ref sourceFileLine, TypeScope.Current.TypeName(), TypeScope.Current.BaseTypeNames, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
-        MemberRegistry.Current.QualifyGlobalFields(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameOuterMethodReferences(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameConstructorCalls(ref sourceFileLine, TypeScope.Current.TypeName(), TypeScope.Current.BaseTypeNames, isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameQualifiedMethodReferences(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, identifierUsage, firstPass, info.IsStaticMethod);
     }
 
-    private static void QualifyMethodCalls(ref string sourceFileLine, ConverterInfo info, LineKind lineKind, bool isLocalDeclaration, out bool ignoreLine, bool firstPass)
+    private static void QualifyVariableReferences(ref string sourceFileLine, ConverterInfo info, LineKind lineKind, bool isLocalDeclaration, out bool ignoreLine, bool firstPass)
     {
         bool isDeclaration = isLocalDeclaration || lineKind == LineKind.FieldDeclaration;
-        MemberRegistry.Current.QualifyMethods(ref sourceFileLine, TypeScope.Current.TypeName(), false, isDeclaration, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameFieldReferences(ref sourceFileLine, TypeScope.Current.TypeName(), false, isDeclaration, firstPass, info.IsStaticMethod);
         if (TypeScope.Current.TypeName().Length > 0)
         {
             HashSet<string> baseClassNames = MemberRegistry.Current.BaseClassNames;
@@ -1242,15 +1242,15 @@ internal static class Converter
             {
                 foreach (string baseClassName in baseClassNames)
                 {
-                    MemberRegistry.Current.QualifyMethods(ref sourceFileLine, baseClassName, true, isDeclaration, firstPass, info.IsStaticMethod);
+                    MemberRegistry.Current.RenameFieldReferences(ref sourceFileLine, baseClassName, true, isDeclaration, firstPass, info.IsStaticMethod);
                 }
             }
         }
-        MemberRegistry.Current.QualifyStaticMethods(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, firstPass, info.IsStaticMethod);
-        MemberRegistry.Current.QualifyGlobalMethods(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameOuterFieldReferences(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, firstPass, info.IsStaticMethod);
+        MemberRegistry.Current.RenameQualifiedFieldReferences(ref sourceFileLine, TypeScope.Current.TypeName(), isDeclaration, firstPass, info.IsStaticMethod);
         if (lineKind == LineKind.Other)
         {
-            MemberRegistry.Current.QualifyDelegateCalls(ref sourceFileLine, isLocalDeclaration, firstPass);
+            MemberRegistry.Current.RenameLocalReferences(ref sourceFileLine, isLocalDeclaration, firstPass);
         }
         if (sourceFileLine == "ignore")
         {

@@ -15,17 +15,17 @@ using System.Collections.Generic;
         public readonly bool IsPureVirtual;
         public readonly string ContextName;
 
-        public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, string returnTypeBase, string returnTypeModifiers, string returnTypeSuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext typeInfo, bool returnIsTemplate, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual)
-            : base(name, isShared, isPrivate, isProtected, className, scopeKey, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters, false, typeInfo.TemplateParameters)
+        public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, string returnTypeName, string returnTemplateArguments, string returnArraySuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext context, bool resolveGenericArguments, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual)
+            : base(name, isShared, isPrivate, isProtected, className, scopeKey, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters, false, context.TemplateParameters)
         {
             ContextName = App.CurrentLine.Trim();
             SetRename(renameReason, newName);
             IsVirtual = isVirtual;
             IsPureVirtual = isPureVirtual;
 
-            if (hasReturnType || (HasNoArgumentList && returnTypeBase.Length > 0))
+            if (hasReturnType || (HasNoArgumentList && returnTypeName.Length > 0))
             {
-                ReturnType = new DefinitionType(returnTypeBase, returnTypeModifiers, returnTypeSuffix, returnIsPointer, returnIsReference, returnCategory, returnIsConst, typeInfo, returnIsTemplate);
+                ReturnType = new DefinitionType(returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsPointer, returnIsReference, returnCategory, returnIsConst, context, resolveGenericArguments);
             }
         }
 
@@ -59,42 +59,42 @@ using System.Collections.Generic;
             }
         }
 
-        public bool ProcessFunctionCall(ref string line, ref int callStart, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        public bool ProcessFunctionCall(ref string line, ref int callStart, string scopeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
         {
             if (!IsConstructor && ClassName.Length > 0)
             {
-                if (objectCallOnly && !CouldApplyToMemberFunctionObject)
+                if (smartPointerOnly && !CouldApplyToMemberFunctionObject)
                 {
                     return false;
                 }
 
-                int TypeEnd, ArgStart;
+                int start, end;
 
-                string Arguments;
+                string qualifier;
 
-                string TypeModifiers;
+                string templateArguments;
 
-                if (ReferenceParser.FindCall(line, Name, callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, Name, callStart, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
+                if (ReferenceParser.FindCall(line, Name, callStart, CallOptions, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, Name, callStart, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
                 {
                     if (IsShared)
                     {
-                        Qualifiers.FixSharedMemberQualifier(ref line, ref Arguments, Name, ScopeKey, ref ArgStart, ref callStart);
+                        Qualifiers.FixSharedMemberQualifier(ref line, ref qualifier, Name, ScopeKey, ref end, ref callStart);
                     }
-                    else if (StringHelper.StartsWithOrdinal(Arguments, "(New ") && TextHelper.StartsWithToken(line, 0, Arguments, true, true, true))
+                    else if (StringHelper.StartsWithOrdinal(qualifier, "(New ") && TextHelper.StartsWithToken(line, 0, qualifier, true, true, true))
                     {
                         line = TextHelper.GetIndentation(line) + "Call " + line.TrimStart();
-                        TypeEnd += "Call ".Length;
+                        start += "Call ".Length;
                         callStart += "Call ".Length;
-                        ArgStart += "Call ".Length;
+                        end += "Call ".Length;
                     }
 
-                    if (ConvertCall(ref line, VariableScope.Global, scopeName, Name, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, qualifyFlag))
+                    if (ConvertCall(ref line, VariableScope.Global, scopeName, Name, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref callStart, ref end, isStaticContext))
                     {
                         return true;
                     }
                 }
 
-                if (!IsConstructor && ProcessFunctionReference(ref line, scopeName, VariableScope.Global, isConst, ref callStart))
+                if (!IsConstructor && ProcessFunctionReference(ref line, scopeName, VariableScope.Global, isDeclaration, ref callStart))
                 {
                     return true;
                 }
@@ -103,38 +103,38 @@ using System.Collections.Generic;
             return false;
         }
 
-        private bool ProcessFunctionReference(ref string line, string scopeName, VariableScope scope, bool isConst, ref int callStart)
+        private bool ProcessFunctionReference(ref string line, string scopeName, VariableScope scope, bool isDeclaration, ref int callStart)
         {
             if (!IsConstructor && !HasNoArgumentList)
             {
-                int VariableDereferenceIndex = TextHelper.IndexOfTokenExact(line, "= &" + ScopeKey + "." + Name, 0, false, true);
-                if (VariableDereferenceIndex > -1)
+                int addressOfIndex = TextHelper.IndexOfTokenExact(line, "= &" + ScopeKey + "." + Name, 0, false, true);
+                if (addressOfIndex > -1)
                 {
-                    line = StringHelper.Splice(line, VariableDereferenceIndex, "= &".Length, "= ");
-                    if (VariableDereferenceIndex < callStart)
+                    line = StringHelper.Splice(line, addressOfIndex, "= &".Length, "= ");
+                    if (addressOfIndex < callStart)
                     {
                         --callStart;
                     }
                 }
 
-                int TypeEnd, ArgStart;
+                int start, end;
 
-                string Arguments;
+                string qualifier;
 
-                if (ReferenceParser.FindReference(line, Name, callStart, out Arguments, out TypeEnd, out ArgStart) && ReferenceParser.IsReferenceInScope(line, Name, callStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, isConst, CodeOrigin.UserCode, false))
+                if (ReferenceParser.FindReference(line, Name, callStart, out qualifier, out start, out end) && ReferenceParser.IsReferenceInScope(line, Name, callStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, isDeclaration, CodeOrigin.UserCode, false))
                 {
-                    if (TypeEnd - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, TypeEnd - 1) == ')')
+                    if (start - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, start - 1) == ')')
                     {
                         int i = line.LastIndexOf(')', callStart - 1);
                         if (i - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                         {
-                            int MatchingOpenParenthesisIndex2 = Brackets.FindOpeningBracket(line, i);
+                            int openParenthesis = Brackets.FindOpeningBracket(line, i);
                             {
-                                if (MatchingOpenParenthesisIndex2 > -1)
+                                if (openParenthesis > -1)
                                 {
-                                    int RemoveLength = 1 + i - MatchingOpenParenthesisIndex2;
-                                    line = line.Remove(MatchingOpenParenthesisIndex2, RemoveLength);
-                                    callStart -= RemoveLength;
+                                    int removeLength = 1 + i - openParenthesis;
+                                    line = line.Remove(openParenthesis, removeLength);
+                                    callStart -= removeLength;
                                 }
                             }
                         }
@@ -146,15 +146,15 @@ using System.Collections.Generic;
             return false;
         }
 
-        public void ProcessClassLevelCalls(ref string line, string className, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        public void ProcessClassLevelCalls(ref string line, string className, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
         {
             if (!IsConstructor && TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
             }
         }
 
-        public void ProcessCalls(ref string line, string className, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        public void ProcessCalls(ref string line, string className, string scopeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
         {
             if (IsConstructor)
             {
@@ -165,26 +165,26 @@ using System.Collections.Generic;
             {
                 if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
                 {
-                    ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                    ProcessAllCalls(ref line, Name, VariableScope.ClassLevel, className, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
                 }
             }
             else if (IsPrivate || IsProtected)
             {
                 if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
                 {
-                    ProcessAllCalls(ref line, Name, VariableScope.Global, scopeName, isConst, noCopyParameters, objectCallOnly, qualifyFlag);
+                    ProcessAllCalls(ref line, Name, VariableScope.Global, scopeName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
                 }
             }
         }
 
-        public bool ProcessConstructorCall(ref string line, int callStart, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly)
+        public bool ProcessConstructorCall(ref string line, int callStart, string scopeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly)
         {
-            int TypeEnd, ArgStart;
+            int start, end;
 
-            string Arguments;
-            string TypeModifiers;
+            string qualifier;
+            string templateArguments;
 
-            if (ReferenceParser.FindCall(line, "Me.New", callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, "Me.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "Me.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
+            if (ReferenceParser.FindCall(line, "Me.New", callStart, CallOptions, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, "Me.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "Me.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref callStart, ref end, false))
             {
                 return true;
             }
@@ -192,14 +192,14 @@ using System.Collections.Generic;
             return false;
         }
 
-        public bool ProcessBaseConstructorCall(ref string line, int callStart, string scopeName, string baseClassName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly)
+        public bool ProcessBaseConstructorCall(ref string line, int callStart, string scopeName, string baseClassName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly)
         {
-            int TypeEnd, ArgStart;
+            int start, end;
 
-            string Arguments;
-            string TypeModifiers;
+            string qualifier;
+            string templateArguments;
 
-            if (ScopeKey == baseClassName && ReferenceParser.FindCall(line, "MyBase.New", callStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, "MyBase.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "MyBase.New", objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref callStart, ref ArgStart, false))
+            if (ScopeKey == baseClassName && ReferenceParser.FindCall(line, "MyBase.New", callStart, CallOptions, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, "MyBase.New", callStart, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "MyBase.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref callStart, ref end, false))
             {
                 return true;
             }
@@ -207,17 +207,17 @@ using System.Collections.Generic;
             return false;
         }
 
-        public bool ProcessNamedCall(ref string line, string callName, int startIndex, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        public bool ProcessNamedCall(ref string line, string callName, int startIndex, string scopeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
         {
             if (IsConstructor && ClassName.Length > 0)
             {
                 int j = TextHelper.IndexOfTokenExact(line, callName, startIndex, false, true);
-                int TypeEnd, ArgStart;
+                int start, end;
 
-                string Arguments;
-                string TypeModifiers;
+                string qualifier;
+                string templateArguments;
 
-                if (ReferenceParser.FindCall(line, callName, j, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, callName, j, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, callName, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref j, ref ArgStart, qualifyFlag))
+                if (ReferenceParser.FindCall(line, callName, j, CallOptions, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, callName, j, VariableScope.ClassLevel, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false) && ConvertCall(ref line, VariableScope.ClassLevel, scopeName, callName, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref j, ref end, isStaticContext))
                 {
                     return true;
                 }
@@ -226,119 +226,119 @@ using System.Collections.Generic;
             return false;
         }
 
-        private void ProcessAllCalls(ref string line, string callName, VariableScope scope, string scopeName, bool isConst, Dictionary<string, List<int>> noCopyParameters, bool objectCallOnly, bool qualifyFlag)
+        private void ProcessAllCalls(ref string line, string callName, VariableScope scope, string scopeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
         {
-            if (objectCallOnly && !CouldApplyToMemberFunctionObject)
+            if (smartPointerOnly && !CouldApplyToMemberFunctionObject)
             {
                 return;
             }
 
-            int FunctionCallStart = -1;
-            while ((FunctionCallStart = TextHelper.IndexOfTokenExact(line, callName, FunctionCallStart + 1, false, true)) > -1)
+            int callStart = -1;
+            while ((callStart = TextHelper.IndexOfTokenExact(line, callName, callStart + 1, false, true)) > -1)
             {
                 if (App.CancelRequested)
                 {
                     return;
                 }
 
-                int TypeEnd, ArgStart;
+                int start, end;
 
-                string Arguments;
-                string TypeModifiers;
+                string qualifier;
+                string templateArguments;
 
-                if (ReferenceParser.FindCall(line, callName, FunctionCallStart, CallOptions, out Arguments, out TypeEnd, out ArgStart, out TypeModifiers) && ReferenceParser.IsCallInScope(line, callName, FunctionCallStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, CallOptions, isConst, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
+                if (ReferenceParser.FindCall(line, callName, callStart, CallOptions, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, callName, callStart, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters, false, false))
                 {
-                    ConvertCall(ref line, scope, scopeName, callName, objectCallOnly, Arguments, TypeModifiers, isConst, noCopyParameters, ref TypeEnd, ref FunctionCallStart, ref ArgStart, qualifyFlag);
+                    ConvertCall(ref line, scope, scopeName, callName, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref callStart, ref end, isStaticContext);
                 }
             }
 
             if (!IsConstructor)
             {
-                ProcessReferences(ref line, scopeName, scope, isConst);
+                ProcessReferences(ref line, scopeName, scope, isDeclaration);
             }
         }
 
-        private void ProcessReferences(ref string line, string scopeName, VariableScope scope, bool isConst)
+        private void ProcessReferences(ref string line, string scopeName, VariableScope scope, bool isDeclaration)
         {
             if (!IsConstructor && !HasNoArgumentList)
             {
-                int VariableUse = -1;
-                while ((VariableUse = TextHelper.IndexOfTokenExact(line, Name, VariableUse + 1, false, true)) > -1)
+                int position = -1;
+                while ((position = TextHelper.IndexOfTokenExact(line, Name, position + 1, false, true)) > -1)
                 {
                     if (App.CancelRequested)
                     {
                         return;
                     }
 
-                    int TypeEnd, ArgStart;
+                    int start, end;
 
-                    string Arguments;
+                    string qualifier;
 
-                    if (ReferenceParser.FindReference(line, Name, VariableUse, out Arguments, out TypeEnd, out ArgStart) && ReferenceParser.IsReferenceInScope(line, Name, VariableUse, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, Arguments, scopeName, isConst, CodeOrigin.UserCode, false) && !CodeText.EndsWithTokenAt(line, TypeEnd - 1, "AddressOf", true, false, true))
+                    if (ReferenceParser.FindReference(line, Name, position, out qualifier, out start, out end) && ReferenceParser.IsReferenceInScope(line, Name, position, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, scopeName, isDeclaration, CodeOrigin.UserCode, false) && !CodeText.EndsWithTokenAt(line, start - 1, "AddressOf", true, false, true))
                     {
-                        if (CodeText.PreviousNonWhitespaceChar(line, VariableUse - 1) == ')')
+                        if (CodeText.PreviousNonWhitespaceChar(line, position - 1) == ')')
                         {
-                            int i = line.LastIndexOf(')', VariableUse - 1);
+                            int i = line.LastIndexOf(')', position - 1);
                             if (CodeText.PreviousNonWhitespaceChar(line, i - 1) == ')')
                             {
-                                int MatchingOpenParenthesisIndex2 = Brackets.FindOpeningBracket(line, i);
+                                int openParenthesis = Brackets.FindOpeningBracket(line, i);
                                 {
-                                    if (MatchingOpenParenthesisIndex2 > -1)
+                                    if (openParenthesis > -1)
                                     {
-                                        int RemoveLength = 1 + i - MatchingOpenParenthesisIndex2;
-                                        line = line.Remove(MatchingOpenParenthesisIndex2, RemoveLength);
-                                        VariableUse -= RemoveLength;
-                                        TypeEnd -= RemoveLength;
+                                        int removeLength = 1 + i - openParenthesis;
+                                        line = line.Remove(openParenthesis, removeLength);
+                                        position -= removeLength;
+                                        start -= removeLength;
                                     }
                                 }
                             }
                         }
 
-                        line = line.Insert(TypeEnd, "AddressOf" + ' ');
-                        VariableUse += "AddressOf".Length + 1;
+                        line = line.Insert(start, "AddressOf" + ' ');
+                        position += "AddressOf".Length + 1;
                     }
                 }
             }
         }
 
-        private bool ConvertCall(ref string line, VariableScope scope, string scopeName, string callName, bool objectCallOnly, string qualifier, string templateArguments, bool isConst, Dictionary<string, List<int>> noCopyParameters, ref int typeStart, ref int callStart, ref int callEnd, bool qualifyFlag)
+        private bool ConvertCall(ref string line, VariableScope scope, string scopeName, string callName, bool smartPointerOnly, string qualifier, string templateArguments, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, ref int start, ref int callStart, ref int end, bool isStaticContext)
         {
-            DefinitionType VariableDataType_override = null;
+            DefinitionType resolvedReturnType = null;
 
             if (ReturnType != null)
             {
                 if (IsTemplate && templateArguments.Length == 0 && ParameterCount > 0)
                 {
-                    templateArguments = TemplateResolver.Infer(line, callStart, callEnd, Parameters);
+                    templateArguments = TemplateResolver.Infer(line, callStart, end, Parameters);
                 }
 
-                string TypeBase = ReturnType.TypeName;
-                string TypeModifiers = ReturnType.TemplateArguments;
-                string TypeSuffix = ReturnType.ArraySuffix;
+                string typeName = ReturnType.TypeName;
+                string typeArguments = ReturnType.TemplateArguments;
+                string arraySuffix = ReturnType.ArraySuffix;
 
-                if (TemplateResolver.Resolve(templateArguments, ReturnType.TemplateParameters, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
+                if (TemplateResolver.Resolve(templateArguments, ReturnType.TemplateParameters, qualifier, ref typeName, ref typeArguments, ref arraySuffix, false))
                 {
-                    DeclarationText.NormalizeTypeParts(ref TypeModifiers, ref TypeSuffix);
-                    VariableDataType_override = new DefinitionType(TypeBase, TypeModifiers, TypeSuffix, false, false, MemberRegistry.Instance.GetTypeCategory(TypeBase), false, new TemplateContext(), false);
+                    DeclarationText.NormalizeTypeParts(ref typeArguments, ref arraySuffix);
+                    resolvedReturnType = new DefinitionType(typeName, typeArguments, arraySuffix, false, false, MemberRegistry.Instance.GetTypeCategory(typeName), false, new TemplateContext(), false);
                 }
                 else if (ReturnType.ResolveGenericArguments)
                 {
                     string VariableType = MemberRegistry.Instance.GetExpressionType(qualifier);
-                    VariableDataType_override = new DefinitionType(ReturnType.TypeName, VariableType, ReturnType.ArraySuffix, ReturnType.IsPointer, ReturnType.IsReference, ReturnType.Category, ReturnType.IsConst, new TemplateContext(), false);
+                    resolvedReturnType = new DefinitionType(ReturnType.TypeName, VariableType, ReturnType.ArraySuffix, ReturnType.IsPointer, ReturnType.IsReference, ReturnType.Category, ReturnType.IsConst, new TemplateContext(), false);
                 }
                 else
                 {
-                    VariableDataType_override = ReturnType;
+                    resolvedReturnType = ReturnType;
                 }
             }
 
-            if (objectCallOnly)
+            if (smartPointerOnly)
             {
-                if (VariableDataType_override != null)
+                if (resolvedReturnType != null)
                 {
-                    int OldTypeStart = typeStart;
-                    DefinitionType.ApplyFixes(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, true);
-                    callStart = callStart + (typeStart - OldTypeStart);
+                    int originalStart = start;
+                    DefinitionType.ApplyFixes(resolvedReturnType, ref line, isDeclaration, ref start, ref end, true, true);
+                    callStart = callStart + (start - originalStart);
                 }
                 return true;
             }
@@ -351,47 +351,47 @@ using System.Collections.Generic;
                     return false;
                 }
 
-                int MatchingCloseParenthesisIndex = Brackets.FindClosingParen(line, j);
-                if (MatchingCloseParenthesisIndex == -1)
+                int close = Brackets.FindClosingParen(line, j);
+                if (close == -1)
                 {
                     return false;
                 }
 
-                string ParamList = Brackets.GetParenthesizedText(line, j);
+                string argumentList = Brackets.GetParenthesizedText(line, j);
 
-                if (ParamList.Length > 0)
+                if (argumentList.Length > 0)
                 {
-                    string[] Params = TextHelper.SplitTopLevel(ParamList, ',', false);
-                    string NewParams = "";
-                    for (int i = 0; i < Params.Length; i++)
+                    string[] arguments = TextHelper.SplitTopLevel(argumentList, ',', false);
+                    string newArguments = "";
+                    for (int i = 0; i < arguments.Length; i++)
                     {
                         if (i > 0)
                         {
-                            NewParams += ", ";
+                            newArguments += ", ";
                         }
 
-                        string arg = Params[i].Trim();
+                        string arg = arguments[i].Trim();
                         if (i >= Parameters.Count)
                         {
-                            NewParams += arg;
+                            newArguments += arg;
                             continue;
                         }
-                        string TypeBase = Parameters[i].TypeName;
-                        string TypeModifiers = Parameters[i].TemplateArguments;
-                        string TypeSuffix = Parameters[i].ArraySuffix;
-                        ArgumentConverter DataTypeKnown;
+                        string typeName = Parameters[i].TypeName;
+                        string typeArguments = Parameters[i].TemplateArguments;
+                        string arraySuffix = Parameters[i].ArraySuffix;
+                        ArgumentConverter converter;
 
-                        if (TemplateResolver.Resolve(templateArguments, Parameters[i].TemplateParameters, qualifier, ref TypeBase, ref TypeModifiers, ref TypeSuffix, false))
+                        if (TemplateResolver.Resolve(templateArguments, Parameters[i].TemplateParameters, qualifier, ref typeName, ref typeArguments, ref arraySuffix, false))
                         {
-                            DataTypeKnown = new ArgumentConverter(TypeBase, TypeModifiers, TypeSuffix, false);
+                            converter = new ArgumentConverter(typeName, typeArguments, arraySuffix, false);
                         }
                         else
                         {
-                            DataTypeKnown = Parameters[i].ArgumentConverter;
+                            converter = Parameters[i].ArgumentConverter;
                         }
-                        if (DataTypeKnown != null)
+                        if (converter != null)
                         {
-                            DataTypeKnown.Convert(ref arg, false);
+                            converter.Convert(ref arg, false);
                         }
 
                         if (Parameters[i].IsInitializerList && StringHelper.StartsWithChar(arg, '{'))
@@ -407,55 +407,55 @@ using System.Collections.Generic;
                             CopyConstructorCheck(i, ref arg, noCopyParameters);
                         }
 
-                        NewParams += arg;
+                        newArguments += arg;
                     }
-                    line = StringHelper.Splice(line, j + 1, MatchingCloseParenthesisIndex - j - 1, NewParams);
-                    int TNEnd2 = MatchingCloseParenthesisIndex;
-                    MatchingCloseParenthesisIndex = Brackets.FindClosingParen(line, j);
-                    if (MatchingCloseParenthesisIndex < TNEnd2)
+                    line = StringHelper.Splice(line, j + 1, close - j - 1, newArguments);
+                    int oldClose = close;
+                    close = Brackets.FindClosingParen(line, j);
+                    if (close < oldClose)
                     {
-                        callEnd = callEnd - (TNEnd2 - MatchingCloseParenthesisIndex);
+                        end = end - (oldClose - close);
                     }
-                    else if (MatchingCloseParenthesisIndex > TNEnd2)
+                    else if (close > oldClose)
                     {
-                        callEnd = callEnd + (MatchingCloseParenthesisIndex - TNEnd2);
+                        end = end + (close - oldClose);
                     }
                 }
             }
 
-            if (typeStart > 0 && callEnd < line.Length && CodeText.PreviousNonWhitespaceChar(line, typeStart - 1) == '(' && TextHelper.NextNonWhitespaceChar(line, callEnd) == ')')
+            if (start > 0 && end < line.Length && CodeText.PreviousNonWhitespaceChar(line, start - 1) == '(' && TextHelper.NextNonWhitespaceChar(line, end) == ')')
             {
-                int iOpen = line.LastIndexOf('(', typeStart - 1);
-                if ((line.Substring(0, iOpen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (line.Substring(0, iOpen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(callEnd)) == ")Then") || (StringHelper.RemoveWhitespace(line.Substring(0, iOpen)) == "DoWhile" && line.Substring(callEnd).Trim() == ")"))
+                int iOpen = line.LastIndexOf('(', start - 1);
+                if ((line.Substring(0, iOpen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then") || (line.Substring(0, iOpen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then") || (StringHelper.RemoveWhitespace(line.Substring(0, iOpen)) == "DoWhile" && line.Substring(end).Trim() == ")"))
                 {
-                    int iClose = line.IndexOf(')', callEnd);
+                    int iClose = line.IndexOf(')', end);
                     line = line.Remove(iClose, 1);
                     line = line.Remove(iOpen, 1);
-                    --typeStart;
+                    --start;
                     --callStart;
-                    --callEnd;
+                    --end;
                 }
             }
 
-            if (VariableDataType_override != null && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
+            if (resolvedReturnType != null && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
-                int OldTypeStart = typeStart;
-                DefinitionType.ApplyFixes(VariableDataType_override, ref line, isConst, ref typeStart, ref callEnd, true, false);
-                callStart = callStart + (typeStart - OldTypeStart);
+                int originalStart = start;
+                DefinitionType.ApplyFixes(resolvedReturnType, ref line, isDeclaration, ref start, ref end, true, false);
+                callStart = callStart + (start - originalStart);
             }
 
             if (!IsConstructor && qualifier.Length == 0 && scope == VariableScope.ClassLevel && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
-                string NewQualifier;
-                if (Qualifiers.QualifyClassLevelReference(ref line, Name, qualifier, ref callStart, IsShared, qualifyFlag, scopeName, out NewQualifier))
+                string newQualifier;
+                if (Qualifiers.QualifyClassLevelReference(ref line, Name, qualifier, ref callStart, IsShared, isStaticContext, scopeName, out newQualifier))
                 {
-                    qualifier = NewQualifier;
+                    qualifier = newQualifier;
                 }
             }
 
             if (!IsConstructor && callStart < line.Length && TextHelper.StartsWithToken(line, callStart, callName, false, true, true))
             {
-                string NewParentName = "";
+                string prepend = "";
 
                 if (NewName.Length > 0)
                 {
@@ -463,7 +463,7 @@ using System.Collections.Generic;
                     {
                         if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName))
                         {
-                            NewParentName = IsShared ? ClassName : "Me";
+                            prepend = IsShared ? ClassName : "Me";
                         }
                     }
 
@@ -471,13 +471,13 @@ using System.Collections.Generic;
                 }
                 else if (qualifier.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name))
                 {
-                    NewParentName = IsShared ? ClassName : "Me";
+                    prepend = IsShared ? ClassName : "Me";
                 }
 
-                if (NewParentName.Length > 0)
+                if (prepend.Length > 0)
                 {
-                    line = line.Insert(callStart, NewParentName + '.');
-                    callStart += (NewParentName + '.').Length;
+                    line = line.Insert(callStart, prepend + '.');
+                    callStart += (prepend + '.').Length;
                 }
             }
 
@@ -534,10 +534,10 @@ using System.Collections.Generic;
                 {
                     if (ReturnType.TypeName == fromTypes[i])
                     {
-                        string TypeBase, TypeModifiers, TypeSuffix;
-                        DeclarationText.SplitType(toTypes[i], out TypeBase, out TypeModifiers, out TypeSuffix);
-                        DeclarationText.NormalizeTypeParts(ref TypeModifiers, ref TypeSuffix);
-                        ReturnType = new DefinitionType(TypeBase, TypeModifiers, TypeSuffix, false, false, MemberRegistry.Instance.GetTypeCategory(TypeBase), false, new TemplateContext(), false);
+                        string typeName, templateArguments, arraySuffix;
+                        DeclarationText.SplitType(toTypes[i], out typeName, out templateArguments, out arraySuffix);
+                        DeclarationText.NormalizeTypeParts(ref templateArguments, ref arraySuffix);
+                        ReturnType = new DefinitionType(typeName, templateArguments, arraySuffix, false, false, MemberRegistry.Instance.GetTypeCategory(typeName), false, new TemplateContext(), false);
                         return;
                     }
                 }

@@ -8,18 +8,18 @@ internal sealed class MemberRegistry : DefinitionTables
 	{
 	}
 
-	public void AddMethod(string name, string typeName, bool option2, bool option3, bool isShared, int parameterCount, int option6, List<ParameterData> parameters, string typeText, string option9, string option10, bool option11, bool option12, bool option13, bool option14, TypeCategory kind, bool option16, bool option17, bool option18, bool keepTypeNameAsKey, TemplateContext signature, string aliasName, bool option22, bool option23)
+	public void AddMethod(string name, string ownerTypeName, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, string returnTypeName, string returnTemplateArguments, string returnArraySuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, bool isImplicitlyCreated, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, bool resolveGenericArguments, bool keepTypeNameAsKey, TemplateContext context, string aliasName, bool isVirtual, bool isPureVirtual)
 	{
-		if (option14 && isShared)
+		if (isImplicitlyCreated && isShared)
 			return;
 		RenameReason conflict = RenameReason.None;
 		string ownerName, scopeKey;
 		if (keepTypeNameAsKey)
 		{
-			ownerName = typeName;
+			ownerName = ownerTypeName;
 			scopeKey = ownerName;
 		}
-		else if (typeName.Length == 0)
+		else if (ownerTypeName.Length == 0)
 		{
 			ownerName = "Globals";
 			if (TypeScope.Current.NamespaceName.Length > 0)
@@ -30,19 +30,19 @@ internal sealed class MemberRegistry : DefinitionTables
 		}
 		else
 		{
-			ownerName = typeName;
+			ownerName = ownerTypeName;
 			scopeKey = TypeScope.Current.QualifiedTypeName;
-			if (IsKnownType(typeName + "." + name))
+			if (IsKnownType(ownerTypeName + "." + name))
 				conflict = RenameReason.MemberNamedSameAsNestedType;
 		}
 		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
-		TemplateContext info;
-		if (signature == null)
-			info = new TemplateContext(typeText, option9);
+		TemplateContext templateContext;
+		if (context == null)
+			templateContext = new TemplateContext(returnTypeName, returnTemplateArguments);
 		else
-			info = signature;
-		bool hasSameSignature = !option14 && HasMethod(name, parameterCount, parameters);
-		FunctionData method = new FunctionData(name, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
+			templateContext = context;
+		bool hasSameSignature = !isImplicitlyCreated && HasMethod(name, parameterCount, parameters);
+		FunctionData method = new FunctionData(name, ownerName, scopeKey, isPrivate, isProtected, isShared, parameterCount, requiredParameterCount, parameters, returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsConst, hasReturnType, isVariadic, returnCategory, returnIsPointer, returnIsReference, templateContext, resolveGenericArguments, conflict, convertedName, isVirtual, isPureVirtual);
 		if (!keepTypeNameAsKey)
 		{
 			if (!MethodsByScope.ContainsKey(scopeKey))
@@ -50,11 +50,11 @@ internal sealed class MemberRegistry : DefinitionTables
 			MethodsByScope[scopeKey].Add(method);
 		}
 		VariableData field;
-		if (!option2 && !option3)
+		if (!isPrivate && !isProtected)
 		{
 			if (aliasName.Length > 0)
 			{
-				FunctionData aliasMethod = new FunctionData(aliasName, ownerName, scopeKey, option2, option3, isShared, parameterCount, option6, parameters, typeText, option9, option10, option11, option12, option13, kind, option16, option17, info, option18, conflict, convertedName, option22, option23);
+				FunctionData aliasMethod = new FunctionData(aliasName, ownerName, scopeKey, isPrivate, isProtected, isShared, parameterCount, requiredParameterCount, parameters, returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsConst, hasReturnType, isVariadic, returnCategory, returnIsPointer, returnIsReference, templateContext, resolveGenericArguments, conflict, convertedName, isVirtual, isPureVirtual);
 				if (!MethodsByScope.ContainsKey(scopeKey))
 					MethodsByScope.Add(scopeKey, new List<FunctionData>());
 				MethodsByScope[scopeKey].Add(aliasMethod);
@@ -114,7 +114,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		return true;
 	}
 
-	public void QualifyFields(ref string code, string typeName, bool useTypeName, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
+	public void RenameMethodReferences(ref string code, string typeName, bool useTypeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (MethodsByScope.Count == 0)
 			return;
@@ -139,11 +139,11 @@ internal sealed class MemberRegistry : DefinitionTables
 		if (MethodsByScope.TryGetValue(scopeKey, out methods))
 		{
 			foreach (FunctionData method in methods)
-				method.ProcessClassLevelCalls(ref code, ownerName, option3, positions, option5, option6);
+				method.ProcessClassLevelCalls(ref code, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 		}
 	}
 
-	public void QualifyStaticFields(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
+	public void RenameOuterMethodReferences(ref string code, string typeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (MethodsByScope.Count == 0)
 			return;
@@ -158,7 +158,7 @@ internal sealed class MemberRegistry : DefinitionTables
 			if (MethodsByScope.TryGetValue(outerType, out methods))
 			{
 				foreach (FunctionData method in methods)
-					method.ProcessCalls(ref code, outerType, typeName, option2, positions, option4, option5);
+					method.ProcessCalls(ref code, outerType, typeName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 			}
 		}
 		else if (UsesGlobalsModule)
@@ -169,13 +169,13 @@ internal sealed class MemberRegistry : DefinitionTables
 				if (MethodsByScope.TryGetValue(globalsKey, out globalMethods))
 				{
 					foreach (FunctionData method in globalMethods)
-						method.ProcessCalls(ref code, globalsKey, typeName, option2, positions, option4, option5);
+						method.ProcessCalls(ref code, globalsKey, typeName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 				}
 			}
 		}
 	}
 
-	public void QualifyBaseFields(ref string code, string typeName, List<string> baseTypes, bool option3, Dictionary<string, List<int>> positions, bool option5, bool option6)
+	public void RenameConstructorCalls(ref string code, string typeName, List<string> baseTypes, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
 		string scopeKey, ownerName;
 		if (typeName.Length == 0)
@@ -199,12 +199,12 @@ internal sealed class MemberRegistry : DefinitionTables
 			{
 				foreach (FunctionData method in methods)
 				{
-					if (method.IsConstructor && method.ProcessConstructorCall(ref code, mePos, ownerName, option3, positions, option5))
+					if (method.IsConstructor && method.ProcessConstructorCall(ref code, mePos, ownerName, isDeclaration, noCopyParameters, smartPointerOnly))
 						break;
 				}
 			}
 		}
-		if (!option5 && MethodsByName.Count > 0 && baseTypes != null)
+		if (!smartPointerOnly && MethodsByName.Count > 0 && baseTypes != null)
 		{
 			int basePos = TextHelper.IndexOfToken(code, "MyBase.New", 0, true);
 			if (basePos > -1)
@@ -216,14 +216,14 @@ internal sealed class MemberRegistry : DefinitionTables
 					{
 						foreach (FunctionData baseMethod in baseMethods)
 						{
-							if (baseMethod.IsConstructor && baseMethod.ProcessBaseConstructorCall(ref code, basePos, ownerName, ResolveTypeKey(baseType), option3, positions, option5))
+							if (baseMethod.IsConstructor && baseMethod.ProcessBaseConstructorCall(ref code, basePos, ownerName, ResolveTypeKey(baseType), isDeclaration, noCopyParameters, smartPointerOnly))
 								break;
 						}
 					}
 				}
 			}
 		}
-		if (!option5)
+		if (!smartPointerOnly)
 		{
 			int pos = -1;
 			while ((pos = TextHelper.IndexOfToken(code, "New", pos + 1, true)) > -1)
@@ -248,7 +248,7 @@ internal sealed class MemberRegistry : DefinitionTables
 								{
 									if (inScope == null)
 										inScope = IsTypeVisible(identifier, key);
-									if (inScope.Value && candidate.ProcessNamedCall(ref code, convertedName, start, ownerName, option3, positions, option5, option6))
+									if (inScope.Value && candidate.ProcessNamedCall(ref code, convertedName, start, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext))
 									{
 										found = true;
 										break;
@@ -264,7 +264,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		}
 	}
 
-	public void QualifyGlobalFields(ref string code, string typeName, bool option2, Dictionary<string, List<int>> positions, bool option4, bool option5)
+	public void RenameQualifiedMethodReferences(ref string code, string typeName, bool isDeclaration, Dictionary<string, List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (MethodsByName.Count == 0)
 			return;
@@ -284,7 +284,7 @@ internal sealed class MemberRegistry : DefinitionTables
 			{
 				foreach (FunctionData method in methods)
 				{
-					if (method.ScopeKey != TypeScope.Current.QualifiedTypeName && method.ProcessFunctionCall(ref code, ref start, ownerName, option2, positions, option4, option5))
+					if (method.ScopeKey != TypeScope.Current.QualifiedTypeName && method.ProcessFunctionCall(ref code, ref start, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext))
 					{
 						dotPos = start;
 						break;
@@ -294,7 +294,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		}
 	}
 
-	public VariableData AddLocalVariable(string name, bool isParameter, string typeText, int level, bool option4, bool option5, TypeCategory kind, string option7, bool option8, string option9, bool option10, string enclosingMethodName, bool checkEnclosingMethod, bool option13)
+	public VariableData AddLocalVariable(string name, bool isParameter, string typeText, int level, bool isPointer, bool isReference, TypeCategory category, string arraySuffix, bool isConstType, string templateArguments, bool isConst, string enclosingMethodName, bool checkEnclosingMethod, bool resolveGenericArguments)
 	{
 		RenameReason conflict = RenameReason.None;
 		if (conflict == RenameReason.None)
@@ -302,24 +302,24 @@ internal sealed class MemberRegistry : DefinitionTables
 		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
 		if (conflict != RenameReason.None)
 			RecordRename(name, isParameter, conflict);
-		TemplateContext info = new TemplateContext(typeText, option9);
-		VariableData local = new VariableData(name, false, "", "", false, false, typeText, false, option4, option5, kind, conflict, level, option7, option8, option9, option10, info, option13, convertedName);
+		TemplateContext context = new TemplateContext(typeText, templateArguments);
+		VariableData local = new VariableData(name, false, "", "", false, false, typeText, false, isPointer, isReference, category, conflict, level, arraySuffix, isConstType, templateArguments, isConst, context, resolveGenericArguments, convertedName);
 		if (HasLocalDefinition(name))
 			RemoveLocal(name);
 		Locals.Add(local);
 		return local;
 	}
 
-	public VariableData AddField(string name, bool option1, bool option2, string typeName, string typeText, bool isShared, bool option6, bool option7, TypeCategory kind, string option9, int option10, bool option11, string option12, bool option13, bool option14, bool keepTypeNameAsKey, TemplateContext signature = null)
+	public VariableData AddField(string name, bool isPrivate, bool isProtected, string ownerTypeName, string typeText, bool isShared, bool isPointer, bool isReference, TypeCategory category, string arraySuffix, int arrayRank, bool isConstType, string templateArguments, bool isConst, bool resolveGenericArguments, bool keepTypeNameAsKey, TemplateContext context = null)
 	{
 		RenameReason conflict = RenameReason.None;
 		string ownerName, scopeKey;
 		if (keepTypeNameAsKey)
 		{
-			ownerName = typeName;
+			ownerName = ownerTypeName;
 			scopeKey = ownerName;
 		}
-		else if (typeName.Length == 0)
+		else if (ownerTypeName.Length == 0)
 		{
 			ownerName = "Globals";
 			if (TypeScope.Current.NamespaceName.Length > 0)
@@ -330,27 +330,27 @@ internal sealed class MemberRegistry : DefinitionTables
 		}
 		else
 		{
-			ownerName = typeName;
+			ownerName = ownerTypeName;
 			scopeKey = TypeScope.Current.QualifiedTypeName;
-			if (IsKnownType(typeName + "." + name))
+			if (IsKnownType(ownerTypeName + "." + name))
 				conflict = RenameReason.MemberNamedSameAsNestedType;
 		}
 		if (conflict == RenameReason.None)
 			DetectConflict(true, name, true, "", false, 0, out conflict);
 		string convertedName = conflict != RenameReason.None ? Options.LanguageOptions.GetConflictName(name) : "";
-		TemplateContext info;
-		if (signature == null)
-			info = new TemplateContext(typeText, option12);
+		TemplateContext templateContext;
+		if (context == null)
+			templateContext = new TemplateContext(typeText, templateArguments);
 		else
-			info = signature;
-		VariableData field = new VariableData(name, true, ownerName, scopeKey, option1, option2, typeText, isShared, option6, option7, kind, conflict, 0, option9, option11, option12, option13, info, option14, convertedName);
+			templateContext = context;
+		VariableData field = new VariableData(name, true, ownerName, scopeKey, isPrivate, isProtected, typeText, isShared, isPointer, isReference, category, conflict, 0, arraySuffix, isConstType, templateArguments, isConst, templateContext, resolveGenericArguments, convertedName);
 		if (!keepTypeNameAsKey)
 		{
 			if (!VariablesByScope.ContainsKey(scopeKey))
 				VariablesByScope.Add(scopeKey, new List<VariableData>());
 			VariablesByScope[scopeKey].Add(field);
 		}
-		if (!option1 && !option2)
+		if (!isPrivate && !isProtected)
 		{
 			List<VariableData> fields;
 			if (VariablesByName.TryGetValue(name, out fields))
@@ -362,7 +362,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		{
 			TypeInfo typeRegistry = CurrentTypeInfo;
 			if (typeRegistry != null)
-				typeRegistry.AddMemberVariable(name, typeText, option10);
+				typeRegistry.AddMemberVariable(name, typeText, arrayRank);
 		}
 		return field;
 	}
@@ -391,7 +391,7 @@ internal sealed class MemberRegistry : DefinitionTables
 		_recordedNames.Add(name);
 	}
 
-	public void QualifyMethods(ref string code, string typeName, bool useTypeName, bool option3, bool option4, bool option5)
+	public void RenameFieldReferences(ref string code, string typeName, bool useTypeName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (VariablesByScope.Count == 0)
 			return;
@@ -416,11 +416,11 @@ internal sealed class MemberRegistry : DefinitionTables
 		if (VariablesByScope.TryGetValue(scopeKey, out fields))
 		{
 			foreach (VariableData field in fields)
-				field.ProcessClassLevelReferences(ref code, ownerName, option3, option4, option5);
+				field.ProcessClassLevelReferences(ref code, ownerName, isDeclaration, smartPointerOnly, isStaticContext);
 		}
 	}
 
-	public void QualifyStaticMethods(ref string code, string typeName, bool option2, bool option3, bool option4)
+	public void RenameOuterFieldReferences(ref string code, string typeName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (VariablesByScope.Count == 0)
 			return;
@@ -435,7 +435,7 @@ internal sealed class MemberRegistry : DefinitionTables
 			if (VariablesByScope.TryGetValue(outerType, out fields))
 			{
 				foreach (VariableData field in fields)
-					field.ProcessOuterReferences(ref code, outerType, typeName, option2, option3, option4);
+					field.ProcessOuterReferences(ref code, outerType, typeName, isDeclaration, smartPointerOnly, isStaticContext);
 			}
 		}
 		else if (UsesGlobalsModule)
@@ -446,19 +446,19 @@ internal sealed class MemberRegistry : DefinitionTables
 				if (VariablesByScope.TryGetValue(globalsKey, out globalFields))
 				{
 					foreach (VariableData field in globalFields)
-						field.ProcessOuterReferences(ref code, globalsKey, typeName, option2, option3, option4);
+						field.ProcessOuterReferences(ref code, globalsKey, typeName, isDeclaration, smartPointerOnly, isStaticContext);
 				}
 			}
 		}
 	}
 
-	public void QualifyDelegateCalls(ref string code, bool option1, bool option2)
+	public void RenameLocalReferences(ref string code, bool isDeclaration, bool smartPointerOnly)
 	{
 		foreach (VariableData local in Locals)
-			local.ProcessLocalReferences(ref code, option1, option2);
+			local.ProcessLocalReferences(ref code, isDeclaration, smartPointerOnly);
 	}
 
-	public void QualifyGlobalMethods(ref string code, string typeName, bool option2, bool option3, bool option4)
+	public void RenameQualifiedFieldReferences(ref string code, string typeName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
 	{
 		if (VariablesByName.Count == 0)
 			return;
@@ -478,7 +478,7 @@ internal sealed class MemberRegistry : DefinitionTables
 			{
 				foreach (VariableData field in fields)
 				{
-					if (field.ScopeKey != TypeScope.Current.QualifiedTypeName && field.ProcessQualifiedReference(ref code, ref start, ownerName, option2, option3, option4))
+					if (field.ScopeKey != TypeScope.Current.QualifiedTypeName && field.ProcessQualifiedReference(ref code, ref start, ownerName, isDeclaration, smartPointerOnly, isStaticContext))
 					{
 						dotPos = start;
 						break;

@@ -25,182 +25,182 @@ using System.Collections.Generic;
             NewName = newName;
         }
 
-        public bool ProcessQualifiedReference(ref string outText, ref int inPosition, string inCaller, bool inPlainFunctionConversionOnly, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public bool ProcessQualifiedReference(ref string line, ref int position, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
         {
             if (ClassName.Length > 0)
             {
-                if (inIsCallBySmartPointerMemberFunction && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
+                if (smartPointerOnly && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
                     return false;
 
-                string trailingSpace;
-                int trailingSpaceLength, parameterStart;
-                if (ReferenceParser.FindReference(outText, Name, inPosition, out trailingSpace, out trailingSpaceLength, out parameterStart) && ReferenceParser.IsReferenceInScope(outText, Name, inPosition, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, inPlainFunctionConversionOnly, CodeOrigin.UserCode, false))
+                string qualifier;
+                int start, end;
+                if (ReferenceParser.FindReference(line, Name, position, out qualifier, out start, out end) && ReferenceParser.IsReferenceInScope(line, Name, position, VariableScope.Global, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, callerName, isDeclaration, CodeOrigin.UserCode, false))
                 {
                     if (IsShared)
-                        Qualifiers.FixSharedMemberQualifier(ref outText, ref trailingSpace, Name, ScopeKey, ref parameterStart, ref inPosition);
+                        Qualifiers.FixSharedMemberQualifier(ref line, ref qualifier, Name, ScopeKey, ref end, ref position);
 
-                    ConvertCall(ref outText, inCaller, VariableScope.Global, inIsCallBySmartPointerMemberFunction, inPlainFunctionConversionOnly, trailingSpace, ref trailingSpaceLength, ref inPosition, ref parameterStart, isCallBySmartPointerStatic);
+                    ConvertCall(ref line, callerName, VariableScope.Global, smartPointerOnly, isDeclaration, qualifier, ref start, ref position, ref end, isStaticContext);
                     return true;
                 }
-                else if (Type.AllowsCallForm && !inIsCallBySmartPointerMemberFunction && ConvertFunctionReference(ref outText, VariableScope.Global, inCaller, inPlainFunctionConversionOnly, ref inPosition))
+                else if (Type.AllowsCallForm && !smartPointerOnly && ConvertFunctionReference(ref line, VariableScope.Global, callerName, isDeclaration, ref position))
                     return true;
             }
 
             return false;
         }
 
-        private bool ConvertFunctionReference(ref string outText, VariableScope inScope, string inCaller, bool isCallBySmartPointerStatic, ref int inPosition)
+        private bool ConvertFunctionReference(ref string line, VariableScope scope, string callerName, bool isDeclaration, ref int position)
         {
-            CallParseOptions defaultParameters = new CallParseOptions(true, false, false, true);
-            string parameterList;
-            int parameterStart, parameterEnd;
-            string commentsBeforeTrailingReturnTypes;
-            if (ReferenceParser.FindCall(outText, Name, inPosition, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && ReferenceParser.IsCallInScope(outText, Name, inPosition, inScope, false, ScopeKey, OwnerTypeName, ClassName, parameterList, inCaller, defaultParameters, isCallBySmartPointerStatic, CodeOrigin.UserCode, null, false, false, false, false))
+            CallParseOptions options = new CallParseOptions(true, false, false, true);
+            string qualifier;
+            int start, end;
+            string templateArguments;
+            if (ReferenceParser.FindCall(line, Name, position, options, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, Name, position, scope, false, ScopeKey, OwnerTypeName, ClassName, qualifier, callerName, options, isDeclaration, CodeOrigin.UserCode, null, false, false, false, false))
             {
-                int origPosition = parameterStart;
-                DefinitionType.ApplyFixes(Type, ref outText, isCallBySmartPointerStatic, ref parameterStart, ref parameterEnd, true, false);
-                inPosition += (parameterStart - origPosition);
+                int originalStart = start;
+                DefinitionType.ApplyFixes(Type, ref line, isDeclaration, ref start, ref end, true, false);
+                position += (start - originalStart);
                 return true;
             }
 
             return false;
         }
 
-        public void ProcessClassLevelReferences(ref string outText, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public void ProcessClassLevelReferences(ref string line, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
         {
             // support for lambda behavior within the class:
-            if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
-                ConvertCalls(ref outText, VariableScope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+            if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
+                ConvertCalls(ref line, VariableScope.ClassLevel, callerName, isDeclaration, smartPointerOnly, isStaticContext);
         }
 
-        public void ProcessOuterReferences(ref string outText, string inCaller, string callerScopeNotSameAsConstructorName, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        public void ProcessOuterReferences(ref string line, string className, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
         {
             if (IsShared) // constructor
             {
                 // support for lambda behavior within the class:
-                if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
-                    ConvertCalls(ref outText, VariableScope.ClassLevel, inCaller, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+                if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
+                    ConvertCalls(ref line, VariableScope.ClassLevel, className, isDeclaration, smartPointerOnly, isStaticContext);
             }
             else if (IsPrivate || IsProtected) // instance initializer
             {
                 // support for lambda behavior within the class:
-                if (TextHelper.IndexOfTokenExact(outText, Name, 0, false, true) > -1)
-                    ConvertCalls(ref outText, VariableScope.Global, callerScopeNotSameAsConstructorName, canChangePrototype, inIsCallBySmartPointerMemberFunction, isCallBySmartPointerStatic);
+                if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
+                    ConvertCalls(ref line, VariableScope.Global, callerName, isDeclaration, smartPointerOnly, isStaticContext);
             }
         }
 
-        public void ProcessLocalReferences(ref string outText, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction)
+        public void ProcessLocalReferences(ref string line, bool isDeclaration, bool smartPointerOnly)
         {
-            if (TextHelper.IndexOfToken(outText, Name, 0, true) > -1)
-                ConvertCalls(ref outText, VariableScope.Local, "", canChangePrototype, inIsCallBySmartPointerMemberFunction, false);
+            if (TextHelper.IndexOfToken(line, Name, 0, true) > -1)
+                ConvertCalls(ref line, VariableScope.Local, "", isDeclaration, smartPointerOnly, false);
         }
 
-        private void ConvertCalls(ref string outText, VariableScope inScope, string inCaller, bool canChangePrototype, bool inIsCallBySmartPointerMemberFunction, bool isCallBySmartPointerStatic)
+        private void ConvertCalls(ref string line, VariableScope scope, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
         {
-            if (inIsCallBySmartPointerMemberFunction && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
+            if (smartPointerOnly && !Type.HasIndirectionOperator && !Type.HasArrowOperator)
                 return;
 
             int position = -1;
-            if (inScope == VariableScope.Local)
+            if (scope == VariableScope.Local)
             {
-                while ((position = TextHelper.IndexOfToken(outText, Name, position + 1, true)) > -1)
+                while ((position = TextHelper.IndexOfToken(line, Name, position + 1, true)) > -1)
                 {
                     if (App.CancelRequested)
                         return;
 
-                    int trailingSpaceLength = position, parameterStart = position + Name.Length;
-                    if (ReferenceParser.IsLocalReference(outText, Name, position, canChangePrototype, false))
-                        ConvertCall(ref outText, inCaller, inScope, inIsCallBySmartPointerMemberFunction, canChangePrototype, "", ref trailingSpaceLength, ref position, ref parameterStart, isCallBySmartPointerStatic);
+                    int start = position, end = position + Name.Length;
+                    if (ReferenceParser.IsLocalReference(line, Name, position, isDeclaration, false))
+                        ConvertCall(ref line, callerName, scope, smartPointerOnly, isDeclaration, "", ref start, ref position, ref end, isStaticContext);
                 }
             }
             else
             {
-                while ((position = TextHelper.IndexOfTokenExact(outText, Name, position + 1, false, true)) > -1)
+                while ((position = TextHelper.IndexOfTokenExact(line, Name, position + 1, false, true)) > -1)
                 {
                     if (App.CancelRequested)
                         return;
 
-                    string trailingSpace;
-                    int trailingSpaceLength, parameterStart;
-                    if (ReferenceParser.FindReference(outText, Name, position, out trailingSpace, out trailingSpaceLength, out parameterStart, !Type.AllowsCallForm) && ReferenceParser.IsReferenceInScope(outText, Name, position, inScope, IsShared, ScopeKey, OwnerTypeName, ClassName, trailingSpace, inCaller, canChangePrototype, CodeOrigin.UserCode, false))
-                        ConvertCall(ref outText, inCaller, inScope, inIsCallBySmartPointerMemberFunction, canChangePrototype, trailingSpace, ref trailingSpaceLength, ref position, ref parameterStart, isCallBySmartPointerStatic);
+                    string qualifier;
+                    int start, end;
+                    if (ReferenceParser.FindReference(line, Name, position, out qualifier, out start, out end, !Type.AllowsCallForm) && ReferenceParser.IsReferenceInScope(line, Name, position, scope, IsShared, ScopeKey, OwnerTypeName, ClassName, qualifier, callerName, isDeclaration, CodeOrigin.UserCode, false))
+                        ConvertCall(ref line, callerName, scope, smartPointerOnly, isDeclaration, qualifier, ref start, ref position, ref end, isStaticContext);
                 }
             }
 
-            if (Type.AllowsCallForm && !inIsCallBySmartPointerMemberFunction)
-                ConvertFunctionReferences(ref outText, inScope, inCaller, canChangePrototype);
+            if (Type.AllowsCallForm && !smartPointerOnly)
+                ConvertFunctionReferences(ref line, scope, callerName, isDeclaration);
         }
 
-        private void ConvertFunctionReferences(ref string outText, VariableScope inScope, string inCaller, bool canChangePrototype)
+        private void ConvertFunctionReferences(ref string line, VariableScope scope, string callerName, bool isDeclaration)
         {
             int position = -1;
-            while ((position = TextHelper.IndexOfTokenExact(outText, Name, position + 1, false, true)) > -1)
+            while ((position = TextHelper.IndexOfTokenExact(line, Name, position + 1, false, true)) > -1)
             {
                 if (App.CancelRequested)
                     return;
 
-                CallParseOptions defaultParameters = new CallParseOptions(true, false, false, true);
-                string parameterList;
-                int parameterStart, parameterEnd;
-                string commentsBeforeTrailingReturnTypes;
-                if (ReferenceParser.FindCall(outText, Name, position, defaultParameters, out parameterList, out parameterStart, out parameterEnd, out commentsBeforeTrailingReturnTypes) && ReferenceParser.IsCallInScope(outText, Name, position, inScope, false, ScopeKey, OwnerTypeName, ClassName, parameterList, inCaller, defaultParameters, canChangePrototype, CodeOrigin.UserCode, null, false, false, false, false))
+                CallParseOptions options = new CallParseOptions(true, false, false, true);
+                string qualifier;
+                int start, end;
+                string templateArguments;
+                if (ReferenceParser.FindCall(line, Name, position, options, out qualifier, out start, out end, out templateArguments) && ReferenceParser.IsCallInScope(line, Name, position, scope, false, ScopeKey, OwnerTypeName, ClassName, qualifier, callerName, options, isDeclaration, CodeOrigin.UserCode, null, false, false, false, false))
                 {
-                    int origPosition = parameterStart;
-                    DefinitionType.ApplyFixes(Type, ref outText, canChangePrototype, ref parameterStart, ref parameterEnd, true, false);
-                    position += (parameterStart - origPosition);
-                    QualifyReference(ref outText, inCaller, inScope, parameterList, ref position, false);
+                    int originalStart = start;
+                    DefinitionType.ApplyFixes(Type, ref line, isDeclaration, ref start, ref end, true, false);
+                    position += (start - originalStart);
+                    QualifyReference(ref line, callerName, scope, qualifier, ref position, false);
                 }
             }
         }
 
-        private void ConvertCall(ref string outText, string inCaller, VariableScope inScope, bool inIsCallBySmartPointerMemberFunction, bool canChangePrototype, string trailingSpace, ref int trailingSpaceLength, ref int inPosition, ref int inParameterStart, bool isCallBySmartPointerStatic)
+        private void ConvertCall(ref string line, string callerName, VariableScope scope, bool smartPointerOnly, bool isDeclaration, string qualifier, ref int start, ref int position, ref int end, bool isStaticContext)
         {
-            DefinitionType localLFI_Data = Type; // will be different from what's in the map when a const member function overrides an non-const one, etc.
-            string nonStorageQualifier = Type.TypeName;
-            string exceptionSpecification = Type.TemplateArguments, postNoExceptComments = Type.ArraySuffix;
-            if (TemplateResolver.Resolve("", Type.TemplateParameters, trailingSpace, ref nonStorageQualifier, ref exceptionSpecification, ref postNoExceptComments, false))
+            DefinitionType type = Type; // the type with the template arguments of the object the name is used through, where they resolve
+            string typeName = Type.TypeName;
+            string templateArguments = Type.TemplateArguments, arraySuffix = Type.ArraySuffix;
+            if (TemplateResolver.Resolve("", Type.TemplateParameters, qualifier, ref typeName, ref templateArguments, ref arraySuffix, false))
             {
-                DeclarationText.NormalizeTypeParts(ref exceptionSpecification, ref postNoExceptComments);
-                TypeCategory newExceptHandlingType = MemberRegistry.Instance.GetTypeCategory(nonStorageQualifier);
-                localLFI_Data = new DefinitionType(nonStorageQualifier, exceptionSpecification, postNoExceptComments, false, false, newExceptHandlingType, false, new TemplateContext(), false);
+                DeclarationText.NormalizeTypeParts(ref templateArguments, ref arraySuffix);
+                TypeCategory category = MemberRegistry.Instance.GetTypeCategory(typeName);
+                type = new DefinitionType(typeName, templateArguments, arraySuffix, false, false, category, false, new TemplateContext(), false);
             }
 
-            int origVal = trailingSpaceLength;
-            DefinitionType.ApplyFixes(localLFI_Data, ref outText, canChangePrototype, ref trailingSpaceLength, ref inParameterStart, false, inIsCallBySmartPointerMemberFunction);
-            inPosition += (trailingSpaceLength - origVal);
+            int originalStart = start;
+            DefinitionType.ApplyFixes(type, ref line, isDeclaration, ref start, ref end, false, smartPointerOnly);
+            position += (start - originalStart);
 
-            if (!inIsCallBySmartPointerMemberFunction)
-                QualifyReference(ref outText, inCaller, inScope, trailingSpace, ref inPosition, isCallBySmartPointerStatic);
+            if (!smartPointerOnly)
+                QualifyReference(ref line, callerName, scope, qualifier, ref position, isStaticContext);
         }
 
         /// <summary>
         /// Gives the use of the name at the position its new name, and the qualifier that VB needs where the use has none.
         /// </summary>
-        private void QualifyReference(ref string outText, string inCaller, VariableScope inScope, string trailingSpace, ref int inPosition, bool isCallBySmartPointerStatic)
+        private void QualifyReference(ref string line, string callerName, VariableScope scope, string qualifier, ref int position, bool isStaticContext)
         {
-            string typeParameters;
-            if (trailingSpace.Length == 0 && inScope == VariableScope.ClassLevel && inPosition < outText.Length && TextHelper.StartsWithToken(outText, inPosition, Name, false, true, true) && Qualifiers.QualifyClassLevelReference(ref outText, Name, trailingSpace, ref inPosition, IsShared, isCallBySmartPointerStatic, inCaller, out typeParameters))
-                trailingSpace = typeParameters;
+            string newQualifier;
+            if (qualifier.Length == 0 && scope == VariableScope.ClassLevel && position < line.Length && TextHelper.StartsWithToken(line, position, Name, false, true, true) && Qualifiers.QualifyClassLevelReference(ref line, Name, qualifier, ref position, IsShared, isStaticContext, callerName, out newQualifier))
+                qualifier = newQualifier;
 
-            if (inPosition < outText.Length && TextHelper.StartsWithToken(outText, inPosition, Name, false, true, true)) // it was called
+            if (position < line.Length && TextHelper.StartsWithToken(line, position, Name, false, true, true)) // it was called
             {
                 string prepend = "";
                 if (NewName.Length > 0)
                 {
-                    if (IsMember && trailingSpace.Length == 0)
+                    if (IsMember && qualifier.Length == 0)
                     {
                         if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName)) // Classname c = [](int x){return foo(x);};
                             prepend = (IsShared ? ClassName : "Me");
                     }
-                    outText = StringHelper.Splice(outText, inPosition, Name.Length, NewName);
+                    line = StringHelper.Splice(line, position, Name.Length, NewName);
                 }
-                else if (IsMember && trailingSpace.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name)) // e.g. auto c = [](int x){return foo(x);}
+                else if (IsMember && qualifier.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name)) // e.g. auto c = [](int x){return foo(x);}
                     prepend = (IsShared ? ClassName : "Me");
 
                 if (prepend.Length > 0)
                 {
-                    outText = outText.Insert(inPosition, prepend + ".");
-                    inPosition += (prepend + ".").Length;
+                    line = line.Insert(position, prepend + ".");
+                    position += (prepend + ".").Length;
                 }
             }
         }
@@ -214,10 +214,10 @@ using System.Collections.Generic;
             {
                 if (Type.TypeName == prevNames[i])
                 {
-                    string storageQualifier, exception, postNoExcept;
-                    DeclarationText.SplitType(prevValues[i], out storageQualifier, out exception, out postNoExcept);
-                    DeclarationText.NormalizeTypeParts(ref exception, ref postNoExcept);
-                    Type = new DefinitionType(storageQualifier, exception, postNoExcept, false, false, MemberRegistry.Instance.GetTypeCategory(storageQualifier), false, new TemplateContext(), false);
+                    string typeName, templateArguments, arraySuffix;
+                    DeclarationText.SplitType(prevValues[i], out typeName, out templateArguments, out arraySuffix);
+                    DeclarationText.NormalizeTypeParts(ref templateArguments, ref arraySuffix);
+                    Type = new DefinitionType(typeName, templateArguments, arraySuffix, false, false, MemberRegistry.Instance.GetTypeCategory(typeName), false, new TemplateContext(), false);
                     return;
                 }
             }

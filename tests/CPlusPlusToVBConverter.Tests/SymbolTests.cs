@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The symbol passes and the member registry: what they find in the C++ source, and how the main pass's qualification
-/// steps (Converter.QualifyMethodCalls and QualifyMemberReferences) rename and qualify the members in converted lines.
+/// steps (Converter.QualifyVariableReferences and QualifyMethodCalls) rename and qualify the members in converted lines.
 /// </summary>
 public class SymbolTests
 {
@@ -113,18 +113,18 @@ void GlobalFunction(int a);
 	/// </summary>
 	private static string Qualify(string line, Converter.ConverterInfo info, LineKind kind = LineKind.Other, bool isLocalDeclaration = false)
 	{
+		MethodInfo variableReferences = typeof(Converter).GetMethod("QualifyVariableReferences", BindingFlags.NonPublic | BindingFlags.Static);
 		MethodInfo methodCalls = typeof(Converter).GetMethod("QualifyMethodCalls", BindingFlags.NonPublic | BindingFlags.Static);
-		MethodInfo memberReferences = typeof(Converter).GetMethod("QualifyMemberReferences", BindingFlags.NonPublic | BindingFlags.Static);
 		bool[] passes = MemberRegistry.Current.QualifyInheritedMembers ? new[] { true, false } : new[] { false };
 		foreach (bool firstPass in passes)
 		{
 			object[] arguments = { line, info, kind, isLocalDeclaration, false, firstPass };
-			methodCalls.Invoke(null, arguments);
+			variableReferences.Invoke(null, arguments);
 			line = (string)arguments[0];
 			if (kind == LineKind.Other)
 			{
 				arguments = new object[] { line, info, kind, isLocalDeclaration, new Dictionary<string, List<int>>(), firstPass };
-				memberReferences.Invoke(null, arguments);
+				methodCalls.Invoke(null, arguments);
 				line = (string)arguments[0];
 			}
 		}
