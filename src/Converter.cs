@@ -42,12 +42,12 @@ internal static class Converter
         }
     }
 
-    public static string ConvertFragment(string input, bool isSnippet = true, ConverterInfo converterInfo = null, bool isTopLevel = false)
+    public static string ConvertFragment(string input, bool insideMethod = true, ConverterInfo converterInfo = null, bool isTopLevel = false)
     {
         try
         {
             ConverterInfoStack.Push(converterInfo);
-            return MainPass(input, true, isTopLevel, isSnippet, false, "", null, null, null);
+            return MainPass(input, true, isTopLevel, insideMethod, false, "", null, null, null);
         }
         finally
         {
@@ -370,9 +370,9 @@ internal static class Converter
                     if (skipBraceLine) return false;
                     if (braceHandled) return true;
 
-                    if (LineClassifier.IsUsingNamespace(sourceFileLine, out string usingNamespace))
+                    if (LineClassifier.IsUsingNamespace(sourceFileLine, out string access))
                     {
-                        info.DefaultAccess = usingNamespace;
+                        info.DefaultAccess = access;
                         if (info.AccessStack.Count > 0)
                         {
                             info.AccessStack.Pop();
@@ -686,8 +686,7 @@ internal static class Converter
                                 sourceFileLine = TextHelper.ReplaceText(sourceFileLine, CppKeywords.If + "(", VbKeywords.If + " ", false, false, true);
                                 sourceFileLine = TextHelper.RemoveLast(sourceFileLine, ')');
                                 sourceFileLine = sourceFileLine + " " + VbKeywords.Then;
-                                Block ifBlock = new Block(BlockKind.IfBlock, TextHelper.GetIndentation(sourceFileLine));
-                                info.Blocks.Push(ifBlock);
+                                info.Blocks.Push(new Block(BlockKind.IfBlock, TextHelper.GetIndentation(sourceFileLine)));
                             }
                             else if (Statements.IsElseIf(sourceFileLine))
                             {
@@ -741,8 +740,7 @@ internal static class Converter
                                     sourceFileLine = TextHelper.ReplaceText(sourceFileLine, CppKeywords.While + " (", whileKeyword, false, false, true);
                                     sourceFileLine = TextHelper.ReplaceText(sourceFileLine, CppKeywords.While + "(", whileKeyword, false, false, true);
                                     sourceFileLine = TextHelper.RemoveLast(sourceFileLine, ')');
-                                    Block whileBlock = new Block(BlockKind.WhileBlock, TextHelper.GetIndentation(sourceFileLine));
-                                    info.Blocks.Push(whileBlock);
+                                    info.Blocks.Push(new Block(BlockKind.WhileBlock, TextHelper.GetIndentation(sourceFileLine)));
                                     LoopHelper.ConvertEmptyLoop(ref sourceFileLine, sourceFileLines, sourceFileLineIndex);
                                 }
                                 else if (isDoWhileEnd && info.Blocks.Count > 0)
@@ -1281,7 +1279,7 @@ internal static class Converter
 
         int loopCount = 0;
 
-        bool timingContributor = TimingLog.IsEnabled;
+        bool timingEnabled = TimingLog.IsEnabled;
         int sourceFileLineIndex = -1;
 
         while (sourceFileLineIndex < sourceFileLines.Count - 1 || App.IsSnippet && OrphanedMethods.HasPending)
@@ -1303,7 +1301,7 @@ internal static class Converter
 
             if (sourceFileLine == "ignore") continue; // for deleted line abstraction
 
-            if (timingContributor)
+            if (timingEnabled)
             {
                 TimingLog.LogLine( sourceFileLine, "FinalPass", filePath, false );
             }
@@ -1503,7 +1501,7 @@ internal static class Converter
 
         if (LineAdjustments.NeedsOptionInfer) convertedText = "Option Infer On\r\n\r\n" + convertedText;
 
-        if (timingContributor)
+        if (timingEnabled)
         {
             TimingLog.LogTotal( filePath, Environment.TickCount - startTickCount, "FP" );
         }
@@ -1740,8 +1738,7 @@ internal static class Converter
 
             if (TypeScope.Current.NamespaceDepth > 0)
             {
-                string namespaceSuffix = ":" + TypeScope.Current.NamespaceName;
-                lineComment = lineComment + namespaceSuffix;
+                lineComment = lineComment + ":" + TypeScope.Current.NamespaceName;
             }
         }
 
@@ -2173,8 +2170,7 @@ internal static class Converter
             blockKind = BlockKind.ClassBlock;
         }
 
-        Block typeBlock = new Block(blockKind, typeName, TextHelper.GetIndentation(sourceFileLine));
-        info.Blocks.Push(typeBlock);
+        info.Blocks.Push(new Block(blockKind, typeName, TextHelper.GetIndentation(sourceFileLine)));
 
         List<string> implementedInterfaces = new List<string>();
         if (baseTypes.Count > 0)

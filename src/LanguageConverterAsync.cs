@@ -25,26 +25,26 @@ namespace CPlusToVBConverter
 		{
 			public string Source { get; private set; } = "";
 			public bool FullConversion { get; private set; }
-			public string TargetLanguage { get; private set; }
-			public string DefaultConversionControlConstant { get; private set; }
+			public string FileName { get; private set; }
+			public string Folder { get; private set; }
 			public string ConvertedSource { get; private set; } = "";
-			public bool PreserveComments { get; private set; }
-			public MacroExpander TopOfFileDefines { get; private set; }
-			public DefineTracker Context { get; private set; }
+			public bool UseGlobalsModule { get; private set; }
+			public MacroExpander MacroExpander { get; private set; }
+			public DefineTracker DefineTracker { get; private set; }
 
 			// Constructor.
 			public ConversionArguments(string source,
-				bool fullConversion, string targetLanguage,
-				string defaultConversionControlConstant, bool preserveComments,
-				MacroExpander topOfFileDefines, DefineTracker context)
+				bool fullConversion, string fileName,
+				string folder, bool useGlobalsModule,
+				MacroExpander macroExpander, DefineTracker defineTracker)
 			{
 				this.Source = source;
 				this.FullConversion = fullConversion;
-				this.TargetLanguage = targetLanguage;
-				this.DefaultConversionControlConstant = defaultConversionControlConstant;
-				this.PreserveComments = preserveComments;
-				this.TopOfFileDefines = topOfFileDefines;
-				this.Context = context;
+				this.FileName = fileName;
+				this.Folder = folder;
+				this.UseGlobalsModule = useGlobalsModule;
+				this.MacroExpander = macroExpander;
+				this.DefineTracker = defineTracker;
 			}
 
 			public void SetConvertedSource(string convertedSource)
@@ -61,42 +61,42 @@ namespace CPlusToVBConverter
 			{
 				string source;
 
-				source = Preprocessor.NormalizeSource(args.Source, true, args.TargetLanguage);
+				source = Preprocessor.NormalizeSource(args.Source, true, args.FileName);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				bool isDotNet = SymbolScanner.IsDotNet(source);
+				bool statementsOnly = SymbolScanner.IsDotNet(source);
 
-				SymbolScanner.StoreNames(source, LookupScope.TypesAndStaticMembers, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.TypesAndStaticMembers, statementsOnly, false, args.FileName);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				SymbolScanner.StoreNames(source, LookupScope.BaseClasses, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.BaseClasses, statementsOnly, false, args.FileName);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				SymbolScanner.StoreNames(source, LookupScope.Members, isDotNet, args.PreserveComments, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.Members, statementsOnly, args.UseGlobalsModule, args.FileName);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
 				// Store exact names of base members.
-				SymbolScanner.StoreNames(source, LookupScope.BaseClassMembers, isDotNet, false, args.TargetLanguage);
+				SymbolScanner.StoreNames(source, LookupScope.BaseClassMembers, statementsOnly, false, args.FileName);
 				if (App.CancelRequested)
 				{
 					return;
 				}
 
-				HashSet<string> postProcessingKeywords = new HashSet<string>();
+				HashSet<string> duplicatedClasses = new HashSet<string>();
 
-				source = Converter.MainPass(source, false, false, null, isDotNet, args.PreserveComments, args.TargetLanguage, postProcessingKeywords, args.TopOfFileDefines, args.Context);
+				source = Converter.MainPass(source, false, false, null, statementsOnly, args.UseGlobalsModule, args.FileName, duplicatedClasses, args.MacroExpander, args.DefineTracker);
 				if (App.CancelRequested)
 				{
 					return;
@@ -104,23 +104,23 @@ namespace CPlusToVBConverter
 
 				if (HelperCode.HasHelperCode)
 				{
-					string backToBackCode = "";
-					foreach (string key in HelperCode.HelperNames)
+					string globalsClasses = "";
+					foreach (string namespaceName in HelperCode.HelperNames)
 					{
-						if (backToBackCode.Length > 0)
+						if (globalsClasses.Length > 0)
 						{
-							backToBackCode += "\r\n\r\n";
+							globalsClasses += "\r\n\r\n";
 						}
-						backToBackCode += HelperCode.GetHelperCode(key, false);
+						globalsClasses += HelperCode.GetHelperCode(namespaceName, false);
 					}
 
-					source += "\r\n" + "\r\n" + backToBackCode;
+					source += "\r\n" + "\r\n" + globalsClasses;
 
 				}
 
 				source += ConversionFooter.Code;
 
-				string target = Converter.FinalPass(source, postProcessingKeywords, args.TargetLanguage, args.FullConversion);
+				string target = Converter.FinalPass(source, duplicatedClasses, args.FileName, args.FullConversion);
 				if (App.CancelRequested)
 				{
 					return;
@@ -132,23 +132,23 @@ namespace CPlusToVBConverter
 			}
 		}
 
-		public static string Convert(string source, bool fullConversion, string targetLanguage, string defaultConversionControlConstant)
+		public static string Convert(string source, bool fullConversion, string fileName, string folder)
 		{
 			App.IsConverting = true;
 			try
 			{
-				bool preserveComments = false;
+				bool useGlobalsModule = false;
 
 				App.CurrentPhase = App.PreprocessingPhase;
-				MacroExpander topOfFileDefines = new MacroExpander();
-				DefineTracker context = new DefineTracker();
-				string preprocessedSource = Preprocessor.Preprocess(source, out _, true, fullConversion, targetLanguage, defaultConversionControlConstant, ref preserveComments, null, topOfFileDefines, context);
+				MacroExpander macroExpander = new MacroExpander();
+				DefineTracker defineTracker = new DefineTracker();
+				string preprocessedSource = Preprocessor.Preprocess(source, out _, true, fullConversion, fileName, folder, ref useGlobalsModule, null, macroExpander, defineTracker);
 				App.CurrentPhase = App.ConversionPhase;
 				if(App.CancelRequested)
 				{
 					return "";
 				}
-				ConversionArguments args = new ConversionArguments(preprocessedSource, fullConversion, targetLanguage, defaultConversionControlConstant, preserveComments, topOfFileDefines, context);
+				ConversionArguments args = new ConversionArguments(preprocessedSource, fullConversion, fileName, folder, useGlobalsModule, macroExpander, defineTracker);
 				if (Startup.IsCommandLine)
 				{
 					Worker_DoWork(null, new DoWorkEventArgs(args));

@@ -19,21 +19,21 @@ static class ProjectConversion
 		public string SourceDir {get; private set;}
 		public string DestinationDir {get; private set;}
 		public System.Collections.Generic.Dictionary<string, string> ConvertedContentByFileName {get; private set;}
-		public System.Collections.Generic.Dictionary<string, bool> HasMSVCStartupByFilePath {get; private set;}
+		public System.Collections.Generic.Dictionary<string, bool> UseGlobalsModuleByFilePath {get; private set;}
 		public System.Collections.Generic.Dictionary<string, System.Text.Encoding> DestinationContentEncodingByFilePath {get; private set;}
-		public System.Collections.Generic.Dictionary<string, MacroExpander> ParseInfoByFilePath {get; private set;}
-		public System.Collections.Generic.Dictionary<string, DefineTracker> ParserByFilePath {get; private set;}
+		public System.Collections.Generic.Dictionary<string, MacroExpander> MacroExpanderByFilePath {get; private set;}
+		public System.Collections.Generic.Dictionary<string, DefineTracker> DefineTrackerByFilePath {get; private set;}
 		public System.Collections.Generic.Dictionary<string, string> ModuleContentByName {get; private set;}
 
-		public WorkerArguments(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleContentByName)
+		public WorkerArguments(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> useGlobalsModuleByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> macroExpanderByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> defineTrackerByFilePath, System.Collections.Generic.Dictionary<string, string> moduleContentByName)
 		{
 			this.SourceDir = sourceDir;
 			this.DestinationDir = destinationDir;
 			this.ConvertedContentByFileName = convertedContentByFileName;
-			this.HasMSVCStartupByFilePath = hasMSVCStartupByFilePath;
+			this.UseGlobalsModuleByFilePath = useGlobalsModuleByFilePath;
 			this.DestinationContentEncodingByFilePath = destinationContentEncodingByFilePath;
-			this.ParseInfoByFilePath = parseInfoByFilePath;
-			this.ParserByFilePath = parserByFilePath;
+			this.MacroExpanderByFilePath = macroExpanderByFilePath;
+			this.DefineTrackerByFilePath = defineTrackerByFilePath;
 			this.ModuleContentByName = moduleContentByName;
 		}
 	}
@@ -174,7 +174,7 @@ static class ProjectConversion
 
 			IncludePaths.RootDirectory = source;
 
-			System.Collections.Generic.List<string> cppCLIFiles = new System.Collections.Generic.List<string>();
+			System.Collections.Generic.List<string> headerFiles = new System.Collections.Generic.List<string>();
 			if (Options.CPlusPlusOptions.EmbedAllHeaderFiles || Options.CPlusPlusOptions.EmbedAllNonAngleBracketHeaderFiles)
 			{
 				for (int i = 0; i < allSourceFiles.Count; i++)
@@ -244,7 +244,7 @@ static class ProjectConversion
 								currentFileName = fileName.Substring(0, dotIndex);
 								if (TextHelper.EqualsIgnoreCase(currentFileName, partialFilePath))
 								{
-									cppCLIFiles.Add(partialFilePath.ToUpper());
+									headerFiles.Add(partialFilePath.ToUpper());
 								}
 							}
 						}
@@ -252,23 +252,23 @@ static class ProjectConversion
 				}
 			}
 
-			bool abort1;
+			bool conversionAborted;
 			System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath = new System.Collections.Generic.Dictionary<string, System.Text.Encoding>();
 			System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath = new System.Collections.Generic.Dictionary<string, string>();
-			System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath = new System.Collections.Generic.Dictionary<string, bool>();
-			System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath = new System.Collections.Generic.Dictionary<string, MacroExpander>();
-			System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath = new System.Collections.Generic.Dictionary<string, DefineTracker>();
+			System.Collections.Generic.Dictionary<string, bool> useGlobalsModuleByFilePath = new System.Collections.Generic.Dictionary<string, bool>();
+			System.Collections.Generic.Dictionary<string, MacroExpander> macroExpanderByFilePath = new System.Collections.Generic.Dictionary<string, MacroExpander>();
+			System.Collections.Generic.Dictionary<string, DefineTracker> defineTrackerByFilePath = new System.Collections.Generic.Dictionary<string, DefineTracker>();
 			int totalNumberOfLines = 0;
-			ConvertSourceFiles(source, allSourceFiles, false, destinationContentEncodingByFilePath, sourceContentByFilePath, hasMSVCStartupByFilePath, ref totalNumberOfLines, out abort1, cppCLIFiles, parseInfoByFilePath, parserByFilePath);
+			ConvertSourceFiles(source, allSourceFiles, false, destinationContentEncodingByFilePath, sourceContentByFilePath, useGlobalsModuleByFilePath, ref totalNumberOfLines, out conversionAborted, headerFiles, macroExpanderByFilePath, defineTrackerByFilePath);
 
-			if (!abort1)
+			if (!conversionAborted)
 			{
-				ConvertSourceFiles(source, allSourceFiles, true, destinationContentEncodingByFilePath, sourceContentByFilePath, hasMSVCStartupByFilePath, ref totalNumberOfLines, out abort1, cppCLIFiles, parseInfoByFilePath, parserByFilePath);
+				ConvertSourceFiles(source, allSourceFiles, true, destinationContentEncodingByFilePath, sourceContentByFilePath, useGlobalsModuleByFilePath, ref totalNumberOfLines, out conversionAborted, headerFiles, macroExpanderByFilePath, defineTrackerByFilePath);
 
-				if (!abort1)
+				if (!conversionAborted)
 				{
 					// handle module export/import of partitions
-					System.Collections.Generic.Dictionary<string, string> moduleNameByFilePath = new System.Collections.Generic.Dictionary<string, string>();
+					System.Collections.Generic.Dictionary<string, string> moduleContentByName = new System.Collections.Generic.Dictionary<string, string>();
 					System.Collections.Generic.Dictionary<string, string> newlyConvertedDestinationContentByFileName = new System.Collections.Generic.Dictionary<string, string>();
 
 					foreach (string file in sourceContentByFilePath.Keys)
@@ -494,7 +494,7 @@ static class ProjectConversion
 										return;
 									}
 
-									moduleNameByFilePath.Add(moduleName, content);
+									moduleContentByName.Add(moduleName, content);
 								}
 							}
 						}
@@ -505,7 +505,7 @@ static class ProjectConversion
 						sourceContentByFilePath[file] = newlyConvertedDestinationContentByFileName[file];
 					}
 
-					RunFinalPass(source, dest, sourceContentByFilePath, hasMSVCStartupByFilePath, destinationContentEncodingByFilePath, parseInfoByFilePath, parserByFilePath, moduleNameByFilePath);
+					RunFinalPass(source, dest, sourceContentByFilePath, useGlobalsModuleByFilePath, destinationContentEncodingByFilePath, macroExpanderByFilePath, defineTrackerByFilePath, moduleContentByName);
 					FileHelper.RemoveStaleFiles(dest, allDestinationFiles);
 				}
 			}
@@ -518,7 +518,7 @@ static class ProjectConversion
 
 			SnippetConversion.Cleanup();
 
-			if (!abort1)
+			if (!conversionAborted)
 			{
 				int methods, constants, classes;
 				ConversionStatistics.GetCounts(out methods, out constants, out classes);
@@ -584,7 +584,7 @@ static class ProjectConversion
 
 	}
 
-	private static void ConvertSourceFiles(string sourceDir, System.Collections.Generic.List<string> allSourceFiles, bool pass2, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, ref int totalNumOfLines, out bool abort, System.Collections.Generic.List<string> cppCLIFiles, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath)
+	private static void ConvertSourceFiles(string sourceDir, System.Collections.Generic.List<string> allSourceFiles, bool pass2, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, string> sourceContentByFilePath, System.Collections.Generic.Dictionary<string, bool> useGlobalsModuleByFilePath, ref int totalNumOfLines, out bool abort, System.Collections.Generic.List<string> headerFiles, System.Collections.Generic.Dictionary<string, MacroExpander> macroExpanderByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> defineTrackerByFilePath)
 	{
 		abort = false;
 
@@ -631,25 +631,25 @@ static class ProjectConversion
 				IncludePaths.CurrentDirectory = fileInfo.DirectoryName;
 
 				string destFile = fileInfo.Name;
-				bool hasMSVCStartup = false;
+				bool useGlobalsModule = false;
 
 				if (App.IsVB)
 				{
 					App.CommentMarker = App.SourceCommentMarker;
 				}
-				string sourceFileName;
-				if (Preprocessor.IsManagedCode(content, out sourceFileName))
+				string managedLine;
+				if (Preprocessor.IsManagedCode(content, out managedLine))
 				{
-					Startup.ShowError(Startup.MainForm, "C++/CLI code is not handled by this converter.\r\n\r\nC++/CLI is indicated by the line: \r\n\t" + sourceFileName);
+					Startup.ShowError(Startup.MainForm, "C++/CLI code is not handled by this converter.\r\n\r\nC++/CLI is indicated by the line: \r\n\t" + managedLine);
 					abort = true;
 					return;
 				}
-				MacroExpander parseInfo = new MacroExpander();
-				parseInfoByFilePath.Add(currentFilePath, parseInfo);
-				DefineTracker parser = new DefineTracker();
-				parserByFilePath.Add(currentFilePath, parser);
+				MacroExpander macroExpander = new MacroExpander();
+				macroExpanderByFilePath.Add(currentFilePath, macroExpander);
+				DefineTracker defineTracker = new DefineTracker();
+				defineTrackerByFilePath.Add(currentFilePath, defineTracker);
 				int numberOfLines;
-				string convertedContent = Preprocessor.Preprocess(content, out numberOfLines, false, false, destFile, sourceDir, ref hasMSVCStartup, cppCLIFiles, parseInfo, parser);
+				string convertedContent = Preprocessor.Preprocess(content, out numberOfLines, false, false, destFile, sourceDir, ref useGlobalsModule, headerFiles, macroExpander, defineTracker);
 
 				if (App.IsVB)
 				{
@@ -667,7 +667,7 @@ static class ProjectConversion
 				if (convertedContent.Trim().Length > 0)
 				{
 					sourceContentByFilePath.Add(currentFilePath, convertedContent);
-					hasMSVCStartupByFilePath.Add(currentFilePath, hasMSVCStartup);
+					useGlobalsModuleByFilePath.Add(currentFilePath, useGlobalsModule);
 				}
 			}
 		}
@@ -703,7 +703,7 @@ static class ProjectConversion
 		CPlusToVBConverter.ProjectSession.Begin();
 		Preparation.BeginFolder(args.ConvertedContentByFileName.Values);
 
-		System.Collections.Generic.HashSet<string> convertedMembers = new System.Collections.Generic.HashSet<string>();
+		System.Collections.Generic.HashSet<string> duplicatedClasses = new System.Collections.Generic.HashSet<string>();
 		System.Collections.Generic.List<string> constantFiles = new System.Collections.Generic.List<string>();
 		System.Collections.Generic.List<string> newFiles = new System.Collections.Generic.List<string>();
 		if (!Startup.IsCommandLine)
@@ -738,14 +738,14 @@ static class ProjectConversion
 				return;
 			}
 
-			bool hasMSVCStartup;
-			if (args.HasMSVCStartupByFilePath.ContainsKey(file))
+			bool useGlobalsModule;
+			if (args.UseGlobalsModuleByFilePath.ContainsKey(file))
 			{
-				hasMSVCStartup = args.HasMSVCStartupByFilePath[file];
+				useGlobalsModule = args.UseGlobalsModuleByFilePath[file];
 			}
 			else
 			{
-				hasMSVCStartup = false;
+				useGlobalsModule = false;
 			}
 
 			string currentImportKeyword;
@@ -782,20 +782,20 @@ static class ProjectConversion
 					}
 				}
 
-				int beginClassNameIndex = initialIndex + currentImportKeyword.Length;
-				int insertPos = convertedContent.IndexOf(';', beginClassNameIndex);
-				if (insertPos == -1)
+				int moduleNameIndex = initialIndex + currentImportKeyword.Length;
+				int endIndex = convertedContent.IndexOf(';', moduleNameIndex);
+				if (endIndex == -1)
 				{
 					break;
 				}
-				string at = convertedContent.Substring(beginClassNameIndex, insertPos - beginClassNameIndex).Trim();
-				if (TextHelper.IndexOfToken(at, "<", 0, false) == -1)
+				string moduleName = convertedContent.Substring(moduleNameIndex, endIndex - moduleNameIndex).Trim();
+				if (TextHelper.IndexOfToken(moduleName, "<", 0, false) == -1)
 				{
-					if (Identifiers.IsIdentifier(at))
+					if (Identifiers.IsIdentifier(moduleName))
 					{
-						if (args.ModuleContentByName.ContainsKey(at))
+						if (args.ModuleContentByName.ContainsKey(moduleName))
 						{
-							imports = imports + "\r\n" + args.ModuleContentByName[at];
+							imports = imports + "\r\n" + args.ModuleContentByName[moduleName];
 						}
 					}
 				}
@@ -826,32 +826,32 @@ static class ProjectConversion
 			}
 
 			// the globals that the included headers declare (as the first pass found them) are reached through the Globals class too
-			ConvertDynamicallyIncludedFiles(convertedContent, hasMSVCStartup || included.Exists(path => args.HasMSVCStartupByFilePath[path]), destFile);
+			ConvertDynamicallyIncludedFiles(convertedContent, useGlobalsModule || included.Exists(path => args.UseGlobalsModuleByFilePath[path]), destFile);
 			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			MacroExpander parseInfo;
-			if (args.ParseInfoByFilePath.ContainsKey(file))
+			MacroExpander macroExpander;
+			if (args.MacroExpanderByFilePath.ContainsKey(file))
 			{
-				parseInfo = args.ParseInfoByFilePath[file];
+				macroExpander = args.MacroExpanderByFilePath[file];
 			}
 			else
 			{
-				parseInfo = null;
+				macroExpander = null;
 			}
-			DefineTracker parser;
-			if (args.ParserByFilePath.ContainsKey(file))
+			DefineTracker defineTracker;
+			if (args.DefineTrackerByFilePath.ContainsKey(file))
 			{
-				parser = args.ParserByFilePath[file];
+				defineTracker = args.DefineTrackerByFilePath[file];
 			}
 			else
 			{
-				parser = null;
+				defineTracker = null;
 			}
 
-			convertedContent = Converter.MainPass(convertedContent, false, false, null, false, hasMSVCStartup, destFile, convertedMembers, parseInfo, parser);
+			convertedContent = Converter.MainPass(convertedContent, false, false, null, false, useGlobalsModule, destFile, duplicatedClasses, macroExpander, defineTracker);
 			if (App.CancelRequested)
 			{
 				return;
@@ -864,7 +864,7 @@ static class ProjectConversion
 				CPlusToVBConverter.HelperCode.Reset();
 			}
 
-			convertedContent = Converter.FinalPass(convertedContent, convertedMembers, destFile, false).TrimStart(new char[] {'\n', '\r'});
+			convertedContent = Converter.FinalPass(convertedContent, duplicatedClasses, destFile, false).TrimStart(new char[] {'\n', '\r'});
 
 			if (convertedContent.Trim().Length > 0)
 			{
@@ -887,21 +887,21 @@ static class ProjectConversion
 		// handle ConversionGlobals
 		if (Options.LanguageOptions.KeepGlobalsInASingleFile && CPlusToVBConverter.HelperCode.HasHelperCode)
 		{
-			string lambdaDefinitions = "";
-			foreach (string lambdaExpression in CPlusToVBConverter.HelperCode.HelperNames)
+			string globalsClasses = "";
+			foreach (string namespaceName in CPlusToVBConverter.HelperCode.HelperNames)
 			{
-				string convertedLambda = CPlusToVBConverter.HelperCode.GetHelperCode(lambdaExpression, false);
-				convertedLambda = Converter.FinalPass(convertedLambda, null, "ConversionGlobals", false).TrimStart(new char[] {'\n', '\r'});
+				string globalsClass = CPlusToVBConverter.HelperCode.GetHelperCode(namespaceName, false);
+				globalsClass = Converter.FinalPass(globalsClass, null, "ConversionGlobals", false).TrimStart(new char[] {'\n', '\r'});
 
-				if (lambdaDefinitions.Length > 0)
+				if (globalsClasses.Length > 0)
 				{
-					lambdaDefinitions += "\r\n\r\n";
+					globalsClasses += "\r\n\r\n";
 				}
-				lambdaDefinitions += convertedLambda;
+				globalsClasses += globalsClass;
 			}
 
-			MemberDefinitions converter = new MemberDefinitions();
-			string[] parts = TextHelper.SplitLines(lambdaDefinitions);
+			MemberDefinitions memberDefinitions = new MemberDefinitions();
+			string[] parts = TextHelper.SplitLines(globalsClasses);
 			System.Text.StringBuilder withMemberDefinitions = new System.Text.StringBuilder();
 			for (int i = 0; i < parts.Length; i++)
 			{
@@ -909,7 +909,7 @@ static class ProjectConversion
 
 				if (member.Length > 0 && !TextHelper.StartsWithToken(member, 0, App.TargetCommentMarker, true, true, true))
 				{
-					converter.AddMember(ref member);
+					memberDefinitions.AddMember(ref member);
 				}
 
 				if (i > 0)
@@ -922,10 +922,10 @@ static class ProjectConversion
 				}
 			}
 
-			string field = converter.GetFieldDeclarations(withMemberDefinitions);
-			if (field.Length > 0)
+			string fieldDeclarations = memberDefinitions.GetFieldDeclarations(withMemberDefinitions);
+			if (fieldDeclarations.Length > 0)
 			{
-				withMemberDefinitions.Insert(0, field + "\r\n\r\n");
+				withMemberDefinitions.Insert(0, fieldDeclarations + "\r\n\r\n");
 			}
 			if (CPlusToVBConverter.HelperCode.Imports.Length > 0)
 			{
@@ -1017,7 +1017,7 @@ static class ProjectConversion
 					}
 				}
 
-				string convertedClassContent = Converter.FinalPass(classContent, convertedMembers, "", false).TrimStart(new char[] {'\n', '\r'});
+				string convertedClassContent = Converter.FinalPass(classContent, duplicatedClasses, "", false).TrimStart(new char[] {'\n', '\r'});
 				string outputFilePath = args.SourceDir + Path.DirectorySeparatorChar + classWithVariablesAboveClass + ".vb";
 				WriteConvertedFile(convertedClassContent, args.SourceDir, outputFilePath, args.DestinationDir, args.DestinationContentEncodingByFilePath, newFiles);
 				if (App.CancelRequested)
@@ -1032,7 +1032,7 @@ static class ProjectConversion
 		CPlusToVBConverter.ProjectSession.End(args.DestinationDir);
 	}
 
-	private static void ConvertDynamicallyIncludedFiles(string convertedContent, bool hasMSVCStartup, string destFile)
+	private static void ConvertDynamicallyIncludedFiles(string convertedContent, bool useGlobalsModule, string destFile)
 	{
 		// convert dynamically included files
 		SymbolScanner.StoreNames(convertedContent, LookupScope.TypesAndStaticMembers, false, false, destFile);
@@ -1045,7 +1045,7 @@ static class ProjectConversion
 		{
 			return;
 		}
-		SymbolScanner.StoreNames(convertedContent, LookupScope.Members, false, hasMSVCStartup, destFile);
+		SymbolScanner.StoreNames(convertedContent, LookupScope.Members, false, useGlobalsModule, destFile);
 		if (App.CancelRequested)
 		{
 			return;
@@ -1062,7 +1062,7 @@ static class ProjectConversion
 		}
 	}
 
-	private static void RunFinalPass(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> hasMSVCStartupByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> parseInfoByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> parserByFilePath, System.Collections.Generic.Dictionary<string, string> moduleNameByFilePath)
+	private static void RunFinalPass(string sourceDir, string destinationDir, System.Collections.Generic.Dictionary<string, string> convertedContentByFileName, System.Collections.Generic.Dictionary<string, bool> useGlobalsModuleByFilePath, System.Collections.Generic.Dictionary<string, System.Text.Encoding> destinationContentEncodingByFilePath, System.Collections.Generic.Dictionary<string, MacroExpander> macroExpanderByFilePath, System.Collections.Generic.Dictionary<string, DefineTracker> defineTrackerByFilePath, System.Collections.Generic.Dictionary<string, string> moduleContentByName)
 	{
 		try
 		{
@@ -1070,7 +1070,7 @@ static class ProjectConversion
 			{
 				Startup.MainForm.ShowProgress(convertedContentByFileName.Count);
 			}
-			WorkerArguments args = new WorkerArguments(sourceDir, destinationDir, convertedContentByFileName, hasMSVCStartupByFilePath, destinationContentEncodingByFilePath, parseInfoByFilePath, parserByFilePath, moduleNameByFilePath);
+			WorkerArguments args = new WorkerArguments(sourceDir, destinationDir, convertedContentByFileName, useGlobalsModuleByFilePath, destinationContentEncodingByFilePath, macroExpanderByFilePath, defineTrackerByFilePath, moduleContentByName);
 
 			if (Startup.IsCommandLine)
 			{

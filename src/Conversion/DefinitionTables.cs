@@ -267,11 +267,10 @@ internal abstract class DefinitionTables
 		TypeInfo type = FindTypeByKey(key);
 		if (type != null)
 		{
-			string saved = key;
 			foreach (BaseTypeInfo baseType in type.BaseTypes)
 			{
 				string baseKey = ResolveTypeKeyFrom(key, baseType.ConvertedQualifier + baseType.Name);
-				if (baseKey.Length > 0 && baseKey != saved && !keys.Contains(baseKey))
+				if (baseKey.Length > 0 && baseKey != key && !keys.Contains(baseKey))
 				{
 					keys.Add(baseKey);
 				}

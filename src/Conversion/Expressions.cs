@@ -732,7 +732,7 @@ internal static class Expressions
 
 	/// <summary>
 	/// Converts C++ code that is written out directly (loop initializers and increments, statements taken out of a
-	/// condition or split off a line) with the statement conversions of this part.
+	/// condition or split off a line) with the statement conversions.
 	/// </summary>
 	internal static string ConvertWrittenCode(string code)
 	{
@@ -754,7 +754,7 @@ internal static class Expressions
 	}
 
 	/// <summary>
-	/// The conversions of this part that follow the split of declarations, for declarations written out directly.
+	/// The conversions that follow the split of declarations, for declarations written out directly.
 	/// </summary>
 	internal static string FinishWrittenCode(string code)
 	{

@@ -100,14 +100,14 @@ internal static partial class LineConverter
 	{
 		ConvertStreamStatement(ref line, lines, index);
 		string word = CodeScanner.FirstWord(line);
-		int argument = TextHelper.IndexOfToken(line, "va_arg", 0, true);
-		int argumentOpen = argument == -1 ? -1 : CodeScanner.NextCodeIndex(line, argument + "va_arg".Length);
-		if (argumentOpen > -1 && line[argumentOpen] == '(' && Brackets.FindClosingParen(line, argumentOpen) > -1)
+		int vaArgIndex = TextHelper.IndexOfToken(line, "va_arg", 0, true);
+		int vaArgOpen = vaArgIndex == -1 ? -1 : CodeScanner.NextCodeIndex(line, vaArgIndex + "va_arg".Length);
+		if (vaArgOpen > -1 && line[vaArgOpen] == '(' && Brackets.FindClosingParen(line, vaArgOpen) > -1)
 		{
-			string[] parts = TextHelper.SplitTopLevel(Brackets.GetParenthesizedText(line, argumentOpen), ',', false);
+			string[] parts = TextHelper.SplitTopLevel(Brackets.GetParenthesizedText(line, vaArgOpen), ',', false);
 			if (parts.Length == 2)
 			{
-				line = line.Substring(0, argument) + "(" + parts[1] + ")args[" + parts[0] + "]" + line.Substring(Brackets.FindClosingParen(line, argumentOpen) + 1);
+				line = line.Substring(0, vaArgIndex) + "(" + parts[1] + ")args[" + parts[0] + "]" + line.Substring(Brackets.FindClosingParen(line, vaArgOpen) + 1);
 				lines.Insert(index + 1, TextHelper.GetIndentation(line) + parts[0] + "++;");
 			}
 		}

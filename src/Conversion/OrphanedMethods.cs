@@ -301,7 +301,7 @@ internal static class OrphanedMethods
 			string indentation = TextHelper.GetIndentation(lines[i]);
 			StripTag(lines[i], out string implementationNamespace);
 			string namespaceName = implementationNamespace.Length == 0 ? Preparation.FolderTypeNamespace(owner) : "";
-			string wrapper = namespaceName.Length > 0 ? SourceLayout.IndentUnit : "";
+			string namespaceIndentation = namespaceName.Length > 0 ? SourceLayout.IndentUnit : "";
 			int start = CommentRunStart(lines, i, 0);
 			int last = BlockEnd(lines, i);
 			for (int next = last + 1; next < lines.Count; next++)
@@ -323,7 +323,7 @@ internal static class OrphanedMethods
 				{
 					movedLine = TextHelper.NormalizeIndentation(indentation + movedLine.TrimStart());
 				}
-				lines[j] = movedLine.Trim().Length > 0 ? wrapper + SourceLayout.IndentUnit + movedLine : movedLine;
+				lines[j] = movedLine.Trim().Length > 0 ? namespaceIndentation + SourceLayout.IndentUnit + movedLine : movedLine;
 			}
 			int added = 2;
 			if (namespaceName.Length > 0)
@@ -331,8 +331,8 @@ internal static class OrphanedMethods
 				lines.Insert(last + 1, indentation + "End Namespace");
 				added += 2;
 			}
-			lines.Insert(last + 1, indentation + wrapper + "End Class");
-			lines.Insert(start, indentation + wrapper + "Partial Public Class " + owner + Templates.GenericDeclaration(owner));
+			lines.Insert(last + 1, indentation + namespaceIndentation + "End Class");
+			lines.Insert(start, indentation + namespaceIndentation + "Partial Public Class " + owner + Templates.GenericDeclaration(owner));
 			if (namespaceName.Length > 0)
 			{
 				lines.Insert(start, indentation + "Namespace " + namespaceName);

@@ -983,7 +983,7 @@ internal static partial class StatementConverter
 		string returnType = "";
 		foreach (string word in SplitModifiers(header.Prefix, out returnType))
 		{
-			modifiers.Add(word == CppKeywords.Virtual ? CppKeywords.Virtual : word);
+			modifiers.Add(word);
 		}
 		Templates.SetMethodTypeParameters(isConstructor ? "" : templateDeclaration);
 		string[] parameters = header.ParameterList;

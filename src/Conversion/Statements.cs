@@ -154,8 +154,8 @@ internal static class Statements
 				{
 					break;
 				}
-				int open2 = LineSearch.NextCodeLine(lines, next + 1, true);
-				int close = open2 == -1 ? -1 : BlockScanner.FindClosingBrace(lines, open2);
+				int handlerOpen = LineSearch.NextCodeLine(lines, next + 1, true);
+				int close = handlerOpen == -1 ? -1 : BlockScanner.FindClosingBrace(lines, handlerOpen);
 				if (close == -1)
 				{
 					break;

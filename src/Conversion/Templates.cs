@@ -9,7 +9,7 @@ using System.Text;
 internal static class Templates
 {
 	/// <summary>
-	/// The generic types the code declares, with their number of type parameters.
+	/// The generic types the code declares, with their type parameters.
 	/// </summary>
 	private static readonly Dictionary<string, List<string>> GenericTypes = new Dictionary<string, List<string>>(StringComparer.Ordinal);
 

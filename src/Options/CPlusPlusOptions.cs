@@ -216,103 +216,103 @@ namespace Options
         {
             get
             {
-                string VB_str = TangibleSettings.GetSetting(FileExtensionsKey, DefaultFileExtensions);
+                string extensions = TangibleSettings.GetSetting(FileExtensionsKey, DefaultFileExtensions);
 
                 // Always make sure we parse .h and .hpp
-                if (!VB_str.Contains(".h"))
+                if (!extensions.Contains(".h"))
                 {
-                    VB_str += ";.h";
+                    extensions += ";.h";
                 }
 
-                if (!VB_str.Contains(".hpp"))
+                if (!extensions.Contains(".hpp"))
                 {
-                    VB_str += ";.hpp";
+                    extensions += ";.hpp";
                 }
 
-                return VB_str;
+                return extensions;
             }
 
             set
             {
-                string VB_str = value;
-                VB_str = StringHelper.RemoveWhitespace(VB_str);
+                string extensions = value;
+                extensions = StringHelper.RemoveWhitespace(extensions);
 
                 // It's fine for them to be missing the "."
-                if (VB_str.Length == 0)
+                if (extensions.Length == 0)
                 {
-                    VB_str = DefaultFileExtensions;
+                    extensions = DefaultFileExtensions;
                 }
                 else
                 {
-                    VB_str = VB_str.Replace("*.", ".");
-                    string[] VB_array = VB_str.Split(';');
-                    VB_str = string.Empty;
-                    bool VB_c = false;
-                    bool VB_cpp = false;
-                    bool VB_hpp = false;
-                    bool VB_h = false;
-                    for (int VB_i = 0; VB_i < VB_array.Length; VB_i++)
+                    extensions = extensions.Replace("*.", ".");
+                    string[] parts = extensions.Split(';');
+                    extensions = string.Empty;
+                    bool hasC = false;
+                    bool hasCpp = false;
+                    bool hasHpp = false;
+                    bool hasH = false;
+                    for (int i = 0; i < parts.Length; i++)
                     {
-                        VB_array[VB_i] = VB_array[VB_i].Trim();
-                        if (VB_array[VB_i].Length == 0 || VB_array[VB_i] == ".")
+                        parts[i] = parts[i].Trim();
+                        if (parts[i].Length == 0 || parts[i] == ".")
                         {
                             continue;
                         }
 
-                        if (!StringHelper.StartsWithChar(VB_array[VB_i], '.'))
+                        if (!StringHelper.StartsWithChar(parts[i], '.'))
                         {
-                            VB_array[VB_i] = "." + VB_array[VB_i];
+                            parts[i] = "." + parts[i];
                         }
 
-                        if (VB_array[VB_i] == ".c")
+                        if (parts[i] == ".c")
                         {
-                            VB_c = true;
+                            hasC = true;
                         }
-                        else if (VB_array[VB_i] == ".cpp")
+                        else if (parts[i] == ".cpp")
                         {
-                            VB_cpp = true;
+                            hasCpp = true;
                         }
-                        else if (VB_array[VB_i] == ".h")
+                        else if (parts[i] == ".h")
                         {
-                            VB_h = true;
+                            hasH = true;
                         }
-                        else if (VB_array[VB_i] == ".hpp")
+                        else if (parts[i] == ".hpp")
                         {
-                            VB_hpp = true;
+                            hasHpp = true;
                         }
 
-                        VB_str += VB_array[VB_i];
-                        if (VB_i < VB_array.Length - 1)
+                        extensions += parts[i];
+                        if (i < parts.Length - 1)
                         {
-                            VB_str += ";";
+                            extensions += ";";
                         }
                     }
 
-                    VB_str = VB_str.TrimEnd(';');
+                    extensions = extensions.TrimEnd(';');
 
                     // Always make sure we parse .h and .hpp
-                    if (!VB_h)
+                    if (!hasH)
                     {
-                        VB_str = ".h;" + VB_str;
+                        extensions = ".h;" + extensions;
                     }
 
-                    if (!VB_hpp)
+                    if (!hasHpp)
                     {
-                        VB_str = ".hpp;" + VB_str;
+                        extensions = ".hpp;" + extensions;
                     }
 
-                    if (!VB_c)
+                    if (!hasC)
                     {
-                        VB_str = ".c;" + VB_str;
+                        extensions = ".c;" + extensions;
                     }
 
-                    if (!VB_cpp)
+                    if (!hasCpp)
                     {
-                        VB_str = ".cpp;" + VB_str;
+                        extensions = ".cpp;" + extensions;
                     }
                 }
 
-                TangibleSettings.SetSetting(FileExtensionsKey, VB_str);
+                TangibleSettings.SetSetting(FileExtensionsKey, extensions);
             }
         }
 
