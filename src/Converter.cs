@@ -79,7 +79,7 @@ internal static class Converter
         HashSet<string> deferredTypeLines = new HashSet<string>();
         StringBuilder result = new StringBuilder();
         StringBuilder output = result;
-        int deferredLineCount = 0;
+        int openDirectiveCount = 0;
 
         ConverterInfo info;
         if (isFragment && ConverterInfoStack.Count > 0 && ConverterInfoStack.Peek() != null)
@@ -152,7 +152,7 @@ internal static class Converter
 
                 if (pendingDirectives.Count > 0)
                 {
-                    LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                    LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
                 }
 
                 if (!isFragment) ConversionNotes.AppendTo(output);
@@ -249,7 +249,7 @@ internal static class Converter
                         Options.VBOptions.AddGenerousLineSpacing(sourceFileLine, sourceFileLines, sourceFileLineIndex, ref insertIndex);
                     }
 
-                    if (LineConverter.ConvertUsingOrInclude(ref sourceFileLine, pendingDirectives, headerOutput, lineComment, out bool emitAsIs, out bool continueConversion, ref deferredLineCount, ref info.TemplateDeclaration, null))
+                    if (LineConverter.ConvertUsingOrInclude(ref sourceFileLine, pendingDirectives, headerOutput, lineComment, out bool emitAsIs, out bool continueConversion, ref openDirectiveCount, ref info.TemplateDeclaration, null))
                     {
                         info.TemplateParameters = null;
                         if (emitAsIs)
@@ -288,7 +288,7 @@ internal static class Converter
                             {
                                 if (TextHelper.StartsWithToken(sourceFileLine, 0, "#End If", true, true, true) || TextHelper.StartsWithToken(sourceFileLine, 0, "#End Region", true, true, true))
                                 {
-                                    LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                                    LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
                                 }
                             }
                             return false;
@@ -314,7 +314,7 @@ internal static class Converter
                             LineClassifier.ParseTemplateLine(sourceFileLine, out info.TemplateDeclaration, out info.TemplateParameters, out info.TemplateConstraint);
                             if (pendingDirectives.Count > 0)
                             {
-                                LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                                LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
                             }
                             ConversionNotes.AppendTo(output);
                         }
@@ -366,11 +366,11 @@ internal static class Converter
                         return false;
                     }
 
-                    ConvertBraceLine(ref sourceFileLine, info, out bool braceHandled, out bool skipBraceLine, isFragment, ref output, result, sourceFileLines, sourceFileLineIndex, ref insertIndex, ref lineComment, ref closesDoWhile, isInlineStatement, deferredTypeLines, pendingDirectives, ref deferredLineCount);
+                    ConvertBraceLine(ref sourceFileLine, info, out bool braceHandled, out bool skipBraceLine, isFragment, ref output, result, sourceFileLines, sourceFileLineIndex, ref insertIndex, ref lineComment, ref closesDoWhile, isInlineStatement, deferredTypeLines, pendingDirectives, ref openDirectiveCount);
                     if (skipBraceLine) return false;
                     if (braceHandled) return true;
 
-                    if (LineClassifier.IsUsingNamespace(sourceFileLine, out string access))
+                    if (LineClassifier.IsAccessLabel(sourceFileLine, out string access))
                     {
                         info.DefaultAccess = access;
                         if (info.AccessStack.Count > 0)
@@ -385,7 +385,7 @@ internal static class Converter
                     {
                         if (pendingDirectives.Count > 0)
                         {
-                            LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                            LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
                         }
                         StatementConverter.ConvertEnumMember(sourceFileLine, info, output, attributeFound, attributeText, ref lineComment, out bool enumMemberHandled);
                         if (enumMemberHandled) return false;
@@ -1043,7 +1043,7 @@ internal static class Converter
 
                         if (lineKind == LineKind.Other || lineKind == LineKind.FieldDeclaration)
                         {
-                            if (MemberRegistry.Current.QualifyInheritedMembers)
+                            if (MemberRegistry.Current.HasSmartPointerTypes)
                             {
                                 QualifyVariableReferences(ref sourceFileLine, info, lineKind, isLocalDeclaration, out bool ignoreLine, true);
                                 if (ignoreLine)
@@ -1135,7 +1135,7 @@ internal static class Converter
             AppendDeferredLines(output, deferredTypeLines);
             if (pendingDirectives.Count > 0)
             {
-                LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
             }
         }
 
@@ -2337,7 +2337,7 @@ internal static class Converter
         info.Blocks.Push(loopBlock);
     }
 
-    private static void ConvertBraceLine(ref String sourceFileLine, ConverterInfo info, out bool isBraceLine, out bool skipLine, bool isFragment, ref StringBuilder output, StringBuilder result, List<String> sourceFileLines, Int32 sourceFileLineIndex, ref int insertIndex, ref String lineComment, ref Boolean closesDoWhile, bool isInlineStatement, HashSet<string> deferredTypeLines, List<string> pendingDirectives, ref int deferredLineCount)
+    private static void ConvertBraceLine(ref String sourceFileLine, ConverterInfo info, out bool isBraceLine, out bool skipLine, bool isFragment, ref StringBuilder output, StringBuilder result, List<String> sourceFileLines, Int32 sourceFileLineIndex, ref int insertIndex, ref String lineComment, ref Boolean closesDoWhile, bool isInlineStatement, HashSet<string> deferredTypeLines, List<string> pendingDirectives, ref int openDirectiveCount)
     {
         skipLine = false;
 
@@ -2428,7 +2428,7 @@ internal static class Converter
                     output = result;
                     if (pendingDirectives.Count > 0)
                     {
-                        LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref deferredLineCount);
+                        LineConverter.FlushDirectives(pendingDirectives, output, GlobalsModule.IsActive(output), ref openDirectiveCount);
                     }
                     TypeScope.Current.ExitNamespace();
                     info.CurrentNamespace = TypeScope.Current.CurrentNamespace();

@@ -67,7 +67,7 @@ namespace CPlusToVBConverter
 					return;
 				}
 
-				bool statementsOnly = SymbolScanner.IsDotNet(source);
+				bool statementsOnly = SymbolScanner.IsStatementsOnly(source);
 
 				SymbolScanner.StoreNames(source, LookupScope.TypesAndStaticMembers, statementsOnly, false, args.FileName);
 				if (App.CancelRequested)
@@ -105,7 +105,7 @@ namespace CPlusToVBConverter
 				if (HelperCode.HasHelperCode)
 				{
 					string globalsClasses = "";
-					foreach (string namespaceName in HelperCode.HelperNames)
+					foreach (string namespaceName in HelperCode.NamespacesWithGlobals)
 					{
 						if (globalsClasses.Length > 0)
 						{

@@ -888,7 +888,7 @@ static class ProjectConversion
 		if (Options.LanguageOptions.KeepGlobalsInASingleFile && CPlusToVBConverter.HelperCode.HasHelperCode)
 		{
 			string globalsClasses = "";
-			foreach (string namespaceName in CPlusToVBConverter.HelperCode.HelperNames)
+			foreach (string namespaceName in CPlusToVBConverter.HelperCode.NamespacesWithGlobals)
 			{
 				string globalsClass = CPlusToVBConverter.HelperCode.GetHelperCode(namespaceName, false);
 				globalsClass = Converter.FinalPass(globalsClass, null, "ConversionGlobals", false).TrimStart(new char[] {'\n', '\r'});

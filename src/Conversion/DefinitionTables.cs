@@ -47,7 +47,7 @@ internal abstract class DefinitionTables
 	/// <summary>
 	/// Set once a class with an operator-> or a unary operator* was found: uses of its objects then get a first pass.
 	/// </summary>
-	public bool QualifyInheritedMembers
+	public bool HasSmartPointerTypes
 	{
 		get { return hasSmartPointerTypes; }
 	}

@@ -39,7 +39,7 @@ namespace CPlusToVBConverter
 		/// <summary>
 		/// The namespaces ("" for the global one) that have global members, in the order they came.
 		/// </summary>
-		public static IEnumerable<string> HelperNames
+		public static IEnumerable<string> NamespacesWithGlobals
 		{
 			get
 			{
@@ -120,7 +120,7 @@ namespace CPlusToVBConverter
 		public static string GetDefinitions()
 		{
 			StringBuilder text = new StringBuilder();
-			foreach (string name in HelperNames)
+			foreach (string name in NamespacesWithGlobals)
 			{
 				if (text.Length > 0)
 				{

@@ -450,7 +450,7 @@ internal static class LineClassifier
 	/// <summary>
 	/// Detects an access label ("public:", "protected:", C++/CLI "internal:") and gives the VB access keyword it sets.
 	/// </summary>
-	public static bool IsUsingNamespace(string line, out string access)
+	public static bool IsAccessLabel(string line, out string access)
 	{
 		access = "";
 		string code = StringHelper.RemoveWhitespace(line);

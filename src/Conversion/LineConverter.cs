@@ -166,7 +166,7 @@ internal static partial class LineConverter
 	/// output; "using namespace X" imports X (std needs nothing); "using X = Y" makes an alias. The line is then
 	/// dropped (true without continueConversion) or, commented with a note, emitted as it is (emitAsIs).
 	/// </summary>
-	public static bool ConvertUsingOrInclude(ref string line, List<string> pendingDirectives, StringBuilder headerOutput, string lineComment, out bool emitAsIs, out bool continueConversion, ref int deferredLineCount, ref string templateDeclaration, List<string> includedFiles)
+	public static bool ConvertUsingOrInclude(ref string line, List<string> pendingDirectives, StringBuilder headerOutput, string lineComment, out bool emitAsIs, out bool continueConversion, ref int openDirectiveCount, ref string templateDeclaration, List<string> includedFiles)
 	{
 		emitAsIs = false;
 		continueConversion = false;
@@ -274,9 +274,9 @@ internal static partial class LineConverter
 
 	/// <summary>
 	/// Writes the queued directives before the next emitted line. A conditional that opens and closes with nothing in
-	/// between is left out; deferredLineCount keeps the number of conditionals written and still open.
+	/// between is left out; openDirectiveCount keeps the number of conditionals written and still open.
 	/// </summary>
-	public static void FlushDirectives(List<string> pendingDirectives, StringBuilder output, bool inGlobalsModule, ref int deferredLineCount)
+	public static void FlushDirectives(List<string> pendingDirectives, StringBuilder output, bool inGlobalsModule, ref int openDirectiveCount)
 	{
 		List<string> directives = new List<string>(pendingDirectives);
 		pendingDirectives.Clear();
@@ -293,11 +293,11 @@ internal static partial class LineConverter
 		{
 			if (IsDirective(directive, "#If") || IsDirective(directive, "#Region"))
 			{
-				deferredLineCount++;
+				openDirectiveCount++;
 			}
-			else if ((IsDirective(directive, "#End If") || IsDirective(directive, "#End Region")) && deferredLineCount > 0)
+			else if ((IsDirective(directive, "#End If") || IsDirective(directive, "#End Region")) && openDirectiveCount > 0)
 			{
-				deferredLineCount--;
+				openDirectiveCount--;
 			}
 			output.Append((output.Length > 0 ? "\r\n" : "") + (inGlobalsModule ? SourceLayout.IndentUnit : "") + directive);
 		}

@@ -118,7 +118,7 @@ internal static class Preparation
 
 	private static void CollectMember(TypeDefinition type, string statement, bool followedByBlock)
 	{
-		if (statement.Length == 0 || LineClassifier.IsUsingNamespace(statement, out _) || statement.StartsWith("friend") || statement.StartsWith("using ") || statement.StartsWith("typedef "))
+		if (statement.Length == 0 || LineClassifier.IsAccessLabel(statement, out _) || statement.StartsWith("friend") || statement.StartsWith("using ") || statement.StartsWith("typedef "))
 		{
 			return;
 		}

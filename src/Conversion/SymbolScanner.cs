@@ -41,7 +41,7 @@ internal static class SymbolScanner
 	/// <summary>
 	/// Whether the source is bare statements (a snippet of a method body): it defines no type, namespace or function.
 	/// </summary>
-	public static bool IsDotNet(string source)
+	public static bool IsStatementsOnly(string source)
 	{
 		int depth = 0;
 		foreach (Piece piece in Split(source))

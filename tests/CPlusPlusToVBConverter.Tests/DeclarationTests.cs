@@ -353,8 +353,8 @@ public class DeclarationTests
 	[Fact]
 	public void LinesAreClassifiedAndModifiersConverted()
 	{
-		Assert.True(LineClassifier.IsUsingNamespace("protected :", out string access) && access == "Protected");
-		Assert.False(LineClassifier.IsUsingNamespace("label:", out _));
+		Assert.True(LineClassifier.IsAccessLabel("protected :", out string access) && access == "Protected");
+		Assert.False(LineClassifier.IsAccessLabel("label:", out _));
 		Assert.True(LineClassifier.IsGotoLabel("label:"));
 		Assert.Equal(LineKind.MethodHeaderDeclaration, LineClassifier.Classify("int X::count = 5", false, "", new List<string>(), 0, false, ""));
 		string definition = "\tint X::count = 5";

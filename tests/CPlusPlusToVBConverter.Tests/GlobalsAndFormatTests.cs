@@ -23,7 +23,7 @@ public class GlobalsAndFormatTests
 		output.Append("\tPublic Shared Sub F()\r\n\tEnd Sub");
 		HelperCode.GetBuilder("N.M").Append("\r\n\tPublic Shared count As Integer");
 		Assert.True(HelperCode.HasHelperCode);
-		Assert.Equal(new[] { "", "N.M" }, HelperCode.HelperNames);
+		Assert.Equal(new[] { "", "N.M" }, HelperCode.NamespacesWithGlobals);
 		Assert.Equal("Friend NotInheritable Class Globals\r\n\tPublic Shared Sub F()\r\n\tEnd Sub\r\nEnd Class", HelperCode.GetHelperCode("", false));
 		Assert.Equal("Friend NotInheritable Class Globals\r\n\tPublic Shared Sub F()\r\n\tEnd Sub\r\nEnd Class\r\n\r\nNamespace N.M\r\n\tFriend NotInheritable Class Globals\r\n\t\tPublic Shared count As Integer\r\n\tEnd Class\r\nEnd Namespace", HelperCode.GetDefinitions());
 		HelperCode.Reset();

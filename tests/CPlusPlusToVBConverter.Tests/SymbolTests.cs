@@ -84,7 +84,7 @@ void GlobalFunction(int a);
 
 	private static void Scan(string source, bool useGlobalsModule)
 	{
-		bool statementsOnly = SymbolScanner.IsDotNet(source);
+		bool statementsOnly = SymbolScanner.IsStatementsOnly(source);
 		SymbolScanner.StoreNames(source, LookupScope.TypesAndStaticMembers, statementsOnly, false, "");
 		SymbolScanner.StoreNames(source, LookupScope.BaseClasses, statementsOnly, false, "");
 		SymbolScanner.StoreNames(source, LookupScope.Members, statementsOnly, useGlobalsModule, "");
@@ -115,7 +115,7 @@ void GlobalFunction(int a);
 	{
 		MethodInfo variableReferences = typeof(Converter).GetMethod("QualifyVariableReferences", BindingFlags.NonPublic | BindingFlags.Static);
 		MethodInfo methodCalls = typeof(Converter).GetMethod("QualifyMethodCalls", BindingFlags.NonPublic | BindingFlags.Static);
-		bool[] passes = MemberRegistry.Current.QualifyInheritedMembers ? new[] { true, false } : new[] { false };
+		bool[] passes = MemberRegistry.Current.HasSmartPointerTypes ? new[] { true, false } : new[] { false };
 		foreach (bool firstPass in passes)
 		{
 			object[] arguments = { line, info, kind, isLocalDeclaration, false, firstPass };
@@ -146,16 +146,16 @@ void GlobalFunction(int a);
 		Assert.False(derived.IsAbstractOnly);
 		Assert.True(registry.FindTypeByKey("Shapes.Failure").IsException);
 		Assert.True(registry.FindTypeByKey("Shapes.Functor").HasCallOperator);
-		Assert.True(registry.QualifyInheritedMembers);
+		Assert.True(registry.HasSmartPointerTypes);
 		Assert.Contains(registry.GetFields("Shapes.Base"), field => field.Name == "Total" && field.IsShared);
 		Assert.Contains(registry.GetFields("Shapes.Bag"), field => field.Name == "items");
 		Assert.Contains(registry.GetMethods("Shapes.Derived"), method => method.Name == "Print" && method.ParameterCount == 2);
 		Assert.DoesNotContain(registry.GetMethods("Shapes.Derived"), method => method.Name.StartsWith("operator"));
 		Assert.Contains(registry.GetMethods("Globals"), method => method.Name == "GlobalFunction" && method.IsShared);
 
-		Assert.True(SymbolScanner.IsDotNet("int x = 5;\nif (x > 3)\n{\n\tx = 0;\n}\n"));
-		Assert.False(SymbolScanner.IsDotNet("void Run()\n{\n\tx = 0;\n}\n"));
-		Assert.False(SymbolScanner.IsDotNet("struct Point\n{\n\tint x;\n};\n"));
+		Assert.True(SymbolScanner.IsStatementsOnly("int x = 5;\nif (x > 3)\n{\n\tx = 0;\n}\n"));
+		Assert.False(SymbolScanner.IsStatementsOnly("void Run()\n{\n\tx = 0;\n}\n"));
+		Assert.False(SymbolScanner.IsStatementsOnly("struct Point\n{\n\tint x;\n};\n"));
 	}
 
 	[Fact]
