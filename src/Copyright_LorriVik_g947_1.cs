@@ -1,103 +1,103 @@
 using System;
 using System.Collections.Generic;
 
-internal static partial class _g947
+internal static partial class LibraryFunctions
 {
-    public static bool _g995(ref string expression, string typeArguments, string collectionType)
+    public static bool ConvertCollectionInitializer(ref string expression, string typeArguments, string collectionType)
     {
         if (typeArguments.Length == 0)
             return false;
 
-        if ((collectionType != _g2815.Copyright_LorriVik_g2831(_g2814.STLVector))
-                && (collectionType != _g2815.Copyright_LorriVik_g2831(_g2814.STLMap))
-                && (collectionType != _g2815.Copyright_LorriVik_g2831(_g2814.STLUnorderedMap)))
+        if ((collectionType != _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLVector))
+                && (collectionType != _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLMap))
+                && (collectionType != _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLUnorderedMap)))
             return false;
 
         if (!_g2815._g2825(collectionType))
             return false;
 
-        if (_g2838._g2842(expression, '{') && _g2838._g2843(expression, '}') && _g169._g177(expression, 0) == expression.Length - 1 && _g2860.Copyright_LorriVik_g2931(expression, expression.Length - 2) == ')')
+        if (StringHelper.StartsWithChar(expression, '{') && StringHelper.EndsWithChar(expression, '}') && Brackets.FindClosingParen(expression, 0) == expression.Length - 1 && CodeText.PreviousNonWhitespaceChar(expression, expression.Length - 2) == ')')
         {
-            if (_g2860._g2890(expression, 1, collectionType, false, true, true) || _g2860._g2890(expression, 1, _g2320.Copyright_LorriVik_g2356 + " " + collectionType, false, true, true))
+            if (TextHelper.StartsWithToken(expression, 1, collectionType, false, true, true) || TextHelper.StartsWithToken(expression, 1, _g2320.Copyright_LorriVik_g2356 + " " + collectionType, false, true, true))
             {
                 expression = expression.Substring(1, expression.Length - 2).Trim();
             }
         }
         string typeName = collectionType;
-        if (_g2838._g2843(expression, '}'))
+        if (StringHelper.EndsWithChar(expression, '}'))
         {
-            if (_g2838._g2844(expression, collectionType) || _g2838._g2844(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType))
+            if (StringHelper.StartsWithOrdinal(expression, collectionType) || StringHelper.StartsWithOrdinal(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType))
             {
                 var startIndex = expression.IndexOf('{');
-                if (App.Copyright_LorriVik_g41)
+                if (App.IsVB)
                 {
-                    if ((typeArguments.Length > 0) && (_g2860.Copyright_LorriVik_g2931(expression, startIndex - 1) == ')'))
+                    if ((typeArguments.Length > 0) && (CodeText.PreviousNonWhitespaceChar(expression, startIndex - 1) == ')'))
                         expression = expression.Remove(0, startIndex);
                 }
                 else
                 {
-                    if ((typeArguments.Length > 0) && (_g2860.Copyright_LorriVik_g2931(expression, startIndex - 1) == '>'))
+                    if ((typeArguments.Length > 0) && (CodeText.PreviousNonWhitespaceChar(expression, startIndex - 1) == '>'))
                         expression = expression.Remove(0, startIndex);
                 }
             }
 
-            if (_g2838._g2842(expression, '{'))
+            if (StringHelper.StartsWithChar(expression, '{'))
             {
                 int startIndex = 0;
-                int endIndex = _g169._g177(expression, startIndex);
+                int endIndex = Brackets.FindClosingParen(expression, startIndex);
                 if (typeName == "System.Collections.Generic.List")
                 {
-                    string cSharpTypeName = _g2238._g2253(typeArguments);
-                    Copyright_LorriVik_g481._g493(ref expression, cSharpTypeName, _g213.ListType, -1, false, startIndex, ref endIndex);
+                    string elementTypeName = TemplateResolver.GetLastArgument(typeArguments);
+                    Copyright_LorriVik_g481._g493(ref expression, elementTypeName, _g213.ListType, -1, false, startIndex, ref endIndex);
                 }
-                string res = _g169._g175(expression, startIndex, endIndex);
-                string typeName2 = _g2815.Copyright_LorriVik_g2831(_g2814.STLVector);
-                if (_g2838._g2844(res, _g2320.Copyright_LorriVik_g2356 + " " + typeName2) || _g2838._g2844(res, typeName2))
+                string res = Brackets.GetParenthesizedText(expression, startIndex, endIndex);
+                string vectorTypeName = _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLVector);
+                if (StringHelper.StartsWithOrdinal(res, _g2320.Copyright_LorriVik_g2356 + " " + vectorTypeName) || StringHelper.StartsWithOrdinal(res, vectorTypeName))
                 {
-                    int typeNameEndIndex = _g2838._g2849(res, typeName2) + _g2815.Copyright_LorriVik_g2831(_g2814.STLVector).Length;
-                    if ((App.Copyright_LorriVik_g41 && (typeNameEndIndex < res.Length) && _g2860._g2890(res, typeNameEndIndex, "(Of ", false, true, true))
-                        || (!App.Copyright_LorriVik_g41 && (typeNameEndIndex < res.Length) && (_g2860._g2929(res, typeNameEndIndex) == '<')))
+                    int typeNameEndIndex = StringHelper.IndexOfOrdinal(res, vectorTypeName) + _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLVector).Length;
+                    if ((App.IsVB && (typeNameEndIndex < res.Length) && TextHelper.StartsWithToken(res, typeNameEndIndex, "(Of ", false, true, true))
+                        || (!App.IsVB && (typeNameEndIndex < res.Length) && (TextHelper.NextNonWhitespaceChar(res, typeNameEndIndex) == '<')))
                     {
                         int genericsOpenIndex;
                         int genericsCloseIndex;
-                        if (App.Copyright_LorriVik_g41)
+                        if (App.IsVB)
                         {
                             genericsOpenIndex = res.IndexOf('(', typeNameEndIndex);
-                            genericsCloseIndex = _g169._g177(res, genericsOpenIndex);
+                            genericsCloseIndex = Brackets.FindClosingParen(res, genericsOpenIndex);
                         }
                         else
                         {
                             genericsOpenIndex = res.IndexOf('<', typeNameEndIndex);
-                            genericsCloseIndex = _g169._g199(res, genericsOpenIndex);
+                            genericsCloseIndex = Brackets.FindClosingAngleBracket(res, genericsOpenIndex);
                         }
-                        if (genericsCloseIndex > -1 && genericsCloseIndex + 1 < res.Length && _g2860._g2929(res, genericsCloseIndex + 1) == '(')
+                        if (genericsCloseIndex > -1 && genericsCloseIndex + 1 < res.Length && TextHelper.NextNonWhitespaceChar(res, genericsCloseIndex + 1) == '(')
                         {
                             int openIndex = res.IndexOf('(', genericsCloseIndex + 1);
-                            int closeIndex = _g169._g177(res, openIndex);
+                            int closeIndex = Brackets.FindClosingParen(res, openIndex);
                             if (closeIndex > -1)
                             {
-                                string prevRes = _g169._g175(res, openIndex, closeIndex);
-                                if (prevRes.Length > 0 && _g2838._g2842(prevRes, '{') && _g2838._g2843(prevRes, '}') && _g169._g177(prevRes, 0) == prevRes.Length - 1)
+                                string prevRes = Brackets.GetParenthesizedText(res, openIndex, closeIndex);
+                                if (prevRes.Length > 0 && StringHelper.StartsWithChar(prevRes, '{') && StringHelper.EndsWithChar(prevRes, '}') && Brackets.FindClosingParen(prevRes, 0) == prevRes.Length - 1)
                                 {
-                                    string newRes = _g169._g174(prevRes, 0, prevRes.Length - 1);
-                                    expression = _g2860._g2907(expression, res, newRes, false, true, true);
+                                    string newRes = Brackets._g174(prevRes, 0, prevRes.Length - 1);
+                                    expression = TextHelper.ReplaceText(expression, res, newRes, false, true, true);
                                     res = newRes;
-                                    endIndex = _g169._g177(expression, startIndex);
+                                    endIndex = Brackets.FindClosingParen(expression, startIndex);
                                 }
                             }
                         }
                     }
                 }
-                if ((res.Length > 0) && (collectionType == typeName2))
+                if ((res.Length > 0) && (collectionType == vectorTypeName))
                 {
                     if (_g994(typeArguments, ref res))
                     {
-                        expression = _g2838._g2840(expression, startIndex+1, endIndex - startIndex - 1, res);
-                        endIndex = _g169._g177(expression, startIndex);
+                        expression = StringHelper.Splice(expression, startIndex+1, endIndex - startIndex - 1, res);
+                        endIndex = Brackets.FindClosingParen(expression, startIndex);
                     }
                 }
 
-                if (App._g34)
+                if (App.IsCSharp)
                 {
                     if (res.Length == 0)
                     {
@@ -111,7 +111,7 @@ internal static partial class _g947
                 }
                 else
                 {
-                    if (App.Copyright_LorriVik_g41)
+                    if (App.IsVB)
                     {
                         if (res.Length == 0)
                         {
@@ -126,72 +126,72 @@ internal static partial class _g947
             }
             return true;
         }
-        else if ((App.Copyright_LorriVik_g41 && (_g2838._g2844(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType + "(Of ") || _g2838._g2844(expression, collectionType + "(Of "))) || (!App.Copyright_LorriVik_g41 && (_g2838._g2844(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType + "<") || _g2838._g2844(expression, collectionType + "<"))))
+        else if ((App.IsVB && (StringHelper.StartsWithOrdinal(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType + "(Of ") || StringHelper.StartsWithOrdinal(expression, collectionType + "(Of "))) || (!App.IsVB && (StringHelper.StartsWithOrdinal(expression, _g2320.Copyright_LorriVik_g2356 + " " + collectionType + "<") || StringHelper.StartsWithOrdinal(expression, collectionType + "<"))))
         {
             int genericsOpenIndex;
             int genericsCloseIndex;
-            if (App.Copyright_LorriVik_g41)
+            if (App.IsVB)
             {
                 genericsOpenIndex = expression.IndexOf('(');
-                genericsCloseIndex = _g169._g177(expression, genericsOpenIndex);
+                genericsCloseIndex = Brackets.FindClosingParen(expression, genericsOpenIndex);
             }
             else
             {
                 genericsOpenIndex = expression.IndexOf('<');
-                genericsCloseIndex = _g169._g199(expression, genericsOpenIndex);
+                genericsCloseIndex = Brackets.FindClosingAngleBracket(expression, genericsOpenIndex);
             }
-            if (genericsCloseIndex > -1 && genericsCloseIndex < expression.Length - 1 && _g2860._g2929(expression, genericsCloseIndex + 1) == '(')
+            if (genericsCloseIndex > -1 && genericsCloseIndex < expression.Length - 1 && TextHelper.NextNonWhitespaceChar(expression, genericsCloseIndex + 1) == '(')
             {
                 int valueOpenIndex = expression.IndexOf('(', genericsCloseIndex + 1);
-                string res = _g169._g175(expression, valueOpenIndex);
-                if (_g2838._g2842(res, '{'))
+                string res = Brackets.GetParenthesizedText(expression, valueOpenIndex);
+                if (StringHelper.StartsWithChar(res, '{'))
                 {
                     int listOpenIndex = expression.IndexOf('{', valueOpenIndex);
-                    int listCloseIndex = _g169._g177(expression, listOpenIndex);
-                    string curList = _g169._g175(expression, listOpenIndex, listCloseIndex);
-                    string typeName2 = _g2815.Copyright_LorriVik_g2831(_g2814.STLVector);
-                    if (_g2838._g2844(curList, _g2320.Copyright_LorriVik_g2356 + " " + typeName2) || _g2838._g2844(curList, typeName2))
+                    int listCloseIndex = Brackets.FindClosingParen(expression, listOpenIndex);
+                    string curList = Brackets.GetParenthesizedText(expression, listOpenIndex, listCloseIndex);
+                    string vectorTypeName = _g2815.Copyright_LorriVik_g2831(StlCollectionType.STLVector);
+                    if (StringHelper.StartsWithOrdinal(curList, _g2320.Copyright_LorriVik_g2356 + " " + vectorTypeName) || StringHelper.StartsWithOrdinal(curList, vectorTypeName))
                     {
-                        int typeNameEndIndex = _g2838._g2849(curList, typeName2) + typeName2.Length;
-                        if ((App.Copyright_LorriVik_g41 && (typeNameEndIndex < curList.Length) && _g2860._g2890(curList, typeNameEndIndex, "(Of ", false, true, true))
-                            || (!App.Copyright_LorriVik_g41 && (typeNameEndIndex < curList.Length) && (_g2860._g2929(curList, typeNameEndIndex) == '<')))
+                        int typeNameEndIndex = StringHelper.IndexOfOrdinal(curList, vectorTypeName) + vectorTypeName.Length;
+                        if ((App.IsVB && (typeNameEndIndex < curList.Length) && TextHelper.StartsWithToken(curList, typeNameEndIndex, "(Of ", false, true, true))
+                            || (!App.IsVB && (typeNameEndIndex < curList.Length) && (TextHelper.NextNonWhitespaceChar(curList, typeNameEndIndex) == '<')))
                         {
                             int genericsOpenIndex2;
                             int genericsCloseIndex2;
-                            if (App.Copyright_LorriVik_g41)
+                            if (App.IsVB)
                             {
                                 genericsOpenIndex2 = curList.IndexOf('(', typeNameEndIndex);
-                                genericsCloseIndex2 = _g169._g177(curList, genericsOpenIndex2);
+                                genericsCloseIndex2 = Brackets.FindClosingParen(curList, genericsOpenIndex2);
                             }
                             else
                             {
                                 genericsOpenIndex2 = curList.IndexOf('<', typeNameEndIndex);
-                                genericsCloseIndex2 = _g169._g199(curList, genericsOpenIndex2);
+                                genericsCloseIndex2 = Brackets.FindClosingAngleBracket(curList, genericsOpenIndex2);
                             }
-                            if (genericsCloseIndex2 > -1 && genericsCloseIndex2 + 1 < curList.Length && _g2860._g2929(curList, genericsCloseIndex2 + 1) == '(')
+                            if (genericsCloseIndex2 > -1 && genericsCloseIndex2 + 1 < curList.Length && TextHelper.NextNonWhitespaceChar(curList, genericsCloseIndex2 + 1) == '(')
                             {
                                 int openIndex2 = curList.IndexOf('(', genericsCloseIndex2 + 1);
-                                int closeIndex2 = _g169._g177(curList, openIndex2);
+                                int closeIndex2 = Brackets.FindClosingParen(curList, openIndex2);
                                 if (closeIndex2 > -1)
                                 {
-                                    string prevRes = _g169._g175(curList, openIndex2, closeIndex2);
-                                    if (prevRes.Length > 0 && _g2838._g2842(prevRes, '{') && _g2838._g2843(prevRes, '}') && _g169._g177(prevRes, 0) == prevRes.Length - 1)
+                                    string prevRes = Brackets.GetParenthesizedText(curList, openIndex2, closeIndex2);
+                                    if (prevRes.Length > 0 && StringHelper.StartsWithChar(prevRes, '{') && StringHelper.EndsWithChar(prevRes, '}') && Brackets.FindClosingParen(prevRes, 0) == prevRes.Length - 1)
                                     {
-                                        string newRes = _g169._g174(prevRes, 0, prevRes.Length - 1);
-                                        expression = _g2860._g2907(expression, curList, newRes, false, true, true);
+                                        string newRes = Brackets._g174(prevRes, 0, prevRes.Length - 1);
+                                        expression = TextHelper.ReplaceText(expression, curList, newRes, false, true, true);
                                         curList = newRes;
                                         res = "{" + curList + "}";
-                                        listCloseIndex = _g169._g177(expression, listOpenIndex);
+                                        listCloseIndex = Brackets.FindClosingParen(expression, listOpenIndex);
                                     }
                                 }
                             }
                         }
                     }
-                    if ((curList.Length > 0) && (collectionType == typeName2) && _g994(typeArguments, ref curList))
+                    if ((curList.Length > 0) && (collectionType == vectorTypeName) && _g994(typeArguments, ref curList))
                     {
                         res = "{" + curList + "}";
                     }
-                    if (App._g34)
+                    if (App.IsCSharp)
                     {
                         expression = expression.Remove(listOpenIndex, 1 + listCloseIndex - listOpenIndex);
                         if (curList.Length != 0)
@@ -199,7 +199,7 @@ internal static partial class _g947
                             expression += " " + res;
                         }
                     }
-                    else if (App.Copyright_LorriVik_g41)
+                    else if (App.IsVB)
                     {
                         expression = expression.Remove(listOpenIndex, 1 + listCloseIndex - listOpenIndex);
                         if (curList.Length != 0)
@@ -216,7 +216,7 @@ internal static partial class _g947
         return false;
     }
 
-    private static readonly string charClassName = _g3349._g3429(Copyright_LorriVik_g216.Char);
+    private static readonly string charClassName = _g3349._g3429(BuiltInType.Char);
 
     private static readonly Dictionary<string, string> charFunctionDict =
         new Dictionary<string, string>()
@@ -243,35 +243,35 @@ internal static partial class _g947
             { "towupper", charClassName + ".ToUpper" }
         };
 
-    public static void _g737(ref string code, bool translateUnqualified)
+    public static void ConvertCharAndStringFunctions(ref string code, bool translateUnqualified)
     {
         bool helperNeeded = false;
 
-        foreach (string fnCallCpp in charFunctionDict.Keys)
+        foreach (string functionName in charFunctionDict.Keys)
         {
-            if (_g607._g608(fnCallCpp, "std", 1))
+            if (_g607._g608(functionName, "std", 1))
                 continue;
 
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491._g2502(ref code, fnCallCpp, charFunctionDict[fnCallCpp], 1);
+                MemberReplacer.ReplaceFunctionCall(ref code, functionName, charFunctionDict[functionName], 1);
             }
-            Copyright_LorriVik_g2491._g2502(ref code, "std::" + fnCallCpp, charFunctionDict[fnCallCpp], 1);
+            MemberReplacer.ReplaceFunctionCall(ref code, "std::" + functionName, charFunctionDict[functionName], 1);
         }
 
-        string fnCallCS;
-        fnCallCS = HelperClasses.StringFunctionsClassName;
+        string helperClassName;
+        helperClassName = HelperClasses.StringFunctionsClassName;
 
         if (!_g607._g608("isxdigit", "std", 1))
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "isxdigit", fnCallCS + ".IsXDigit", 1))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "isxdigit", helperClassName + ".IsXDigit", 1))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::isxdigit", fnCallCS + ".IsXDigit", 1))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::isxdigit", helperClassName + ".IsXDigit", 1))
             {
                 helperNeeded = true;
             }
@@ -280,12 +280,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "iswxdigit", fnCallCS + ".IsXDigit", 1))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "iswxdigit", helperClassName + ".IsXDigit", 1))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::iswxdigit", fnCallCS + ".IsXDigit", 1))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::iswxdigit", helperClassName + ".IsXDigit", 1))
             {
                 helperNeeded = true;
             }
@@ -295,12 +295,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "strchr", fnCallCS + ".StrChr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "strchr", helperClassName + ".StrChr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::strchr", fnCallCS + ".StrChr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::strchr", helperClassName + ".StrChr", 2))
             {
                 helperNeeded = true;
             }
@@ -309,19 +309,19 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "wcschr", fnCallCS + ".StrChr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "wcschr", helperClassName + ".StrChr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::wcschr", fnCallCS + ".StrChr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::wcschr", helperClassName + ".StrChr", 2))
             {
                 helperNeeded = true;
             }
         }
 
         string CompareFuncName;
-        if (App.Copyright_LorriVik_g41)
+        if (App.IsVB)
             CompareFuncName = "String.Compare";
         else
             CompareFuncName = "string.Compare";
@@ -330,17 +330,17 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491._g2502(ref code, "strcmp", CompareFuncName, 2);
+                MemberReplacer.ReplaceFunctionCall(ref code, "strcmp", CompareFuncName, 2);
             }
-            Copyright_LorriVik_g2491._g2502(ref code, "std::strcmp", CompareFuncName, 2);
+            MemberReplacer.ReplaceFunctionCall(ref code, "std::strcmp", CompareFuncName, 2);
         }
         if (!_g607._g608("wcscmp", "std", 2))
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491._g2502(ref code, "wcscmp", CompareFuncName, 2);
+                MemberReplacer.ReplaceFunctionCall(ref code, "wcscmp", CompareFuncName, 2);
             }
-            Copyright_LorriVik_g2491._g2502(ref code, "std::wcscmp", CompareFuncName, 2);
+            MemberReplacer.ReplaceFunctionCall(ref code, "std::wcscmp", CompareFuncName, 2);
         }
         if (!_g607._g608("stricmp", "std", 2))
         {
@@ -363,45 +363,45 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "strlen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+                MemberReplacer.Copyright_LorriVik_g2501(ref code, "strlen", "Length", BuiltInType.String, "System.Convert.ToString");
             }
-            Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "std::strlen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+            MemberReplacer.Copyright_LorriVik_g2501(ref code, "std::strlen", "Length", BuiltInType.String, "System.Convert.ToString");
         }
         if (!_g607._g608("wcslen", "std", 1))
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "wcslen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+                MemberReplacer.Copyright_LorriVik_g2501(ref code, "wcslen", "Length", BuiltInType.String, "System.Convert.ToString");
             }
-            Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "std::wcslen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+            MemberReplacer.Copyright_LorriVik_g2501(ref code, "std::wcslen", "Length", BuiltInType.String, "System.Convert.ToString");
         }
         if (!_g607._g608("lstrlen", "std", 1))
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "lstrlen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+                MemberReplacer.Copyright_LorriVik_g2501(ref code, "lstrlen", "Length", BuiltInType.String, "System.Convert.ToString");
             }
-            Copyright_LorriVik_g2491.Copyright_LorriVik_g2501(ref code, "std::lstrlen", "Length", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+            MemberReplacer.Copyright_LorriVik_g2501(ref code, "std::lstrlen", "Length", BuiltInType.String, "System.Convert.ToString");
         }
 
         if (!_g607._g608("strlwr", "std", 1))
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491._g2500(ref code, "strlwr", "ToLower", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+                MemberReplacer._g2500(ref code, "strlwr", "ToLower", BuiltInType.String, "System.Convert.ToString");
             }
-            Copyright_LorriVik_g2491._g2500(ref code, "std::strlwr", "ToLower", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+            MemberReplacer._g2500(ref code, "std::strlwr", "ToLower", BuiltInType.String, "System.Convert.ToString");
         }
         if (!_g607._g608("strrchr", "std", 2))
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "strrchr", fnCallCS + ".StrRChr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "strrchr", helperClassName + ".StrRChr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::strrchr", fnCallCS + ".StrRChr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::strrchr", helperClassName + ".StrRChr", 2))
             {
                 helperNeeded = true;
             }
@@ -410,12 +410,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "wcsrchr", fnCallCS + ".StrRChr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "wcsrchr", helperClassName + ".StrRChr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::wcsrchr", fnCallCS + ".StrRChr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::wcsrchr", helperClassName + ".StrRChr", 2))
             {
                 helperNeeded = true;
             }
@@ -425,12 +425,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "strstr", fnCallCS + ".StrStr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "strstr", helperClassName + ".StrStr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::strstr", fnCallCS + ".StrStr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::strstr", helperClassName + ".StrStr", 2))
             {
                 helperNeeded = true;
             }
@@ -439,12 +439,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "wcsstr", fnCallCS + ".StrStr", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "wcsstr", helperClassName + ".StrStr", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::wcsstr", fnCallCS + ".StrStr", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::wcsstr", helperClassName + ".StrStr", 2))
             {
                 helperNeeded = true;
             }
@@ -453,12 +453,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "strtok", fnCallCS + ".StrTok", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "strtok", helperClassName + ".StrTok", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::strtok", fnCallCS + ".StrTok", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::strtok", helperClassName + ".StrTok", 2))
             {
                 helperNeeded = true;
             }
@@ -467,12 +467,12 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                if (Copyright_LorriVik_g2491._g2502(ref code, "wcstok", fnCallCS + ".StrTok", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "wcstok", helperClassName + ".StrTok", 2))
                 {
                     helperNeeded = true;
                 }
             }
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::wcstok", fnCallCS + ".StrTok", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::wcstok", helperClassName + ".StrTok", 2))
             {
                 helperNeeded = true;
             }
@@ -482,13 +482,13 @@ internal static partial class _g947
             if (translateUnqualified)
             {
                 _g720.Copyright_LorriVik_g736(ref code, "strtok_s");
-                if (Copyright_LorriVik_g2491._g2502(ref code, "strtok_s", fnCallCS + ".StrTok", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "strtok_s", helperClassName + ".StrTok", 2))
                 {
                     helperNeeded = true;
                 }
             }
             _g720.Copyright_LorriVik_g736(ref code, "std::strtok_s");
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::strtok_s", fnCallCS + ".StrTok", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::strtok_s", helperClassName + ".StrTok", 2))
             {
                 helperNeeded = true;
             }
@@ -498,13 +498,13 @@ internal static partial class _g947
             if (translateUnqualified)
             {
                 _g720.Copyright_LorriVik_g736(ref code, "wcstok_s");
-                if (Copyright_LorriVik_g2491._g2502(ref code, "wcstok_s", fnCallCS + ".StrTok", 2))
+                if (MemberReplacer.ReplaceFunctionCall(ref code, "wcstok_s", helperClassName + ".StrTok", 2))
                 {
                     helperNeeded = true;
                 }
             }
             _g720.Copyright_LorriVik_g736(ref code, "std::wcstok_s");
-            if (Copyright_LorriVik_g2491._g2502(ref code, "std::wcstok_s", fnCallCS + ".StrTok", 2))
+            if (MemberReplacer.ReplaceFunctionCall(ref code, "std::wcstok_s", helperClassName + ".StrTok", 2))
             {
                 helperNeeded = true;
             }
@@ -514,14 +514,14 @@ internal static partial class _g947
         {
             if (translateUnqualified)
             {
-                Copyright_LorriVik_g2491._g2500(ref code, "strupr", "ToUpper", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+                MemberReplacer._g2500(ref code, "strupr", "ToUpper", BuiltInType.String, "System.Convert.ToString");
             }
-            Copyright_LorriVik_g2491._g2500(ref code, "std::strupr", "ToUpper", Copyright_LorriVik_g216.String, "System.Convert.ToString");
+            MemberReplacer._g2500(ref code, "std::strupr", "ToUpper", BuiltInType.String, "System.Convert.ToString");
         }
 
         if (helperNeeded)
         {
-            _g4005._g4014(_g4004.StringFunctionsHelper);
+            HelperClassRegistry.MarkUsed(HelperClassType.StringFunctionsHelper);
         }
     }
 

@@ -1,99 +1,99 @@
-internal class Copyright_LorriVik_g4061 : _g2805
+internal class FunctionData : FunctionDefinition
 {
-	public readonly bool _g4062;
-	public readonly bool _g4063;
-	public readonly string _g4064;
+	public readonly bool IsVirtual;
+	public readonly bool IsPureVirtual;
+	public readonly string ContextName;
 
-	public Copyright_LorriVik_g4091 _g4065 { get; private set; }
-	public _g4147 Copyright_LorriVik_g4066 { get; private set; }
-	public string _g4067 { get; private set; }
+	public VariableTypeInfo Type { get; private set; }
+	public RenameReason RenameReason { get; private set; }
+	public string NewName { get; private set; }
 
-	public Copyright_LorriVik_g4061(string name, string fullName, string ownerName, bool isStatic, bool isVirtual, bool isConst, int startIndex, int endIndex, System.Collections.Generic.List<_g3995> arguments, string pointerType, string pointerClass, string pointerFunction, bool isArray, bool isPointer, bool isReference, _g609 typeDetails, bool isMemberPointer, bool isConstPointer, Copyright_LorriVik_g2266 templateDetails, bool isNested, _g4147 origin, string replacement, bool firstOption, bool secondOption) : base(name, isConst, isStatic, isVirtual, fullName, ownerName, isPointer, name == fullName, isReference, startIndex, endIndex, arguments)
+	public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, System.Collections.Generic.List<ParameterData> parameters, string returnTypeName, string returnTemplateArguments, string returnArraySuffix, bool returnIsTupleVariable, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext context, bool resolveGenericArguments, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual) : base(name, isShared, isPrivate, isProtected, className, scopeKey, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters)
 	{
-		this._g4064 = App.Copyright_LorriVik_g16.Trim();
-		_g4068(origin, replacement);
+		this.ContextName = App.CurrentLine.Trim();
+		SetRename(renameReason, newName);
 
-		this._g4062 = firstOption;
-		this._g4063 = secondOption;
+		this.IsVirtual = isVirtual;
+		this.IsPureVirtual = isPureVirtual;
 
-		if (isPointer || (_g342 && pointerType.Length > 0))
+		if (hasReturnType || (HasNoArgumentList && returnTypeName.Length > 0))
 		{
-			_g4065 = new Copyright_LorriVik_g4091(pointerType, pointerClass, pointerFunction, isMemberPointer, isConstPointer, typeDetails, isArray, templateDetails, isNested);
+			Type = new VariableTypeInfo(returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsPointer, returnIsReference, returnCategory, returnIsTupleVariable, context, resolveGenericArguments);
 		}
 	}
-	public new Copyright_LorriVik_g4061 Copyright_LorriVik_g216
+	public new FunctionData Clone
 	{
 		get
 		{
-			return (Copyright_LorriVik_g4061)base.Copyright_LorriVik_g216;
+			return (FunctionData)base.Clone;
 		}
 	}
 
-	public override bool _g2808
+	public override bool HasReturnTypeInfo
 	{
 		get
 		{
-			return (_g4065 != null);
+			return (Type != null);
 		}
 	}
 
 	public override bool _g2647(string text, bool strict, out string type, out string className, out string functionName)
 	{
-		return _g4065._g2647(text, strict, out type, out className, out functionName);
+		return Type._g2647(text, strict, out type, out className, out functionName);
 	}
 
 	public override bool _g2800(string text, out string type, out string className, out string functionName)
 	{
-		return _g4065._g2800(text, out type, out className, out functionName, false);
+		return Type._g2800(text, out type, out className, out functionName, false);
 	}
 
-	public void _g4068(_g4147 origin, string replacement)
+	public void SetRename(RenameReason renameReason, string newName)
 	{
-		this.Copyright_LorriVik_g4066 = origin;
-		this._g4067 = replacement;
+		this.RenameReason = renameReason;
+		this.NewName = newName;
 	}
 
 	private bool UsesPointerOperators
 	{
 		get
 		{
-			return (!Copyright_LorriVik_g341 && _g4065 != null && (_g4065.Copyright_LorriVik_g2831 || _g4065._g2832));
+			return (!IsConstructor && Type != null && (Type.HasIndirectionOperator || Type.HasArrowOperator));
 		}
 	}
 
-	public bool _g4070(ref string line, ref int position, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
+	public bool ProcessFunctionCall(ref string line, ref int position, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
-		if (!Copyright_LorriVik_g341 && _g2674.Length > 0)
+		if (!IsConstructor && ClassName.Length > 0)
 		{
-			if (pointerCall && !UsesPointerOperators)
+			if (smartPointerOnly && !UsesPointerOperators)
 			{
 				return false;
 			}
 
-			string callerType, classInstance;
-			int classNameStart, classNameEnd;
-			if (_g2423._g2430(line, _g402, position, _g220.Global, _g343, _g2798, _g2799, _g2797, out callerType, out classInstance, context, out classNameStart, out classNameEnd, _g2442, strict, _g218.UserCode, Copyright_LorriVik_g2756, Copyright_LorriVik_g2806, _g2807))
+			string qualifier, templateArguments;
+			int start, end;
+			if (ReferenceParser.IsCallInScope(line, Name, position, VariableScope.Global, IsShared, ScopeKey, _g2799, _g2797, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
 			{
-				if (_g343)
+				if (IsShared)
 				{
-					_g477._g485(ref line, ref callerType, _g402, _g2798, ref classNameStart, ref classNameEnd, ref position);
+					Qualifiers.FixSharedMemberQualifier(ref line, ref qualifier, Name, ScopeKey, ref start, ref end, ref position);
 				}
-				else if (Copyright_LorriVik_g2886._g2890(callerType, "(New ") && _g2918._g2942(line, 0, callerType, true, true, true))
+				else if (StringHelper.StartsWithOrdinal(qualifier, "(New ") && TextHelper.StartsWithToken(line, 0, qualifier, true, true, true))
 				{
-					line = _g2918.Copyright_LorriVik_g2936(line) + "Call " + line.TrimStart();
-					classNameStart += "Call ".Length;
+					line = TextHelper.GetIndentation(line) + "Call " + line.TrimStart();
+					start += "Call ".Length;
 					position = position + "Call ".Length;
-					classNameEnd += "Call ".Length;
+					end += "Call ".Length;
 				}
 
-				if (ConvertCall(ref line, _g220.Global, context, _g402, pointerCall, callerType, classInstance, strict, copiedArguments, ref classNameStart, ref position, ref classNameEnd, option))
+				if (ConvertCall(ref line, VariableScope.Global, scopeName, Name, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, isStaticContext))
 				{
 					return true;
 				}
 			}
 			
 
-			if (!Copyright_LorriVik_g341 && TryConvertFunctionPointerCall(ref line, context, _g220.Global, strict, ref position))
+			if (!IsConstructor && TryConvertFunctionPointerCall(ref line, scopeName, VariableScope.Global, isDeclaration, ref position))
 			{
 				return true;
 			}
@@ -103,26 +103,26 @@ internal class Copyright_LorriVik_g4061 : _g2805
 	}
 
 
-	private bool TryConvertFunctionPointerCall(ref string line, string context, _g220 level, bool strict, ref int position)
+	private bool TryConvertFunctionPointerCall(ref string line, string scopeName, VariableScope scope, bool isDeclaration, ref int position)
 	{
-		if (!Copyright_LorriVik_g341 && !_g342)
+		if (!IsConstructor && !HasNoArgumentList)
 		{
-			int equal = _g2918._g2964(line, "= &" + _g2798 + "." + _g402, 0, false, true);
-			if (equal > -1)
+			int addressOfIndex = TextHelper.IndexOfTokenExact(line, "= &" + ScopeKey + "." + Name, 0, false, true);
+			if (addressOfIndex > -1)
 			{
-				line = _g2918._g2959(line, equal, "= &".Length, "= ");
+				line = StringHelper.Splice(line, addressOfIndex, "= &".Length, "= ");
 			}
 
-			string callerType;
-			int classNameStart, classNameEnd;
-			if (_g2423.Copyright_LorriVik_g2431(line, _g402, position, level, _g343, _g2798, _g2799, _g2797, out callerType, context, out classNameStart, out classNameEnd, strict, _g218.UserCode, false))
+			string qualifier;
+			int start, end;
+			if (ReferenceParser.IsReferenceInScope(line, Name, position, scope, IsShared, ScopeKey, _g2799, _g2797, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false))
 			{
-				if (classNameStart - 1 > 0 && _g2918._g2982(line, classNameStart - 1) == ')')
+				if (start - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, start - 1) == ')')
 				{
 					int lastCloseParen = line.LastIndexOf(')', position - 1);
-					if (lastCloseParen - 1 > 0 && _g2918._g2982(line, lastCloseParen - 1) == ')')
+					if (lastCloseParen - 1 > 0 && CodeText.PreviousNonWhitespaceChar(line, lastCloseParen - 1) == ')')
 					{
-						int openParenPosition = _g172._g185(line, lastCloseParen);
+						int openParenPosition = Brackets.FindOpeningBracket(line, lastCloseParen);
 						if (openParenPosition > -1)
 						{
 							int openToClose = 1 + lastCloseParen - openParenPosition;
@@ -137,44 +137,44 @@ internal class Copyright_LorriVik_g4061 : _g2805
 		return false;
 	}
 
-	public void _g4072(ref string line, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
+	public void ProcessClassLevelCalls(ref string line, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
-		if (!Copyright_LorriVik_g341 && _g2918._g2964(line, _g402, 0, false, true) > -1)
+		if (!IsConstructor && TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
 		{
-			ConvertCalls(ref line, _g402, _g220.ClassLevel, context, strict, copiedArguments, pointerCall, option);
+			ConvertCalls(ref line, Name, VariableScope.ClassLevel, scopeName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 		}
 	}
 
-	public void _g4073(ref string line, string classContext, string globalContext, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
+	public void ProcessCalls(ref string line, string className, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
-		if (Copyright_LorriVik_g341)
+		if (IsConstructor)
 		{
 			return;
 		}
 
-		if (_g343)
+		if (IsShared)
 		{
-			if (_g2918._g2964(line, _g402, 0, false, true) > -1)
+			if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
 			{
-				ConvertCalls(ref line, _g402, _g220.ClassLevel, classContext, strict, copiedArguments, pointerCall, option);
+				ConvertCalls(ref line, Name, VariableScope.ClassLevel, className, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 			}
 		}
-		else if (_g2795 || Copyright_LorriVik_g2796)
+		else if (IsPrivate || IsProtected)
 		{
-			if (_g2918._g2964(line, _g402, 0, false, true) > -1)
+			if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
 			{
-				ConvertCalls(ref line, _g402, _g220.Global, globalContext, strict, copiedArguments, pointerCall, option);
+				ConvertCalls(ref line, Name, VariableScope.Global, scopeName, isDeclaration, noCopyParameters, smartPointerOnly, isStaticContext);
 			}
 		}
 	}
 
-	public bool _g4074(ref string line, int position, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall)
+	public bool ProcessConstructorCall(ref string line, int position, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly)
 	{
-		string callerType, classInstance;
-		int classNameStart, classNameEnd;
-		if (_g2423._g2430(line, "Me.New", position, _g220.ClassLevel, _g343, _g2798, _g2799, _g2797, out callerType, out classInstance, context, out classNameStart, out classNameEnd, _g2442, strict, _g218.UserCode, Copyright_LorriVik_g2756, Copyright_LorriVik_g2806, _g2807))
+		string qualifier, templateArguments;
+		int start, end;
+		if (ReferenceParser.IsCallInScope(line, "Me.New", position, VariableScope.ClassLevel, IsShared, ScopeKey, _g2799, _g2797, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
 		{
-			if (ConvertCall(ref line, _g220.ClassLevel, context, "Me.New", pointerCall, callerType, classInstance, strict, copiedArguments, ref classNameStart, ref position, ref classNameEnd, false))
+			if (ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "Me.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, false))
 			{
 				return true;
 			}
@@ -183,13 +183,13 @@ internal class Copyright_LorriVik_g4061 : _g2805
 		return false;
 	}
 
-	public bool _g4075(ref string line, int position, string context, string baseClassName, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall)
+	public bool ProcessBaseConstructorCall(ref string line, int position, string scopeName, string baseClassName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly)
 	{
-		string callerType, classInstance;
-		int classNameStart, classNameEnd;
-		if (_g2798 == baseClassName && _g2423._g2430(line, "MyBase.New", position, _g220.ClassLevel, _g343, _g2798, _g2799, _g2797, out callerType, out classInstance, context, out classNameStart, out classNameEnd, _g2442, strict, _g218.UserCode, Copyright_LorriVik_g2756, Copyright_LorriVik_g2806, _g2807))
+		string qualifier, templateArguments;
+		int start, end;
+		if (ScopeKey == baseClassName && ReferenceParser.IsCallInScope(line, "MyBase.New", position, VariableScope.ClassLevel, IsShared, ScopeKey, _g2799, _g2797, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
 		{
-			if (ConvertCall(ref line, _g220.ClassLevel, context, "MyBase.New", pointerCall, callerType, classInstance, strict, copiedArguments, ref classNameStart, ref position, ref classNameEnd, false))
+			if (ConvertCall(ref line, VariableScope.ClassLevel, scopeName, "MyBase.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, false))
 			{
 				return true;
 			}
@@ -198,16 +198,16 @@ internal class Copyright_LorriVik_g4061 : _g2805
 		return false;
 	}
 
-	public bool Copyright_LorriVik_g4076(ref string line, string searchName, int startIndex, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
+	public bool ProcessNamedCall(ref string line, string searchName, int startIndex, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
-		if (!Copyright_LorriVik_g341 && _g2674.Length > 0)
+		if (!IsConstructor && ClassName.Length > 0)
 		{
-			int searchPosition = _g2918._g2964(line, searchName, startIndex, false, true);
-			string callerType, classInstance;
-			int classNameStart, classNameEnd;
-			if (_g2423._g2430(line, searchName, searchPosition, _g220.ClassLevel, _g343, _g2798, _g2799, _g2797, out callerType, out classInstance, context, out classNameStart, out classNameEnd, _g2442, strict, _g218.UserCode, Copyright_LorriVik_g2756, Copyright_LorriVik_g2806, _g2807))
+			int searchPosition = TextHelper.IndexOfTokenExact(line, searchName, startIndex, false, true);
+			string qualifier, templateArguments;
+			int start, end;
+			if (ReferenceParser.IsCallInScope(line, searchName, searchPosition, VariableScope.ClassLevel, IsShared, ScopeKey, _g2799, _g2797, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
 			{
-				if (ConvertCall(ref line, _g220.ClassLevel, context, searchName, pointerCall, callerType, classInstance, strict, copiedArguments, ref classNameStart, ref searchPosition, ref classNameEnd, option))
+				if (ConvertCall(ref line, VariableScope.ClassLevel, scopeName, searchName, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref searchPosition, ref end, isStaticContext))
 				{
 					return true;
 				}
@@ -217,258 +217,258 @@ internal class Copyright_LorriVik_g4061 : _g2805
 		return false;
 	}
 
-	private void ConvertCalls(ref string line, string searchName, _g220 level, string context, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, bool pointerCall, bool option)
+	private void ConvertCalls(ref string line, string searchName, VariableScope scope, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, bool isStaticContext)
 	{
-		if (pointerCall && !UsesPointerOperators)
+		if (smartPointerOnly && !UsesPointerOperators)
 		{
 			return;
 		}
 
 		int searchPosition = -1;
-		while ((searchPosition = _g2918._g2964(line, searchName, searchPosition + 1, false, true)) > -1)
+		while ((searchPosition = TextHelper.IndexOfTokenExact(line, searchName, searchPosition + 1, false, true)) > -1)
 		{
-			if (App._g83)
+			if (App.CancelRequested)
 			{
 				return;
 			}
-			string callerType, classInstance;
-			int classNameStart, classNameEnd;
-			if (_g2423._g2430(line, searchName, searchPosition, level, _g343, _g2798, _g2799, _g2797, out callerType, out classInstance, context, out classNameStart, out classNameEnd, _g2442, strict, _g218.UserCode, Copyright_LorriVik_g2756, Copyright_LorriVik_g2806, _g2807))
+			string qualifier, templateArguments;
+			int start, end;
+			if (ReferenceParser.IsCallInScope(line, searchName, searchPosition, scope, IsShared, ScopeKey, _g2799, _g2797, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
 			{
-				ConvertCall(ref line, level, context, searchName, pointerCall, callerType, classInstance, strict, copiedArguments, ref classNameStart, ref searchPosition, ref classNameEnd, option);
+				ConvertCall(ref line, scope, scopeName, searchName, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref searchPosition, ref end, isStaticContext);
 			}
 		}
-		if (!Copyright_LorriVik_g341)
+		if (!IsConstructor)
 		{
-			AddMissingAddressOf(ref line, context, level, strict);
+			AddMissingAddressOf(ref line, scopeName, scope, isDeclaration);
 		}
 	}
 
-	private void AddMissingAddressOf(ref string line, string context, _g220 level, bool strict)
+	private void AddMissingAddressOf(ref string line, string scopeName, VariableScope scope, bool isDeclaration)
 	{
-		if (!Copyright_LorriVik_g341 && !_g342)
+		if (!IsConstructor && !HasNoArgumentList)
 		{
 			int searchPosition = -1;
-			while ((searchPosition = _g2918._g2964(line, _g402, searchPosition + 1, false, true)) > -1)
+			while ((searchPosition = TextHelper.IndexOfTokenExact(line, Name, searchPosition + 1, false, true)) > -1)
 			{
-				if (App._g83)
+				if (App.CancelRequested)
 				{
 					return;
 				}
-				string callerType;
-				int classNameStart, classNameEnd;
-				if (_g2423.Copyright_LorriVik_g2431(line, _g402, searchPosition, level, _g343, _g2798, _g2799, _g2797, out callerType, context, out classNameStart, out classNameEnd, strict, _g218.UserCode, false))
+				string qualifier;
+				int start, end;
+				if (ReferenceParser.IsReferenceInScope(line, Name, searchPosition, scope, IsShared, ScopeKey, _g2799, _g2797, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false))
 				{
-					if (!_g2918._g2943(line, classNameStart - 1, _g3638._g3640, true, false, true))
+					if (!CodeText.EndsWithTokenAt(line, start - 1, VbKeywords.AddressOf, true, false, true))
 					{
-						if (_g2918._g2982(line, searchPosition - 1) == ')')
+						if (CodeText.PreviousNonWhitespaceChar(line, searchPosition - 1) == ')')
 						{
 							int lastCloseParen = line.LastIndexOf(')', searchPosition - 1);
-							if (_g2918._g2982(line, lastCloseParen - 1) == ')')
+							if (CodeText.PreviousNonWhitespaceChar(line, lastCloseParen - 1) == ')')
 							{
-								int openParenPosition = _g172._g185(line, lastCloseParen);
+								int openParenPosition = Brackets.FindOpeningBracket(line, lastCloseParen);
 								if (openParenPosition > -1)
 								{
 									int openToClose = 1 + lastCloseParen - openParenPosition;
 									line = line.Remove(openParenPosition, openToClose);
 									searchPosition -= openToClose;
-									classNameStart -= openToClose;
+									start -= openToClose;
 								}
 							}
 						}
-						line = line.Insert(classNameStart, _g3638._g3640 + " ");
-						searchPosition += _g3638._g3640.Length + 1;
+						line = line.Insert(start, VbKeywords.AddressOf + " ");
+						searchPosition += VbKeywords.AddressOf.Length + 1;
 					}
 				}
 			}
 		}
 	}
 
-	private bool ConvertCall(ref string line, _g220 level, string context, string searchName, bool pointerCall, string callerType, string classInstance, bool strict, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments, ref int classNameStart, ref int position, ref int classNameEnd, bool option) // Updates the positions if anything was converted.
+	private bool ConvertCall(ref string line, VariableScope scope, string scopeName, string searchName, bool smartPointerOnly, string qualifier, string templateArguments, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, ref int start, ref int position, ref int end, bool isStaticContext) // Updates the positions if anything was converted.
 	{
-		if (pointerCall)
+		if (smartPointerOnly)
 		{
-			if (_g4065 != null)
+			if (Type != null)
 			{
-				if (_g340 && classInstance.Length == 0 && Copyright_LorriVik_g806 > 0)
+				if (IsTemplate && templateArguments.Length == 0 && ParameterCount > 0)
 				{
-					classInstance = _g2238.Copyright_LorriVik_g2241(line, position, classNameEnd, Copyright_LorriVik_g2756);
+					templateArguments = TemplateResolver.Infer(line, position, end, Parameters);
 				}
-				int copyPartsStart = classNameStart;
-				_g4065.Copyright_LorriVik_g4136(ref line, callerType, strict, ref classNameStart, ref classNameEnd, classInstance, true, true);
-				position = position + (classNameStart - copyPartsStart);
+				int originalStart = start;
+				Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, templateArguments, true, true);
+				position = position + (start - originalStart);
 			}
 
 			return true;
 		}
 
-		if (!_g342)
+		if (!HasNoArgumentList)
 		{
-			int openParenPosition = _g3087.Copyright_LorriVik_g3126(line, position, searchName, out classInstance);
+			int openParenPosition = DeclarationText.FindArgumentList(line, position, searchName, out templateArguments);
 			if (openParenPosition == -1)
 			{
 				return false;
 			}
-			int closeParenPosition = _g172._g180(line, openParenPosition);
+			int closeParenPosition = Brackets.FindClosingParen(line, openParenPosition);
 			if (closeParenPosition == -1)
 			{
 				return false;
 			}
-			string arguments = _g172._g178(line, openParenPosition, closeParenPosition);
+			string argumentList = Brackets.GetParenthesizedText(line, openParenPosition, closeParenPosition);
 
-			if (arguments.Length > 0)
+			if (argumentList.Length > 0)
 			{
-				string[] parts = _g2918._g2963(arguments, ',', false);
-				string reference = "";
-				int sub;
-				for (int i = 0; i < parts.Length; i++)
+				string[] arguments = TextHelper.SplitTopLevel(argumentList, ',', false);
+				string newArguments = "";
+				int oldCloseParenPosition;
+				for (int i = 0; i < arguments.Length; i++)
 				{
 					if (i > 0)
 					{
-						reference += ", ";
+						newArguments += ", ";
 					}
 
-					string argument = parts[i].Trim();
-					_g4140 argumentReferenceConversion = Copyright_LorriVik_g2756[i]._g3998(callerType, classInstance);
-					if (argumentReferenceConversion != null)
+					string argument = arguments[i].Trim();
+					ArgumentConverter converter = Parameters[i].GetArgumentConverter(qualifier, templateArguments);
+					if (converter != null)
 					{
-						argumentReferenceConversion._g4144(ref argument); // Convert in/out/ref args.
+						converter.Convert(ref argument); // Convert in/out/ref args.
 					}
 
-					if (Copyright_LorriVik_g2756[i]._g2660 && Copyright_LorriVik_g2886._g2888(argument, '{'))
+					if (Parameters[i].IsInitializerList && StringHelper.StartsWithChar(argument, '{'))
 					{
-						argument = _g3638.Copyright_LorriVik_g1106 + " List(Of " + Copyright_LorriVik_g2756[i].Copyright_LorriVik_g2661 + ")() From " + argument;
+						argument = VbKeywords.New + " List(Of " + Parameters[i].ElementType + ")() From " + argument;
 					}
-					else if (Copyright_LorriVik_g2756[i]._g2657)
+					else if (Parameters[i].IsByReference)
 					{
 						argument = argument.TrimStart(' ', '&');
 					}
 					else
 					{
-						AddCopyConstructorCall(i, ref argument, copiedArguments);
+						AddCopyConstructorCall(i, ref argument, noCopyParameters);
 					}
 
-					reference += argument;
+					newArguments += argument;
 				}
 
-				line = _g2918._g2959(line, openParenPosition + 1, closeParenPosition - openParenPosition - 1, reference);
-				sub = closeParenPosition;
-				closeParenPosition = _g172._g180(line, openParenPosition);
+				line = StringHelper.Splice(line, openParenPosition + 1, closeParenPosition - openParenPosition - 1, newArguments);
+				oldCloseParenPosition = closeParenPosition;
+				closeParenPosition = Brackets.FindClosingParen(line, openParenPosition);
 
-				if (closeParenPosition < sub)
+				if (closeParenPosition < oldCloseParenPosition)
 				{
-					classNameEnd = classNameEnd - (sub - closeParenPosition);
+					end = end - (oldCloseParenPosition - closeParenPosition);
 				}
-				else if (closeParenPosition > sub)
+				else if (closeParenPosition > oldCloseParenPosition)
 				{
-					classNameEnd = classNameEnd + (closeParenPosition - sub);
+					end = end + (closeParenPosition - oldCloseParenPosition);
 				}
 			}
 		}
 
-		if (classNameStart > 0 && classNameEnd < line.Length && _g2918._g2982(line, classNameStart - 1) == '(' && _g2918._g2980(line, classNameEnd) == ')')
+		if (start > 0 && end < line.Length && CodeText.PreviousNonWhitespaceChar(line, start - 1) == '(' && TextHelper.NextNonWhitespaceChar(line, end) == ')')
 		{
-			int ifOrWhileParen = line.LastIndexOf('(', classNameStart - 1);
-			if (((line.Substring(0, ifOrWhileParen).Trim() == _g3638.Copyright_LorriVik_g1101 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then") || (line.Substring(0, ifOrWhileParen).Trim() == _g3638._g1090 && Copyright_LorriVik_g2886._g2887(line.Substring(classNameEnd)) == ")Then")) || (Copyright_LorriVik_g2886._g2887(line.Substring(0, ifOrWhileParen)) == "DoWhile" && line.Substring(classNameEnd).Trim() == ")"))
+			int ifOrWhileParen = line.LastIndexOf('(', start - 1);
+			if (((line.Substring(0, ifOrWhileParen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then") || (line.Substring(0, ifOrWhileParen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then")) || (StringHelper.RemoveWhitespace(line.Substring(0, ifOrWhileParen)) == "DoWhile" && line.Substring(end).Trim() == ")"))
 			{
-				int closeParenLocation = line.IndexOf(')', classNameEnd);
+				int closeParenLocation = line.IndexOf(')', end);
 				line = line.Remove(closeParenLocation, 1);
 				line = line.Remove(ifOrWhileParen, 1);
-				classNameStart = classNameStart - 1;
+				start = start - 1;
 				position = position - 1;
-				classNameEnd = classNameEnd - 1;
+				end = end - 1;
 			}
 		}
 
-		if (_g4065 != null && position < line.Length && _g2918._g2942(line, position, searchName, false, true, true))
+		if (Type != null && position < line.Length && TextHelper.StartsWithToken(line, position, searchName, false, true, true))
 		{
-			if (_g340 && classInstance.Length == 0 && Copyright_LorriVik_g806 > 0)
+			if (IsTemplate && templateArguments.Length == 0 && ParameterCount > 0)
 			{
-				classInstance = _g2238.Copyright_LorriVik_g2241(line, position, classNameEnd, Copyright_LorriVik_g2756);
+				templateArguments = TemplateResolver.Infer(line, position, end, Parameters);
 			}
-			int copyPartsStart = classNameStart;
-			_g4065.Copyright_LorriVik_g4136(ref line, callerType, strict, ref classNameStart, ref classNameEnd, classInstance, true, false);
-			position = position + (classNameStart - copyPartsStart);
+			int originalStart = start;
+			Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, templateArguments, true, false);
+			position = position + (start - originalStart);
 		}
 
-		if (!Copyright_LorriVik_g341 && position < line.Length && _g2918._g2942(line, position, searchName, false, true, true))
+		if (!IsConstructor && position < line.Length && TextHelper.StartsWithToken(line, position, searchName, false, true, true))
 		{
-			string equivalentFuncOrClassInstance = "";
-			if (_g4067.Length > 0)
+			string prefix = "";
+			if (NewName.Length > 0)
 			{
-				if (callerType.Length == 0)
+				if (qualifier.Length == 0)
 				{
-					if (_g4148._g4039._g3035(_g4067) || _g4148._g4039._g3037(_g402, _g4067))
+					if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName))
 					{
-						if (_g343)
+						if (IsShared)
 						{
-							equivalentFuncOrClassInstance = _g2674;
+							prefix = ClassName;
 						}
 						else
 						{
-							equivalentFuncOrClassInstance = _g3638.Copyright_LorriVik_g3701;
+							prefix = VbKeywords.Me;
 						}
 					}
 				}
 
-				line = _g2918._g2959(line, position, searchName.Length, _g4067);
+				line = StringHelper.Splice(line, position, searchName.Length, NewName);
 
 			}
-			else if (callerType.Length == 0 && _g4148._g4039.Copyright_LorriVik_g3036(_g402))
+			else if (qualifier.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name))
 			{
-				if (_g343)
+				if (IsShared)
 				{
-					equivalentFuncOrClassInstance = _g2674;
+					prefix = ClassName;
 				}
 				else
 				{
-					equivalentFuncOrClassInstance = _g3638.Copyright_LorriVik_g3701;
+					prefix = VbKeywords.Me;
 				}
 			}
 
-			if (equivalentFuncOrClassInstance.Length > 0)
+			if (prefix.Length > 0)
 			{
-				line = line.Insert(position, equivalentFuncOrClassInstance + ".");
-				position = position + (equivalentFuncOrClassInstance + ".").Length;
+				line = line.Insert(position, prefix + ".");
+				position = position + (prefix + ".").Length;
 			}
 		}
 
 		return true;
 	}
 
-	private void AddCopyConstructorCall(int argumentIndex, ref string argument, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> copiedArguments)
+	private void AddCopyConstructorCall(int argumentIndex, ref string argument, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters)
 	{
-		_g4084 classUsesCopyConstructor;
-		if (Options._g839._g858 && !Copyright_LorriVik_g341 && !Copyright_LorriVik_g2756[argumentIndex]._g2658 && _g4148._g4039._g975(argument, out classUsesCopyConstructor) && classUsesCopyConstructor._g4065._g155 != _g402 && _g402 != Copyright_LorriVik_g611._g707 && !Copyright_LorriVik_g2886._g2892(_g402, "TangibleNameManglePostfix"))
+		VariableData variable;
+		if (Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction && !IsConstructor && !Parameters[argumentIndex].IsNoCopy && MemberRegistry.Instance.TryGetVariable(argument, out variable) && variable.Type.TypeName != Name && Name != Copyright_LorriVik_g611._g707 && !StringHelper.EndsWithOrdinal(Name, "TangibleNameManglePostfix"))
 		{
-			if (copiedArguments == null || !copiedArguments.ContainsKey(_g402) || !copiedArguments[_g402].Contains(argumentIndex))
+			if (noCopyParameters == null || !noCopyParameters.ContainsKey(Name) || !noCopyParameters[Name].Contains(argumentIndex))
 			{
-				if (TangibleSettings._g3304(classUsesCopyConstructor._g4065._g155))
+				if (TangibleSettings.IsCopyConstructionExcluded(variable.Type.TypeName))
 				{
 					return;
 				}
-				argument = _g2379.Copyright_LorriVik_g2416 + " " + classUsesCopyConstructor._g4065._g155 + classUsesCopyConstructor._g4065._g3339 + "(" + argument + ")";
-				_g4082 classFuncUsesCopyConstructor = _g4148._g4039._g3013(classUsesCopyConstructor._g4065._g155);
-				if (classFuncUsesCopyConstructor != null && !classFuncUsesCopyConstructor._g2828)
+				argument = _g2379.Copyright_LorriVik_g2416 + " " + variable.Type.TypeName + variable.Type.GenericArguments + "(" + argument + ")";
+				ClassData classInfo = MemberRegistry.Instance.FindTypeForName(variable.Type.TypeName);
+				if (classInfo != null && !classInfo.HasCopyConstructor)
 				{ // Don't add if already compiler added.
-					Copyright_LorriVik_g2486._g2509(_g365.CopyConstructor);
+					ConversionNotes.Add(NoteKind.CopyConstructor);
 				}
 			}
 		}
 	}
 
-	public void Copyright_LorriVik_g4081(System.Collections.Generic.List<string> templateParameters, System.Collections.Generic.List<string> templateArguments)
+	public void ReplaceType(System.Collections.Generic.List<string> fromTypes, System.Collections.Generic.List<string> toTypes)
 	{
-		if (templateParameters != null && templateArguments != null && templateParameters.Count == templateArguments.Count)
+		if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
 		{
-			for (int i = 0; i < templateParameters.Count; i++)
+			for (int i = 0; i < fromTypes.Count; i++)
 			{
-				if (_g4065._g155 == templateParameters[i])
+				if (Type.TypeName == fromTypes[i])
 				{
-					string callerType, removedClass, removedFunction;
-					_g3087._g3128(templateArguments[i], out callerType, out removedClass, out removedFunction);
-					Copyright_LorriVik_g3766._g3773(ref removedClass, ref removedFunction);
-					_g4065 = new Copyright_LorriVik_g4091(callerType, removedClass, removedFunction, false, false, _g4148._g4039._g973(callerType), false, new Copyright_LorriVik_g2266(), false);
+					string typeName, templateArguments, arraySuffix;
+					DeclarationText.SplitType(toTypes[i], out typeName, out templateArguments, out arraySuffix);
+					DeclarationText.NormalizeTypeParts(ref templateArguments, ref arraySuffix);
+					Type = new VariableTypeInfo(typeName, templateArguments, arraySuffix, false, false, MemberRegistry.Instance.GetTypeCategory(typeName), false, new TemplateContext(), false);
 					return;
 				}
 			}

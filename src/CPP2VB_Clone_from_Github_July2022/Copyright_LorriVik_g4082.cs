@@ -1,40 +1,40 @@
-internal class _g4082 : _g2818
+internal class ClassData : TypeInfo
 {
-	public _g4082(string name, string fullName, _g222 kind, _g609 typeDetails, System.Collections.Generic.List<Copyright_LorriVik_g356> parameters, System.Collections.Generic.List<string> modifiers) : base(name, fullName, kind, modifiers, typeDetails, parameters)
+	public ClassData(string name, string key, TypeKind kind, TypeCategory category, System.Collections.Generic.List<BaseTypeInfo> baseTypes, System.Collections.Generic.List<string> templateParameters) : base(name, key, kind, templateParameters, category, baseTypes)
 	{}
 
-	public void _g4083(string declaration)
+	public void CheckOperator(string declaration)
 	{
-		string funcName = Copyright_LorriVik_g611._g674(declaration);
+		string funcName = DeclarationText.GetFunctionName(declaration);
 		if (funcName == "operator ()")
 		{
-			_g2833 = true;
+			HasCallOperator = true;
 			return;
 		}
 		if (funcName == "operator =")
 		{
-			_g2834 = true;
+			HasAssignmentOperator = true;
 			return;
 		}
 		if (funcName == "operator !")
 		{
-			_g2830 = true;
+			HasNotOperator = true;
 			return;
 		}
 		if (funcName == "operator ->")
 		{
-			_g2832 = true;
-			_g4148._g4039._g963();
+			HasArrowOperator = true;
+			MemberRegistry.Instance.MarkSmartPointerType();
 			return;
 		}
 		if (funcName == "operator *")
 		{
-			int argsStart = Copyright_LorriVik_g2886._g2895(declaration, "operator *");
-			int parenPos = declaration.IndexOf('(', argsStart);
-			if (parenPos > -1 && _g172._g178(declaration, parenPos).Length == 0)
+			int operatorIndex = StringHelper.IndexOfOrdinal(declaration, "operator *");
+			int parenPos = declaration.IndexOf('(', operatorIndex);
+			if (parenPos > -1 && Brackets.GetParenthesizedText(declaration, parenPos).Length == 0)
 			{
-				Copyright_LorriVik_g2831 = true;
-				_g4148._g4039._g963();
+				HasIndirectionOperator = true;
+				MemberRegistry.Instance.MarkSmartPointerType();
 			}
 		}
 	}

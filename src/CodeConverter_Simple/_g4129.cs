@@ -1,146 +1,146 @@
-class _g4129:_g2798
+class FunctionData:FunctionDefinition
 {
-    public CPlusToVBConverter._g4162 _g4130
+    public CPlusToVBConverter.VariableTypeInfo Type
     {
         get;
         private set;
     }
-    public _g4218 Copyright_LorriVik_g4131
+    public RenameReason RenameReason
     {
         get;
         private set;
     }
-    public string _g4132
+    public string NewName
     {
         get;
         private set;
     }
-    public bool _g4133
+    public bool IsVirtual
     {
         get;
         private set;
     }
-    public bool _g4134
+    public bool IsPureVirtual
     {
         get;
         private set;
     }
-    public string _g4135
+    public string ContextName
     {
         get;
         private set;
     }
-    public _g4129(string name, string sourceName, string qualifier, bool flag1, bool flag2, bool flag3, int firstNumber, int secondNumber, System.Collections.Generic.List<_g4059> parameters, string typeName, string typeArguments, string typeSuffix, bool typeFlag1, bool hasType, bool flag4, _g573 typeKind, bool typeFlag2, bool typeFlag3, _g2252 typeExtra, bool typeFlag4, _g4218 context, string contextName, bool option1, bool option2):base(name, flag3, flag1, flag2, sourceName, hasType, name == sourceName, flag4, firstNumber, secondNumber, parameters, false)
+    public FunctionData(string name, string className, string scopeKey, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, System.Collections.Generic.List<ParameterData> parameters, string returnTypeName, string returnTemplateArguments, string returnArraySuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, TemplateContext context, bool resolveGenericArguments, RenameReason renameReason, string newName, bool isVirtual, bool isPureVirtual):base(name, isShared, isPrivate, isProtected, className, hasReturnType, name == className, isVariadic, parameterCount, requiredParameterCount, parameters, false)
     {
-        _g4135 = App._g3.Trim();
-        _g2790 = qualifier;
-        _g4138(context, contextName);
-        _g4133 = option1;
-        _g4134 = option2;
-        if(hasType || (_g307 && typeName.Length > 0))
+        ContextName = App.CurrentLine.Trim();
+        ScopeKey = scopeKey;
+        SetRename(renameReason, newName);
+        IsVirtual = isVirtual;
+        IsPureVirtual = isPureVirtual;
+        if(hasReturnType || (HasNoArgumentList && returnTypeName.Length > 0))
         {
-            _g4130 = new CPlusToVBConverter._g4162(typeName, typeArguments, typeSuffix, typeFlag2, typeFlag3, typeKind, typeFlag1, typeExtra, typeFlag4);
+            Type = new CPlusToVBConverter.VariableTypeInfo(returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsPointer, returnIsReference, returnCategory, returnIsConst, context, resolveGenericArguments);
         }
     }
-    public _g4129 Copyright_LorriVik_g181
+    public FunctionData Clone
     {
         get
         {
-            return (_g4129)base.Copyright_LorriVik_g181;
+            return (FunctionData)base.Clone;
         }
     }
-    public void Copyright_LorriVik_g4136()
+    public void ClearNewName()
     {
-        _g4132 = "";
+        NewName = "";
     }
-    public void _g4137(string contextName)
+    public void SetNewName(string newName)
     {
-        _g4132 = contextName;
+        NewName = newName;
     }
-    public override bool Copyright_LorriVik_g2801
+    public override bool HasReturnTypeInfo
     {
         get
         {
-            return _g4130 != null;
+            return Type != null;
         }
     }
     public override bool _g2633(string text, bool flag, out string first, out string second, out string third)
     {
-        return _g4130._g2633(text, flag, out first, out second, out third);
+        return Type._g2633(text, flag, out first, out second, out third);
     }
     public override bool _g2793(string text, out string first, out string second, out string third)
     {
-        return _g4130._g2793(text, out first, out second, out third, false);
+        return Type._g2793(text, out first, out second, out third, false);
     }
-    public void _g4138(_g4218 context, string contextName)
+    public void SetRename(RenameReason renameReason, string newName)
     {
-        Copyright_LorriVik_g4131 = context;
-        _g4132 = contextName;
+        RenameReason = renameReason;
+        NewName = newName;
     }
     private bool HasPointerOperators
     {
         get
         {
-            return (!Copyright_LorriVik_g306 && _g4130 != null && (_g4130._g2824 || _g4130._g2825));
+            return (!IsConstructor && Type != null && (Type.HasIndirectionOperator || Type.HasArrowOperator));
         }
     }
-    public bool _g4140(ref string line, ref int position, string scopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    public bool ProcessFunctionCall(ref string line, ref int position, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(!Copyright_LorriVik_g306 && _g2662.Length > 0)
+        if(!IsConstructor && ClassName.Length > 0)
         {
-            if(pointerUsage && !HasPointerOperators)
+            if(smartPointerOnly && !HasPointerOperators)
             {
                 return false;
             }
-            string prefix;
-            string suffix;
+            string qualifier;
+            string templateArguments;
             int start;
             int end;
-            if(_g2403._g2409(line, _g368, position, _g185.Global, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out prefix, out suffix, scopeName, out start, out end, Copyright_LorriVik_g2421, inStatement, _g183.UserCode, _g2744, _g2799, _g2800))
+            if(ReferenceParser.FindCall(line, Name, position, VariableScope.Global, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
             {
-                if(_g308)
+                if(IsShared)
                 {
-                    _g439._g448(ref line, ref prefix, _g368, _g2790, ref start, ref end, ref position);
+                    Qualifiers.FixSharedMemberQualifier(ref line, ref qualifier, Name, ScopeKey, ref start, ref end, ref position);
                 }
-                else if(_g2879._g2883(prefix, "(New ") && Copyright_LorriVik_g2911._g2934(line, 0, prefix, true, true, true))
+                else if(StringHelper.StartsWithOrdinal(qualifier, "(New ") && TextHelper.StartsWithToken(line, 0, qualifier, true, true, true))
                 {
-                    line = Copyright_LorriVik_g2911._g2929(line) + "Call " + line.TrimStart(System.Array.Empty<char>());
+                    line = TextHelper.GetIndentation(line) + "Call " + line.TrimStart(System.Array.Empty<char>());
                     start = start + "Call ".Length;
                     position = position + "Call ".Length;
                     end = end + "Call ".Length;
                 }
-                if(ConvertUsage(ref line, _g185.Global, scopeName, _g368, pointerUsage, prefix, suffix, inStatement, excluded, ref start, ref position, ref end, usages, extraFlag))
+                if(ConvertUsage(ref line, VariableScope.Global, scopeName, Name, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, renamedReferences, isStaticContext))
                 {
                     return true;
                 }
             }
-            if(!Copyright_LorriVik_g306 && ConvertAddressOfUse(ref line, scopeName, _g185.Global, inStatement, ref position))
+            if(!IsConstructor && ConvertAddressOfUse(ref line, scopeName, VariableScope.Global, isDeclaration, ref position))
             {
                 return true;
             }
         }
         return false;
     }
-    private bool ConvertAddressOfUse(ref string line, string scopeName, _g185 scope, bool inStatement, ref int position)
+    private bool ConvertAddressOfUse(ref string line, string scopeName, VariableScope scope, bool isDeclaration, ref int position)
     {
-        if(!Copyright_LorriVik_g306 && !_g307)
+        if(!IsConstructor && !HasNoArgumentList)
         {
-            int addressIndex = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, ("= &" + _g2790) + "." + _g368, 0, false, true);
+            int addressIndex = TextHelper.IndexOfTokenExact(line, ("= &" + ScopeKey) + "." + Name, 0, false, true);
             if(addressIndex > -1)
             {
-                line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, addressIndex, "= &".Length, "= ");
+                line = TextHelper.Splice(line, addressIndex, "= &".Length, "= ");
             }
-            string suffix;
+            string qualifier;
             int start;
             int end;
-            if(_g2403._g2410(line, _g368, position, scope, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out suffix, scopeName, out start, out end, inStatement, _g183.UserCode, false))
+            if(ReferenceParser.FindReference(line, Name, position, scope, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false))
             {
-                if(start - 1 > 0 && Copyright_LorriVik_g2911._g2974(line, start - 1) == ')')
+                if(start - 1 > 0 && TextHelper.PreviousNonWhitespaceChar(line, start - 1) == ')')
                 {
                     int closeIndex = line.LastIndexOf(')', position - 1);
-                    if(closeIndex - 1 > 0 && Copyright_LorriVik_g2911._g2974(line, closeIndex - 1) == ')')
+                    if(closeIndex - 1 > 0 && TextHelper.PreviousNonWhitespaceChar(line, closeIndex - 1) == ')')
                     {
-                        int openIndex = _g139._g152(line, closeIndex);
+                        int openIndex = Brackets.FindOpeningBracket(line, closeIndex);
                         if(openIndex > -1)
                         {
                             int length =  1 + (closeIndex - openIndex);
@@ -154,128 +154,128 @@ class _g4129:_g2798
         }
         return false;
     }
-    public void _g4142(ref string line, string scopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    public void ProcessClassLevelCalls(ref string line, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(!Copyright_LorriVik_g306 && Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, _g368, 0, false, true) > -1)
+        if(!IsConstructor && TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
         {
-            ConvertAllUses(ref line, _g368, _g185.ClassLevel, scopeName, inStatement, excluded, pointerUsage, usages, extraFlag);
+            ConvertAllUses(ref line, Name, VariableScope.ClassLevel, scopeName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext);
         }
     }
-    public void _g4143(ref string line, string classScopeName, string globalScopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    public void ProcessCalls(ref string line, string classScopeName, string globalScopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(Copyright_LorriVik_g306)
+        if(IsConstructor)
         {
             return;
         }
-        if(_g308)
+        if(IsShared)
         {
-            if(Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, _g368, 0, false, true) > -1)
+            if(TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ConvertAllUses(ref line, _g368, _g185.ClassLevel, classScopeName, inStatement, excluded, pointerUsage, usages, extraFlag);
+                ConvertAllUses(ref line, Name, VariableScope.ClassLevel, classScopeName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext);
                 return;
             }
         }
-        else if(_g2788 || _g2789)
+        else if(IsPrivate || IsProtected)
         {
-            if(Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, _g368, 0, false, true) > -1)
+            if(TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ConvertAllUses(ref line, _g368, _g185.Global, globalScopeName, inStatement, excluded, pointerUsage, usages, extraFlag);
+                ConvertAllUses(ref line, Name, VariableScope.Global, globalScopeName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext);
             }
         }
     }
-    public bool _g4144(ref string line, string scopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages)
+    public bool ProcessConstructorCall(ref string line, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences)
     {
-        int position = Copyright_LorriVik_g2911._g2957(line, "Me.New", 0, true);
-        string prefix;
-        string suffix;
+        int position = TextHelper.IndexOfToken(line, "Me.New", 0, true);
+        string qualifier;
+        string templateArguments;
         int start;
         int end;
-        if(position > -1 && _g2403._g2409(line, "Me.New", position, _g185.ClassLevel, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out prefix, out suffix, scopeName, out start, out end, Copyright_LorriVik_g2421, inStatement, _g183.UserCode, _g2744, _g2799, _g2800))
+        if(position > -1 && ReferenceParser.FindCall(line, "Me.New", position, VariableScope.ClassLevel, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
         {
-            if(ConvertUsage(ref line, _g185.ClassLevel, scopeName, "Me.New", pointerUsage, prefix, suffix, inStatement, excluded, ref start, ref position, ref end, usages, false))
+            if(ConvertUsage(ref line, VariableScope.ClassLevel, scopeName, "Me.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, renamedReferences, false))
             {
                 return true;
             }
         }
         return false;
     }
-    public bool _g4145(ref string line, int position, string scopeName, string baseQualifier, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages)
+    public bool ProcessBaseConstructorCall(ref string line, int position, string scopeName, string baseQualifier, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences)
     {
-        string prefix;
-        string suffix;
+        string qualifier;
+        string templateArguments;
         int start;
         int end;
-        if(Copyright_LorriVik_g306 && (_g2790 == baseQualifier && _g2403._g2409(line, "MyBase.New", position, _g185.ClassLevel, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out prefix, out suffix, scopeName, out start, out end, Copyright_LorriVik_g2421, inStatement, _g183.UserCode, _g2744, _g2799, _g2800)) && ConvertUsage(ref line, _g185.ClassLevel, scopeName, "MyBase.New", pointerUsage, prefix, suffix, inStatement, excluded, ref start, ref position, ref end, usages, false))
+        if(IsConstructor && (ScopeKey == baseQualifier && ReferenceParser.FindCall(line, "MyBase.New", position, VariableScope.ClassLevel, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters)) && ConvertUsage(ref line, VariableScope.ClassLevel, scopeName, "MyBase.New", smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, renamedReferences, false))
         {
             return true;
         }
         return false;
     }
-    public bool Copyright_LorriVik_g4146(ref string line, string identifier, int startIndex, string scopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    public bool ProcessNamedCall(ref string line, string identifier, int startIndex, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(Copyright_LorriVik_g306 && _g2662.Length > 0)
+        if(IsConstructor && ClassName.Length > 0)
         {
-            int position = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, identifier, startIndex, false, true);
-            string prefix;
-            string suffix;
+            int position = TextHelper.IndexOfTokenExact(line, identifier, startIndex, false, true);
+            string qualifier;
+            string templateArguments;
             int start;
             int end;
-            if(_g2403._g2409(line, identifier, position, _g185.ClassLevel, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out prefix, out suffix, scopeName, out start, out end, Copyright_LorriVik_g2421, inStatement, _g183.UserCode, _g2744, _g2799, _g2800) && ConvertUsage(ref line, _g185.ClassLevel, scopeName, identifier, pointerUsage, prefix, suffix, inStatement, excluded, ref start, ref position, ref end, usages, extraFlag))
+            if(ReferenceParser.FindCall(line, identifier, position, VariableScope.ClassLevel, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters) && ConvertUsage(ref line, VariableScope.ClassLevel, scopeName, identifier, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, renamedReferences, isStaticContext))
             {
                 return true;
             }
         }
         return false;
     }
-    private void ConvertAllUses(ref string line, string identifier, _g185 scope, string scopeName, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, bool pointerUsage, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    private void ConvertAllUses(ref string line, string identifier, VariableScope scope, string scopeName, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, bool smartPointerOnly, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(pointerUsage && !HasPointerOperators)
+        if(smartPointerOnly && !HasPointerOperators)
         {
             return;
         }
         int position =  -1;
-        while((position = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, identifier, position +  1, false, true)) > -1)
+        while((position = TextHelper.IndexOfTokenExact(line, identifier, position +  1, false, true)) > -1)
         {
-            if(App._g79)
+            if(App.CancelRequested)
             {
                 return;
             }
-            string prefix;
-            string suffix;
+            string qualifier;
+            string templateArguments;
             int start;
             int end;
-            if(_g2403._g2409(line, identifier, position, scope, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out prefix, out suffix, scopeName, out start, out end, Copyright_LorriVik_g2421, inStatement, _g183.UserCode, _g2744, _g2799, _g2800))
+            if(ReferenceParser.FindCall(line, identifier, position, scope, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, CallOptions, isDeclaration, CodeOrigin.UserCode, Parameters, IsVariadic, HasOptionalParameters))
             {
-                ConvertUsage(ref line, scope, scopeName, identifier, pointerUsage, prefix, suffix, inStatement, excluded, ref start, ref position, ref end, usages, extraFlag);
+                ConvertUsage(ref line, scope, scopeName, identifier, smartPointerOnly, qualifier, templateArguments, isDeclaration, noCopyParameters, ref start, ref position, ref end, renamedReferences, isStaticContext);
             }
         }
-        if(!Copyright_LorriVik_g306)
+        if(!IsConstructor)
         {
-            InsertOperatorBeforeUses(ref line, scopeName, scope, inStatement);
+            InsertOperatorBeforeUses(ref line, scopeName, scope, isDeclaration);
         }
     }
-    private void InsertOperatorBeforeUses(ref string line, string scopeName, _g185 scope, bool inStatement)
+    private void InsertOperatorBeforeUses(ref string line, string scopeName, VariableScope scope, bool isDeclaration)
     {
-        if(!Copyright_LorriVik_g306 && !_g307)
+        if(!IsConstructor && !HasNoArgumentList)
         {
             int position =  -1;
-            while((position = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, _g368, position +  1, false, true)) > -1)
+            while((position = TextHelper.IndexOfTokenExact(line, Name, position +  1, false, true)) > -1)
             {
-                if(App._g79)
+                if(App.CancelRequested)
                 {
                     return;
                 }
-                string suffix;
+                string qualifier;
                 int start;
                 int end;
-                if(_g2403._g2410(line, _g368, position, scope, _g308, _g2790, Copyright_LorriVik_g2791, _g2792, out suffix, scopeName, out start, out end, inStatement, _g183.UserCode, false) && !Copyright_LorriVik_g2911._g2935(line, start - 1, Copyright_LorriVik_g3716._g3718, true, false, true))
+                if(ReferenceParser.FindReference(line, Name, position, scope, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false) && !TextHelper.EndsWithTokenAt(line, start - 1, VbKeywords.AddressOf, true, false, true))
                 {
-                    if(Copyright_LorriVik_g2911._g2974(line, position - 1) == ')')
+                    if(TextHelper.PreviousNonWhitespaceChar(line, position - 1) == ')')
                     {
                         int closeIndex = line.LastIndexOf(')', position - 1);
-                        if(Copyright_LorriVik_g2911._g2974(line, closeIndex - 1) == ')')
+                        if(TextHelper.PreviousNonWhitespaceChar(line, closeIndex - 1) == ')')
                         {
-                            int openIndex = _g139._g152(line, closeIndex);
+                            int openIndex = Brackets.FindOpeningBracket(line, closeIndex);
                             if(openIndex > -1)
                             {
                                 int length =  1 + (closeIndex - openIndex);
@@ -285,44 +285,44 @@ class _g4129:_g2798
                             }
                         }
                     }
-                    line = line.Insert(start, Copyright_LorriVik_g3716._g3718 + " ");
-                    position = position + (Copyright_LorriVik_g3716._g3718.Length + 1);
+                    line = line.Insert(start, VbKeywords.AddressOf + " ");
+                    position = position + (VbKeywords.AddressOf.Length + 1);
                 }
             }
         }
     }
-    private bool ConvertUsage(ref string line, _g185 scope, string scopeName, string identifier, bool pointerUsage, string prefix, string suffix, bool inStatement, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded, ref int start, ref int position, ref int end, System.Collections.Generic.List<Copyright_LorriVik_g2356> usages, bool extraFlag)
+    private bool ConvertUsage(ref string line, VariableScope scope, string scopeName, string identifier, bool smartPointerOnly, string qualifier, string templateArguments, bool isDeclaration, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters, ref int start, ref int position, ref int end, System.Collections.Generic.List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
     {
-        if(pointerUsage)
+        if(smartPointerOnly)
         {
-            if(_g4130 != null)
+            if(Type != null)
             {
-                if(_g305 && suffix.Length ==  0 && Copyright_LorriVik_g771 > 0)
+                if(IsTemplate && templateArguments.Length ==  0 && ParameterCount > 0)
                 {
-                    suffix = _g2223.Copyright_LorriVik_g2226(line, position, end, _g2744);
+                    templateArguments = TemplateResolver.Infer(line, position, end, Parameters);
                 }
                 int oldStart = start;
-                _g4130._g4207(ref line, prefix, inStatement, ref start, ref end, suffix, true, true);
+                Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, templateArguments, true, true);
                 position = position + (start - oldStart);
             }
             return true;
         }
-        if(!_g307)
+        if(!HasNoArgumentList)
         {
-            int openIndex = Copyright_LorriVik_g3081._g3120(line, position, identifier, out suffix);
+            int openIndex = Copyright_LorriVik_g3081.FindArgumentList(line, position, identifier, out templateArguments);
             if(openIndex ==  -1)
             {
                 return false;
             }
-            int closeIndex = _g139._g147(line, openIndex);
+            int closeIndex = Brackets.FindClosingParen(line, openIndex);
             if(closeIndex ==  -1)
             {
                 return false;
             }
-            string argumentText = _g139._g145(line, openIndex, closeIndex);
+            string argumentText = Brackets.GetParenthesizedText(line, openIndex, closeIndex);
             if(argumentText.Length > 0)
             {
-                string[] arguments = Copyright_LorriVik_g2911._g2955(argumentText, ',', false);
+                string[] arguments = TextHelper.SplitTopLevel(argumentText, ',', false);
                 string converted = "";
                 int oldClose;
                 for(int index = 0; index < arguments.Length; index++)
@@ -332,28 +332,28 @@ class _g4129:_g2798
                         converted += ", ";
                     }
                     string argument = arguments[index].Trim();
-                    CPlusToVBConverter.Copyright_LorriVik_g4211 conversion = _g2744[index]._g4062(prefix, suffix);
+                    CPlusToVBConverter.ArgumentConverter conversion = Parameters[index]._g4062(qualifier, templateArguments);
                     if(conversion != null)
                     {
-                        conversion._g4215(ref argument, false);
+                        conversion.Convert(ref argument, false);
                     }
-                    if(_g2744[index]._g2648 && _g2879.Copyright_LorriVik_g2881(argument, '{'))
+                    if(Parameters[index].IsInitializerList && StringHelper.StartsWithChar(argument, '{'))
                     {
-                        argument = ((Copyright_LorriVik_g3716._g1085 + " List(Of ") + _g2744[index]._g2649) + ")() From " + argument;
+                        argument = ((VbKeywords.New + " List(Of ") + Parameters[index].ElementType) + ")() From " + argument;
                     }
-                    else if(_g2744[index]._g2645)
+                    else if(Parameters[index].IsByReference)
                     {
                         argument = argument.TrimStart(new char[]{' ', '&'});
                     }
                     else
                     {
-                        ApplyCopyConstructor(index, ref argument, excluded);
+                        ApplyCopyConstructor(index, ref argument, noCopyParameters);
                     }
                     converted += argument;
                 }
-                line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, openIndex +  1, (closeIndex - openIndex) -  1, converted);
+                line = TextHelper.Splice(line, openIndex +  1, (closeIndex - openIndex) -  1, converted);
                 oldClose = closeIndex;
-                closeIndex = _g139._g147(line, openIndex);
+                closeIndex = Brackets.FindClosingParen(line, openIndex);
                 if(closeIndex < oldClose)
                 {
                     end = end - (oldClose - closeIndex);
@@ -364,10 +364,10 @@ class _g4129:_g2798
                 }
             }
         }
-        if(start > 0 && (end < line.Length && (Copyright_LorriVik_g2911._g2974(line, start -  1) == '(' && Copyright_LorriVik_g2911._g2972(line, end) == ')')))
+        if(start > 0 && (end < line.Length && (TextHelper.PreviousNonWhitespaceChar(line, start -  1) == '(' && TextHelper.NextNonWhitespaceChar(line, end) == ')')))
         {
             int openParen = line.LastIndexOf('(', start -  1);
-            if((((line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1074 && _g2879._g2880(line.Substring(end)) == ")Then") || (line.Substring(0, openParen).Trim() == Copyright_LorriVik_g3716._g1060 && _g2879._g2880(line.Substring(end)) == ")Then")) || (_g2879._g2880(line.Substring(0, openParen)) == "DoWhile" && line.Substring(end).Trim() == ")")))
+            if((((line.Substring(0, openParen).Trim() == VbKeywords.If && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then") || (line.Substring(0, openParen).Trim() == VbKeywords.ElseIf && StringHelper.RemoveWhitespace(line.Substring(end)) == ")Then")) || (StringHelper.RemoveWhitespace(line.Substring(0, openParen)) == "DoWhile" && line.Substring(end).Trim() == ")")))
             {
                 int closeParen = line.IndexOf(')', end);
                 line = line.Remove(closeParen, 1);
@@ -377,48 +377,48 @@ class _g4129:_g2798
                 end = end - 1;
             }
         }
-        if(_g4130 != null && (position < line.Length && Copyright_LorriVik_g2911._g2934(line, position, identifier, false, true, true)))
+        if(Type != null && (position < line.Length && TextHelper.StartsWithToken(line, position, identifier, false, true, true)))
         {
-            if(_g305 && suffix.Length ==  0 && Copyright_LorriVik_g771 > 0)
+            if(IsTemplate && templateArguments.Length ==  0 && ParameterCount > 0)
             {
-                suffix = _g2223.Copyright_LorriVik_g2226(line, position, end, _g2744);
+                templateArguments = TemplateResolver.Infer(line, position, end, Parameters);
             }
             int previousStart = start;
-            _g4130._g4207(ref line, prefix, inStatement, ref start, ref end, suffix, true, false);
+            Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, templateArguments, true, false);
             position = position + (start - previousStart);
         }
-        if(!Copyright_LorriVik_g306 && (position < line.Length && Copyright_LorriVik_g2911._g2934(line, position, identifier, false, true, true)))
+        if(!IsConstructor && (position < line.Length && TextHelper.StartsWithToken(line, position, identifier, false, true, true)))
         {
             string target = "";
-            if(_g4132.Length > 0)
+            if(NewName.Length > 0)
             {
-                if(prefix.Length ==  0 && (_g4219.Copyright_LorriVik_g4101._g3030(_g4132) || _g4219.Copyright_LorriVik_g4101._g3032(_g368, _g4132)))
+                if(qualifier.Length ==  0 && (MemberRegistry.Current.NewNameNeedsQualifier(NewName) || MemberRegistry.Current.RenamedMemberNeedsQualifier(Name, NewName)))
                 {
-                    if(_g308)
+                    if(IsShared)
                     {
-                        target = _g2662;
+                        target = ClassName;
                     }
                     else
                     {
-                        target = Copyright_LorriVik_g3716._g3774;
+                        target = VbKeywords.Me;
                     }
-                    _g2364._g2365(_g368, target, usages);
-                    usages.Add(new Copyright_LorriVik_g2356(target, _g368, _g4132, true));
+                    _g2364._g2365(Name, target, renamedReferences);
+                    renamedReferences.Add(new Copyright_LorriVik_g2356(target, Name, NewName, true));
                 }
                 else
                 {
-                    usages.Add(new Copyright_LorriVik_g2356(prefix, _g368, _g4132, true));
+                    renamedReferences.Add(new Copyright_LorriVik_g2356(qualifier, Name, NewName, true));
                 }
             }
-            else if(prefix.Length ==  0 && _g4219.Copyright_LorriVik_g4101.Copyright_LorriVik_g3031(_g368))
+            else if(qualifier.Length ==  0 && MemberRegistry.Current.NeedsQualifier(Name))
             {
-                if(_g308)
+                if(IsShared)
                 {
-                    target = _g2662;
+                    target = ClassName;
                 }
                 else
                 {
-                    target = Copyright_LorriVik_g3716._g3774;
+                    target = VbKeywords.Me;
                 }
             }
             if(target.Length > 0)
@@ -429,40 +429,40 @@ class _g4129:_g2798
         }
         return true;
     }
-    private void ApplyCopyConstructor(int index, ref string argument, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> excluded)
+    private void ApplyCopyConstructor(int index, ref string argument, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> noCopyParameters)
     {
-        _g4154 usedType;
-        if(Options._g802._g819 && !Copyright_LorriVik_g306 && !_g2744[index].Copyright_LorriVik_g2646 && _g4219.Copyright_LorriVik_g4101._g940(argument, out usedType) && usedType._g4130._g320 != _g368 && _g368 != _g575._g668 && !_g2879._g2885(_g368, "TangibleNameManglePostfix"))
+        VariableData variable;
+        if(Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction && !IsConstructor && !Parameters[index].IsNoCopy && MemberRegistry.Current.TryGetVariable(argument, out variable) && variable.Type.TypeName != Name && Name != DeclarationText.CopyFromMethodName && !StringHelper.EndsWithOrdinal(Name, "TangibleNameManglePostfix"))
         {
-            if(excluded == null || !excluded.ContainsKey(_g368) || !excluded[_g368].Contains(index))
+            if(noCopyParameters == null || !noCopyParameters.ContainsKey(Name) || !noCopyParameters[Name].Contains(index))
             {
-                if(TangibleSettings._g3307(usedType._g4130._g320))
+                if(TangibleSettings.IsCopyConstructionExcluded(variable.Type.TypeName))
                 {
                     return;
                 }
-                argument = ((((App._g63 + " ") + usedType._g4130._g320) + usedType._g4130._g3337) + "(") + argument + ")";
-                _g4152 classInfo = _g4219.Copyright_LorriVik_g4101._g3008(usedType._g4130._g320);
-                if(classInfo != null && !classInfo.Copyright_LorriVik_g2821)
+                argument = ((((App.NewKeyword + " ") + variable.Type.TypeName) + variable.Type.TemplateArguments) + "(") + argument + ")";
+                ClassData classInfo = MemberRegistry.Current.FindTypeForName(variable.Type.TypeName);
+                if(classInfo != null && !classInfo.HasCopyConstructor)
                 {
-                    _g2465._g2487(_g332.CopyConstructor_CPlusSource);
+                    ConversionNotes.Add(NoteKind.CopyConstructor_CPlusSource);
                 }
             }
         }
     }
-    public void Copyright_LorriVik_g4151(System.Collections.Generic.List<string> names, System.Collections.Generic.List<string> replacements)
+    public void ReplaceReturnType(System.Collections.Generic.List<string> fromTypes, System.Collections.Generic.List<string> toTypes)
     {
-        if(names != null && (replacements != null && names.Count ==  replacements.Count))
+        if(fromTypes != null && (toTypes != null && fromTypes.Count ==  toTypes.Count))
         {
-            for(int index = 0; index < names.Count; index++)
+            for(int index = 0; index < fromTypes.Count; index++)
             {
-                if(_g4130._g320 == names[index])
+                if(Type.TypeName == fromTypes[index])
                 {
                     string typeName;
                     string typeArguments;
                     string typeSuffix;
-                    Copyright_LorriVik_g3081._g3122(replacements[index], out typeName, out typeArguments, out typeSuffix);
-                    Copyright_LorriVik_g3836._g3843(ref typeArguments, ref typeSuffix);
-                    _g4130 = new CPlusToVBConverter._g4162(typeName, typeArguments, typeSuffix, false, false, _g4219.Copyright_LorriVik_g4101._g938(typeName), false, new _g2252(), false);
+                    Copyright_LorriVik_g3081.SplitType(toTypes[index], out typeName, out typeArguments, out typeSuffix);
+                    Copyright_LorriVik_g3836.NormalizeTypeParts(ref typeArguments, ref typeSuffix);
+                    Type = new CPlusToVBConverter.VariableTypeInfo(typeName, typeArguments, typeSuffix, false, false, MemberRegistry.Current.GetTypeCategory(typeName), false, new TemplateContext(), false);
                     return;
                 }
             }

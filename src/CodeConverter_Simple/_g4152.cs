@@ -1,40 +1,40 @@
-class _g4152:Copyright_LorriVik_g2811
+class ClassData:TypeInfo
 {
-    public _g4152(string name, string sourceName, _g187 category, _g573 typeKind, System.Collections.Generic.List<_g323> members, System.Collections.Generic.List<string> names):base(name, sourceName, category, names, typeKind, members)
+    public ClassData(string name, string key, TypeKind kind, TypeCategory category, System.Collections.Generic.List<BaseTypeInfo> baseTypes, System.Collections.Generic.List<string> templateParameters):base(name, key, kind, templateParameters, category, baseTypes)
     {
     }
-    public void _g4153(string declaration)
+    public void CheckOperator(string declaration)
     {
-        string operatorName = _g575._g633(declaration);
-        if(operatorName == "operator ()")
+        string functionName = DeclarationText.GetFunctionName(declaration);
+        if(functionName == "operator ()")
         {
-            Copyright_LorriVik_g2826 = true;
+            HasCallOperator = true;
             return;
         }
-        if(operatorName == "operator =")
+        if(functionName == "operator =")
         {
-            _g2827 = true;
+            HasAssignmentOperator = true;
             return;
         }
-        if(operatorName == "operator !")
+        if(functionName == "operator !")
         {
-            _g2823 = true;
+            HasNotOperator = true;
             return;
         }
-        if(operatorName == "operator ->")
+        if(functionName == "operator ->")
         {
-            _g2825 = true;
-            _g4219.Copyright_LorriVik_g4101._g927();
+            HasArrowOperator = true;
+            MemberRegistry.Current.MarkSmartPointerType();
             return;
         }
-        if(operatorName == "operator *")
+        if(functionName == "operator *")
         {
-            int operatorIndex = _g2879._g2888(declaration, "operator *");
+            int operatorIndex = StringHelper.IndexOfOrdinal(declaration, "operator *");
             int openParen = declaration.IndexOf('(', operatorIndex);
-            if(openParen > -1 && _g139._g145(declaration, openParen).Length ==  0)
+            if(openParen > -1 && Brackets.GetParenthesizedText(declaration, openParen).Length ==  0)
             {
-                _g2824 = true;
-                _g4219.Copyright_LorriVik_g4101._g927();
+                HasIndirectionOperator = true;
+                MemberRegistry.Current.MarkSmartPointerType();
             }
         }
     }

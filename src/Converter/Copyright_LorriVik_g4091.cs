@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 internal class VariableTypeInfo : _g2645
 {
-	private readonly _g4140 _memberConverter;
+	private readonly ArgumentConverter _memberConverter;
 	private readonly bool _isReference;
 	private readonly bool _isMultiDimensionalArray;
 	private readonly List<Copyright_LorriVik_g2441> _memberReplacements;
@@ -28,7 +28,7 @@ internal class VariableTypeInfo : _g2645
 	private readonly bool _applyTrailingConversion;
 	private readonly List<_g902> _indexers;
 
-	private readonly _g609 _typeKind;
+	private readonly TypeCategory _category;
 
 	private bool _isVector;
 	private bool _isListOrDeque;
@@ -45,42 +45,42 @@ internal class VariableTypeInfo : _g2645
 	private VariableTypeInfo _collectionElement;
 	private VariableTypeInfo _indexerElement;
 
-	public readonly bool IsSpan;
+	public readonly bool HasCallOperator;
 	public readonly bool IsNativePointer;
 
-	public readonly bool IsPointer; // pointer, handle or reference
-	public readonly bool NeedsDereference;
+	public readonly bool HasIndirectionOperator; // class with a unary operator*
+	public readonly bool HasArrowOperator;
 	public readonly bool ResolveGenericArguments;
 	public readonly bool IsIterator;
 
 	private static bool _resolvingIndexer;
 
-	public VariableTypeInfo(string typeName, string genericArguments, string arraySuffix, bool isNativePointer, bool isReference, _g609 typeKind, bool isTupleVariable, Copyright_LorriVik_g2266 scope, bool resolveGenericArguments)
+	public VariableTypeInfo(string typeName, string genericArguments, string arraySuffix, bool isNativePointer, bool isReference, TypeCategory category, bool isTupleVariable, TemplateContext context, bool resolveGenericArguments)
 	{
-		_g155 = typeName;
-		_g3339 = genericArguments;
-		_g2652 = scope;
+		TypeName = typeName;
+		GenericArguments = genericArguments;
+		Context = context;
 
-		if (_g3339.Length > 0)
+		if (GenericArguments.Length > 0)
 		{
-			_g362 = _g2238._g2247(_g3339);
+			GenericArgumentCount = TemplateResolver.CountArguments(GenericArguments);
 		}
 
 		if (arraySuffix.Length > 0)
 		{
-			_g3340 = true;
-			Copyright_LorriVik_g156 = arraySuffix;
-			_g3338 = _g2918._g2978(Copyright_LorriVik_g156, '[');
+			IsArray = true;
+			ArraySuffix = arraySuffix;
+			ArrayRank = TextHelper.CountOccurrences(ArraySuffix, '[');
 		}
 
-		_g4082 classInfo;
+		ClassData classInfo;
 		bool isKnownClass;
-		Copyright_LorriVik_g2646(out classInfo, out isKnownClass);
-		List<Copyright_LorriVik_g356> baseTypes;
+		GetClassInfo(out classInfo, out isKnownClass);
+		List<BaseTypeInfo> baseTypes;
 		if (isKnownClass)
 		{
-			IsSpan = classInfo._g2833;
-			baseTypes = classInfo._g2822;
+			HasCallOperator = classInfo.HasCallOperator;
+			baseTypes = classInfo.BaseTypes;
 		}
 		else
 		{
@@ -89,16 +89,16 @@ internal class VariableTypeInfo : _g2645
 
 		ResolveGenericArguments = resolveGenericArguments;
 
-		_memberReplacements = _g2648(_g155, _g3339, baseTypes);
+		_memberReplacements = GetMemberReplacements(TypeName, GenericArguments, baseTypes);
 
-		bool isLibraryType = Copyright_LorriVik_g2886._g2890(_g155, "std::") || Copyright_LorriVik_g2886._g2890(_g155, "System.");
+		bool isLibraryType = StringHelper.StartsWithOrdinal(TypeName, "std::") || StringHelper.StartsWithOrdinal(TypeName, "System.");
 
-		if (_g3340)
+		if (IsArray)
 		{ // array
-			_isMultiDimensionalArray = Copyright_LorriVik_g156.IndexOf(',') > -1;
+			_isMultiDimensionalArray = ArraySuffix.IndexOf(',') > -1;
 		}
 
-		_typeKind = typeKind;
+		_category = category;
 
 		_isTupleVariable = isTupleVariable;
 		if (_isTupleVariable)
@@ -106,83 +106,83 @@ internal class VariableTypeInfo : _g2645
 			_applyTrailingConversion = true;
 		}
 
-		bool isValueLikeType = Copyright_LorriVik_g611._g679(_g155);
+		bool isValueLikeType = Copyright_LorriVik_g611._g679(TypeName);
 
-		Copyright_LorriVik_g221 fundamentalType;
+		BuiltInType fundamentalType;
 		if (isKnownClass)
 		{
-			fundamentalType = Copyright_LorriVik_g221.None;
+			fundamentalType = BuiltInType.None;
 		}
 		else
 		{
-			fundamentalType = _g3347._g3418(_g155);
+			fundamentalType = _g3347._g3418(TypeName);
 			_isNumeric = _g3347._g3404(fundamentalType);
 			if (_isNumeric)
 			{
-				if (fundamentalType != Copyright_LorriVik_g221.SByte && fundamentalType != Copyright_LorriVik_g221.Byte)
+				if (fundamentalType != BuiltInType.SByte && fundamentalType != BuiltInType.Byte)
 				{
-					_isSpecialInteger = fundamentalType == Copyright_LorriVik_g221.Long || fundamentalType == Copyright_LorriVik_g221.UnsignedLong || fundamentalType == Copyright_LorriVik_g221.UnsignedInt;
+					_isSpecialInteger = fundamentalType == BuiltInType.Long || fundamentalType == BuiltInType.UnsignedLong || fundamentalType == BuiltInType.UnsignedInt;
 				}
 				_isUnsigned = _g3347._g3413(fundamentalType);
 			}
 		}
 
-		if (fundamentalType == Copyright_LorriVik_g221.None && App._g17)
+		if (fundamentalType == BuiltInType.None && App._g17)
 		{
-			_g130._g133(_g155);
+			_g130._g133(TypeName);
 		}
 
 		if (_isNumeric == false)
 		{
 			switch (fundamentalType)
 			{
-				case Copyright_LorriVik_g221.Double:
+				case BuiltInType.Double:
 					break;
-				case Copyright_LorriVik_g221.String:
+				case BuiltInType.String:
 					_isString = true;
 					this._applyTrailingConversion = true;
 					break;
-				case Copyright_LorriVik_g221.Char:
+				case BuiltInType.Char:
 					_isChar = true;
 					break;
 				default:
-					if (isLibraryType && _g155 == "System.Numerics.Complex")
+					if (isLibraryType && TypeName == "System.Numerics.Complex")
 					{
 						_isComplex = true;
 					}
-					else if (_g155 == "Object")
+					else if (TypeName == "Object")
 					{
 						_isObject = true;
 					}
-					else if (_g155 == "System.Type")
+					else if (TypeName == "System.Type")
 					{
 						_isSystemType = true;
 					}
-					else if (_g3339.Length > 0 && _g3347._g3454(_g155))
+					else if (GenericArguments.Length > 0 && _g3347._g3454(TypeName))
 					{
 						_isSpecialGenericType = true;
 					}
-					else if (_g3339.Length > 0 && Copyright_LorriVik_g611._g612(_g155))
+					else if (GenericArguments.Length > 0 && Copyright_LorriVik_g611._g612(TypeName))
 					{
-						if (_g3347.Copyright_LorriVik_g3421(_g2238._g2253(_g3339)))
+						if (_g3347.Copyright_LorriVik_g3421(TemplateResolver.GetLastArgument(GenericArguments)))
 						{
 							_hasIndexer = true;
 						}
 					}
 					else if (_isTupleVariable == false)
 					{
-						Copyright_LorriVik_g3341 = isKnownClass && classInfo._g2675 == _g222.EnumType;
-						if (Copyright_LorriVik_g3341 == false)
+						IsEnum = isKnownClass && classInfo.Kind == TypeKind.EnumType;
+						if (IsEnum == false)
 						{
 							this._applyTrailingConversion = !isValueLikeType;
 							if (classInfo != null)
 							{
 								bool hasIndexerFlag;
-								bool isPointerFlag;
-								bool needsDereferenceFlag;
-								classInfo.Copyright_LorriVik_g2841(out hasIndexerFlag, out isPointerFlag, out needsDereferenceFlag);
-								IsPointer = isPointerFlag;
-								NeedsDereference = needsDereferenceFlag;
+								bool hasIndirectionOperator;
+								bool hasArrowOperator;
+								classInfo.Copyright_LorriVik_g2841(out hasIndexerFlag, out hasIndirectionOperator, out hasArrowOperator);
+								HasIndirectionOperator = hasIndirectionOperator;
+								HasArrowOperator = hasArrowOperator;
 							}
 						}
 					}
@@ -191,7 +191,7 @@ internal class VariableTypeInfo : _g2645
 
 			if (_isSpecialGenericType || _hasIndexer)
 			{
-				string lastGenericArgument = _g2238._g2253(_g3339);
+				string lastGenericArgument = TemplateResolver.GetLastArgument(GenericArguments);
 				_indexerTypeName = _g3798._g3810(_g3347._g3418(lastGenericArgument));
 			}
 		}
@@ -209,32 +209,32 @@ internal class VariableTypeInfo : _g2645
 			_isReferenceType = false;
 		}
 
-		IsNativePointer = isNativePointer || fundamentalType == Copyright_LorriVik_g221.IntPtr || fundamentalType == Copyright_LorriVik_g221.UIntPtr;
+		IsNativePointer = isNativePointer || fundamentalType == BuiltInType.IntPtr || fundamentalType == BuiltInType.UIntPtr;
 
 		_isReference = isReference;
 
 		if (IsNativePointer)
 		{
-			IsPointer = false;
-			NeedsDereference = false;
+			HasIndirectionOperator = false;
+			HasArrowOperator = false;
 		}
 
-		if (fundamentalType == Copyright_LorriVik_g221.None && !Copyright_LorriVik_g3341 && _isSpecialGenericType == false)
+		if (fundamentalType == BuiltInType.None && !IsEnum && _isSpecialGenericType == false)
 		{
-			if (_g155 == "System.CharEnumerator")
+			if (TypeName == "System.CharEnumerator")
 			{
 				_isCharEnumerator = true;
 			}
-			else if (isLibraryType && _g155 == "System.Tuple")
+			else if (isLibraryType && TypeName == "System.Tuple")
 			{
 				_isSystemTuple = true;
 			}
 			else
 			{
-				ApplyCollectionKind(_g155);
+				ApplyCollectionKind(TypeName);
 				if (isLibraryType == false && baseTypes != null)
 				{
-					foreach (Copyright_LorriVik_g356 baseType in baseTypes)
+					foreach (BaseTypeInfo baseType in baseTypes)
 					{
 						ApplyBaseType(baseType);
 					}
@@ -245,25 +245,25 @@ internal class VariableTypeInfo : _g2645
 
 			if (_isCharEnumerator)
 			{
-				_iteratorElement = new VariableTypeInfo("Char", "", "", false, false, _g609.FundamentalType, false, new Copyright_LorriVik_g2266(), false);
+				_iteratorElement = new VariableTypeInfo("Char", "", "", false, false, TypeCategory.FundamentalType, false, new TemplateContext(), false);
 			}
-			else if (_isIterator && _g3339.Length > 0 && _g2238._g2247(_g3339) == 1)
+			else if (_isIterator && GenericArguments.Length > 0 && TemplateResolver.CountArguments(GenericArguments) == 1)
 			{
-				string elementTypeName = _g2238._g2254(_g3339);
-				_iteratorElement = new VariableTypeInfo(elementTypeName, "", "", false, false, _g4148._g4039._g973(elementTypeName), false, new Copyright_LorriVik_g2266(), false);
+				string elementTypeName = TemplateResolver._g2254(GenericArguments);
+				_iteratorElement = new VariableTypeInfo(elementTypeName, "", "", false, false, MemberRegistry.Instance.GetTypeCategory(elementTypeName), false, new TemplateContext(), false);
 			}
 
-			_indexers = _g4148._g4039._g967(_g155);
-			_g3342 = _indexers != null && _indexers.Count > 0;
+			_indexers = MemberRegistry.Instance.GetIndexers(TypeName);
+			IsIndexable = _indexers != null && _indexers.Count > 0;
 		}
 
-		_memberConverter = new _g4140(_g155, _g3339, Copyright_LorriVik_g156, IsNativePointer);
+		_memberConverter = new ArgumentConverter(TypeName, GenericArguments, ArraySuffix, IsNativePointer);
 
-		if (_g3340)
+		if (IsArray)
 		{
-			_arrayElement = new VariableTypeInfo(_g155, _g3339, "", isNativePointer, isReference, typeKind, isTupleVariable, _g2652, resolveGenericArguments);
+			_arrayElement = new VariableTypeInfo(TypeName, GenericArguments, "", isNativePointer, isReference, category, isTupleVariable, Context, resolveGenericArguments);
 		}
-		else if (fundamentalType == Copyright_LorriVik_g221.None && !Copyright_LorriVik_g3341)
+		else if (fundamentalType == BuiltInType.None && !IsEnum)
 		{
 			InitializeElementTypes();
 		}
@@ -271,27 +271,27 @@ internal class VariableTypeInfo : _g2645
 
 	public bool HasElementAccess
 	{
-		get { return this._isString || _g3340 || this._g3342 || _isTupleVariable; }
+		get { return this._isString || IsArray || this.IsIndexable || _isTupleVariable; }
 	}
 
 	public bool IsClassicUserDefinedType
 	{
-		get { return this.IsNativePointer == false && _g3340 == false && _typeKind == _g609.ClassicUserDefinedType; }
+		get { return this.IsNativePointer == false && IsArray == false && _category == TypeCategory.ClassicUserDefinedType; }
 	}
 
-	private void ApplyBaseType(Copyright_LorriVik_g356 baseType)
+	private void ApplyBaseType(BaseTypeInfo baseType)
 	{
 		if (baseType != null)
 		{
 			ApplyCollectionKind(baseType._g359);
-			_g4082 classInfo;
-			if (!Copyright_LorriVik_g2886._g2890(baseType._g359, "System.") && !Copyright_LorriVik_g2886._g2890(baseType._g359, "std::") && _g4148._g4039._g3015(baseType._g359, baseType._g362, out classInfo) && classInfo._g2822 != null)
+			ClassData classInfo;
+			if (!StringHelper.StartsWithOrdinal(baseType._g359, "System.") && !StringHelper.StartsWithOrdinal(baseType._g359, "std::") && MemberRegistry.Instance.TryFindType(baseType._g359, baseType.GenericArgumentCount, out classInfo) && classInfo.BaseTypes != null)
 			{
-				foreach (Copyright_LorriVik_g356 c in classInfo._g2822)
+				foreach (BaseTypeInfo c in classInfo.BaseTypes)
 				{
-					if (classInfo._g2674 != c._g357 || classInfo._g362 != c._g362)
+					if (classInfo.ClassName != c._g357 || classInfo.GenericArgumentCount != c.GenericArgumentCount)
 					{
-						if (App._g83)
+						if (App.CancelRequested)
 						{
 							return;
 						}
@@ -313,40 +313,40 @@ internal class VariableTypeInfo : _g2645
 
 		switch (_g2863._g2878(typeName))
 		{
-			case _g2862.STLLinkedList:
-			case _g2862.STLDeque:
+			case StlCollectionType.STLLinkedList:
+			case StlCollectionType.STLDeque:
 				_isListOrDeque = true;
 				break;
-			case _g2862.STLMap:
-			case _g2862.STLUnorderedMap:
+			case StlCollectionType.STLMap:
+			case StlCollectionType.STLUnorderedMap:
 				_isMap = true;
 				break;
-			case _g2862.STLQueue:
+			case StlCollectionType.STLQueue:
 				_isQueue = true;
 				break;
-			case _g2862.STLSet:
-			case _g2862.STLUnorderedSet:
+			case StlCollectionType.STLSet:
+			case StlCollectionType.STLUnorderedSet:
 				_isSet = true;
 				break;
-			case _g2862.STLStack:
+			case StlCollectionType.STLStack:
 				_isStack = true;
 				break;
-			case _g2862.STLVector:
+			case StlCollectionType.STLVector:
 				_isVector = true;
 				break;
-			case _g2862.None:
+			case StlCollectionType.None:
 				switch (_g2863._g2882(typeName))
 				{
-					case _g2862.STLVector:
-					case _g2862.STLLinkedList:
-					case _g2862.STLStack:
-					case _g2862.STLQueue:
-					case _g2862.STLSet:
-					case _g2862.STLUnorderedSet:
+					case StlCollectionType.STLVector:
+					case StlCollectionType.STLLinkedList:
+					case StlCollectionType.STLStack:
+					case StlCollectionType.STLQueue:
+					case StlCollectionType.STLSet:
+					case StlCollectionType.STLUnorderedSet:
 						_isIterator = true;
 						break;
-					case _g2862.STLMap:
-					case _g2862.STLUnorderedMap:
+					case StlCollectionType.STLMap:
+					case StlCollectionType.STLUnorderedMap:
 						_isIterator = true;
 						_isMapIterator = true;
 						break;
@@ -357,14 +357,14 @@ internal class VariableTypeInfo : _g2645
 
 	public bool ElementIsEnum
 	{
-		get { return _collectionElement != null && _collectionElement.Copyright_LorriVik_g3341; }
+		get { return _collectionElement != null && _collectionElement.IsEnum; }
 	}
 
 	public bool ElementIsArray
 	{
 		get
 		{
-			return _collectionElement != null && _collectionElement._g3340;
+			return _collectionElement != null && _collectionElement.IsArray;
 		}
 	}
 
@@ -378,42 +378,42 @@ internal class VariableTypeInfo : _g2645
 
 	private void InitializeElementTypes()
 	{
-		if (_g3339.Length > 0)
+		if (GenericArguments.Length > 0)
 		{
-			_g3337 = _g3087._g3109(_g155);
+			IsGenericCollection = _g3087._g3109(TypeName);
 
-			if (_g3337)
+			if (IsGenericCollection)
 			{
-				string lastGenericArgument = _g2238._g2253(_g3339);
+				string lastGenericArgument = TemplateResolver.GetLastArgument(GenericArguments);
 				if (lastGenericArgument.Length == 0)
 				{
-					_g3337 = false;
+					IsGenericCollection = false;
 					return;
 				}
 
-				_g3342 = true;
+				IsIndexable = true;
 				string elementTypeName;
 				string elementGenerics;
 				string elementArray;
-				_g3087._g3128(lastGenericArgument, out elementTypeName, out elementGenerics, out elementArray);
-				_g609 elementKind = _g4148._g4039._g973(elementTypeName);
-				_collectionElement = new VariableTypeInfo(elementTypeName, elementGenerics, elementArray, false, false, elementKind, false, new Copyright_LorriVik_g2266(), false);
+				DeclarationText.SplitType(lastGenericArgument, out elementTypeName, out elementGenerics, out elementArray);
+				TypeCategory elementCategory = MemberRegistry.Instance.GetTypeCategory(elementTypeName);
+				_collectionElement = new VariableTypeInfo(elementTypeName, elementGenerics, elementArray, false, false, elementCategory, false, new TemplateContext(), false);
 			}
 		}
-		else if (this._g3342 && _resolvingIndexer == false && _indexers != null)
+		else if (this.IsIndexable && _resolvingIndexer == false && _indexers != null)
 		{
 			string elementTypeName;
 			string elementGenerics;
 			string elementArray;
-			_g3087._g3128(_indexers[0]._g903, out elementTypeName, out elementGenerics, out elementArray);
+			DeclarationText.SplitType(_indexers[0]._g903, out elementTypeName, out elementGenerics, out elementArray);
 
-			string simpleName = _g3087.Copyright_LorriVik_g3136(elementTypeName);
+			string simpleName = Identifiers.GetLastSegment(elementTypeName);
 
-			_resolvingIndexer = _g155 == simpleName || Copyright_LorriVik_g2886._g2892(_g155, "." + simpleName);
+			_resolvingIndexer = TypeName == simpleName || StringHelper.EndsWithOrdinal(TypeName, "." + simpleName);
 			try
 			{
-				_g609 elementKind = _g4148._g4039._g973(elementTypeName);
-				_indexerElement = new VariableTypeInfo(elementTypeName, elementGenerics, elementArray, false, false, elementKind, false, new Copyright_LorriVik_g2266(), false);
+				TypeCategory elementCategory = MemberRegistry.Instance.GetTypeCategory(elementTypeName);
+				_indexerElement = new VariableTypeInfo(elementTypeName, elementGenerics, elementArray, false, false, elementCategory, false, new TemplateContext(), false);
 			}
 			finally
 			{
@@ -422,30 +422,30 @@ internal class VariableTypeInfo : _g2645
 		}
 	}
 
-	private VariableTypeInfo NextElement(ref string line, ref string expression, ref int end, out _g3335 elementKind)
+	private VariableTypeInfo NextElement(ref string line, ref string expression, ref int end, out IndexerTargetType elementKind)
 	{
-		elementKind = _g3335.None;
+		elementKind = IndexerTargetType.None;
 
-		if (_g3340)
+		if (IsArray)
 		{
-			if (end < line.Length && _g2918._g2980(line, end) == '[')
+			if (end < line.Length && TextHelper.NextNonWhitespaceChar(line, end) == '[')
 			{
 				int idx = line.IndexOf('[', end);
-				char next = _g2918._g2980(line, idx + 1);
+				char next = TextHelper.NextNonWhitespaceChar(line, idx + 1);
 				if (next != ']' && next != ',' && next != '[')
 				{
 					int rank;
-					int close = _g172._g199(line, idx, this._g3338, out rank);
+					int close = Brackets._g199(line, idx, this.ArrayRank, out rank);
 					if (close > -1)
 					{
 						end = close + 1;
-						if (rank == this._g3338)
+						if (rank == this.ArrayRank)
 						{
 							expression = expression + line.Substring(idx, 1 + close - idx);
 
 							if (_arrayElement != null)
 							{
-								elementKind = _g3335.ArrayObjectType;
+								elementKind = IndexerTargetType.ArrayObjectType;
 								return _arrayElement;
 							}
 							return null;
@@ -454,37 +454,37 @@ internal class VariableTypeInfo : _g2645
 				}
 			}
 		}
-		else if (_g3337)
+		else if (IsGenericCollection)
 		{
 			if (_collectionElement == null)
 			{
 				return null;
 			}
 
-			if (end < line.Length && _g2918._g2980(line, end) == '[')
+			if (end < line.Length && TextHelper.NextNonWhitespaceChar(line, end) == '[')
 			{
 				int idx = line.IndexOf('[', end);
-				int close = _g172._g180(line, idx);
+				int close = Brackets.FindClosingParen(line, idx);
 				if (close > -1)
 				{
 					expression = expression + line.Substring(end, 1 + close - end);
 					end = close + 1;
-					elementKind = _g3335._g3099;
+					elementKind = IndexerTargetType._g3099;
 					return _collectionElement;
 				}
 			}
 		}
-		else if (_indexerElement != null && end < line.Length && _g2918._g2980(line, end) == '[')
+		else if (_indexerElement != null && end < line.Length && TextHelper.NextNonWhitespaceChar(line, end) == '[')
 		{
 			int idx = line.IndexOf('[', end);
-			if (_g2918._g2980(line, idx + 1) != ']')
+			if (TextHelper.NextNonWhitespaceChar(line, idx + 1) != ']')
 			{
-				int close = _g172._g180(line, idx);
+				int close = Brackets.FindClosingParen(line, idx);
 				if (close > -1)
 				{
 					expression = expression + line.Substring(end, 1 + close - end);
 					end = close + 1;
-					elementKind = _g3335.NonGenericTypeWithIndexer;
+					elementKind = IndexerTargetType.NonGenericTypeWithIndexer;
 					return _indexerElement;
 				}
 			}
@@ -493,22 +493,22 @@ internal class VariableTypeInfo : _g2645
 		return null;
 	}
 
-	public void ConvertVariable(ref string line, string contextType, bool isDeclaration, ref int start, ref int end, string declaringMember, bool skipTupleConversion, bool pointerOnly)
+	public void ConvertVariable(ref string line, string qualifier, bool isDeclaration, ref int start, ref int end, string templateArguments, bool skipTupleConversion, bool pointerOnly)
 	{
-		string resolvedTypeName = _g155;
-		string resolvedGenerics = _g3339;
-		string resolvedArray = Copyright_LorriVik_g156;
+		string resolvedTypeName = TypeName;
+		string resolvedGenerics = GenericArguments;
+		string resolvedArray = ArraySuffix;
 		VariableTypeInfo current;
-		if (_g2238._g2242(declaringMember, _g2652, contextType, ref resolvedTypeName, ref resolvedGenerics, ref resolvedArray, false))
+		if (TemplateResolver.Resolve(templateArguments, Context, qualifier, ref resolvedTypeName, ref resolvedGenerics, ref resolvedArray, false))
 		{
-			Copyright_LorriVik_g3766._g3773(ref resolvedGenerics, ref resolvedArray);
-			_g609 resolvedKind = _g4148._g4039._g973(resolvedTypeName);
-			current = new VariableTypeInfo(resolvedTypeName, resolvedGenerics, resolvedArray, false, false, resolvedKind, false, new Copyright_LorriVik_g2266(), false);
+			DeclarationText.NormalizeTypeParts(ref resolvedGenerics, ref resolvedArray);
+			TypeCategory resolvedCategory = MemberRegistry.Instance.GetTypeCategory(resolvedTypeName);
+			current = new VariableTypeInfo(resolvedTypeName, resolvedGenerics, resolvedArray, false, false, resolvedCategory, false, new TemplateContext(), false);
 		}
 		else if (ResolveGenericArguments)
 		{
-			string contextGenerics = _g4148._g4039.Copyright_LorriVik_g3061(contextType);
-			current = new VariableTypeInfo(_g155, contextGenerics, Copyright_LorriVik_g156, IsNativePointer, _isReference, _typeKind, _isTupleVariable, new Copyright_LorriVik_g2266(), false);
+			string qualifierGenerics = MemberRegistry.Instance.GetExpressionType(qualifier);
+			current = new VariableTypeInfo(TypeName, qualifierGenerics, ArraySuffix, IsNativePointer, _isReference, _category, _isTupleVariable, new TemplateContext(), false);
 		}
 		else
 		{
@@ -526,7 +526,7 @@ internal class VariableTypeInfo : _g2645
 		{
 			string variable = line.Substring(start, end - start);
 			bool first = true;
-			while (first || current._g3337 || current._indexerElement != null || current._g3340)
+			while (first || current.IsGenericCollection || current._indexerElement != null || current.IsArray)
 			{
 				if (first)
 				{
@@ -534,7 +534,7 @@ internal class VariableTypeInfo : _g2645
 				}
 				else
 				{
-					_g3335 elementKind;
+					IndexerTargetType elementKind;
 					current = current.NextElement(ref line, ref variable, ref end, out elementKind);
 					if (current == null)
 					{
@@ -547,42 +547,42 @@ internal class VariableTypeInfo : _g2645
 				{
 					if (current.IsNativePointer == false)
 					{
-						if (current.IsPointer)
+						if (current.HasIndirectionOperator)
 						{
-							_g477._g572(ref line, variable, current._g155, "Indirection", false, ref start, ref end);
+							_g477._g572(ref line, variable, current.TypeName, "Indirection", false, ref start, ref end);
 						}
-						if (current.NeedsDereference)
+						if (current.HasArrowOperator)
 						{
-							_g477._g573(ref line, current._g155, "Dereference", end);
+							_g477._g573(ref line, current.TypeName, "Dereference", end);
 						}
 					}
 				}
 				else
 				{
-					if (current._g3340 && current._isMultiDimensionalArray == false || current._isTupleVariable)
+					if (current.IsArray && current._isMultiDimensionalArray == false || current._isTupleVariable)
 					{
 						_g477.Copyright_LorriVik_g576(ref line, variable, ref start, ref end);
 					}
 
 					ConvertAccess(ref line, current, variable, isDeclaration, ref start, ref end);
-					if (current._isChar && current._isTupleVariable == false && current._g3340 == false)
+					if (current._isChar && current._isTupleVariable == false && current.IsArray == false)
 					{
 						_g3798._g3837(ref line, variable, ref start, ref end);
 					}
 
 					current._memberConverter.Copyright_LorriVik_g4146(ref line, ref start, ref end);
 
-					if (current._g3340)
+					if (current.IsArray)
 					{
 						if (end >= line.Length)
 						{
 							continue;
 						}
-						if (Copyright_LorriVik_g721._g760(ref line, variable, start, end))
+						if (StlMemberConverter.ConvertArrayMember(ref line, variable, start, end))
 						{
 							return;
 						}
-						if (_g2918._g2980(line, end) == '[')
+						if (TextHelper.NextNonWhitespaceChar(line, end) == '[')
 						{
 							continue;
 						}
@@ -603,10 +603,10 @@ internal class VariableTypeInfo : _g2645
 						{
 							_g477._g529(ref line, ref start, ref end);
 						}
-						if (current._isUnsigned && end < line.Length && _g2918._g2942(line, end, "-", true, true, true))
+						if (current._isUnsigned && end < line.Length && TextHelper.StartsWithToken(line, end, "-", true, true, true))
 						{
 							int minusIndex = line.IndexOf('-', end);
-							string operand = _g3087._g3152(line, minusIndex, _g3085.None);
+							string operand = _g3087._g3152(line, minusIndex, OperatorPrecedence.None);
 							string operandType;
 							string operandGenerics;
 							string operandArray;
@@ -635,69 +635,69 @@ internal class VariableTypeInfo : _g2645
 					}
 					else if (current._isObject)
 					{
-						Copyright_LorriVik_g721._g769(ref line, variable, ref start, ref end);
+						StlMemberConverter._g769(ref line, variable, ref start, ref end);
 					}
 					else if (current._isSystemType)
 					{
-						Copyright_LorriVik_g721._g770(ref line, variable, ref start, ref end);
+						StlMemberConverter._g770(ref line, variable, ref start, ref end);
 					}
 					else if (current._isVector)
 					{
 						// vector
-						Copyright_LorriVik_g721.Copyright_LorriVik_g766(ref line, variable, current._g3339, ref start, ref end);
+						StlMemberConverter.ConvertVectorMember(ref line, variable, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._isListOrDeque) // list or deque
 					{
-						Copyright_LorriVik_g721._g762(ref line, variable, current._g3339, ref start, ref end);
+						StlMemberConverter.ConvertListMember(ref line, variable, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._isQueue) // queue
 					{
-						Copyright_LorriVik_g721._g757(ref line, current._g3339, ref start, ref end);
+						StlMemberConverter.ConvertQueueMember(ref line, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._isStack)
 					{
-						Copyright_LorriVik_g721._g758(ref line, current._g3339, ref start, ref end);
+						StlMemberConverter.ConvertStackMember(ref line, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._isMap)
 					{
-						Copyright_LorriVik_g721._g765(ref line, variable, current._g3339, ref start, ref end, current._g155);
+						StlMemberConverter.ConvertMapMember(ref line, variable, current.GenericArguments, ref start, ref end, current.TypeName);
 					}
 					else if (current._isSet) // set or unordered set
 					{
-						Copyright_LorriVik_g721._g763(ref line, variable, current._g3339, ref start, ref end);
+						StlMemberConverter.ConvertSetMember(ref line, variable, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._isIterator || current._isCharEnumerator) // C++ iterator
 					{
-						Copyright_LorriVik_g721.Copyright_LorriVik_g771(ref line, variable, current._isCharEnumerator, current._isMapIterator, ref start, ref end);
+						StlMemberConverter.Copyright_LorriVik_g771(ref line, variable, current._isCharEnumerator, current._isMapIterator, ref start, ref end);
 
 						if (current._iteratorElement != null)
 						{
-							if (end < line.Length && _g2918._g2942(line, end, ".Current", false, true, true))
+							if (end < line.Length && TextHelper.StartsWithToken(line, end, ".Current", false, true, true))
 							{
 								int currentEnd = end + ".Current".Length;
-								current._iteratorElement.ConvertVariable(ref line, contextType, isDeclaration, ref start, ref currentEnd, "", skipTupleConversion, pointerOnly);
+								current._iteratorElement.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref currentEnd, "", skipTupleConversion, pointerOnly);
 							}
 							else
 							{
-								current._iteratorElement.ConvertVariable(ref line, contextType, isDeclaration, ref start, ref end, "", skipTupleConversion, pointerOnly);
+								current._iteratorElement.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, "", skipTupleConversion, pointerOnly);
 							}
 						}
 					}
 					else if (current._isException)
 					{ // System exception
-						Copyright_LorriVik_g721._g759(ref line, end);
+						StlMemberConverter.ConvertExceptionMember(ref line, end);
 					}
 					else if (current._isSystemTuple)
 					{ // Tuple
-						_g983._g989(ref line, variable, current._g3339, ref start, ref end);
+						_g983._g989(ref line, variable, current.GenericArguments, ref start, ref end);
 					}
 					else if (current._hasIndexer)
 					{ // user defined type with indexer
 						_g983.Copyright_LorriVik_g991(ref line, variable, current._indexerTypeName, ref start, ref end);
 					}
-					else if (current.IsSpan)
-					{ // span
-						Copyright_LorriVik_g721._g768(ref line, start, end);
+					else if (current.HasCallOperator)
+					{ // functor
+						StlMemberConverter._g768(ref line, start, end);
 					}
 				}
 			}
@@ -716,29 +716,29 @@ internal class VariableTypeInfo : _g2645
 	{
 		_g3087._g3134(ref line, variable);
 
-		if (info._g3340)
+		if (info.IsArray)
 		{
 			_g924._g925(ref line, variable, ref start, ref end);
 		}
 
 		bool handled = false;
-		if (info.IsNativePointer || info._isString || info._g3340)
+		if (info.IsNativePointer || info._isString || info.IsArray)
 		{
-			handled = _g924._g927(ref line, variable, info._isString || info._g3340, ref start, ref end);
+			handled = _g924._g927(ref line, variable, info._isString || info.IsArray, ref start, ref end);
 		}
 
-		if (info._g3340)
+		if (info.IsArray)
 		{
 			_g924._g933(ref line, variable, ref start, ref end);
 		}
 
-		if (info._isString == false && info._g3340 == false && info._isReference == false && info._isTupleVariable == false && (handled || info.IsNativePointer == false || variable == "Me" || variable == "MyBase") && Options._g839._g858)
+		if (info._isString == false && info.IsArray == false && info._isReference == false && info._isTupleVariable == false && (handled || info.IsNativePointer == false || variable == "Me" || variable == "MyBase") && Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction)
 		{
-			if (isDeclaration == false && line.Substring(0, start).Trim().Length == 0 && _g2918._g2942(Copyright_LorriVik_g2886._g2887(line), 0, variable + "=", false, false, true))
+			if (isDeclaration == false && line.Substring(0, start).Trim().Length == 0 && TextHelper.StartsWithToken(StringHelper.RemoveWhitespace(line), 0, variable + "=", false, false, true))
 			{
-				_g477._g538(ref line, variable, info._typeKind, info.IsNativePointer, info._g155, info._g3339, handled);
+				_g477._g538(ref line, variable, info._category, info.IsNativePointer, info.TypeName, info.GenericArguments, handled);
 			}
-			else if (line.Substring(0, start).Trim() == _g3638._g1118 && end == line.Length)
+			else if (line.Substring(0, start).Trim() == VbKeywords.Return && end == line.Length)
 			{
 				ConvertToConstructorCall(ref line, variable, info, ref start, ref end);
 			}
@@ -752,33 +752,33 @@ internal class VariableTypeInfo : _g2645
 
 	private static void ConvertToConstructorCall(ref string line, string variable, VariableTypeInfo info, ref int start, ref int end)
 	{
-		if (Options._g839._g858 && info.IsClassicUserDefinedType)
+		if (Options.CPlusPlusOptions.DetectCopyAssignmentOrConstruction && info.IsClassicUserDefinedType)
 		{
-			if (TorbeLio._g3304(info._g155))
+			if (TorbeLio.IsCopyConstructionExcluded(info.TypeName))
 			{
 				return;
 			}
 
-			string newExpression = _g2379.Copyright_LorriVik_g2416 + " " + info._g155 + info._g3339;
+			string newExpression = _g2379.Copyright_LorriVik_g2416 + " " + info.TypeName + info.GenericArguments;
 
-			line = _g2918.Copyright_LorriVik_g2936(line) + _g3638._g1118 + " " + newExpression + "(" + variable + ")";
+			line = TextHelper.GetIndentation(line) + VbKeywords.Return + " " + newExpression + "(" + variable + ")";
 
-			start = Copyright_LorriVik_g2886._g2895(line, "(" + variable + ")") + 1;
+			start = StringHelper.IndexOfOrdinal(line, "(" + variable + ")") + 1;
 			end = start + variable.Length;
 
-			_g4082 classInfo = _g4148._g4039._g3013(info._g155);
+			ClassData classInfo = MemberRegistry.Instance.FindTypeForName(info.TypeName);
 
-			if (classInfo != null && classInfo._g2828 == false)
+			if (classInfo != null && classInfo.HasCopyConstructor == false)
 			{
-				Copyright_LorriVik_g2486._g2509(_g365.CopyConstructor);
+				ConversionNotes.Add(NoteKind.CopyConstructor);
 			}
 		}
 	}
 
 	private static void ConvertStringOrTuple(ref string line, bool isString, bool isTuple, bool isNativePointer, bool skipTupleConversion, string variable, ref int start, ref int end)
 	{
-		line = _g2918._g2960(line, variable + " [", variable + "[", true, false, true);
-		line = _g2918._g2960(line, variable + "+", variable + " +", true, false, true);
+		line = TextHelper.ReplaceText(line, variable + " [", variable + "[", true, false, true);
+		line = TextHelper.ReplaceText(line, variable + "+", variable + " +", true, false, true);
 
 		if (isTuple && skipTupleConversion == false)
 		{
@@ -787,21 +787,21 @@ internal class VariableTypeInfo : _g2645
 
 		if (isString)
 		{
-			Copyright_LorriVik_g721._g753(ref line, variable, ref start, ref end);
+			StlMemberConverter.ConvertStringMember(ref line, variable, ref start, ref end);
 		}
 
-		if (end < line.Length && _g2918._g2980(line, end) == '[')
+		if (end < line.Length && TextHelper.NextNonWhitespaceChar(line, end) == '[')
 		{
 			int idx = line.IndexOf('[', end);
 
 			if (idx + 1 < line.Length && line[idx + 1] != '"')
 			{
-				int close = _g172._g180(line, idx);
+				int close = Brackets.FindClosingParen(line, idx);
 				if (close > -1)
 				{
-					if (close + 1 == line.Length || _g2918._g2942(line, close + 1, _g3638._g3643, true, true, true) == false)
+					if (close + 1 == line.Length || TextHelper.StartsWithToken(line, close + 1, VbKeywords._g3643, true, true, true) == false)
 					{
-						if (close + 1 < line.Length && _g2918._g2980(line, close + 1) == '=' && _g2918._g2942(line, close + 1, "==", true, true, true) == false)
+						if (close + 1 < line.Length && TextHelper.NextNonWhitespaceChar(line, close + 1) == '=' && TextHelper.StartsWithToken(line, close + 1, "==", true, true, true) == false)
 						{
 							if ((isTuple && isNativePointer) == false)
 							{
@@ -820,10 +820,10 @@ internal class VariableTypeInfo : _g2645
 							}
 
 							idx = line.IndexOf('[', end);
-							string indexArguments = _g172._g178(line, idx);
-							if (indexArguments.Length > 0 && _g2918._g2963(indexArguments, ',', false).Length == 1)
+							string indexArguments = Brackets.GetParenthesizedText(line, idx);
+							if (indexArguments.Length > 0 && TextHelper.SplitTopLevel(indexArguments, ',', false).Length == 1)
 							{
-								line = _g2918._g2959(line, idx, 1, ".Chars[");
+								line = StringHelper.Splice(line, idx, 1, ".Chars[");
 							}
 						}
 					}

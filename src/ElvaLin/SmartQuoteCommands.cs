@@ -3,7 +3,7 @@ using System.Linq;
 
 internal static partial class SmartQuoteCommands
 {
-	public static bool AllowQuote(string text, int index, string lastPartialMatch, bool NotGetTypeExp = false)
+	public static bool AllowQuote(string text, int index, string lastPartialMatch, bool notGetTypeExp = false)
 	{
 		int posAfter = index + lastPartialMatch.Length;
 
@@ -33,7 +33,7 @@ internal static partial class SmartQuoteCommands
 			{
 				if (StringHelper.EndsWithOrdinal_IgnoreWhitespace(textBefore, -1, " Is ", false, false, true) || StringHelper.EndsWithOrdinal_IgnoreWhitespace(textBefore, -1, " IsNot ", false, false, true))
 					return false;
-				if (StringComparisonHelper.EndsWithOrdinal(textBefore.TrimEnd(new char[] {}), "==") || StringComparisonHelper.EndsWithOrdinal(textBefore.TrimEnd(new char[] {}), "!="))
+				if (StringComparisonHelper.EndsWithOrdinal(textBefore.TrimEnd(), "==") || StringComparisonHelper.EndsWithOrdinal(textBefore.TrimEnd(), "!="))
 					return false;
 			}
 			if (StringHelper.CharAtOrBeforeIndex(text, index - 1) == ',' && BracketHelper.NextOpensOrContainsBracketExp(text, index, OpenType.Round))
@@ -43,7 +43,7 @@ internal static partial class SmartQuoteCommands
 				{
 					if (StringHelper.StartsWithOrdinal_IgnoreWhitespace(text, openingBracketIndex, "(Of ", false, false, true))
 						return false;
-					if (TemplateArgHelper.InTemplateArgExp(text.Substring(0, openingBracketIndex).TrimEnd(new char[] {})))
+					if (TemplateArgHelper.InTemplateArgExp(text.Substring(0, openingBracketIndex).TrimEnd()))
 						return false;
 				}
 			}
@@ -204,10 +204,10 @@ internal static partial class SmartQuoteCommands
 		if (nextChar == '.')
 		{
 			string nextWord = IdentifierHelper.GetIdentifier(text, posAfter + 1);
-			CSMeth nextMeth;
-			if (nextWord.Length > 0 && LookupTables.Instance.TryGetStaticClass(lastPartialMatch, out nextMeth))
+			CSMeth staticClass;
+			if (nextWord.Length > 0 && LookupTables.Instance.TryGetStaticClass(lastPartialMatch, out staticClass))
 			{
-				if (nextMeth.StatMethsThatReturnConst(nextWord))
+				if (staticClass.StatMethsThatReturnConst(nextWord))
 					return false;
 				else
 					return true;
@@ -224,7 +224,7 @@ internal static partial class SmartQuoteCommands
 			{
 				if (posAfter < text.Length)
 				{
-					string nextWordOrSymbol = text.Substring(posAfter).TrimStart(new char[] {});
+					string nextWordOrSymbol = text.Substring(posAfter).TrimStart();
 
 					if (StringHelper.StartsWithOrdinal_IgnoreWhitespace(nextWordOrSymbol, 0, lastPartialMatch, false, false, true) || (field.StatKeywordType.Length > 0 && StringHelper.StartsWithOrdinal_IgnoreWhitespace(nextWordOrSymbol, 0, field.StatKeywordType, false, false, true)))
 						return false;

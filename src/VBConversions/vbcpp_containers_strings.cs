@@ -9,11 +9,11 @@ using System.Runtime.CompilerServices;
 
 
 
-internal static partial class vbcpp_containers_strings
+internal static partial class MapAndStringConversions
 
 {
 
-	public static void ModifyLineMap(ref string line, string x, ref int mapStart, ref int i)
+	public static void ModifyLineMap(ref string line, string variableName, ref int variableStart, ref int i)
 
 	{
 
@@ -29,7 +29,7 @@ internal static partial class vbcpp_containers_strings
 
 			{
 
-				if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0)
+				if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0)
 
 				{
 
@@ -61,7 +61,7 @@ internal static partial class vbcpp_containers_strings
 
 								{
 
-									line = ConvertUtil.LeadingWhiteSpace(line) + "if (!" + x + ".ContainsKey(" + key + ")) " + x + ".Add(" + key + ", " + value + ");";
+									line = ConvertUtil.LeadingWhiteSpace(line) + "if (!" + variableName + ".ContainsKey(" + key + ")) " + variableName + ".Add(" + key + ", " + value + ");";
 
 								}
 
@@ -69,7 +69,7 @@ internal static partial class vbcpp_containers_strings
 
 								{
 
-									line = ConvertUtil.LeadingWhiteSpace(line) + "If Not " + x + ".ContainsKey(" + key + ") Then " + x + ".Add(" + key + ", " + value + ")";
+									line = ConvertUtil.LeadingWhiteSpace(line) + "If Not " + variableName + ".ContainsKey(" + key + ") Then " + variableName + ".Add(" + key + ", " + value + ")";
 
 								}
 
@@ -83,7 +83,7 @@ internal static partial class vbcpp_containers_strings
 
 			}
 
-			if (MiscUtils.ConvertToIndexerAssignment(ref line, x, "insert_or_assign") == true)
+			if (MiscUtils.ConvertToIndexerAssignment(ref line, variableName, "insert_or_assign") == true)
 
 			{
 
@@ -115,7 +115,7 @@ internal static partial class vbcpp_containers_strings
 
 			}
 
-			else if (App.cSharpCode && MiscUtils.ModifyLineMapAt(ref line, x, mapStart, "at") == true)
+			else if (App.cSharpCode && MiscUtils.ModifyLineMapAt(ref line, variableName, variableStart, "at") == true)
 
 			{
 
@@ -127,7 +127,7 @@ internal static partial class vbcpp_containers_strings
 
 			{
 
-				Brackets.BracketIfArg(ref line, ref mapStart, ref i);
+				Brackets.BracketIfArg(ref line, ref variableStart, ref i);
 
 				return;
 
@@ -291,7 +291,7 @@ internal static partial class vbcpp_containers_strings
 
 						int mapEnd = paramClosingParen + 1 + ".Current.Value".Length;
 
-						line = StringsHelper.Replace(line, mapStart, mapEnd - mapStart, x + "[" + arg + "]");
+						line = StringsHelper.Replace(line, variableStart, mapEnd - variableStart, variableName + "[" + arg + "]");
 
 					}
 
@@ -303,7 +303,7 @@ internal static partial class vbcpp_containers_strings
 
 						int mapEnd = paramClosingParen + 1 + ".MoveNext()".Length;
 
-						line = StringsHelper.Replace(line, mapStart, mapEnd - mapStart, x + ".ContainsKey(" + arg + ")");
+						line = StringsHelper.Replace(line, variableStart, mapEnd - variableStart, variableName + ".ContainsKey(" + arg + ")");
 
 					}
 
@@ -315,11 +315,11 @@ internal static partial class vbcpp_containers_strings
 
 						int mapEnd = paramClosingParen + 1 + ".second".Length;
 
-						line = StringsHelper.Replace(line, mapStart, mapEnd - mapStart, x + "[" + arg + "]");
+						line = StringsHelper.Replace(line, variableStart, mapEnd - variableStart, variableName + "[" + arg + "]");
 
 					}
 
-					else if (ConvertUtil.IsTextAt(line, paramClosingParen + 1, "== " + x + ".end()", true, true, true) || ConvertUtil.IsTextAt(line, paramClosingParen + 1, "==" + x + ".end()", true, true, true) || App.VB6_Or_VB_NET && ConvertUtil.IsTextAt(line, paramClosingParen + 1, "Is " + x + ".end()", true, true, true))
+					else if (ConvertUtil.IsTextAt(line, paramClosingParen + 1, "== " + variableName + ".end()", true, true, true) || ConvertUtil.IsTextAt(line, paramClosingParen + 1, "==" + variableName + ".end()", true, true, true) || App.VB6_Or_VB_NET && ConvertUtil.IsTextAt(line, paramClosingParen + 1, "Is " + variableName + ".end()", true, true, true))
 
 					{
 
@@ -327,15 +327,15 @@ internal static partial class vbcpp_containers_strings
 
 						int mapEnd = StringsHelper.FindText(line, ".end()", paramClosingParen) + ".end()".Length;
 
-						line = StringsHelper.Replace(line, mapStart, mapEnd - mapStart, " ! " + x + ".ContainsKey(" + arg + ")");
+						line = StringsHelper.Replace(line, variableStart, mapEnd - variableStart, " ! " + variableName + ".ContainsKey(" + arg + ")");
 
-						mapStart += " ! ".Length;
+						variableStart += " ! ".Length;
 
 						i += " ! ".Length;
 
 					}
 
-					else if (ConvertUtil.IsTextAt(line, paramClosingParen + 1, "!= " + x + ".end()", true, true, true) || ConvertUtil.IsTextAt(line, paramClosingParen + 1, "!=" + x + ".end()", true, true, true) || App.VB6_Or_VB_NET && ConvertUtil.IsTextAt(line, paramClosingParen + 1, "IsNot " + x + ".end()", true, true, true))
+					else if (ConvertUtil.IsTextAt(line, paramClosingParen + 1, "!= " + variableName + ".end()", true, true, true) || ConvertUtil.IsTextAt(line, paramClosingParen + 1, "!=" + variableName + ".end()", true, true, true) || App.VB6_Or_VB_NET && ConvertUtil.IsTextAt(line, paramClosingParen + 1, "IsNot " + variableName + ".end()", true, true, true))
 
 					{
 
@@ -343,7 +343,7 @@ internal static partial class vbcpp_containers_strings
 
 						int mapEnd = StringsHelper.FindText(line, ".end()", paramClosingParen) + ".end()".Length;
 
-						line = StringsHelper.Replace(line, mapStart, mapEnd - mapStart, x + ".ContainsKey(" + arg + ")");
+						line = StringsHelper.Replace(line, variableStart, mapEnd - variableStart, variableName + ".ContainsKey(" + arg + ")");
 
 					}
 
@@ -371,11 +371,11 @@ internal static partial class vbcpp_containers_strings
 
 				// handle iterator erase
 
-				if (StringsHelper.StartsWith(BracketUtil.GetTextInParentheses(line, paramOpeningParen, paramClosingParen), x + ".find("))
+				if (StringsHelper.StartsWith(BracketUtil.GetTextInParentheses(line, paramOpeningParen, paramClosingParen), variableName + ".find("))
 
 				{
 
-					int paramOpeningParen2 = line.IndexOf('(', paramOpeningParen + x.Length);
+					int paramOpeningParen2 = line.IndexOf('(', paramOpeningParen + variableName.Length);
 
 					int paramClosingParen2 = BracketUtil.GetClosingParen(line, paramOpeningParen2);
 
@@ -385,7 +385,7 @@ internal static partial class vbcpp_containers_strings
 
 						string key = BracketUtil.GetTextInParentheses(line, paramOpeningParen2, paramClosingParen2);
 
-						line = StringsHelper.Replace(line, mapStart, paramClosingParen + 1 - mapStart, x + ".Remove(" + key + ")");
+						line = StringsHelper.Replace(line, variableStart, paramClosingParen + 1 - variableStart, variableName + ".Remove(" + key + ")");
 
 						return;
 
@@ -409,7 +409,7 @@ internal static partial class vbcpp_containers_strings
 
 			{
 
-				ReplaceDeclaration(ref line, "System.Collections.Generic.Dictionary", ref mapStart, ref i);
+				ReplaceDeclaration(ref line, "System.Collections.Generic.Dictionary", ref variableStart, ref i);
 
 				return;
 
@@ -419,7 +419,7 @@ internal static partial class vbcpp_containers_strings
 
 			{
 
-				ReplaceDeclaration(ref line, "System.Collections.Generic.Dictionary", ref mapStart, ref i);
+				ReplaceDeclaration(ref line, "System.Collections.Generic.Dictionary", ref variableStart, ref i);
 
 				return;
 
@@ -427,15 +427,15 @@ internal static partial class vbcpp_containers_strings
 
 	}
 
-	public static void ModifyLineString(ref string line, string x, ref int mapStart, ref int i)
+	public static void ModifyLineString(ref string line, string variableName, ref int variableStart, ref int i)
 
 	{
 
-		if (mapStart > 0 && ConvertUtil.CharAtIndex(line, mapStart - 1) == '+')
+		if (variableStart > 0 && ConvertUtil.CharAtIndex(line, variableStart - 1) == '+')
 
 		{
 
-			int lastPlus = line.LastIndexOf('+', mapStart - 1);
+			int lastPlus = line.LastIndexOf('+', variableStart - 1);
 
 			string lhsStr = CodeUtil.GetExpressionBefore(line, lastPlus - 1, ExpressionOptions.None).Trim();
 
@@ -461,9 +461,9 @@ internal static partial class vbcpp_containers_strings
 
 				}
 
-				mapStart = ConvertUtil.IndexOfText(line, x, mapStart, true);
+				variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart, true);
 
-				i = mapStart + x.Length;
+				i = variableStart + variableName.Length;
 
 			}
 
@@ -593,19 +593,19 @@ internal static partial class vbcpp_containers_strings
 
 		{
 
-			string nts = StringsHelper.RemoveWhiteSpace(line).TrimEnd(';').Replace("std::transform", "transform").Replace("std::tolower", "tolower").Replace("std::toupper", "toupper");
+			string compactLine = StringsHelper.RemoveWhiteSpace(line).TrimEnd(';').Replace("std::transform", "transform").Replace("std::tolower", "tolower").Replace("std::toupper", "toupper");
 
 
 
-			string ax = StringsHelper.RemoveWhiteSpace(x);
+			string compactVariableName = StringsHelper.RemoveWhiteSpace(variableName);
 
 
 
-			if (nts == "transform(" + ax + ".begin()," + ax + ".end()," + ax + ".begin(),tolower)" || nts == "transform(" + ax + ".cbegin()," + ax + ".cend()," + ax + ".cbegin(),tolower)")
+			if (compactLine == "transform(" + compactVariableName + ".begin()," + compactVariableName + ".end()," + compactVariableName + ".begin(),tolower)" || compactLine == "transform(" + compactVariableName + ".cbegin()," + compactVariableName + ".cend()," + compactVariableName + ".cbegin(),tolower)")
 
 			{
 
-				line = ConvertUtil.LeadingWhiteSpace(line) + x + " = " + x + ".ToLower()";
+				line = ConvertUtil.LeadingWhiteSpace(line) + variableName + " = " + variableName + ".ToLower()";
 
 				if (App.cSharpCode)
 
@@ -619,11 +619,11 @@ internal static partial class vbcpp_containers_strings
 
 			}
 
-			else if (nts == "transform(" + ax + ".begin()," + ax + ".end()," + ax + ".begin(),toupper)" || nts == "transform(" + ax + ".cbegin()," + ax + ".cend()," + ax + ".cbegin(),toupper)")
+			else if (compactLine == "transform(" + compactVariableName + ".begin()," + compactVariableName + ".end()," + compactVariableName + ".begin(),toupper)" || compactLine == "transform(" + compactVariableName + ".cbegin()," + compactVariableName + ".cend()," + compactVariableName + ".cbegin(),toupper)")
 
 			{
 
-				line = ConvertUtil.LeadingWhiteSpace(line) + x + " = " + x + ".ToUpper()";
+				line = ConvertUtil.LeadingWhiteSpace(line) + variableName + " = " + variableName + ".ToUpper()";
 
 				if (App.cSharpCode)
 
@@ -683,7 +683,7 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					ModifyStringCompare(ref line, dotPos, x, ref mapStart, ref i);
+					ModifyStringCompare(ref line, dotPos, variableName, ref variableStart, ref i);
 
 					break;
 
@@ -693,7 +693,7 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					ModifyStringEmpty(ref line, dotPos, x, ref mapStart, ref i);
+					ModifyStringEmpty(ref line, dotPos, variableName, ref variableStart, ref i);
 
 					break;
 
@@ -703,7 +703,7 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0 || line.Substring(0, mapStart).Trim() == x + " =" || line.Substring(0, mapStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(x, 0)) + " =")
+					if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0 || line.Substring(0, variableStart).Trim() == variableName + " =" || line.Substring(0, variableStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(variableName, 0)) + " =")
 
 					{
 
@@ -713,7 +713,7 @@ internal static partial class vbcpp_containers_strings
 
 
 
-						if (StringsHelper.ContainsChar(x, ')'))
+						if (StringsHelper.ContainsChar(variableName, ')'))
 
 						{
 
@@ -727,21 +727,21 @@ internal static partial class vbcpp_containers_strings
 
 						{
 
-							if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0)
+							if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0)
 
 							{
 
-								line = ConvertUtil.LeadingWhiteSpace(line) + x + " = " + line.TrimStart();
+								line = ConvertUtil.LeadingWhiteSpace(line) + variableName + " = " + line.TrimStart();
 
-								mapStart = ConvertUtil.IndexOfText(line, x, mapStart + x.Length, true);
+								variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart + variableName.Length, true);
 
-								i = mapStart + x.Length;
+								i = variableStart + variableName.Length;
 
 							}
 
 							MiscUtils.ReplaceFunctionName(ref line, i, funcName, "Remove", 2);
 
-							ReplaceDeclaration(ref line, "System.String", ref mapStart, ref i);
+							ReplaceDeclaration(ref line, "System.String", ref variableStart, ref i);
 
 							return;
 
@@ -807,7 +807,7 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0 || line.Substring(0, mapStart).Trim() == x + " =" || line.Substring(0, mapStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(x, 0)) + " =")
+					if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0 || line.Substring(0, variableStart).Trim() == variableName + " =" || line.Substring(0, variableStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(variableName, 0)) + " =")
 
 					{
 
@@ -819,19 +819,19 @@ internal static partial class vbcpp_containers_strings
 
 						{
 
-							if (modVb6.IsIdentifier(x))
+							if (modVb6.IsIdentifier(variableName))
 
 							{
 
-								if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0)
+								if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0)
 
 								{
 
-									line = ConvertUtil.LeadingWhiteSpace(line) + x + " = " + line.TrimStart();
+									line = ConvertUtil.LeadingWhiteSpace(line) + variableName + " = " + line.TrimStart();
 
-									mapStart = ConvertUtil.IndexOfText(line, x, mapStart + x.Length, true);
+									variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart + variableName.Length, true);
 
-									i = mapStart + x.Length;
+									i = variableStart + variableName.Length;
 
 								}
 
@@ -839,7 +839,7 @@ internal static partial class vbcpp_containers_strings
 
 							MiscUtils.ReplaceFunctionName(ref line, i, funcName, "Insert", 2);
 
-							ReplaceDeclaration(ref line, "System.String", ref mapStart, ref i);
+							ReplaceDeclaration(ref line, "System.String", ref variableStart, ref i);
 
 							return;
 
@@ -885,7 +885,7 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0 || line.Substring(0, mapStart).Trim() == x + " =" || line.Substring(0, mapStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(x, 0)) + " =")
+					if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0 || line.Substring(0, variableStart).Trim() == variableName + " =" || line.Substring(0, variableStart).Trim() == CodeUtil.FixVbIdentifier(modVb6.NameTermAt(variableName, 0)) + " =")
 
 					{
 
@@ -897,19 +897,19 @@ internal static partial class vbcpp_containers_strings
 
 						{
 
-							if (modVb6.IsIdentifier(x))
+							if (modVb6.IsIdentifier(variableName))
 
 							{
 
-								if (mapStart == 0 || line.Substring(0, mapStart).Trim().Length == 0)
+								if (variableStart == 0 || line.Substring(0, variableStart).Trim().Length == 0)
 
 								{
 
-									line = ConvertUtil.LeadingWhiteSpace(line) + x + " = " + line.TrimStart();
+									line = ConvertUtil.LeadingWhiteSpace(line) + variableName + " = " + line.TrimStart();
 
-									mapStart = ConvertUtil.IndexOfText(line, x, mapStart + x.Length, true);
+									variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart + variableName.Length, true);
 
-									i = mapStart + x.Length;
+									i = variableStart + variableName.Length;
 
 									paramOpeningParen = line.IndexOf('(', i);
 
@@ -939,7 +939,7 @@ internal static partial class vbcpp_containers_strings
 
 							}
 
-							ReplaceDeclaration(ref line, "System.String", ref mapStart, ref i);
+							ReplaceDeclaration(ref line, "System.String", ref variableStart, ref i);
 
 							paramOpeningParen = line.IndexOf('(', i);
 
@@ -949,9 +949,9 @@ internal static partial class vbcpp_containers_strings
 
 							string count1 = parameters[1].Trim();
 
-							string replaceControl = parameters[2].Trim();
+							string replacement = parameters[2].Trim();
 
-							line = StringsHelper.Replace(line, mapStart, paramClosingParen + 1 - mapStart, x + ".Remove(" + start + ", " + count1 + ").Insert(" + start + ", " + replaceControl + ")");
+							line = StringsHelper.Replace(line, variableStart, paramClosingParen + 1 - variableStart, variableName + ".Remove(" + start + ", " + count1 + ").Insert(" + start + ", " + replacement + ")");
 
 							return;
 
@@ -1001,7 +1001,7 @@ internal static partial class vbcpp_containers_strings
 
 					MiscUtils.ReplaceFunctionName(ref line, i, funcName, "Substring", 2);
 
-					ReplaceDeclaration(ref line, "System.String", ref mapStart, ref i);
+					ReplaceDeclaration(ref line, "System.String", ref variableStart, ref i);
 
 					break;
 
@@ -1119,7 +1119,7 @@ internal static partial class vbcpp_containers_strings
 
 
 
-	private static void ModifyStringEmpty(ref string line, int dotPos, string x, ref int mapStart, ref int i)
+	private static void ModifyStringEmpty(ref string line, int dotPos, string variableName, ref int variableStart, ref int i)
 
 	{
 
@@ -1143,13 +1143,13 @@ internal static partial class vbcpp_containers_strings
 
 			{
 
-				string replacement = x + ".Length == 0";
+				string replacement = variableName + ".Length == 0";
 
-				line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, replacement);
+				line = StringsHelper.Replace(line, variableStart, 1 + paramClosingParen - variableStart, replacement);
 
-				mapStart = ConvertUtil.IndexOfText(line, x, mapStart, true);
+				variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart, true);
 
-				i = mapStart + x.Length;
+				i = variableStart + variableName.Length;
 
 			}
 
@@ -1159,7 +1159,7 @@ internal static partial class vbcpp_containers_strings
 
 
 
-	private static void ReplaceDeclaration(ref string line, string typeName, ref int mapStart, ref int i)
+	private static void ReplaceDeclaration(ref string line, string typeName, ref int variableStart, ref int i)
 
 	{
 
@@ -1185,11 +1185,11 @@ internal static partial class vbcpp_containers_strings
 
 				}
 
-				int previousMapStart = mapStart;
+				int previousVariableStart = variableStart;
 
-				VariableDeclaration.ProcessMemberAccess(new VariableDeclaration(typeName, "", "", false, false, TypeKind.ClassicUserDefinedType, false, new TemplateArgumentList(), false), ref line, false, ref mapStart, ref afterParen, true, false);
+				VariableDeclaration.ProcessMemberAccess(new VariableDeclaration(typeName, "", "", false, false, TypeKind.ClassicUserDefinedType, false, new TemplateArgumentList(), false), ref line, false, ref variableStart, ref afterParen, true, false);
 
-				i += mapStart - previousMapStart;
+				i += variableStart - previousVariableStart;
 
 			}
 
@@ -1199,7 +1199,7 @@ internal static partial class vbcpp_containers_strings
 
 
 
-	private static void ModifyStringCompare(ref string line, int dotPos, string x, ref int mapStart, ref int i)
+	private static void ModifyStringCompare(ref string line, int dotPos, string variableName, ref int variableStart, ref int i)
 
 	{
 
@@ -1243,11 +1243,11 @@ internal static partial class vbcpp_containers_strings
 
 
 
-		string subLength1 = "";
+		string position = "";
 
-		string subLength2 = "";
+		string length = "";
 
-		string subOffset = "";
+		string otherString = "";
 
 
 
@@ -1255,23 +1255,23 @@ internal static partial class vbcpp_containers_strings
 
 		{
 
-			subLength1 = parameters[0].Trim();
+			position = parameters[0].Trim();
 
-			subLength2 = parameters[1].Trim();
+			length = parameters[1].Trim();
 
-			subOffset = parameters[2].Trim();
+			otherString = parameters[2].Trim();
 
 		}
 
 
 
-		string sz = TypeUtil.GetTypeAsString(VariableType.String);
+		string stringTypeName = TypeUtil.GetTypeAsString(VariableType.String);
 
 		string code;
 
 		//For string::compare, refer to http://www.cplusplus.com/reference/std/string/string/compare/
 
-		bool replace_OK = false;
+		bool replaced = false;
 
 		switch (parameters.Length)
 
@@ -1281,11 +1281,11 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					code = sz + ".CompareOrdinal(" + x + ", " + parameters[0].Trim() + ")";
+					code = stringTypeName + ".CompareOrdinal(" + variableName + ", " + parameters[0].Trim() + ")";
 
-					line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, code);
+					line = StringsHelper.Replace(line, variableStart, 1 + paramClosingParen - variableStart, code);
 
-					replace_OK = true;
+					replaced = true;
 
 					break;
 
@@ -1295,15 +1295,15 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					string subOffset1 = "0";
+					string otherPosition = "0";
 
-					code = sz + ".Compare(" + x + ", " + subLength1 + ", " + subOffset + ", " + subOffset1 + ", " + subLength2 + ", System.StringComparison.Ordinal)";
+					code = stringTypeName + ".Compare(" + variableName + ", " + position + ", " + otherString + ", " + otherPosition + ", " + length + ", System.StringComparison.Ordinal)";
 
 
 
-					line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, code);
+					line = StringsHelper.Replace(line, variableStart, 1 + paramClosingParen - variableStart, code);
 
-					replace_OK = true;
+					replaced = true;
 
 					break;
 
@@ -1313,15 +1313,15 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					string subOffset1 = "0";
+					string otherPosition = "0";
 
-					string subLength3 = parameters[3].Trim();
+					string otherLength = parameters[3].Trim();
 
-					if (subLength2 == subLength3)
+					if (length == otherLength)
 
 					{
 
-						code = sz + ".Compare(" + x + ", " + subLength1 + ", " + subOffset + ", " + subOffset1 + ", " + subLength2 + ", System.StringComparison.Ordinal)";
+						code = stringTypeName + ".Compare(" + variableName + ", " + position + ", " + otherString + ", " + otherPosition + ", " + length + ", System.StringComparison.Ordinal)";
 
 					}
 
@@ -1329,15 +1329,15 @@ internal static partial class vbcpp_containers_strings
 
 					{
 
-						code = sz + ".Compare(" + x + ", " + subLength1 + ", " + subOffset + ", " + subOffset1 + ", System.Math.Min(" + subLength2 + ", " + subLength3 + "), System.StringComparison.Ordinal)";
+						code = stringTypeName + ".Compare(" + variableName + ", " + position + ", " + otherString + ", " + otherPosition + ", System.Math.Min(" + length + ", " + otherLength + "), System.StringComparison.Ordinal)";
 
 					}
 
 
 
-					line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, code);
+					line = StringsHelper.Replace(line, variableStart, 1 + paramClosingParen - variableStart, code);
 
-					replace_OK = true;
+					replaced = true;
 
 					break;
 
@@ -1347,15 +1347,15 @@ internal static partial class vbcpp_containers_strings
 
 				{
 
-					string subOffset1 = parameters[3].Trim();
+					string otherPosition = parameters[3].Trim();
 
-					string subLength3 = parameters[4].Trim();
+					string otherLength = parameters[4].Trim();
 
-					if (subLength2 == subLength3)
+					if (length == otherLength)
 
 					{
 
-						code = sz + ".Compare(" + x + ", " + subLength1 + ", " + subOffset + ", " + subOffset1 + ", " + subLength2 + ", System.StringComparison.Ordinal)";
+						code = stringTypeName + ".Compare(" + variableName + ", " + position + ", " + otherString + ", " + otherPosition + ", " + length + ", System.StringComparison.Ordinal)";
 
 					}
 
@@ -1363,15 +1363,15 @@ internal static partial class vbcpp_containers_strings
 
 					{
 
-						code = sz + ".Compare(" + x + ", " + subLength1 + ", " + subOffset + ", " + subOffset1 + ", System.Math.Min(" + subLength2 + ", " + subLength3 + "), System.StringComparison.Ordinal)";
+						code = stringTypeName + ".Compare(" + variableName + ", " + position + ", " + otherString + ", " + otherPosition + ", System.Math.Min(" + length + ", " + otherLength + "), System.StringComparison.Ordinal)";
 
 					}
 
 
 
-					line = StringsHelper.Replace(line, mapStart, 1 + paramClosingParen - mapStart, code);
+					line = StringsHelper.Replace(line, variableStart, 1 + paramClosingParen - variableStart, code);
 
-					replace_OK = true;
+					replaced = true;
 
 					break;
 
@@ -1381,13 +1381,13 @@ internal static partial class vbcpp_containers_strings
 
 
 
-		if (replace_OK == true)
+		if (replaced == true)
 
 		{
 
-			mapStart = ConvertUtil.IndexOfText(line, x, mapStart, true);
+			variableStart = ConvertUtil.IndexOfText(line, variableName, variableStart, true);
 
-			i = mapStart + x.Length;
+			i = variableStart + variableName.Length;
 
 		}
 

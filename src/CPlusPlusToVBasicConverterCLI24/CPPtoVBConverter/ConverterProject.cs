@@ -77,25 +77,25 @@ abstract class ConverterProject
                 include = IncludeMapper.GetIncludeName(name);
             }
 
-            string csharpInclude, CSharpNamespace, VisualBasicNamespace;
+            string csharpInclude, csharpNamespace, visualBasicNamespace;
             if (useAlternate)
             {
                 csharpInclude = AlternateInclude;
-                CSharpNamespace = AlternateNamespace;
-                VisualBasicNamespace = RootNamespace;
+                csharpNamespace = AlternateNamespace;
+                visualBasicNamespace = RootNamespace;
             }
             else
             {
                 csharpInclude = DefaultInclude;
-                CSharpNamespace = DefaultNamespace;
-                VisualBasicNamespace = RootNamespace;
+                csharpNamespace = DefaultNamespace;
+                visualBasicNamespace = RootNamespace;
             }
 
-            if (IncludeMapper.TryMapInclude(include, Settings, namespaceName, ref csharpInclude, ref CSharpNamespace, ref VisualBasicNamespace, useAlternate))
+            if (IncludeMapper.TryMapInclude(include, Settings, namespaceName, ref csharpInclude, ref csharpNamespace, ref visualBasicNamespace, useAlternate))
             {
                 mappedInclude = csharpInclude;
-                mappedNamespace = CSharpNamespace;
-                mappedRootNamespace = VisualBasicNamespace;
+                mappedNamespace = csharpNamespace;
+                mappedRootNamespace = visualBasicNamespace;
                 return true;
             }
         }

@@ -7,7 +7,7 @@ internal static partial class Module_Conversion_3
 	{
 		if (expression == "0")
 		{
-			if (App.Copyright_LorriVik_g16)
+			if (App.IsVB)
 			{
 				expression = "False";
 			}
@@ -20,7 +20,7 @@ internal static partial class Module_Conversion_3
 
 		if (expression == "1")
 		{
-			if (App.Copyright_LorriVik_g16)
+			if (App.IsVB)
 			{
 				expression = "True";
 			}
@@ -33,10 +33,10 @@ internal static partial class Module_Conversion_3
 
 		string original = expression;
 
-		if (_g3347._g3025(expression, out var treeNodeNotation, out var symbolType, out var sym, false, false) && sym.Length == 0)
+		if (_g3347._g3025(expression, out var typeName, out var templateArguments, out var arraySuffix, false, false) && arraySuffix.Length == 0)
 		{
-			Copyright_LorriVik_g186 category = _g3347._g3483(treeNodeNotation);
-			if (category == Copyright_LorriVik_g186.Boolean)
+			BuiltInType category = _g3347._g3483(typeName);
+			if (category == BuiltInType.Boolean)
 			{
 				bool wasParenthesized;
 				if (Copyright_LorriVik_g3081._g3158(expression))
@@ -50,8 +50,8 @@ internal static partial class Module_Conversion_3
 				}
 
 				bool converted = false;
-				int operatorIndex = _g2879._g2889(expression, 0, _g479, out var tempObject);
-				if (operatorIndex > 0 && _g139._g162(expression, operatorIndex) == 0)
+				int operatorIndex = StringHelper._g2889(expression, 0, _g479, out var foundOperator);
+				if (operatorIndex > 0 && Brackets._g162(expression, operatorIndex) == 0)
 				{
 					string left = expression.Substring(0, operatorIndex).TrimEnd();
 					if (ConvertToBooleanCondition(ref left))
@@ -65,7 +65,7 @@ internal static partial class Module_Conversion_3
 					}
 					if (converted)
 					{
-						expression = left + " " + tempObject + " " + right;
+						expression = left + " " + foundOperator + " " + right;
 					}
 				}
 
@@ -78,14 +78,14 @@ internal static partial class Module_Conversion_3
 					return true;
 				}
 
-				if (Copyright_LorriVik_g2911._g2934(expression, 0, '!', true))
+				if (TextHelper.StartsWithToken(expression, 0, '!', true))
 				{
 					string operand = expression.Substring(1);
 					bool isBooleanClass = false;
-					if (_g3347._g3025(operand, out var separator, out var symType2, out var operandSuffix, false, false))
+					if (_g3347._g3025(operand, out var operandTypeName, out var operandTemplateArguments, out var operandArraySuffix, false, false))
 					{
-						_g4152 typeInfo = _g4219.Copyright_LorriVik_g4101._g3008(separator, _g2223._g2232(symType2));
-						isBooleanClass = typeInfo != null && typeInfo._g2823;
+						ClassData typeInfo = MemberRegistry.Current.FindTypeForName(operandTypeName, TemplateResolver._g2232(operandTemplateArguments));
+						isBooleanClass = typeInfo != null && typeInfo.HasNotOperator;
 					}
 					if (!isBooleanClass)
 					{
@@ -93,25 +93,25 @@ internal static partial class Module_Conversion_3
 						string negated = expression.Substring(notIndex + 1).TrimStart();
 						if (ConvertToBooleanCondition(ref negated))
 						{
-							if (_g2879._g2885(negated, "!= 0"))
+							if (StringHelper.EndsWithOrdinal(negated, "!= 0"))
 							{
 								int lastIndex = negated.LastIndexOf('!');
 								expression = negated.Substring(0, lastIndex) + "== 0";
 							}
-							else if (App.Copyright_LorriVik_g16 && _g2879._g2885(negated, " IsNot " + App.Copyright_LorriVik_g66))
+							else if (App.IsVB && StringHelper.EndsWithOrdinal(negated, " IsNot " + App.NullKeyword))
 							{
 								int lastIndex = negated.LastIndexOf(" IsNot ");
-								expression = negated.Substring(0, lastIndex) + " Is " + App.Copyright_LorriVik_g66;
+								expression = negated.Substring(0, lastIndex) + " Is " + App.NullKeyword;
 							}
-							else if (App._g17 && _g2879._g2885(negated, " is not " + App.Copyright_LorriVik_g66))
+							else if (App.IsPython && StringHelper.EndsWithOrdinal(negated, " is not " + App.NullKeyword))
 							{
 								int lastIndex = negated.LastIndexOf(" is not ");
-								expression = negated.Substring(0, lastIndex) + " is " + App.Copyright_LorriVik_g66;
+								expression = negated.Substring(0, lastIndex) + " is " + App.NullKeyword;
 							}
-							else if (!App.Copyright_LorriVik_g16 && _g2879._g2885(negated, "!= " + App.Copyright_LorriVik_g66))
+							else if (!App.IsVB && StringHelper.EndsWithOrdinal(negated, "!= " + App.NullKeyword))
 							{
 								int lastIndex = negated.LastIndexOf('!');
-								expression = negated.Substring(0, lastIndex) + "== " + App.Copyright_LorriVik_g66;
+								expression = negated.Substring(0, lastIndex) + "== " + App.NullKeyword;
 							}
 							else
 							{
@@ -138,9 +138,9 @@ internal static partial class Module_Conversion_3
 				}
 				return true;
 			}
-			else if (category == Copyright_LorriVik_g186.Char)
+			else if (category == BuiltInType.Char)
 			{
-				if (App.Copyright_LorriVik_g16)
+				if (App.IsVB)
 				{
 					expression = expression + " <> ControlChars.NullChar";
 				}
@@ -150,56 +150,56 @@ internal static partial class Module_Conversion_3
 				}
 				return true;
 			}
-			else if (category == Copyright_LorriVik_g186.String)
+			else if (category == BuiltInType.String)
 			{
-				if (App.Copyright_LorriVik_g16)
+				if (App.IsVB)
 				{
-					expression = expression + " IsNot " + App.Copyright_LorriVik_g66;
+					expression = expression + " IsNot " + App.NullKeyword;
 				}
 				else
 				{
-					expression = expression + " != " + App.Copyright_LorriVik_g66;
+					expression = expression + " != " + App.NullKeyword;
 				}
 				return true;
 			}
-			else if (category == Copyright_LorriVik_g186.Unknown)
+			else if (category == BuiltInType.Unknown)
 			{
-				if (_g4219.Copyright_LorriVik_g4101._g3022(treeNodeNotation))
+				if (MemberRegistry.Current._g3022(typeName))
 				{
-					if (App._g14)
+					if (App.IsCSharp)
 					{
 						expression = "(int)" + expression + " != 0";
 					}
-					else if (App.Copyright_LorriVik_g16)
+					else if (App.IsVB)
 					{
 						expression = "CInt(" + expression + ") != 0";
 					}
-					else if (App._g15)
+					else if (App.IsJava)
 					{
 						expression = expression + ".getValue() != 0";
 					}
 					return true;
 				}
 
-				if (treeNodeNotation == "optional" || treeNodeNotation == "std::optional")
+				if (typeName == "optional" || typeName == "std::optional")
 				{
-					if (_g3347._g3485(_g2223._g2238(symbolType)))
+					if (_g3347._g3485(TemplateResolver._g2238(templateArguments)))
 					{
 						expression = expression + ".HasValue";
 						return true;
 					}
 				}
 
-				_g4152 classInfo = _g4219.Copyright_LorriVik_g4101._g3008(treeNodeNotation);
+				ClassData classInfo = MemberRegistry.Current.FindTypeForName(typeName);
 				if (classInfo == null || !classInfo._g639)
 				{
-					if (App.Copyright_LorriVik_g16)
+					if (App.IsVB)
 					{
-						expression = expression + " IsNot " + App.Copyright_LorriVik_g66;
+						expression = expression + " IsNot " + App.NullKeyword;
 					}
 					else
 					{
-						expression = expression + " != " + App.Copyright_LorriVik_g66;
+						expression = expression + " != " + App.NullKeyword;
 					}
 					return true;
 				}
@@ -211,28 +211,28 @@ internal static partial class Module_Conversion_3
 		return false;
 	}
 
-	public static void MergeParameterDeclarations(ref string line, ref _g574 lineType, List<string> lines, int lineIndex)
+	public static void MergeParameterDeclarations(ref string line, ref LineKind lineType, List<string> lines, int lineIndex)
 	{
-		if (lineType != _g574.MethodHeaderDeclaration && lineType != _g574.APIDeclaration)
+		if (lineType != LineKind.MethodHeaderDeclaration && lineType != LineKind.APIDeclaration)
 		{
 			return;
 		}
 
 		if (App._g29)
 		{
-			if (_g2879._g2882(line, ')') || _g2879._g2882(line, '}'))
+			if (StringHelper.EndsWithChar(line, ')') || StringHelper.EndsWithChar(line, '}'))
 			{
 				return;
 			}
 		}
 		else
 		{
-			if (!_g2879._g2882(line, ';'))
+			if (!StringHelper.EndsWithChar(line, ';'))
 			{
 				return;
 			}
 
-			char lastChar = Copyright_LorriVik_g2911._g2974(line, line.Length - 2);
+			char lastChar = TextHelper.PreviousNonWhitespaceChar(line, line.Length - 2);
 			if (lastChar == ')' || lastChar == '}')
 			{
 				return;
@@ -246,32 +246,32 @@ internal static partial class Module_Conversion_3
 		}
 
 		string trimmedLine = line.TrimEnd().TrimEnd(';', ' ');
-		if (_g2879._g2885(trimmedLine, _g1043._g1102))
+		if (StringHelper.EndsWithOrdinal(trimmedLine, CppKeywords._g1102))
 		{
 			return;
 		}
 
-		if (_g2879._g2885(trimmedLine, _g1043._g1090))
+		if (StringHelper.EndsWithOrdinal(trimmedLine, CppKeywords._g1090))
 		{
 			return;
 		}
 
-		int openParen = _g139._g152(line, closeParen);
+		int openParen = Brackets.FindOpeningBracket(line, closeParen);
 		if (openParen == -1)
 		{
 			return;
 		}
 
-		string parameterList = _g139._g145(line, openParen, closeParen);
+		string parameterList = Brackets.GetParenthesizedText(line, openParen, closeParen);
 		if (parameterList.Length == 0)
 		{
 			return;
 		}
 
-		string[] param = Copyright_LorriVik_g2911._g2955(parameterList, ',', false);
+		string[] param = TextHelper.SplitTopLevel(parameterList, ',', false);
 		foreach (string p in param)
 		{
-			if (_g2283._g2292(p, 0) != p.Trim())
+			if (Identifiers.ReadIdentifier(p, 0) != p.Trim())
 			{
 				return;
 			}
@@ -286,7 +286,7 @@ internal static partial class Module_Conversion_3
 		int nextIndex = lineIndex;
 		while ((nextIndex = Copyright_LorriVik_g3081._g3143(lines, nextIndex + 1, true)) > -1)
 		{
-			if (App._g79)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -294,7 +294,7 @@ internal static partial class Module_Conversion_3
 			if (nextIndex > lineIndex + 1)
 			{
 				int previousIndex = nextIndex - 1;
-				if ((!App._g29 && Copyright_LorriVik_g2911._g2934(lines[nextIndex - 1], 0, "#if", true, true, true)) || (App._g29 && Copyright_LorriVik_g2911._g2934(lines[nextIndex - 1], 0, "#If", true, true, true)))
+				if ((!App._g29 && TextHelper.StartsWithToken(lines[nextIndex - 1], 0, "#if", true, true, true)) || (App._g29 && TextHelper.StartsWithToken(lines[nextIndex - 1], 0, "#If", true, true, true)))
 				{
 					consumedLines.Add(nextIndex - 1);
 					previousIndex--;
@@ -302,9 +302,9 @@ internal static partial class Module_Conversion_3
 
 				if ((!App._g29 && lines[previousIndex].Trim() == "#endif") || (App._g29 && lines[previousIndex].Trim() == "#End If"))
 				{
-					for (int race = lineIndex + 1; race < previousIndex; race++)
+					for (int i = lineIndex + 1; i < previousIndex; i++)
 					{
-						if ((!App._g29 && (Copyright_LorriVik_g2911._g2934(lines[race], 0, "#elif", true, true, true) || Copyright_LorriVik_g2911._g2934(lines[race], 0, "#else", true, true, true))) || (App._g29 && Copyright_LorriVik_g2911._g2934(lines[race], 0, "#Else", true, true, true)))
+						if ((!App._g29 && (TextHelper.StartsWithToken(lines[i], 0, "#elif", true, true, true) || TextHelper.StartsWithToken(lines[i], 0, "#else", true, true, true))) || (App._g29 && TextHelper.StartsWithToken(lines[i], 0, "#Else", true, true, true)))
 						{
 							removeLines = false;
 							break;
@@ -313,41 +313,41 @@ internal static partial class Module_Conversion_3
 				}
 			}
 
-			string me = lines[nextIndex].TrimEnd();
+			string nextLine = lines[nextIndex].TrimEnd();
 
-			if ((!App._g29 && (Copyright_LorriVik_g2911._g2934(me, 0, "#elif", true, true, true) || Copyright_LorriVik_g2911._g2934(me, 0, "#else", true, true, true))) || (App._g29 && Copyright_LorriVik_g2911._g2934(me, 0, "#Else", true, true, true)))
+			if ((!App._g29 && (TextHelper.StartsWithToken(nextLine, 0, "#elif", true, true, true) || TextHelper.StartsWithToken(nextLine, 0, "#else", true, true, true))) || (App._g29 && TextHelper.StartsWithToken(nextLine, 0, "#Else", true, true, true)))
 			{
 				consumedLines.Add(nextIndex);
-				int xenophobia = 0;
-				for (int xylophone = nextIndex + 1; xylophone < lines.Count; xylophone++)
+				int depth = 0;
+				for (int i = nextIndex + 1; i < lines.Count; i++)
 				{
-					if ((!App._g29 && Copyright_LorriVik_g2911._g2934(lines[xylophone], 0, "#if", true, true, true)) || (App._g29 && Copyright_LorriVik_g2911._g2934(lines[xylophone], 0, "#If", true, true, true)))
+					if ((!App._g29 && TextHelper.StartsWithToken(lines[i], 0, "#if", true, true, true)) || (App._g29 && TextHelper.StartsWithToken(lines[i], 0, "#If", true, true, true)))
 					{
-						xenophobia++;
+						depth++;
 					}
-					else if ((!App._g29 && Copyright_LorriVik_g2911._g2934(lines[xylophone], 0, "#endif", true, true, true)) || (App._g29 && Copyright_LorriVik_g2911._g2934(lines[xylophone], 0, "#End If", true, true, true)))
+					else if ((!App._g29 && TextHelper.StartsWithToken(lines[i], 0, "#endif", true, true, true)) || (App._g29 && TextHelper.StartsWithToken(lines[i], 0, "#End If", true, true, true)))
 					{
-						if (xenophobia == 0)
+						if (depth == 0)
 						{
-							nextIndex = xylophone + 1;
-							me = lines[nextIndex].TrimEnd();
-							consumedLines.Add(xylophone);
+							nextIndex = i + 1;
+							nextLine = lines[nextIndex].TrimEnd();
+							consumedLines.Add(i);
 							break;
 						}
 
-						xenophobia--;
+						depth--;
 					}
 
-					consumedLines.Add(xylophone);
+					consumedLines.Add(i);
 				}
 			}
 
-			if (!_g2879._g2882(me, ';'))
+			if (!StringHelper.EndsWithChar(nextLine, ';'))
 			{
 				break;
 			}
 
-			AddParameterDeclaration(declarations, me);
+			AddParameterDeclaration(declarations, nextLine);
 			if (removeLines)
 			{
 				consumedLines.Add(nextIndex);
@@ -356,20 +356,20 @@ internal static partial class Module_Conversion_3
 
 		if (declarations.Count == param.Length)
 		{
-			string xmasTree = "";
-			for (int idea = 0; idea < param.Length; idea++)
+			string newParameters = "";
+			for (int i = 0; i < param.Length; i++)
 			{
-				if (idea > 0)
+				if (i > 0)
 				{
-					xmasTree += ", ";
+					newParameters += ", ";
 				}
 
-				string orange = param[idea].Trim();
+				string parameterName = param[i].Trim();
 
-				if (declarations.ContainsKey(orange))
+				if (declarations.ContainsKey(parameterName))
 				{
-					string word = declarations[orange];
-					xmasTree += word + orange;
+					string typeText = declarations[parameterName];
+					newParameters += typeText + parameterName;
 				}
 				else
 				{
@@ -378,93 +378,93 @@ internal static partial class Module_Conversion_3
 			}
 
 			line = line.Substring(0, closeParen + 1);
-			line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, openParen + 1, closeParen - openParen - 1, xmasTree);
+			line = TextHelper.Splice(line, openParen + 1, closeParen - openParen - 1, newParameters);
 
 			if (removeLines)
 			{
-				foreach (int banana in consumedLines)
+				foreach (int consumedLine in consumedLines)
 				{
-					lines[banana] = "ignore";
+					lines[consumedLine] = "ignore";
 				}
 			}
 
-			lineType = _g574.MethodHeader;
+			lineType = LineKind.MethodHeader;
 		}
 	}
 
 	private static void AddParameterDeclaration(Dictionary<string, string> declarations, string declaration)
 	{
-		string tree = declaration.Trim().TrimEnd(';', ' ');
-		int carrot = tree.IndexOf(',');
+		string text = declaration.Trim().TrimEnd(';', ' ');
+		int commaIndex = text.IndexOf(',');
 
-		if (carrot > -1)
+		if (commaIndex > -1)
 		{
-			string character = tree.Substring(0, carrot).TrimEnd();
-			string pasta = _g2283._g2289(character, -1);
-			string princess = character.Substring(0, character.Length - pasta.Length);
-			string tissue = "";
+			string firstDeclarator = text.Substring(0, commaIndex).TrimEnd();
+			string name = Identifiers.GetLastSegment(firstDeclarator, -1);
+			string baseType = firstDeclarator.Substring(0, firstDeclarator.Length - name.Length);
+			string indirection = "";
 
-			for (int rhythm = princess.Length - 1; rhythm > 0; rhythm--)
+			for (int i = baseType.Length - 1; i > 0; i--)
 			{
-				if (princess[rhythm] != '*' && princess[rhythm] != '&' && princess[rhythm] != ' ')
+				if (baseType[i] != '*' && baseType[i] != '&' && baseType[i] != ' ')
 				{
 					break;
 				}
 
-				char thermometer = princess[rhythm];
-				tissue = thermometer + tissue;
+				char c = baseType[i];
+				indirection = c + indirection;
 			}
 
-			princess = princess.Substring(0, princess.Length - tissue.Length);
+			baseType = baseType.Substring(0, baseType.Length - indirection.Length);
 
-			if (declarations.ContainsKey(pasta))
+			if (declarations.ContainsKey(name))
 			{
 				return;
 			}
 
-			declarations.Add(pasta, princess + tissue);
+			declarations.Add(name, baseType + indirection);
 
-			foreach (string ox in Copyright_LorriVik_g2911._g2955(tree.Substring(carrot + 1), ',', false))
+			foreach (string declarator in TextHelper.SplitTopLevel(text.Substring(commaIndex + 1), ',', false))
 			{
-				string curtain = "";
-				for (int landing = 0; landing < ox.Length; landing++)
+				string otherIndirection = "";
+				for (int i = 0; i < declarator.Length; i++)
 				{
-					if (ox[landing] != '*' && ox[landing] != '&' && ox[landing] != ' ')
+					if (declarator[i] != '*' && declarator[i] != '&' && declarator[i] != ' ')
 					{
 						break;
 					}
 
-					char pencil = ox[landing];
-					curtain = pencil + curtain;
+					char c = declarator[i];
+					otherIndirection = c + otherIndirection;
 				}
 
-				string zoo = ox.TrimStart('*', '&', ' ');
+				string otherName = declarator.TrimStart('*', '&', ' ');
 
-				if (declarations.ContainsKey(zoo))
+				if (declarations.ContainsKey(otherName))
 				{
 					return;
 				}
 
-				declarations.Add(zoo, princess + curtain);
+				declarations.Add(otherName, baseType + otherIndirection);
 			}
 		}
 		else
 		{
-			string car = _g2283._g2289(tree, -1);
-			string truck = tree.Substring(0, tree.Length - car.Length);
+			string name = Identifiers.GetLastSegment(text, -1);
+			string typeText = text.Substring(0, text.Length - name.Length);
 
-			if (declarations.ContainsKey(car))
+			if (declarations.ContainsKey(name))
 			{
 				return;
 			}
 
-			declarations.Add(car, truck);
+			declarations.Add(name, typeText);
 		}
 	}
 
 	public static void ReplaceEmptyFormatInitializer(ref string line)
 	{
-		if (_g2879._g2885(_g2879._g2880(line), "={0}"))
+		if (StringHelper.EndsWithOrdinal(StringHelper.RemoveWhitespace(line), "={0}"))
 		{
 			int tempIndex = line.LastIndexOf('=');
 			line = line.Substring(0, tempIndex) + "= \"\"";
@@ -473,142 +473,142 @@ internal static partial class Module_Conversion_3
 
 	public static void ConvertSizeOf(ref string line)
 	{
-		int tempIndex = -1;
-		while ((tempIndex = Copyright_LorriVik_g2911._g2957(line, "sizeof", tempIndex + 1, true)) > -1)
+		int sizeofIndex = -1;
+		while ((sizeofIndex = TextHelper.IndexOfToken(line, "sizeof", sizeofIndex + 1, true)) > -1)
 		{
-			if (App._g79)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			int afterKeyword = tempIndex + "sizeof".Length;
-			if (Copyright_LorriVik_g2911._g2972(line, afterKeyword) == '(')
+			int afterKeyword = sizeofIndex + "sizeof".Length;
+			if (TextHelper.NextNonWhitespaceChar(line, afterKeyword) == '(')
 			{
-				int num = line.IndexOf('(', tempIndex);
-				int num2 = _g139._g147(line, num);
+				int operandOpen = line.IndexOf('(', sizeofIndex);
+				int operandClose = Brackets.FindClosingParen(line, operandOpen);
 
-				if (num2 > -1)
+				if (operandClose > -1)
 				{
-					string content = _g139._g145(line, num, num2);
-					string parameterList = content;
+					string content = Brackets.GetParenthesizedText(line, operandOpen, operandClose);
+					string originalContent = content;
 					_g504(ref content);
 
-					if (content != parameterList)
+					if (content != originalContent)
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, num + 1, num2 - num - 1, content);
+						line = TextHelper.Splice(line, operandOpen + 1, operandClose - operandOpen - 1, content);
 					}
 				}
 			}
-			else if (Copyright_LorriVik_g2911._g2972(line, afterKeyword) != '*')
+			else if (TextHelper.NextNonWhitespaceChar(line, afterKeyword) != '*')
 			{
-				string text = Copyright_LorriVik_g3081.Copyright_LorriVik_g3151(line, afterKeyword, _g3079.None);
+				string operand = Copyright_LorriVik_g3081.Copyright_LorriVik_g3151(line, afterKeyword, OperatorPrecedence.None);
 
-				if (text.Length > 0)
+				if (operand.Length > 0)
 				{
-					int num = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(line, text, afterKeyword, false, true);
-					line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, num, text.Length, "(" + text + ")");
+					int operandIndex = TextHelper.IndexOfTokenExact(line, operand, afterKeyword, false, true);
+					line = TextHelper.Splice(line, operandIndex, operand.Length, "(" + operand + ")");
 				}
 			}
 		}
 
-		tempIndex = -1;
-		while ((tempIndex = Copyright_LorriVik_g2911._g2957(line, "sizeof", tempIndex + 1, true)) > -1)
+		sizeofIndex = -1;
+		while ((sizeofIndex = TextHelper.IndexOfToken(line, "sizeof", sizeofIndex + 1, true)) > -1)
 		{
-			if (App._g79)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			int num = line.IndexOf('(', tempIndex);
-			int num2 = _g139._g147(line, num);
+			int operandOpen = line.IndexOf('(', sizeofIndex);
+			int operandClose = Brackets.FindClosingParen(line, operandOpen);
 
-			if (Copyright_LorriVik_g2911._g2972(line, num2 + 1) == '/')
+			if (TextHelper.NextNonWhitespaceChar(line, operandClose + 1) == '/')
 			{
-				int num3 = line.IndexOf('/', num2);
-				if (Copyright_LorriVik_g2911._g2934(line, num3 + 1, "sizeof", true, true, true))
+				int divideIndex = line.IndexOf('/', operandClose);
+				if (TextHelper.StartsWithToken(line, divideIndex + 1, "sizeof", true, true, true))
 				{
-					int num4 = _g2879._g2888(line, "sizeof", num3);
+					int divisorIndex = StringHelper.IndexOfOrdinal(line, "sizeof", divideIndex);
 
-					if (Copyright_LorriVik_g2911._g2972(line, num4 + "sizeof".Length) == '(')
+					if (TextHelper.NextNonWhitespaceChar(line, divisorIndex + "sizeof".Length) == '(')
 					{
-						int num5 = line.IndexOf('(', num4);
-						int num6 = _g139._g147(line, num5);
+						int divisorOpen = line.IndexOf('(', divisorIndex);
+						int divisorClose = Brackets.FindClosingParen(line, divisorOpen);
 
-						if (num6 > -1)
+						if (divisorClose > -1)
 						{
-							string tempComparison = _g139._g145(line, num, num2);
+							string arrayExpression = Brackets.GetParenthesizedText(line, operandOpen, operandClose);
 
-							string replacement2;
-							if (Copyright_LorriVik_g3081._g3160(tempComparison))
+							string replacement;
+							if (Copyright_LorriVik_g3081._g3160(arrayExpression))
 							{
 								if (App.Copyright_LorriVik_g31)
 								{
-									replacement2 = "(" + tempComparison + ").length";
+									replacement = "(" + arrayExpression + ").length";
 								}
 								else if (App._g33)
 								{
-									replacement2 = "len(" + tempComparison + ")";
+									replacement = "len(" + arrayExpression + ")";
 								}
 								else
 								{
-									replacement2 = "(" + tempComparison + ").Length";
+									replacement = "(" + arrayExpression + ").Length";
 								}
 							}
 							else if (App.Copyright_LorriVik_g31)
 							{
-								replacement2 = tempComparison + ".length";
+								replacement = arrayExpression + ".length";
 							}
 							else if (App._g33)
 							{
-								replacement2 = "len(" + tempComparison + ")";
+								replacement = "len(" + arrayExpression + ")";
 							}
 							else
 							{
-								replacement2 = tempComparison + ".Length";
+								replacement = arrayExpression + ".Length";
 							}
 
-							line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, tempIndex, 1 + num6 - tempIndex, replacement2);
+							line = TextHelper.Splice(line, sizeofIndex, 1 + divisorClose - sizeofIndex, replacement);
 
-							_g2465._g2487(_g332.SizeOfRatioWasReplaced_CPlusSource);
+							ConversionNotes.Add(NoteKind.SizeOfRatioWasReplaced_CPlusSource);
 						}
 					}
 				}
 			}
 			else
 			{
-				int openIndex = line.IndexOf('(', tempIndex);
-				int closeIndex = _g139._g147(line, openIndex);
-				string typeOperand = _g139._g145(line, openIndex, closeIndex);
+				int openIndex = line.IndexOf('(', sizeofIndex);
+				int closeIndex = Brackets.FindClosingParen(line, openIndex);
+				string typeOperand = Brackets.GetParenthesizedText(line, openIndex, closeIndex);
 
-				if (typeOperand == _g1043._g1109)
+				if (typeOperand == CppKeywords._g1109)
 				{
-					if (App._g32 && _g4100.Copyright_LorriVik_g4101._g2687().Length > 0)
+					if (App._g32 && TypeScope.Current.TypeName().Length > 0)
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, openIndex + 1, closeIndex - openIndex - 1, _g4100.Copyright_LorriVik_g4101._g2687());
+						line = TextHelper.Splice(line, openIndex + 1, closeIndex - openIndex - 1, TypeScope.Current.TypeName());
 					}
 				}
 				else
 				{
-					Copyright_LorriVik_g186 alien = _g3347._g3483(typeOperand);
+					BuiltInType builtInType = _g3347._g3483(typeOperand);
 
-					if (alien != Copyright_LorriVik_g186.Unknown || _g4219.Copyright_LorriVik_g4101._g3010(typeOperand))
+					if (builtInType != BuiltInType.Unknown || MemberRegistry.Current.IsKnownType(typeOperand))
 					{
-						if ((_g3347._g3477(alien) && alien != Copyright_LorriVik_g186.Decimal) || alien == Copyright_LorriVik_g186.Char)
+						if ((_g3347._g3477(builtInType) && builtInType != BuiltInType.Decimal) || builtInType == BuiltInType.Char)
 						{
-							line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, tempIndex, 1 + closeIndex - tempIndex, "Len(New " + typeOperand + "())");
+							line = TextHelper.Splice(line, sizeofIndex, 1 + closeIndex - sizeofIndex, "Len(New " + typeOperand + "())");
 						}
 					}
 					else
 					{
-						string tire = _g3347._g3023(typeOperand, false);
+						string underlyingType = _g3347._g3023(typeOperand, false);
 
-						if (tire.Length > 0)
+						if (underlyingType.Length > 0)
 						{
-							Copyright_LorriVik_g186 tractor = _g3347._g3483(tire);
+							BuiltInType underlyingBuiltInType = _g3347._g3483(underlyingType);
 
-							if ((_g3347._g3477(tractor) && tractor != Copyright_LorriVik_g186.Decimal) || tractor == Copyright_LorriVik_g186.Char)
+							if ((_g3347._g3477(underlyingBuiltInType) && underlyingBuiltInType != BuiltInType.Decimal) || underlyingBuiltInType == BuiltInType.Char)
 							{
-								line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, tempIndex, 1 + closeIndex - tempIndex, "Len(" + typeOperand + ")");
+								line = TextHelper.Splice(line, sizeofIndex, 1 + closeIndex - sizeofIndex, "Len(" + typeOperand + ")");
 							}
 						}
 					}
@@ -619,14 +619,14 @@ internal static partial class Module_Conversion_3
 
 	public static void ApplyTypeConversions(ref string line, bool flag)
 	{
-		_g687.Copyright_LorriVik_g696(ref line);
-		_g4219.Copyright_LorriVik_g4101._g945(ref line, flag);
+		StlMemberConverter.Copyright_LorriVik_g696(ref line);
+		MemberRegistry.Current._g945(ref line, flag);
 	}
 
 	public static void RemoveKeywordPrefixes(ref string line)
 	{
-		line = Copyright_LorriVik_g2911._g2953(line, _g1043._g1054 + " ", "", false, true);
-		line = Copyright_LorriVik_g2911._g2953(line, _g1043._g1104 + " ", "", false, true);
+		line = TextHelper.ReplaceWord(line, CppKeywords._g1054 + " ", "", false, true);
+		line = TextHelper.ReplaceWord(line, CppKeywords._g1104 + " ", "", false, true);
 	}
 
 	public static void ConvertBraceInitializer(ref string line, int position, string typeName, string typeArguments, string arrayDimensions)
@@ -636,12 +636,12 @@ internal static partial class Module_Conversion_3
 			return;
 		}
 
-		int tempIndex = line.IndexOf('{');
-		int num = _g139._g147(line, tempIndex);
+		int openBrace = line.IndexOf('{');
+		int closeBrace = Brackets.FindClosingParen(line, openBrace);
 
-		if (num > -1)
+		if (closeBrace > -1)
 		{
-			string text = line.Substring(tempIndex + 1, num - tempIndex - 1).Trim();
+			string text = line.Substring(openBrace + 1, closeBrace - openBrace - 1).Trim();
 
 			if (text.Length == 0)
 			{
@@ -650,151 +650,151 @@ internal static partial class Module_Conversion_3
 
 			if (line.IndexOf('[', 0, position) == -1 && arrayDimensions.Length == 0)
 			{
-				if (_g4219.Copyright_LorriVik_g4101._g939(_g2283._g2289(typeName, -1)))
+				if (MemberRegistry.Current._g939(Identifiers.GetLastSegment(typeName, -1)))
 				{
-					if (App._g17)
+					if (App.IsPython)
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "( [" + text + "] )");
+						line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + "( [" + text + "] )");
 					}
 					else
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "( {" + text + "} )");
+						line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + "( {" + text + "} )");
 					}
 				}
-				else if ((App._g14 && typeName == "var") || (!App._g14 && typeName == "auto"))
+				else if ((App.IsCSharp && typeName == "var") || (!App.IsCSharp && typeName == "auto"))
 				{
-					line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + text);
+					line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + text);
 				}
-				else if ((Copyright_LorriVik_g2911._g2955(text, ',', false).Length == 1 && _g3347.Copyright_LorriVik_g3481(typeName)) || _g4219.Copyright_LorriVik_g4101._g3022(typeName))
+				else if ((TextHelper.SplitTopLevel(text, ',', false).Length == 1 && _g3347.Copyright_LorriVik_g3481(typeName)) || MemberRegistry.Current._g3022(typeName))
 				{
-					line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + text);
+					line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + text);
 				}
-				else if (Copyright_LorriVik_g2911._g2955(text, ',', false).Length == 1 && _g3347._g3483(typeName) == Copyright_LorriVik_g186.String)
+				else if (TextHelper.SplitTopLevel(text, ',', false).Length == 1 && _g3347._g3483(typeName) == BuiltInType.String)
 				{
 					if (text == "0")
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= \"\"");
+						line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= \"\"");
 					}
 					else
 					{
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + text);
+						line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + text);
 					}
 				}
 				else if (text == "0")
 				{
-					line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "()");
+					line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + "()");
 				}
 				else
 				{
-					string[] orb = Copyright_LorriVik_g2911._g2955(text, ',', false);
+					string[] values = TextHelper.SplitTopLevel(text, ',', false);
 
-					if (orb.Length != 0 && Copyright_LorriVik_g2911._g2934(orb[0], 0, '.', true))
+					if (values.Length != 0 && TextHelper.StartsWithToken(values[0], 0, '.', true))
                     {
-						string glow = "";
+						string memberInitializers = "";
 
-						for (int doll = 0; doll < orb.Length; doll++)
+						for (int i = 0; i < values.Length; i++)
 						{
-							if (doll > 0)
+							if (i > 0)
 							{
-								glow += ", ";
+								memberInitializers += ", ";
 							}
 
-							string gl = orb[doll].Trim().TrimStart('.');
+							string memberInitializer = values[i].Trim().TrimStart('.');
 
-							if (_g2879._g2882(gl, '}'))
+							if (StringHelper.EndsWithChar(memberInitializer, '}'))
 							{
-								int butterfly = gl.Length - 1;
-								int butler = _g139._g152(gl, butterfly);
+								int closeIndex = memberInitializer.Length - 1;
+								int openIndex = Brackets.FindOpeningBracket(memberInitializer, closeIndex);
 
-								if (butler > -1)
+								if (openIndex > -1)
                                 {
-									string crow = _g139._g145(gl, butler, butterfly);
+									string nestedValues = Brackets.GetParenthesizedText(memberInitializer, openIndex, closeIndex);
 
-									if (_g2879._g2882(gl.Substring(0, butler).TrimEnd(), '='))
+									if (StringHelper.EndsWithChar(memberInitializer.Substring(0, openIndex).TrimEnd(), '='))
 									{
-										gl = gl.Substring(0, butler).TrimEnd().TrimEnd('=', ' ') + " = " + crow;
+										memberInitializer = memberInitializer.Substring(0, openIndex).TrimEnd().TrimEnd('=', ' ') + " = " + nestedValues;
 									}
 									else
 									{
-										gl = gl.Substring(0, butler).TrimEnd() + " = " + crow;
+										memberInitializer = memberInitializer.Substring(0, openIndex).TrimEnd() + " = " + nestedValues;
 									}
 								}
 							}
 
-							if (App._g14)
+							if (App.IsCSharp)
 							{
-								glow += gl;
+								memberInitializers += memberInitializer;
 							}
-							else if (App.Copyright_LorriVik_g16)
+							else if (App.IsVB)
 							{
-								glow += "." + gl;
+								memberInitializers += "." + memberInitializer;
 							}
 						}
 
-						line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + (App._g14 ? "() { " : "() With { ") + glow + " }");
+						line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + (App.IsCSharp ? "() { " : "() With { ") + memberInitializers + " }");
 					}
                     else
                     {
-						_g4152 wood = _g4219.Copyright_LorriVik_g4101._g3008(typeName, _g2223._g2232(typeArguments));
+						ClassData classInfo = MemberRegistry.Current.FindTypeForName(typeName, TemplateResolver._g2232(typeArguments));
 						
-						if (wood != null && wood.Copyright_LorriVik_g2816)
+						if (classInfo != null && classInfo.Copyright_LorriVik_g2816)
 						{
-							line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "(" + text + ")");
+							line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + "(" + text + ")");
 						}
-						else if (TryGetStructFields(typeName, text, typeArguments, out var list, out var num2))
+						else if (TryGetStructFields(typeName, text, typeArguments, out var fields, out var valueCount))
 						{
-							if (orb.Length <= num2)
+							if (values.Length <= valueCount)
 							{
-								int cabbage = -1;
-								string casserole = BuildStructInitializer(typeName, list, orb, ref cabbage);
+								int valueIndex = -1;
+								string structInitializer = BuildStructInitializer(typeName, fields, values, ref valueIndex);
 
-								line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + casserole);
+								line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + structInitializer);
 							}
 						}
 						else
 						{
-							line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= " + App._g63 + " " + typeName + typeArguments + "(" + text + ")");
+							line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= " + App.NewKeyword + " " + typeName + typeArguments + "(" + text + ")");
 						}
 					}
 				}
 			}
 			else
 			{
-				if (TryGetStructFields(typeName, text, typeArguments, out var list2, out var num3))
+				if (TryGetStructFields(typeName, text, typeArguments, out var fields, out var valueCount))
 				{
-					if (Copyright_LorriVik_g2911._g2934(text, 0, '{', true) && Copyright_LorriVik_g2911._g2934(text, 0, "{{", true, true, true))
+					if (TextHelper.StartsWithToken(text, 0, '{', true) && TextHelper.StartsWithToken(text, 0, "{{", true, true, true))
 					{
 						return;
 					}
 
-					string[] array2 = Copyright_LorriVik_g2911._g2955(text, ',', false);
+					string[] values = TextHelper.SplitTopLevel(text, ',', false);
 
-					if (array2.Length >= num3 && num3 != 0)
+					if (values.Length >= valueCount && valueCount != 0)
 					{
-						int num4 = Math.DivRem(array2.Length, num3, out int num5);
+						int structCount = Math.DivRem(values.Length, valueCount, out int remainder);
 
-						if (num4 >= 1 && num5 == 0)
+						if (structCount >= 1 && remainder == 0)
 						{
-							string ane = "";
+							string structInitializers = "";
 
-							int num6 = -1;
-							for (int i = 1; i <= num4; i++)
+							int valueIndex = -1;
+							for (int i = 1; i <= structCount; i++)
 							{
 								if (i > 1)
 								{
-									ane += ", ";
+									structInitializers += ", ";
 								}
 
-								ane += BuildStructInitializer(typeName, list2, array2, ref num6);
+								structInitializers += BuildStructInitializer(typeName, fields, values, ref valueIndex);
 							}
 
-							if (App._g17)
+							if (App.IsPython)
 							{
-								line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= [ " + ane + " ]");
+								line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= [ " + structInitializers + " ]");
 							}
 							else
 							{
-								line = Copyright_LorriVik_g2911.Copyright_LorriVik_g2951(line, position, 1 + num - position, "= { " + ane + " }");
+								line = TextHelper.Splice(line, position, 1 + closeBrace - position, "= { " + structInitializers + " }");
 							}
 						}
 					}
@@ -807,13 +807,13 @@ internal static partial class Module_Conversion_3
 	{
 		valueCount = 0;
 
-		if (!_g3347._g3480(typeName) && _g4219.Copyright_LorriVik_g4101._g3010(typeName) && _g4219.Copyright_LorriVik_g4101._g938(typeName) != _g573.EnumType && Copyright_LorriVik_g2911._g2957(initializer, typeName, 0, true) == -1)
+		if (!_g3347._g3480(typeName) && MemberRegistry.Current.IsKnownType(typeName) && MemberRegistry.Current.GetTypeCategory(typeName) != TypeCategory.EnumType && TextHelper.IndexOfToken(initializer, typeName, 0, true) == -1)
 		{
-			_g4152 typeInfo = _g4219.Copyright_LorriVik_g4101._g3008(typeName, _g2223._g2232(typeArguments));
+			ClassData typeInfo = MemberRegistry.Current.FindTypeForName(typeName, TemplateResolver._g2232(typeArguments));
 
 			if (typeInfo != null)
 			{
-				fields = typeInfo._g2813;
+				fields = typeInfo.MemberVariables;
 				if (fields != null)
 				{
 					valueCount = CountFieldValues(fields);
@@ -828,28 +828,28 @@ internal static partial class Module_Conversion_3
 
 	private static int CountFieldValues(List<_g868> fields)
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < fields.Count; i++)
 		{
 			if (fields[i]._g869 > 0)
 			{
-				num += fields[i]._g869;
+				count += fields[i]._g869;
 			}
 			else
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private static string BuildStructInitializer(string typeName, List<_g868> fields, string[] values, ref int valueIndex)
 	{
 		string text = "";
 
-		if (App._g15 || App._g17)
+		if (App.IsJava || App.IsPython)
 		{
-			text = App._g63 + " " + typeName + "(";
+			text = App.NewKeyword + " " + typeName + "(";
 
 			for (int i = 0; i < fields.Count; i++)
 			{
@@ -860,7 +860,7 @@ internal static partial class Module_Conversion_3
 						text += ", ";
 					}
 
-					text = text + "new[" + fields[i]._g320 + "] { ";
+					text = text + "new[" + fields[i].TypeName + "] { ";
 
 					for (int j = 0; j < fields[i]._g869; j++)
 					{
@@ -900,9 +900,9 @@ internal static partial class Module_Conversion_3
 
 			text += ")";
 		}
-		else if (App._g14)
+		else if (App.IsCSharp)
 		{
-			text = App._g63 + " " + typeName + "() { ";
+			text = App.NewKeyword + " " + typeName + "() { ";
 
 			for (int k = 0; k < fields.Count; k++)
 			{
@@ -913,7 +913,7 @@ internal static partial class Module_Conversion_3
 						text += ", ";
 					}
 
-					text = text + fields[k]._g368 + " = new[] { ";
+					text = text + fields[k].Name + " = new[] { ";
 
 					for (int l = 0; l < fields[k]._g869; l++)
 					{
@@ -947,15 +947,15 @@ internal static partial class Module_Conversion_3
 						text += ", ";
 					}
 
-					text = text + fields[k]._g368 + " = " + values[valueIndex].Trim();
+					text = text + fields[k].Name + " = " + values[valueIndex].Trim();
 				}
 			}
 
 			text += " }";
 		}
-		else if (App.Copyright_LorriVik_g16)
+		else if (App.IsVB)
 		{
-			text = App._g63 + " " + typeName + "() With { ";
+			text = App.NewKeyword + " " + typeName + "() With { ";
 
 			for (int m = 0; m < fields.Count; m++)
 			{
@@ -966,7 +966,7 @@ internal static partial class Module_Conversion_3
 						text += ", ";
 					}
 
-					text = text + "." + fields[m]._g368 + " = { ";
+					text = text + "." + fields[m].Name + " = { ";
 
 					for (int n = 0; n < fields[m]._g869; n++)
 					{
@@ -1000,7 +1000,7 @@ internal static partial class Module_Conversion_3
 						text += ", ";
 					}
 
-					text = text + "." + fields[m]._g368 + " = " + values[valueIndex].Trim();
+					text = text + "." + fields[m].Name + " = " + values[valueIndex].Trim();
 				}
 			}
 

@@ -7,14 +7,14 @@ using LorriVik.Helper_Classes.Vb;
 
 internal static partial class _g3349
 {
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapA;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapB;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapC;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapD;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapE;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapF;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapG;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapH;
+    private static readonly Dictionary<string, BuiltInType> replacementMapA;
+    private static readonly Dictionary<string, BuiltInType> replacementMapB;
+    private static readonly Dictionary<string, BuiltInType> replacementMapC;
+    private static readonly Dictionary<string, BuiltInType> replacementMapD;
+    private static readonly Dictionary<string, BuiltInType> replacementMapE;
+    private static readonly Dictionary<string, BuiltInType> replacementMapF;
+    private static readonly Dictionary<string, BuiltInType> replacementMapG;
+    private static readonly Dictionary<string, BuiltInType> replacementMapH;
     private static readonly List<string> wordList;
     private static readonly List<_g3349._g3384> entryList;
     private static readonly List<string> nameListA;
@@ -28,13 +28,13 @@ internal static partial class _g3349
     private static readonly HashSet<string> wordSetD;
     private static readonly HashSet<string> wordSetE;
     private static readonly HashSet<string> wordSetF;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapI;
+    private static readonly Dictionary<string, BuiltInType> replacementMapI;
     private static readonly Dictionary<string, _g359> memberMapA;
     private static readonly Dictionary<string, _g359> memberMapB;
     private static readonly Dictionary<string, _g359> memberMapC;
     private static readonly Dictionary<string, _g359> memberMapD;
     private static bool optionFlag;
-    private static readonly Dictionary<string, Copyright_LorriVik_g216> replacementMapJ;
+    private static readonly Dictionary<string, BuiltInType> replacementMapJ;
     private static readonly List<string> extraListA;
     private static readonly List<string> extraListB;
     private static readonly List<string> extraListC;

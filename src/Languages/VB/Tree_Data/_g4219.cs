@@ -1,29 +1,29 @@
 using System;
 using System.Collections.Generic;
 
-internal sealed class VbDefinitionTracker : _g917
+internal sealed class MemberRegistry : DefinitionTables
 {
-    public static readonly VbDefinitionTracker Instance = new VbDefinitionTracker();
+    public static readonly MemberRegistry Current = new MemberRegistry();
 
     List<string> recordedNames = new List<string>();
 
-	private VbDefinitionTracker()
+	private MemberRegistry()
 	{
 	}
 
-    public void AddField(string name, string className, bool isProperty, bool isMethod, bool isShared, int startLine, int endLine, List<_g4059> attributes, string fieldType, string arrayRank, string initializer, bool isConst, bool isReadOnly, bool isVolatile, bool isImplicitInitializerField, _g573 typeKind, bool isPrivate, bool isPointer, bool isArray, bool isTemporary, _g2252 typeDetails, string propertyFieldName, bool isNullable, bool isReference, bool isGenerated)
+    public void AddMethod(string name, string className, bool isPrivate, bool isProtected, bool isShared, int parameterCount, int requiredParameterCount, List<ParameterData> parameters, string returnTypeName, string returnTemplateArguments, string returnArraySuffix, bool returnIsConst, bool hasReturnType, bool isVariadic, bool isImplicitlyCreated, TypeCategory returnCategory, bool returnIsPointer, bool returnIsReference, bool resolveGenericArguments, bool keepTypeNameAsKey, TemplateContext context, string aliasName, bool isVirtual, bool isPureVirtual, bool isGenerated)
 	{
-        if (isImplicitInitializerField && isShared)
+        if (isImplicitlyCreated && isShared)
 
-        { // Don't record a field definition that was implicitly created in a Class Initializer base constructor.
+        { // Don't record a method definition that was implicitly created in a Class Initializer base constructor.
             return;
         }
 
-        _g4218 renameReason = _g4218.None;
+        RenameReason renameReason = RenameReason.None;
 
         string typeName;
         string qualifiedTypeName;
-        if (isTemporary)
+        if (keepTypeNameAsKey)
         {
             typeName = className;
             qualifiedTypeName = typeName;
@@ -31,8 +31,8 @@ internal sealed class VbDefinitionTracker : _g917
         else if (className.Length == 0)
         {
             typeName = "Globals";
-            if (_g4100.Copyright_LorriVik_g4101._g2693.Length > 0)
-                qualifiedTypeName = _g4100.Copyright_LorriVik_g4101._g2693 + "." + typeName;
+            if (TypeScope.Current.NamespaceName.Length > 0)
+                qualifiedTypeName = TypeScope.Current.NamespaceName + "." + typeName;
             else
                 qualifiedTypeName = typeName;
             isShared = true;
@@ -40,92 +40,92 @@ internal sealed class VbDefinitionTracker : _g917
         else
         {
             typeName = className;
-            qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+            qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-            if (_g3010(className + "." + name))
-                renameReason = _g4218.MemberNamedSameAsNestedType;
+            if (IsKnownType(className + "." + name))
+                renameReason = RenameReason.MemberNamedSameAsNestedType;
         }
 
-        string adjustedName = Options._g207._g242(name, "" /* No variable type is supplied for a field. */, renameReason != _g4218.None);
+        string adjustedName = Options.LanguageOptions._g242(name, "" /* No variable type is supplied for a function. */, renameReason != RenameReason.None);
 
-        _g2252 fieldTypeDetails;
-        if (typeDetails == null)
-            fieldTypeDetails = new _g2252(fieldType, arrayRank);
+        TemplateContext templateContext;
+        if (context == null)
+            templateContext = new TemplateContext(returnTypeName, returnTemplateArguments);
         else
-            fieldTypeDetails = typeDetails;
+            templateContext = context;
 
-        _g4129 field = new _g4129(name, typeName, qualifiedTypeName, isProperty, isMethod, isShared, startLine, endLine, attributes, fieldType, arrayRank, initializer, isConst, isReadOnly, isVolatile, typeKind, isPrivate, isPointer, fieldTypeDetails, isArray, renameReason, adjustedName, isNullable, isReference);
+        FunctionData method = new FunctionData(name, typeName, qualifiedTypeName, isPrivate, isProtected, isShared, parameterCount, requiredParameterCount, parameters, returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsConst, hasReturnType, isVariadic, returnCategory, returnIsPointer, returnIsReference, templateContext, resolveGenericArguments, renameReason, adjustedName, isVirtual, isPureVirtual);
 
-        if (!isTemporary)
+        if (!keepTypeNameAsKey)
         {
-            _g2622._g2623(field, Copyright_LorriVik_g2996);
-            if (!Copyright_LorriVik_g2996.ContainsKey(qualifiedTypeName)) // Includes members of the Global class, or root-level elements in a def file.
-                Copyright_LorriVik_g2996.Add(qualifiedTypeName, new List<_g4129>());
-            Copyright_LorriVik_g2996[qualifiedTypeName].Add(field);
+            _g2622._g2623(method, MethodsByScope);
+            if (!MethodsByScope.ContainsKey(qualifiedTypeName)) // Includes members of the Global class, or root-level elements in a def file.
+                MethodsByScope.Add(qualifiedTypeName, new List<FunctionData>());
+            MethodsByScope[qualifiedTypeName].Add(method);
         }
 
-        if (!isProperty && !isMethod)
-        { // It's a field.
-            List<_g4129> sameNamedFields;
-            if (_g2997.TryGetValue(name, out sameNamedFields))
-                sameNamedFields.Add(field);
+        if (!isPrivate && !isProtected)
+        { // Neither private nor protected.
+            List<FunctionData> sameNamedMethods;
+            if (MethodsByName.TryGetValue(name, out sameNamedMethods))
+                sameNamedMethods.Add(method);
             else
             {
-                _g2997.Add(name, new List<_g4129>() { field });
+                MethodsByName.Add(name, new List<FunctionData>() { method });
             }
 
-            if (propertyFieldName.Length > 0)
-            { // It's a constructor initialized property.
-                // Record it as a specified field whose type can't be obtained via its name.
-                _g4129 propertyField = new _g4129(propertyFieldName, typeName, qualifiedTypeName, isProperty, isMethod, isShared, startLine, endLine, attributes, fieldType, arrayRank, initializer, isConst, isReadOnly, isVolatile, typeKind, isPrivate, isPointer, fieldTypeDetails, isArray, renameReason, adjustedName, isNullable, isReference);
+            if (aliasName.Length > 0)
+            { // It also goes by an alias name.
+                // Record it under that name as well.
+                FunctionData aliasMethod = new FunctionData(aliasName, typeName, qualifiedTypeName, isPrivate, isProtected, isShared, parameterCount, requiredParameterCount, parameters, returnTypeName, returnTemplateArguments, returnArraySuffix, returnIsConst, hasReturnType, isVariadic, returnCategory, returnIsPointer, returnIsReference, templateContext, resolveGenericArguments, renameReason, adjustedName, isVirtual, isPureVirtual);
 
-                List<_g4129> sameNamedPropertyFields;
-                if (_g2997.TryGetValue(propertyFieldName, out sameNamedPropertyFields))
-                    sameNamedPropertyFields.Add(propertyField);
+                List<FunctionData> sameNamedAliasMethods;
+                if (MethodsByName.TryGetValue(aliasName, out sameNamedAliasMethods))
+                    sameNamedAliasMethods.Add(aliasMethod);
                 else
                 {
-                    _g2997.Add(propertyFieldName, new List<_g4129>() { propertyField });
+                    MethodsByName.Add(aliasName, new List<FunctionData>() { aliasMethod });
                 }
             }
         }
 
-        _g4154 existingMember;
-        if (TryGetMember(name, out existingMember)) // It's a field.
-        { // Visual Basic would complain that the field already exists in the class (probably due to a constructor initialized property defined with the same camel name as a non-private field after the property that uses it).
+        VariableData existingField;
+        if (HasField(name, out existingField)) // It's a field.
+        { // Visual Basic would complain that the field already exists in the class.
             string newName;
-            if (existingMember._g2788) // Private
-                newName = Options._g207.Copyright_LorriVik_g236(existingMember._g368, _g188.PrivateField);
+            if (existingField.IsPrivate) // Private
+                newName = Options.LanguageOptions.GetConflictName(existingField.Name, IdentifierKind.PrivateField);
             else
-                newName = Options._g207.Copyright_LorriVik_g236(existingMember._g368, _g188.NonPrivateField);
-            existingMember._g4138(_g4218.FieldSameNameAsOtherClassMember, newName);
+                newName = Options.LanguageOptions.GetConflictName(existingField.Name, IdentifierKind.NonPrivateField);
+            existingField.SetRename(RenameReason.FieldSameNameAsOtherClassMember, newName);
         }
 	}
 
 	public void ApplyRenames(ref string code, string className, string memberName, bool isHeaderFile)
 	{
-        _g948._g975(ref code, className, memberName, isHeaderFile, Copyright_LorriVik_g2996, _g2813);
+        _g948._g975(ref code, className, memberName, isHeaderFile, MethodsByScope, MemberVariables);
     }
 
-    public void AdjustFieldReferences(
+    public void RenameMethodReferences(
         ref string code,
         string className,
         bool useClassName,
-        bool inConstructor,
-        Dictionary<string, List<int>> lineMap,
-        bool isInitializerPass,
-        List<Copyright_LorriVik_g2356> edits,
-        bool isHeaderFile
+        bool isDeclaration,
+        Dictionary<string, List<int>> noCopyParameters,
+        bool smartPointerOnly,
+        List<Copyright_LorriVik_g2356> renamedReferences,
+        bool isStaticContext
     )
     {
-        if (Copyright_LorriVik_g2996.Count == 0)
+        if (MethodsByScope.Count == 0)
             return;
 
         string lookupName;
         string ownerName;
         if (className.Length == 0)
         {
-            if (_g4100.Copyright_LorriVik_g4101._g2693.Length > 0)
-                lookupName = _g4100.Copyright_LorriVik_g4101._g2693 + ".Globals";
+            if (TypeScope.Current.NamespaceName.Length > 0)
+                lookupName = TypeScope.Current.NamespaceName + ".Globals";
             else
                 lookupName = "Globals";
             ownerName = "Globals";
@@ -135,109 +135,109 @@ internal sealed class VbDefinitionTracker : _g917
             if (useClassName)
                 lookupName = className;
             else
-                lookupName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+                lookupName = TypeScope.Current.QualifiedTypeName;
             ownerName = className;
         }
 
-        List<_g4129> fields;
-        if (Copyright_LorriVik_g2996.TryGetValue(lookupName, out fields))
+        List<FunctionData> methods;
+        if (MethodsByScope.TryGetValue(lookupName, out methods))
         {
-            foreach (_g4129 field in fields)
+            foreach (FunctionData method in methods)
             {
-                field._g4142(ref code, ownerName, inConstructor, lineMap, isInitializerPass, edits, isHeaderFile);
+                method.ProcessClassLevelCalls(ref code, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext);
             }
         }
     }
 
-    public void AdjustParentFieldReferences(
+    public void RenameOuterMethodReferences(
         ref string code,
         string className,
-        bool inConstructor,
-        Dictionary<string, List<int>> lineMap,
-        bool isInitializerPass,
-        List<Copyright_LorriVik_g2356> edits,
-        bool isHeaderFile
+        bool isDeclaration,
+        Dictionary<string, List<int>> noCopyParameters,
+        bool smartPointerOnly,
+        List<Copyright_LorriVik_g2356> renamedReferences,
+        bool isStaticContext
     )
     {
-        if (Copyright_LorriVik_g2996.Count == 0)
+        if (MethodsByScope.Count == 0)
             return;
 
         if (className.Length == 0)
             return; // Field initializers can't reference items in the Globals class.
 
 
-        string qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+        string qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-        if (qualifiedTypeName.IndexOf('.') > -1 && _g4100.Copyright_LorriVik_g4101._g2688.IndexOf('.') > -1)
+        if (qualifiedTypeName.IndexOf('.') > -1 && TypeScope.Current.TypePath.IndexOf('.') > -1)
         { // It's within a module or namespace other than the lowest level namespace.
             // If it's in a class, but wasn't the class type name, then it's a field initializer.
             // The parent namespace or module should be eligible to reference its own members (if it's a module or moved out namespace member) supporting arbitrarily deep subnamespace nesting.
             int lastDot = qualifiedTypeName.LastIndexOf('.');
             string parentName = qualifiedTypeName.Substring(0, lastDot);
 
-            List<_g4129> parentFields;
-            if (Copyright_LorriVik_g2996.TryGetValue(parentName, out parentFields))
+            List<FunctionData> outerMethods;
+            if (MethodsByScope.TryGetValue(parentName, out outerMethods))
             {
-                foreach (_g4129 field in parentFields)
+                foreach (FunctionData method in outerMethods)
                 {
-                    field._g4143(ref code, parentName, className, inConstructor, lineMap, isInitializerPass, edits, isHeaderFile);
+                    method.ProcessCalls(ref code, parentName, className, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext);
                 }
             }
         }
     }
 
-    public void AdjustInitializerReferences(
+    public void RenameConstructorCalls(
         ref string code,
         string className,
-        List<_g323> baseClasses,
-        bool inConstructor,
-        Dictionary<string, List<int>> lineMap,
-        bool isInitializerPass,
-        List<Copyright_LorriVik_g2356> edits,
-        bool isHeaderFile
+        List<BaseTypeInfo> baseTypes,
+        bool isDeclaration,
+        Dictionary<string, List<int>> noCopyParameters,
+        bool smartPointerOnly,
+        List<Copyright_LorriVik_g2356> renamedReferences,
+        bool isStaticContext
     )
     {
         string lookupName, ownerName;
         if (className.Length == 0)
         {
-            if (_g4100.Copyright_LorriVik_g4101._g2693.Length > 0)
-                lookupName = _g4100.Copyright_LorriVik_g4101._g2693 + ".Globals";
+            if (TypeScope.Current.NamespaceName.Length > 0)
+                lookupName = TypeScope.Current.NamespaceName + ".Globals";
             else
                 lookupName = "Globals";
             ownerName = "Globals";
         }
         else
         {
-            lookupName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+            lookupName = TypeScope.Current.QualifiedTypeName;
             ownerName = className;
         }
 
-        List<_g4129> fields;
-        if (Copyright_LorriVik_g2996.Count > 0 && Copyright_LorriVik_g2996.TryGetValue(lookupName, out fields))
+        List<FunctionData> methods;
+        if (MethodsByScope.Count > 0 && MethodsByScope.TryGetValue(lookupName, out methods))
         {
-            foreach (_g4129 field in fields)
+            foreach (FunctionData method in methods)
             {
-                if (field.Copyright_LorriVik_g306) // It's a nested type definition.
+                if (method.IsConstructor) // It's a constructor.
                 {
-                    if (field._g4144(ref code, ownerName, inConstructor, lineMap, isInitializerPass, edits))
+                    if (method.ProcessConstructorCall(ref code, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences))
                         break;
                 }
             }
         }
 
-        if (!isInitializerPass && _g2997.Count > 0 && baseClasses != null)
+        if (!smartPointerOnly && MethodsByName.Count > 0 && baseTypes != null)
         { // Passed in base class defs will be null when Class Initializer fields were implicitly created in them since they don't reference a specific class name that can be searched for in the defs.
-            foreach (_g323 baseClass in baseClasses)
+            foreach (BaseTypeInfo baseType in baseTypes)
             {
-                List<_g4129> baseFields;
-                if (_g2997.TryGetValue(baseClass._g324, out baseFields))
+                List<FunctionData> baseMethods;
+                if (MethodsByName.TryGetValue(baseType.Name, out baseMethods))
                 {
-                    int baseCallPosition = Copyright_LorriVik_g2911._g2957(code, "MyBase.New", 0, true);
+                    int baseCallPosition = TextHelper.IndexOfToken(code, "MyBase.New", 0, true);
                     if (baseCallPosition > -1)
                     {
-                        foreach (_g4129 baseField in baseFields)
+                        foreach (FunctionData baseMethod in baseMethods)
                         {
-                            if (baseField._g4145(ref code, baseCallPosition, ownerName, baseClass.Copyright_LorriVik_g326, inConstructor, lineMap, isInitializerPass, edits))
+                            if (baseMethod.ProcessBaseConstructorCall(ref code, baseCallPosition, ownerName, baseType.Key, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences))
                                 break;
                         }
                     }
@@ -245,26 +245,26 @@ internal sealed class VbDefinitionTracker : _g917
             }
         }
 
-        if (!isInitializerPass)
+        if (!smartPointerOnly)
         {
             int position = -1;
-            while ((position = Copyright_LorriVik_g2911._g2957(code, Copyright_LorriVik_g3716._g1085, position + 1, true)) > -1)
+            while ((position = TextHelper.IndexOfToken(code, VbKeywords.New, position + 1, true)) > -1)
             {
-                if (App._g79)
+                if (App.CancelRequested)
                     return;
 
-                int afterKeyword = position + Copyright_LorriVik_g3716._g1085.Length;
-                string foundName = _g2283._g2293(code, afterKeyword);
+                int afterKeyword = position + VbKeywords.New.Length;
+                string foundName = Identifiers.ReadQualifiedIdentifier(code, afterKeyword);
                 if (foundName.Length > 0)
                 {
                     string typeName = Copyright_LorriVik_g3081._g3132(foundName);
-                    List<_g4129> typeFields;
-                    if (Copyright_LorriVik_g2996.TryGetValue(typeName, out typeFields))
+                    List<FunctionData> typeMethods;
+                    if (MethodsByScope.TryGetValue(typeName, out typeMethods))
                     {
                         bool handled = false;
-                        foreach (_g4129 typeField in typeFields)
+                        foreach (FunctionData typeMethod in typeMethods)
                         {
-                            if (typeField.Copyright_LorriVik_g4146(ref code, typeName, afterKeyword, ownerName, inConstructor, lineMap, isInitializerPass, edits, isHeaderFile))
+                            if (typeMethod.ProcessNamedCall(ref code, typeName, afterKeyword, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext))
                             {
                                 handled = true;
                                 break;
@@ -274,12 +274,12 @@ internal sealed class VbDefinitionTracker : _g917
                             continue;
                     }
 
-                    List<_g4129> namedFields;
-                    if (_g2997.TryGetValue(typeName, out namedFields))
+                    List<FunctionData> namedMethods;
+                    if (MethodsByName.TryGetValue(typeName, out namedMethods))
                     {
-                        foreach (_g4129 namedField in namedFields)
+                        foreach (FunctionData namedMethod in namedMethods)
                         {
-                            if (namedField.Copyright_LorriVik_g4146(ref code, typeName, afterKeyword, ownerName, inConstructor, lineMap, isInitializerPass, edits, isHeaderFile))
+                            if (namedMethod.ProcessNamedCall(ref code, typeName, afterKeyword, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext))
                                 break;
                         }
                     }
@@ -288,17 +288,17 @@ internal sealed class VbDefinitionTracker : _g917
         }
     }
 
-    public void AdjustQualifiedFieldReferences(
+    public void RenameQualifiedMethodReferences(
         ref string code,
         string className,
-        bool inConstructor,
-        Dictionary<string, List<int>> lineMap,
-        bool isInitializerPass,
-        List<Copyright_LorriVik_g2356> edits,
-        bool isHeaderFile
+        bool isDeclaration,
+        Dictionary<string, List<int>> noCopyParameters,
+        bool smartPointerOnly,
+        List<Copyright_LorriVik_g2356> renamedReferences,
+        bool isStaticContext
     )
     {
-        if (_g2997.Count == 0)
+        if (MethodsByName.Count == 0)
             return;
 
         string ownerName;
@@ -308,21 +308,21 @@ internal sealed class VbDefinitionTracker : _g917
             ownerName = className;
 
         int dotPosition = -1;
-        while ((dotPosition = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(code, '.', dotPosition + 1)) > -1)
+        while ((dotPosition = TextHelper.IndexOfTokenExact(code, '.', dotPosition + 1)) > -1)
         {
-            if (App._g79)
+            if (App.CancelRequested)
                 return;
 
             int namePosition = dotPosition + 1;
-            string identifier = _g2283._g2292(code, namePosition);
-            if (identifier.Length > 0 && !Copyright_LorriVik_g2911._g2935(code, dotPosition - 1, Copyright_LorriVik_g3716._g3774, false, false, true) && !Copyright_LorriVik_g2911._g2935(code, dotPosition - 1, Copyright_LorriVik_g3716._g3778, false, false, true))
+            string identifier = Identifiers.ReadIdentifier(code, namePosition);
+            if (identifier.Length > 0 && !TextHelper.EndsWithTokenAt(code, dotPosition - 1, VbKeywords.Me, false, false, true) && !TextHelper.EndsWithTokenAt(code, dotPosition - 1, VbKeywords.MyBase, false, false, true))
             { // The identifier we found wasn't preceded by "base" or "this" for a class.
-                List<_g4129> fields;
-                if (_g2997.TryGetValue(identifier, out fields))
+                List<FunctionData> methods;
+                if (MethodsByName.TryGetValue(identifier, out methods))
                 {
-                    foreach (_g4129 field in fields)
+                    foreach (FunctionData method in methods)
                     {
-                        if (field._g4140(ref code, ref namePosition, ownerName, inConstructor, lineMap, isInitializerPass, edits, isHeaderFile))
+                        if (method.ProcessFunctionCall(ref code, ref namePosition, ownerName, isDeclaration, noCopyParameters, smartPointerOnly, renamedReferences, isStaticContext))
                         {
                             dotPosition = namePosition;
                             break;
@@ -333,37 +333,37 @@ internal sealed class VbDefinitionTracker : _g917
         }
     }
 
-    public _g4154 AddLocal(string name, bool isParameter, string localType, int scopeLevel, bool isStatic, bool isConst, _g573 typeKind, string initializer, bool isArray, string arrayRank, bool isByRef, string enclosingMethodName, bool isInMethod, bool isPointer)
+    public VariableData AddLocalVariable(string name, bool isParameter, string typeText, int scopeLevel, bool isPointer, bool isReference, TypeCategory category, string arraySuffix, bool isConstType, string templateArguments, bool isConst, string enclosingMethodName, bool checkEnclosingMethod, bool resolveGenericArguments)
 	{
-        _g4218 renameReason = _g4218.None;
+        RenameReason renameReason = RenameReason.None;
 
-        if (renameReason == _g4218.None)
-            GetRenameReason(true, name, false, enclosingMethodName, isInMethod, scopeLevel, out renameReason);
+        if (renameReason == RenameReason.None)
+            DetectConflict(true, name, false, enclosingMethodName, checkEnclosingMethod, scopeLevel, out renameReason);
 
-        string adjustedName = Options._g207._g243(name, "", renameReason != _g4218.None);
+        string adjustedName = Options.LanguageOptions._g243(name, "", renameReason != RenameReason.None);
 
 
-        if (renameReason != _g4218.None)
-            ReportRename(name, isParameter, renameReason);
+        if (renameReason != RenameReason.None)
+            RecordRename(name, isParameter, renameReason);
 
-        _g2252 typeDetails = new _g2252(localType, arrayRank);
+        TemplateContext context = new TemplateContext(typeText, templateArguments);
 
-        _g4154 local = new _g4154(name, false, "", "", false, false, localType, false, isStatic, isConst, typeKind, renameReason, scopeLevel, initializer, isArray, arrayRank, isByRef, typeDetails, isPointer, adjustedName, false);
+        VariableData local = new VariableData(name, false, "", "", false, false, typeText, false, isPointer, isReference, category, renameReason, scopeLevel, arraySuffix, isConstType, templateArguments, isConst, context, resolveGenericArguments, adjustedName, false);
 
-        if (_g3029(name)) // It's a member of a nested type.
-            Copyright_LorriVik_g991._g1022(name, _g2994);
+        if (HasLocalDefinition(name)) // A local of that name is already defined.
+            Copyright_LorriVik_g991.RemoveLocal(name, Locals);
 
-        _g2994.Add(local);
+        Locals.Add(local);
 
         return local;
     }
-    public _g4154 AddMethod(string name, bool isConstructor, bool isDestructor, string className, string returnType, bool isShared, bool isVirtual, bool isAbstract, _g573 typeKind, string parameters, int line, bool isOperator, string arrayRank, bool isConst, bool isPointer, bool isTemporary, _g2252 typeDetails = null)
+    public VariableData AddField(string name, bool isPrivate, bool isProtected, string className, string typeText, bool isShared, bool isPointer, bool isReference, TypeCategory category, string arraySuffix, int arrayRank, bool isConstType, string templateArguments, bool isConst, bool resolveGenericArguments, bool keepTypeNameAsKey, TemplateContext context = null)
 	{
-        _g4218 renameReason = _g4218.None;
+        RenameReason renameReason = RenameReason.None;
 
         string typeName;
         string qualifiedTypeName;
-        if (isTemporary)
+        if (keepTypeNameAsKey)
         {
             typeName = className;
             qualifiedTypeName = typeName;
@@ -371,8 +371,8 @@ internal sealed class VbDefinitionTracker : _g917
         else if (className.Length == 0)
         {
             typeName = "Globals";
-            if (_g4100.Copyright_LorriVik_g4101._g2693.Length > 0)
-                qualifiedTypeName = _g4100.Copyright_LorriVik_g4101._g2693 + "." + typeName;
+            if (TypeScope.Current.NamespaceName.Length > 0)
+                qualifiedTypeName = TypeScope.Current.NamespaceName + "." + typeName;
             else
                 qualifiedTypeName = typeName;
             isShared = true;
@@ -380,51 +380,51 @@ internal sealed class VbDefinitionTracker : _g917
         else
         {
             typeName = className;
-            qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+            qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-            if (_g3010(className + "." + name))
-                renameReason = _g4218.MemberNamedSameAsNestedType;
+            if (IsKnownType(className + "." + name))
+                renameReason = RenameReason.MemberNamedSameAsNestedType;
         }
 
-        if (renameReason == _g4218.None)
-            GetRenameReason(true, name, true, "", false, 0, out renameReason);
+        if (renameReason == RenameReason.None)
+            DetectConflict(true, name, true, "", false, 0, out renameReason);
 
-        string adjustedName = Options._g207._g244(name, "" /* No variable type is supplied for a function. */, isConstructor, renameReason != _g4218.None);
+        string adjustedName = Options.LanguageOptions._g244(name, "" /* No variable type is supplied for a field. */, isPrivate, renameReason != RenameReason.None);
 
-        _g2252 methodTypeDetails;
-        if (typeDetails == null)
-            methodTypeDetails = new _g2252(returnType, arrayRank);
+        TemplateContext templateContext;
+        if (context == null)
+            templateContext = new TemplateContext(typeText, templateArguments);
         else
-            methodTypeDetails = typeDetails;
+            templateContext = context;
 
-        _g4154 method = new _g4154(name, true, typeName, qualifiedTypeName, isConstructor, isDestructor, returnType, isShared, isVirtual, isAbstract, typeKind, renameReason, 0, parameters, isOperator, arrayRank, isConst, methodTypeDetails, isPointer, adjustedName, false);
+        VariableData field = new VariableData(name, true, typeName, qualifiedTypeName, isPrivate, isProtected, typeText, isShared, isPointer, isReference, category, renameReason, 0, arraySuffix, isConstType, templateArguments, isConst, templateContext, resolveGenericArguments, adjustedName, false);
 
-        if (!isTemporary)
+        if (!keepTypeNameAsKey)
         {
-            if (!_g2813.ContainsKey(qualifiedTypeName))
-                _g2813.Add(qualifiedTypeName, new List<_g4154>());
-            _g2813[qualifiedTypeName].Add(method);
+            if (!MemberVariables.ContainsKey(qualifiedTypeName))
+                MemberVariables.Add(qualifiedTypeName, new List<VariableData>());
+            MemberVariables[qualifiedTypeName].Add(field);
         }
 
-        if (!isConstructor && !isDestructor) // Neither a constructor nor destructor.
+        if (!isPrivate && !isProtected) // Neither private nor protected.
         {
-            List<_g4154> sameNamedMethods;
-            if (_g2995.TryGetValue(name, out sameNamedMethods))
-                sameNamedMethods.Add(method);
+            List<VariableData> sameNamedFields;
+            if (VariablesByName.TryGetValue(name, out sameNamedFields))
+                sameNamedFields.Add(field);
             else
             {
-                _g2995.Add(name, new List<_g4154>() { method });
+                VariablesByName.Add(name, new List<VariableData>() { field });
             }
         }
 
-        if (name != Copyright_LorriVik_g3716._g3774)
+        if (name != VbKeywords.Me)
         {
-            _g4152 currentType = _g3007;
+            ClassData currentType = CurrentTypeInfo;
             if (currentType != null)
-                currentType._g2838(name, returnType, line);
+                currentType.AddMemberVariable(name, typeText, arrayRank);
         }
 
-        return method;
+        return field;
     }
     public void AddEnumConstant(string name, string enumName)
 	{ // This is for known Visual Basic enumeration constant names.
@@ -432,57 +432,57 @@ internal sealed class VbDefinitionTracker : _g917
         if (name.Length == 0)
             return;
 
-        _g4152 enumType = _g3009(enumName, 0);
+        ClassData enumType = _g3009(enumName, 0);
         if (enumType != null)
-            enumType._g2810(name, false, _g183.UserCode);
+            enumType._g2810(name, false, CodeOrigin.UserCode);
 
-        _g4154 constant = new _g4154(name, true, enumName, enumName, false, false, enumName, true, false, false, _g573.EnumType, _g4218.None, 0, "", false, "", true, new _g2252(), false, "", true);
+        VariableData constant = new VariableData(name, true, enumName, enumName, false, false, enumName, true, false, false, TypeCategory.EnumType, RenameReason.None, 0, "", false, "", true, new TemplateContext(), false, "", true);
 
-        if (!_g2813.ContainsKey(enumName))
-            _g2813.Add(enumName, new List<_g4154>());
-        _g2813[enumName].Add(constant);
+        if (!MemberVariables.ContainsKey(enumName))
+            MemberVariables.Add(enumName, new List<VariableData>());
+        MemberVariables[enumName].Add(constant);
 
-        List<_g4154> sameNamedMembers;
-        if (_g2995.TryGetValue(name, out sameNamedMembers))
+        List<VariableData> sameNamedMembers;
+        if (VariablesByName.TryGetValue(name, out sameNamedMembers))
             sameNamedMembers.Add(constant);
         else
         {
-            _g2995.Add(name, new List<_g4154>() { constant });
+            VariablesByName.Add(name, new List<VariableData>() { constant });
         }
 	}
 
     public void Reset()
     {
         recordedNames.Clear();
-        _g925();
+        ResetTables();
     }
 
     public void RemoveLocals(int scopeLevel)
     {
-        Copyright_LorriVik_g991.Copyright_LorriVik_g1016(scopeLevel, _g2994);
+        Copyright_LorriVik_g991.RemoveLocalsFromLevel(scopeLevel, Locals);
     }
 
     public void ClearLocals()
     {
-        _g2994.Clear();
+        Locals.Clear();
     }
 
-    public void AddRecordedName(string name)
+    public void RecordName(string name)
     {
         recordedNames.Add(name);
     }
 
-    public void AdjustMethodReferences(ref string code, string className, bool useClassName, bool inConstructor, bool isInitializerPass, List<Copyright_LorriVik_g2356> edits, bool isHeaderFile)
+    public void RenameFieldReferences(ref string code, string className, bool useClassName, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-        if (_g2813.Count == 0)
+        if (MemberVariables.Count == 0)
             return;
 
         string lookupName;
         string ownerName;
         if (className.Length == 0)
         {
-            if (_g4100.Copyright_LorriVik_g4101._g2693.Length > 0)
-                lookupName = _g4100.Copyright_LorriVik_g4101._g2693 + ".Globals";
+            if (TypeScope.Current.NamespaceName.Length > 0)
+                lookupName = TypeScope.Current.NamespaceName + ".Globals";
             else
                 lookupName = "Globals";
             ownerName = "Globals";
@@ -492,57 +492,57 @@ internal sealed class VbDefinitionTracker : _g917
             if (useClassName)
                 lookupName = className;
             else
-                lookupName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+                lookupName = TypeScope.Current.QualifiedTypeName;
             ownerName = className;
         }
 
-        List<_g4154> methods;
-        if (_g2813.TryGetValue(lookupName, out methods))
+        List<VariableData> fields;
+        if (MemberVariables.TryGetValue(lookupName, out fields))
         {
-            foreach (_g4154 method in methods)
+            foreach (VariableData field in fields)
             {
-                method._g4158(ref code, ownerName, inConstructor, isInitializerPass, edits, isHeaderFile);
+                field.ProcessClassLevelReferences(ref code, ownerName, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext);
             }
         }
     }
 
-    public void AdjustParentMethodReferences(ref string code, string className, bool inConstructor, bool isInitializerPass, List<Copyright_LorriVik_g2356> edits, bool isHeaderFile)
+    public void RenameOuterFieldReferences(ref string code, string className, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-        if (_g2813.Count == 0)
+        if (MemberVariables.Count == 0)
             return;
 
         if (className.Length == 0)
             return;
 
-        string qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+        string qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-        if (qualifiedTypeName.IndexOf('.') > -1 && _g4100.Copyright_LorriVik_g4101._g2688.IndexOf('.') > -1)
+        if (qualifiedTypeName.IndexOf('.') > -1 && TypeScope.Current.TypePath.IndexOf('.') > -1)
         { // It's within a module or namespace other than the lowest level namespace.
             int lastDot = qualifiedTypeName.LastIndexOf('.');
             string parentName = qualifiedTypeName.Substring(0, lastDot);
 
-            List<_g4154> parentMethods;
-            if (_g2813.TryGetValue(parentName, out parentMethods))
+            List<VariableData> outerFields;
+            if (MemberVariables.TryGetValue(parentName, out outerFields))
             {
-                foreach (_g4154 method in parentMethods)
+                foreach (VariableData field in outerFields)
                 {
-                    method._g4159(ref code, parentName, className, inConstructor, isInitializerPass, edits, isHeaderFile);
+                    field.ProcessOuterReferences(ref code, parentName, className, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext);
                 }
             }
         }
     }
 
-    public void AdjustLocalReferences(ref string code, bool inConstructor, bool isInitializerPass, List<Copyright_LorriVik_g2356> edits)
+    public void RenameLocalReferences(ref string code, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences)
 	{
-        foreach (_g4154 local in _g2994)
+        foreach (VariableData local in Locals)
         {
-            local._g4160(ref code, inConstructor, isInitializerPass, edits);
+            local.ProcessLocalReferences(ref code, isDeclaration, smartPointerOnly, renamedReferences);
         }
     }
 
-    public void AdjustQualifiedMethodReferences(ref string code, string className, bool inConstructor, bool isInitializerPass, List<Copyright_LorriVik_g2356> edits, bool isHeaderFile)
+    public void RenameQualifiedFieldReferences(ref string code, string className, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-        if (_g2995.Count == 0)
+        if (VariablesByName.Count == 0)
             return;
 
         string ownerName;
@@ -552,21 +552,21 @@ internal sealed class VbDefinitionTracker : _g917
             ownerName = className;
 
         int dotPosition = -1;
-        while ((dotPosition = Copyright_LorriVik_g2911.Copyright_LorriVik_g2956(code, '.', dotPosition + 1)) > -1)
+        while ((dotPosition = TextHelper.IndexOfTokenExact(code, '.', dotPosition + 1)) > -1)
         {
-            if (App._g79)
+            if (App.CancelRequested)
                 return;
 
             int namePosition = dotPosition + 1;
-            string identifier = _g2283._g2292(code, namePosition);
-            if (identifier.Length > 0 && !Copyright_LorriVik_g2911._g2935(code, dotPosition - 1, Copyright_LorriVik_g3716._g3774, false, false, true) && !Copyright_LorriVik_g2911._g2935(code, dotPosition - 1, Copyright_LorriVik_g3716._g3778, false, false, true))
+            string identifier = Identifiers.ReadIdentifier(code, namePosition);
+            if (identifier.Length > 0 && !TextHelper.EndsWithTokenAt(code, dotPosition - 1, VbKeywords.Me, false, false, true) && !TextHelper.EndsWithTokenAt(code, dotPosition - 1, VbKeywords.MyBase, false, false, true))
             { // The identifier we found wasn't preceded by "base" or "this" for a class.
-                List<_g4154> methods;
-                if (_g2995.TryGetValue(identifier, out methods))
+                List<VariableData> fields;
+                if (VariablesByName.TryGetValue(identifier, out fields))
                 {
-                    foreach (_g4154 method in methods)
+                    foreach (VariableData field in fields)
                     {
-                        if (method.Copyright_LorriVik_g4156(ref code, ref namePosition, ownerName, inConstructor, isInitializerPass, edits, isHeaderFile))
+                        if (field.ProcessQualifiedReference(ref code, ref namePosition, ownerName, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext))
                         {
                             dotPosition = namePosition;
                             break;
@@ -577,52 +577,52 @@ internal sealed class VbDefinitionTracker : _g917
         }
     }
 
-    public bool FieldExists(string name)
+    public bool HasMethod(string name)
 	{
-        string qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+        string qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-        if (Copyright_LorriVik_g2996.ContainsKey(qualifiedTypeName))
+        if (MethodsByScope.ContainsKey(qualifiedTypeName))
         {
-            List<_g4129> fields = Copyright_LorriVik_g2996[qualifiedTypeName];
-            for (int index = 0; index < fields.Count; index++)
+            List<FunctionData> methods = MethodsByScope[qualifiedTypeName];
+            for (int index = 0; index < methods.Count; index++)
             {
-                if (!fields[index].Copyright_LorriVik_g306 && Copyright_LorriVik_g2911._g2932(fields[index]._g368, name))
+                if (!methods[index].IsConstructor && TextHelper._g2932(methods[index].Name, name))
                     return true;
             }
         }
 
         return false;
     }
-    private bool TryGetMember(string name, out _g4154 member)
+    private bool HasField(string name, out VariableData field)
 	{
-        string qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+        string qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-        if (_g2813.ContainsKey(qualifiedTypeName))
+        if (MemberVariables.ContainsKey(qualifiedTypeName))
         {
-            List<_g4154> members = _g2813[qualifiedTypeName];
-            for (int index = 0; index < members.Count; index++)
+            List<VariableData> fields = MemberVariables[qualifiedTypeName];
+            for (int index = 0; index < fields.Count; index++)
             {
-                if (Copyright_LorriVik_g2911._g2932(members[index]._g368, name))
+                if (TextHelper._g2932(fields[index].Name, name))
                 {
-                    member = members[index];
+                    field = fields[index];
                     return true;
                 }
             }
         }
 
-        member = null;
+        field = null;
         return false;
     }
-    public bool MemberExists(string name)
+    public bool HasField(string name)
     {
-        string qualifiedTypeName = _g4100.Copyright_LorriVik_g4101.Copyright_LorriVik_g2696;
+        string qualifiedTypeName = TypeScope.Current.QualifiedTypeName;
 
-        if (_g2813.ContainsKey(qualifiedTypeName))
+        if (MemberVariables.ContainsKey(qualifiedTypeName))
         {
-            List<_g4154> members = _g2813[qualifiedTypeName];
-            for (int index = 0; index < members.Count; index++)
+            List<VariableData> fields = MemberVariables[qualifiedTypeName];
+            for (int index = 0; index < fields.Count; index++)
             {
-                if (Copyright_LorriVik_g2911._g2932(members[index]._g368, name))
+                if (TextHelper._g2932(fields[index].Name, name))
                     return true;
             }
         }
@@ -630,27 +630,27 @@ internal sealed class VbDefinitionTracker : _g917
         return false;
     }
 
-    public bool LocalExists(string name)
+    public bool HasLocal(string name)
     {
-        if (!_g2283._g2288(name))
+        if (!Identifiers.IsIdentifier(name))
             return false;
 
-        for (int index = 0; index < _g2994.Count; index++)
+        for (int index = 0; index < Locals.Count; index++)
         {
-            if (Copyright_LorriVik_g2911._g2932(_g2994[index]._g368, name))
+            if (TextHelper._g2932(Locals[index].Name, name))
                 return true;
         }
 
         return false;
     }
-    public bool LocalVariableExists(string name)
+    public bool HasTopLevelLocal(string name)
 	{
-        if (!_g2283._g2288(name))
+        if (!Identifiers.IsIdentifier(name))
             return false;
 
-        for (int index = 0; index < _g2994.Count; index++)
+        for (int index = 0; index < Locals.Count; index++)
         {
-            if (_g2994[index]._g2843 == 0 && Copyright_LorriVik_g2911._g2932(_g2994[index]._g368, name))
+            if (Locals[index].Level == 0 && TextHelper._g2932(Locals[index].Name, name))
                 return true;
         }
 
@@ -662,19 +662,19 @@ internal sealed class VbDefinitionTracker : _g917
         _g3059(fullName, out qualifier, out typeName, out memberName);
     }
 
-    public bool BaseClassHasNonPrivateField(List<_g323> baseClasses, string name)
+    public bool HasInheritedMethod(List<BaseTypeInfo> baseTypes, string name)
     {
-        foreach (_g323 baseClass in baseClasses)
+        foreach (BaseTypeInfo baseType in baseTypes)
         {
-            if (!baseClass._g330)
+            if (!baseType.IsInterface)
             {
-                List<_g4129> fields = null;
-                if (Copyright_LorriVik_g2996.ContainsKey(baseClass.Copyright_LorriVik_g326))
+                List<FunctionData> methods = null;
+                if (MethodsByScope.ContainsKey(baseType.Key))
                 {
-                    fields = Copyright_LorriVik_g2996[baseClass.Copyright_LorriVik_g326];
-                    for (int index = 0; index < fields.Count; index++)
+                    methods = MethodsByScope[baseType.Key];
+                    for (int index = 0; index < methods.Count; index++)
                     {
-                        if (!fields[index]._g2788 && !fields[index]._g308 && fields[index]._g368 == name)
+                        if (!methods[index].IsPrivate && !methods[index].IsShared && methods[index].Name == name)
                             return true;
                     }
                 }
@@ -684,61 +684,61 @@ internal sealed class VbDefinitionTracker : _g917
         return false;
     }
 
-    public void ReportRename(string name, bool isParameter, _g4218 reason)
+    public void RecordRename(string name, bool isParameter, RenameReason reason)
     {
         switch (reason)
         {
-            case _g4218.SameNameAsType:
+            case RenameReason.SameNameAsType:
                 if (isParameter)
                 {
-                    _g2465._g2487(_g2464.Note, "The parameter " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
                 }
                 else
                 {
-                    _g2465._g2487(_g2464.Note, "The variable " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since it may cause conflicts with calls to static members of the user-defined type with this name:");
                 }
                 break;
 
-            case _g4218.FieldSameNameAsOtherClassMember:
-                _g2465._g2487(_g2464.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields to have the same name as other class members:");
+            case RenameReason.FieldSameNameAsOtherClassMember:
+                ConversionNotes.Add(CommentNoteType.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields to have the same name as other class members:");
                 break;
 
-            case _g4218.SameNameAsEnclosingMethod:
+            case RenameReason.SameNameAsEnclosingMethod:
                 if (isParameter)
                 {
-                    _g2465._g2487(_g2464.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic will not allow parameters with the same name as their enclosing function or property:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic will not allow parameters with the same name as their enclosing function or property:");
                 }
                 else
                 {
-                    _g2465._g2487(_g2464.Note, "The local variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same name as their enclosing function or property:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The local variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same name as their enclosing function or property:");
                 }
                 break;
 
-            case _g4218.SameNameOtherLocal:
-                _g2465._g2487(_g2464.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same name as parameters or other local variables:");
+            case RenameReason.SameNameOtherLocal:
+                ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic will not allow local variables with the same name as parameters or other local variables:");
                 break;
 
-            case _g4218.LocalSameNameAsClassMember:
-                _g2465._g2487(_g2464.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not handle local variables named the same as class members well:");
+            case RenameReason.LocalSameNameAsClassMember:
+                ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not handle local variables named the same as class members well:");
                 break;
 
-            case _g4218.SameNameLocalAsMethodGenericTypeParameter:
+            case RenameReason.SameNameLocalAsMethodGenericTypeParameter:
                 if (isParameter)
                 {
-                    _g2465._g2487(_g2464.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic does not allow parameters with the same name as method-level generic type parameters:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The parameter " + name.Replace("@", "") + " was renamed since Visual Basic does not allow parameters with the same name as method-level generic type parameters:");
                 }
                 else
                 {
-                    _g2465._g2487(_g2464.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not allow local variables with the same name as method-level generic type parameters:");
+                    ConversionNotes.Add(CommentNoteType.Note, "The variable " + name.Replace("@", "") + " was renamed since Visual Basic does not allow local variables with the same name as method-level generic type parameters:");
                 }
                 break;
 
-            case _g4218.SameNameFieldAsClassGenericTypeParameter:
-                _g2465._g2487(_g2464.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields with the same name as class-level generic type parameters:");
+            case RenameReason.SameNameFieldAsClassGenericTypeParameter:
+                ConversionNotes.Add(CommentNoteType.Note, "The field " + name.Replace("@", "") + " was renamed since Visual Basic does not allow fields with the same name as class-level generic type parameters:");
                 break;
 
-            case _g4218.MemberNamedSameAsNestedType:
-                _g2465._g2487(_g332.MemberNamedSameAsNestedType_CPlusSource);
+            case RenameReason.MemberNamedSameAsNestedType:
+                ConversionNotes.Add(NoteKind.MemberNamedSameAsNestedType_CPlusSource);
                 break;
 
             default:
@@ -746,54 +746,54 @@ internal sealed class VbDefinitionTracker : _g917
         }
     }
 
-    private void GetRenameReason(bool checkConflicts, string name, bool isMember, string enclosingMethodName, bool isInMethod, int scopeLevel, out _g4218 reason)
+    private void DetectConflict(bool checkConflicts, string name, bool isField, string enclosingMethodName, bool checkEnclosingMethod, int scopeLevel, out RenameReason reason)
     {
-        reason = _g4218.None;
+        reason = RenameReason.None;
 
         if (checkConflicts)
         { // Check for other members with the same name to ensure that Visual Basic won't complain about the renamed member name.
             
-            if (isMember)
+            if (isField)
             { // It's a class member.
-                if (MemberExists(name) || FieldExists(name))
-                    reason = _g4218.FieldSameNameAsOtherClassMember;
+                if (HasField(name) || HasMethod(name))
+                    reason = RenameReason.FieldSameNameAsOtherClassMember;
 
-                else if (_g4100.Copyright_LorriVik_g4101._g2677 != null)
+                else if (TypeScope.Current.TemplateParameters != null)
                 {
-                    foreach (string classTypeParameter in _g4100.Copyright_LorriVik_g4101._g2677)
+                    foreach (string classTypeParameter in TypeScope.Current.TemplateParameters)
                     {
-                        if (Copyright_LorriVik_g2911._g2932(name, classTypeParameter))
+                        if (TextHelper._g2932(name, classTypeParameter))
                         {
-                            reason = _g4218.SameNameFieldAsClassGenericTypeParameter;
+                            reason = RenameReason.SameNameFieldAsClassGenericTypeParameter;
                             break;
                         }
                     }
                 }
             }
 
-            if (!isMember)
+            if (!isField)
             { // It's a local.
 
                 bool isTopScope = scopeLevel == 0;
 
-                if (isInMethod && Copyright_LorriVik_g2911._g2933(name, enclosingMethodName))
-                    reason = _g4218.SameNameAsEnclosingMethod;
+                if (checkEnclosingMethod && TextHelper._g2933(name, enclosingMethodName))
+                    reason = RenameReason.SameNameAsEnclosingMethod;
 
-                else if (!isTopScope && LocalExists(name))
-                    reason = _g4218.SameNameOtherLocal;
+                else if (!isTopScope && HasLocal(name))
+                    reason = RenameReason.SameNameOtherLocal;
 
-                else if (MemberExists(name))
+                else if (HasField(name))
                 {
                     if (!isTopScope)
-                        reason = _g4218.LocalSameNameAsClassMember;
+                        reason = RenameReason.LocalSameNameAsClassMember;
                 }
-                else if (_g4100.Copyright_LorriVik_g4101._g2667 != null)
+                else if (TypeScope.Current.MethodTemplateParameters != null)
                 {
-                    foreach (string methodTypeParameter in _g4100.Copyright_LorriVik_g4101._g2667)
+                    foreach (string methodTypeParameter in TypeScope.Current.MethodTemplateParameters)
                     {
-                        if (Copyright_LorriVik_g2911._g2932(name, methodTypeParameter))
+                        if (TextHelper._g2932(name, methodTypeParameter))
                         {
-                            reason = _g4218.SameNameLocalAsMethodGenericTypeParameter;
+                            reason = RenameReason.SameNameLocalAsMethodGenericTypeParameter;
                             break;
                         }
                     }
@@ -802,32 +802,32 @@ internal sealed class VbDefinitionTracker : _g917
         }
     }
 
-    public bool TryGetLocalRename(string name, out string newName, out _g4218 reason)
+    public bool TryGetLocalRename(string name, out string newName, out RenameReason reason)
     {
-        _g4154 local = _g3033(name);
+        VariableData local = _g3033(name);
         if (local != null)
         {
-            reason = local.Copyright_LorriVik_g4131;
-            newName = local._g4132;
+            reason = local.RenameReason;
+            newName = local.NewName;
             return (newName.Length > 0);
         }
 
-        reason = _g4218.None;
+        reason = RenameReason.None;
         newName = "";
         return false;
     }
-    public bool TryGetFieldRename(out string newName, out _g4218 reason)
+    public bool TryGetRename(out string newName, out RenameReason reason)
     {
-        _g4129 field = _g3040;
-        if (field != null && field._g4132.Length > 0)
+        FunctionData method = _g3040;
+        if (method != null && method.NewName.Length > 0)
         {
-            newName = field._g4132;
-            reason = field.Copyright_LorriVik_g4131;
+            newName = method.NewName;
+            reason = method.RenameReason;
             return true;
         }
 
         newName = "";
-        reason = _g4218.None;
+        reason = RenameReason.None;
         return false;
     }
 }

@@ -1,49 +1,49 @@
 using System;
 using System.Collections.Generic;
 
-internal class CPlusCodeBlock : CodeBlock
+internal class VariableData : VariableDefinition
 {
-	public CPlusToVBConverter.TypeContext TypeContext {get; private set;}
+	public CPlusToVBConverter.VariableTypeInfo Type {get; private set;}
 
-	public ModuleInfo OwnerModule {get; private set;}
+	public RenameReason RenameReason {get; private set;}
 
-	public string MemberOwnerName {get; private set;} = null;
+	public string NewName {get; private set;} = null;
 
 
-	public CPlusCodeBlock(string sourceCode, bool isHeaderFile, string filePath, string qualifierPrefix, bool isUnsafe, bool treatAsGlobal, string typeName, bool preserveComments, bool isTemplate, bool isAbstract, TypeKind typeKind, ModuleInfo ownerModule, int startLine, string baseTypes, bool isStruct, string typeNamespace, bool isGenerated, ConversionOptions options, bool isNested, string ownerName, bool isPartial) : base(sourceCode, isHeaderFile, isGenerated, preserveComments, isUnsafe, filePath, startLine)
+	public VariableData(string name, bool isMember, string className, string scopeKey, bool isPrivate, bool isProtected, string typeName, bool isShared, bool isPointer, bool isReference, TypeCategory category, RenameReason renameReason, int level, string arraySuffix, bool isConstType, string templateArguments, bool isConst, TemplateContext context, bool resolveGenericArguments, string newName, bool isEnumConstant) : base(name, isMember, isConst, isShared, isPrivate, className, level)
 	{
-		TreatAsGlobal = treatAsGlobal;
-		QualifierPrefix = qualifierPrefix;
+		IsProtected = isProtected;
+		ScopeKey = scopeKey;
 		
-		SetOwner(ownerModule, ownerName);
+		SetRename(renameReason, newName);
 		
-		TypeContext = new CPlusToVBConverter.TypeContext(typeName, typeNamespace, baseTypes, isTemplate, isAbstract, typeKind, isStruct, options, isNested);
+		Type = new CPlusToVBConverter.VariableTypeInfo(typeName, templateArguments, arraySuffix, isPointer, isReference, category, isConstType, context, resolveGenericArguments);
 	}
 
-	public CPlusCodeBlock ParentBlock
+	public VariableData Clone
 	{
 		get
 		{
-			return (CPlusCodeBlock)base.ParentBlock;
+			return (VariableData)base.Clone;
 		}
 	}
 
-	public void ClearMemberOwnerName()
+	public void ClearNewName()
 	{
-		MemberOwnerName = "";
+		NewName = "";
 	}
-	public void SetMemberOwnerName(string ownerName)
+	public void SetNewName(string newName)
 	{
-		MemberOwnerName = ownerName;
+		NewName = newName;
 	}
 
-	public override bool TryGetTypeMapping(string typeName, bool isPointer, out string convertedType, out string prefix, out string suffix)
+	public override bool _g2633(string text, bool flag, out string first, out string second, out string third)
 	{
-		return TypeContext.TryGetTypeMapping(typeName, isPointer, out convertedType, out prefix, out suffix);
+		return Type._g2633(text, flag, out first, out second, out third);
 	}
-	public override bool TryGetMemberMapping(string memberName, out string convertedName, out string prefix, out string suffix)
+	public override bool _g2793(string text, out string first, out string second, out string third)
 	{
-		return TypeContext.TryGetMemberMapping(memberName, out convertedName, out prefix, out suffix, false);
+		return Type._g2793(text, out first, out second, out third, false);
 	}
 
 
@@ -51,55 +51,55 @@ internal class CPlusCodeBlock : CodeBlock
 	{
 		get
 		{
-			return MemberOwnerName;
+			return NewName;
 		}
 	}
-	public void SetOwner(ModuleInfo ownerModule, string ownerName)
+	public void SetRename(RenameReason renameReason, string newName)
 	{
-		OwnerModule = ownerModule;
-		MemberOwnerName = ownerName;
+		RenameReason = renameReason;
+		NewName = newName;
 	}
 
-	public bool ConvertGlobalStaticDeclaration(ref string code, ref int position, string qualifier, bool isUnsafe, bool declarationOnly, List<StaticMemberReference> references, bool isShared)
+	public bool ProcessQualifiedReference(ref string code, ref int position, string scopeName, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-		if (EnclosingClassName.Length > 0)
+		if (ClassName.Length > 0)
 		{
-			if (declarationOnly && TypeContext.AllowsStaticFields == false && TypeContext.AllowsStaticMethods == false)
+			if (smartPointerOnly && Type.HasIndirectionOperator == false && Type.HasArrowOperator == false)
 				return false;
 
-			string declaredType;
-			int declarationStart, declarationEnd;
-			if (DeclarationParser.TryParseStaticDeclaration(code, StrippedCode, position, DeclarationScope.Global, IsInsideClass, QualifierPrefix, Macros, Typedefs, out declaredType, qualifier, out declarationStart, out declarationEnd, isUnsafe, CodeOrigin.UserCode, false))
+			string qualifier;
+			int start, end;
+			if (ReferenceParser.FindReference(code, Name, position, VariableScope.Global, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false))
 			{
-				if (IsInsideClass)
+				if (IsShared)
 				{
-					QualifiedNameHelper.AdjustDeclaration(ref code, ref declaredType, StrippedCode, QualifierPrefix, ref declarationStart, ref declarationEnd, ref position);
+					Qualifiers.FixSharedMemberQualifier(ref code, ref qualifier, Name, ScopeKey, ref start, ref end, ref position);
 				}
 
-				ConvertStaticDeclaration(ref code, qualifier, DeclarationScope.Global, declarationOnly, isUnsafe, declaredType, ref declarationStart, ref position, ref declarationEnd, references, isShared);
+				ConvertCall(ref code, scopeName, VariableScope.Global, smartPointerOnly, isDeclaration, qualifier, ref start, ref position, ref end, renamedReferences, isStaticContext);
 				
 				return true;
 			}
-			else if (TypeContext.HandlesStaticArrays && declarationOnly == false)
+			else if (Type.AllowsCallForm && smartPointerOnly == false)
 			{
-				if (ConvertStaticArrayDeclaration(ref code, DeclarationScope.Global, qualifier, isUnsafe, ref position))
+				if (ConvertFunctionReference(ref code, VariableScope.Global, scopeName, isDeclaration, ref position))
 					return true;
 			}
 		}
 
 		return false;
 	}
-	private bool ConvertStaticArrayDeclaration(ref string code, DeclarationScope scope, string qualifier, bool isUnsafe, ref int position)
+	private bool ConvertFunctionReference(ref string code, VariableScope scope, string scopeName, bool isDeclaration, ref int position)
 	{
-		string declaredType, initializer;
-		int declarationStart, declarationEnd;
-		if (DeclarationParser.TryParseDeclaration(code, StrippedCode, position, scope, false, QualifierPrefix, Macros, Typedefs, out declaredType, out initializer, qualifier, out declarationStart, out declarationEnd, new DeclarationParseOptions(true, false, false, true, -1, -1, false, false), isUnsafe, CodeOrigin.UserCode, null, false, false))
+		string qualifier, templateArguments;
+		int start, end;
+		if (ReferenceParser.FindCall(code, Name, position, scope, false, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, new CallParseOptions(true, false, false, true, -1, -1, false, false), isDeclaration, CodeOrigin.UserCode, null, false, false))
 		{
-			int originalStart = declarationStart;
+			int originalStart = start;
 			
-			TypeContext.ConvertDeclaration(ref code, declaredType, isUnsafe, ref declarationStart, ref declarationEnd, initializer, true, false);
+			Type.ConvertVariable(ref code, qualifier, isDeclaration, ref start, ref end, templateArguments, true, false);
 			
-			position += (declarationStart - originalStart);
+			position += (start - originalStart);
 			
 			return true;
 		}
@@ -107,134 +107,134 @@ internal class CPlusCodeBlock : CodeBlock
 		return false;
 	}
 
-	public void ConvertClassLevelStatics(ref string code, string qualifier, bool isUnsafe, bool declarationOnly, List<StaticMemberReference> references, bool isShared)
+	public void ProcessClassLevelReferences(ref string code, string scopeName, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-		if (KeywordFinder.FindStaticKeyword(code, StrippedCode, 0, false, true) > -1)
+		if (TextHelper.IndexOfTokenExact(code, Name, 0, false, true) > -1)
 		{
-			ConvertStatics(ref code, DeclarationScope.ClassLevel, qualifier, isUnsafe, declarationOnly, references, isShared);
+			ConvertCalls(ref code, VariableScope.ClassLevel, scopeName, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext);
 		}
 	}
-	public void ConvertMemberStatics(ref string code, string classQualifier, string globalQualifier, bool isUnsafe, bool declarationOnly, List<StaticMemberReference> references, bool isShared)
+	public void ProcessOuterReferences(ref string code, string classScopeName, string globalScopeName, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-		if (IsInsideClass)
+		if (IsShared)
 		{
-			if (KeywordFinder.FindStaticKeyword(code, StrippedCode, 0, false, true) > -1)
+			if (TextHelper.IndexOfTokenExact(code, Name, 0, false, true) > -1)
 			{
-				ConvertStatics(ref code, DeclarationScope.ClassLevel, classQualifier, isUnsafe, declarationOnly, references, isShared);
+				ConvertCalls(ref code, VariableScope.ClassLevel, classScopeName, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext);
 			}
 		}
-		else if (IsGlobalScope == true || TreatAsGlobal == true)
+		else if (IsPrivate == true || IsProtected == true)
 		{
-			if (KeywordFinder.FindStaticKeyword(code, StrippedCode, 0, false, true) > -1)
+			if (TextHelper.IndexOfTokenExact(code, Name, 0, false, true) > -1)
 			{
-				ConvertStatics(ref code, DeclarationScope.Global, globalQualifier, isUnsafe, declarationOnly, references, isShared);
+				ConvertCalls(ref code, VariableScope.Global, globalScopeName, isDeclaration, smartPointerOnly, renamedReferences, isStaticContext);
 			}
 		}
 	}
-	public void ConvertLocalStatics(ref string code, bool isUnsafe, bool declarationOnly, List<StaticMemberReference> references)
+	public void ProcessLocalReferences(ref string code, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences)
 	{
-		if (KeywordFinder.FindLeadingStaticKeyword(code, StrippedCode, 0, true) > -1)
+		if (TextHelper.IndexOfToken(code, Name, 0, true) > -1)
 		{
-			ConvertStatics(ref code, DeclarationScope.Local, "", isUnsafe, declarationOnly, references, false);
+			ConvertCalls(ref code, VariableScope.Local, "", isDeclaration, smartPointerOnly, renamedReferences, false);
 		}
 	}
-	private void ConvertStatics(ref string code, DeclarationScope scope, string qualifier, bool isUnsafe, bool declarationOnly, List<StaticMemberReference> references, bool isShared)
+	private void ConvertCalls(ref string code, VariableScope scope, string scopeName, bool isDeclaration, bool smartPointerOnly, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-		if (declarationOnly && TypeContext.AllowsStaticFields == false && TypeContext.AllowsStaticMethods == false)
+		if (smartPointerOnly && Type.HasIndirectionOperator == false && Type.HasArrowOperator == false)
 			return;
 
 		int position = -1;
 
-		while ((position = KeywordFinder.FindStaticKeyword(code, StrippedCode, position + 1, false, true)) > -1)
+		while ((position = TextHelper.IndexOfTokenExact(code, Name, position + 1, false, true)) > -1)
 		{
 			if (App.CancelRequested)
 				return;
 
-			string declaredType;
-			int declarationStart, declarationEnd;
-			if (DeclarationParser.TryParseStaticDeclaration(code, StrippedCode, position, scope, IsInsideClass, QualifierPrefix, Macros, Typedefs, out declaredType, qualifier, out declarationStart, out declarationEnd, isUnsafe, CodeOrigin.UserCode, false))
+			string qualifier;
+			int start, end;
+			if (ReferenceParser.FindReference(code, Name, position, scope, IsShared, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, scopeName, out start, out end, isDeclaration, CodeOrigin.UserCode, false))
 			{
-				ConvertStaticDeclaration(ref code, qualifier, scope, declarationOnly, isUnsafe, declaredType, ref declarationStart, ref position, ref declarationEnd, references, isShared);
+				ConvertCall(ref code, scopeName, scope, smartPointerOnly, isDeclaration, qualifier, ref start, ref position, ref end, renamedReferences, isStaticContext);
 			}
 		}
 
-		if (TypeContext.HandlesStaticArrays && declarationOnly == false)
+		if (Type.AllowsCallForm && smartPointerOnly == false)
 		{
-			ConvertStaticArrayDeclarations(ref code, scope, qualifier, isUnsafe);
+			ConvertFunctionReferences(ref code, scope, scopeName, isDeclaration);
 		}
 	}
-	private void ConvertStaticArrayDeclarations(ref string code, DeclarationScope scope, string qualifier, bool isUnsafe)
+	private void ConvertFunctionReferences(ref string code, VariableScope scope, string scopeName, bool isDeclaration)
 	{
 		int position = -1;
 		
-		while ((position = KeywordFinder.FindStaticKeyword(code, StrippedCode, position + 1, false, true)) > -1)
+		while ((position = TextHelper.IndexOfTokenExact(code, Name, position + 1, false, true)) > -1)
 		{
 			if (App.CancelRequested)
 				return;
 
-			string declaredType, initializer;
-			int declarationStart, declarationEnd;
-			if (DeclarationParser.TryParseDeclaration(code, StrippedCode, position, scope, false, QualifierPrefix, Macros, Typedefs, out declaredType, out initializer, qualifier, out declarationStart, out declarationEnd, new DeclarationParseOptions(true, false, false, true, -1, -1, false, false), isUnsafe, CodeOrigin.UserCode, null, false, false))
+			string qualifier, templateArguments;
+			int start, end;
+			if (ReferenceParser.FindCall(code, Name, position, scope, false, ScopeKey, Copyright_LorriVik_g2791, _g2792, out qualifier, out templateArguments, scopeName, out start, out end, new CallParseOptions(true, false, false, true, -1, -1, false, false), isDeclaration, CodeOrigin.UserCode, null, false, false))
 			{
-				int originalStart = declarationStart;
+				int originalStart = start;
 				
-				TypeContext.ConvertDeclaration(ref code, declaredType, isUnsafe, ref declarationStart, ref declarationEnd, initializer, true, false);
+				Type.ConvertVariable(ref code, qualifier, isDeclaration, ref start, ref end, templateArguments, true, false);
 				
-				position += (declarationStart - originalStart);
+				position += (start - originalStart);
 			}
 		}
 	}
-	private void ConvertStaticDeclaration(ref string code, string qualifier, DeclarationScope scope, bool declarationOnly, bool isUnsafe, string declaredType, ref int declarationStart, ref int position, ref int declarationEnd, List<StaticMemberReference> references, bool isShared)
+	private void ConvertCall(ref string code, string scopeName, VariableScope scope, bool smartPointerOnly, bool isDeclaration, string qualifier, ref int start, ref int position, ref int end, List<Copyright_LorriVik_g2356> renamedReferences, bool isStaticContext)
 	{
-		int originalStart = declarationStart;
+		int originalStart = start;
 		
-		TypeContext.ConvertDeclaration(ref code, declaredType, isUnsafe, ref declarationStart, ref declarationEnd, "", false, declarationOnly);
+		Type.ConvertVariable(ref code, qualifier, isDeclaration, ref start, ref end, "", false, smartPointerOnly);
 		
-		position += (declarationStart - originalStart);
+		position += (start - originalStart);
 
-		if (declarationOnly)
+		if (smartPointerOnly)
 			return;
 
-		if ((position < code.Length) && KeywordFinder.IsIdentifierAt(code, position, StrippedCode, false, true, true))
+		if ((position < code.Length) && TextHelper.StartsWithToken(code, position, Name, false, true, true))
 		{
 			string containerName = "";
-			if (MemberOwnerName.Length > 0)
+			if (NewName.Length > 0)
 			{
-				if (QualifyStaticReferences && declaredType.Length == 0)
+				if (IsMember && qualifier.Length == 0)
 				{
-					if (ConverterState.Instance.IsSharedName(MemberOwnerName) || ConverterState.Instance.IsSharedMember(StrippedCode, MemberOwnerName))
+					if (MemberRegistry.Current.NewNameNeedsQualifier(NewName) || MemberRegistry.Current.RenamedMemberNeedsQualifier(Name, NewName))
 					{
-						if (IsInsideClass)
+						if (IsShared)
 						{
-							containerName = EnclosingClassName;
+							containerName = ClassName;
 						}
 						else
 						{
-							containerName = ModuleNames.DefaultModuleName;
+							containerName = VbKeywords.Me;
 						}
 						
-						StaticMemberReferences.RemoveExisting(StrippedCode, containerName, references);
-						references.Add(new StaticMemberReference(containerName, StrippedCode, MemberOwnerName, false));
+						_g2364._g2365(Name, containerName, renamedReferences);
+						renamedReferences.Add(new Copyright_LorriVik_g2356(containerName, Name, NewName, false));
 					}
 					else
 					{
-						references.Add(new StaticMemberReference(declaredType, StrippedCode, MemberOwnerName, false));
+						renamedReferences.Add(new Copyright_LorriVik_g2356(qualifier, Name, NewName, false));
 					}
 				}
 				else
 				{
-					references.Add(new StaticMemberReference(declaredType, StrippedCode, MemberOwnerName, false));
+					renamedReferences.Add(new Copyright_LorriVik_g2356(qualifier, Name, NewName, false));
 				}
 			}
-			else if (QualifyStaticReferences && declaredType.Length == 0 && ConverterState.Instance.IsSharedDeclaration(StrippedCode))
+			else if (IsMember && qualifier.Length == 0 && MemberRegistry.Current.NeedsQualifier(Name))
 			{
-				if (IsInsideClass)
+				if (IsShared)
 				{
-					containerName = EnclosingClassName;
+					containerName = ClassName;
 				}
 				else
 				{
-					containerName = ModuleNames.DefaultModuleName;
+					containerName = VbKeywords.Me;
 				}
 			}
 			
@@ -246,22 +246,22 @@ internal class CPlusCodeBlock : CodeBlock
 		}
 	}
 
-	public void ApplyTypeOverrides(List<string> typeNames, List<string> typeOverrides)
+	public void ReplaceType(List<string> fromTypes, List<string> toTypes)
 	{
-		if (typeNames != null && typeOverrides != null && typeNames.Count == typeOverrides.Count)
+		if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
 		{
-			for (int index = 0; index < typeNames.Count; index++)
+			for (int index = 0; index < fromTypes.Count; index++)
 			{
-				string typeName = typeNames[index];
+				string typeName = fromTypes[index];
 
-				if (TypeContext.Name == typeName)
+				if (Type.TypeName == typeName)
 				{
-					string overrideName, overrideNamespace, overrideBaseTypes;
-					DeclarationSplitter.Split(typeOverrides[index], out overrideName, out overrideNamespace, out overrideBaseTypes);
+					string newTypeName, newTemplateArguments, newArraySuffix;
+					Copyright_LorriVik_g3081.SplitType(toTypes[index], out newTypeName, out newTemplateArguments, out newArraySuffix);
 
-					TypeNameHelper.Normalize(ref overrideNamespace, ref overrideBaseTypes);
+					Copyright_LorriVik_g3836.NormalizeTypeParts(ref newTemplateArguments, ref newArraySuffix);
 					
-					TypeContext = new CPlusToVBConverter.TypeContext(overrideName, overrideNamespace, overrideBaseTypes, false, false, ConverterState.Instance.GetTypeKind(overrideName), false, new ConversionOptions(), false);
+					Type = new CPlusToVBConverter.VariableTypeInfo(newTypeName, newTemplateArguments, newArraySuffix, false, false, MemberRegistry.Current.GetTypeCategory(newTypeName), false, new TemplateContext(), false);
 					
 					return;
 				}

@@ -208,11 +208,11 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
 
         if (assignmentExpr.StartsWith("If(") || assignmentExpr.StartsWith("IIf("))
         {
-            int open2 = assignmentExpr.IndexOf('(');
-            int closeIndex = ParenthesesMatcher.FindClose(assignmentExpr, open2);
+            int openParenIndex = assignmentExpr.IndexOf('(');
+            int closeIndex = ParenthesesMatcher.FindClose(assignmentExpr, openParenIndex);
             if (closeIndex > -1 && closeIndex == assignmentExpr.Length - 1)
             {
-                string iIfParameters = ParenthesesMatcher.GetContentWithinParens(assignmentExpr, open2, closeIndex);
+                string iIfParameters = ParenthesesMatcher.GetContentWithinParens(assignmentExpr, openParenIndex, closeIndex);
                 if (iIfParameters.Length > 0)
                 {
                     string[] elements = StringFunctions.Split(iIfParameters, ',', false);
@@ -241,7 +241,7 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
 
                         if (trueValueIsConvertedCast || falseValueIsConvertedCast)
                         {
-                            assignmentExpr = StringFunctions.ReplaceAtIndex(assignmentExpr, open2 + 1, closeIndex - open2 - 1, leftCastExpr + ", " + rightExpr);
+                            assignmentExpr = StringFunctions.ReplaceAtIndex(assignmentExpr, openParenIndex + 1, closeIndex - openParenIndex - 1, leftCastExpr + ", " + rightExpr);
                             return true;
                         }
                     }
@@ -271,7 +271,7 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
 
                         if (trueValueIsConvertedCast || falseValueIsConvertedCast)
                         {
-                            assignmentExpr = StringFunctions.ReplaceAtIndex(assignmentExpr, open2 + 1, closeIndex - open2 - 1, booleanExpr + ", " + leftCastExpr + ", " + rightExpr);
+                            assignmentExpr = StringFunctions.ReplaceAtIndex(assignmentExpr, openParenIndex + 1, closeIndex - openParenIndex - 1, booleanExpr + ", " + leftCastExpr + ", " + rightExpr);
                             return true;
                         }
                     }
@@ -281,7 +281,7 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
         return false;
     }
 
-    public void ReverseRemoveExtraPointerDereferenceInOrOutOfParens(ref string expr, ref int start, ref int Start_Without_Leading_Whitespace)
+    public void ReverseRemoveExtraPointerDereferenceInOrOutOfParens(ref string expr, ref int start, ref int startWithoutLeadingWhitespace)
     {
         const char Close = ')';
 
@@ -293,13 +293,13 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
             }
         }
 
-        if (Start_Without_Leading_Whitespace < expr.Length)
+        if (startWithoutLeadingWhitespace < expr.Length)
         {
             string beforeOpenParen;
-            beforeOpenParen = ExpressionHelper.getStringBeforeCloseParen(expr, Start_Without_Leading_Whitespace, out bool squareBrace);
+            beforeOpenParen = ExpressionHelper.getStringBeforeCloseParen(expr, startWithoutLeadingWhitespace, out bool squareBrace);
             if (beforeOpenParen.Length > 0)
             {
-                int openParenIndex = StringExtensions.IndexOf(expr, beforeOpenParen, Start_Without_Leading_Whitespace) + beforeOpenParen.Length;
+                int openParenIndex = StringExtensions.IndexOf(expr, beforeOpenParen, startWithoutLeadingWhitespace) + beforeOpenParen.Length;
                 string parenExpression = ExpressionHelper.GetParenthesesExpressionBetween(expr, openParenIndex - 1, SquareBraceMatch.None).Trim();
                 int origParenExprLength = parenExpression.Length;
                 if (origParenExprLength == 0)
@@ -318,9 +318,9 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
 
         if (start > 0)
         {
-            if (Start_Without_Leading_Whitespace < expr.Length)
+            if (startWithoutLeadingWhitespace < expr.Length)
             {
-                if (StringFunctions.GetCharAt(expr, Start_Without_Leading_Whitespace) == '.')
+                if (StringFunctions.GetCharAt(expr, startWithoutLeadingWhitespace) == '.')
                 {
                     return;
                 }
@@ -341,7 +341,7 @@ internal class TypeChangingAssignmentConverterHelper : TypeChangingAssignmentMat
                 {
                     expr = StringFunctions.ReplaceAtIndex(expr, parenExprIndex, origParenExprLength, parenExpression);
                     start += parenExpression.Length - origParenExprLength;
-                    Start_Without_Leading_Whitespace += parenExpression.Length - origParenExprLength;
+                    startWithoutLeadingWhitespace += parenExpression.Length - origParenExprLength;
                 }
             }
         }

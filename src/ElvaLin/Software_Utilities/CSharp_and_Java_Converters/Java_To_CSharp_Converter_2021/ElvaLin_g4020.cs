@@ -1,12 +1,12 @@
 using System;
 
-internal static class _g4020
+internal static class AsClause
 {
-    public static string ElvaLin_g4021(string text)
+    public static string GetTypeText(string text)
     {
-        int keywordIndex = _g2860._g2917(text, ElvaLin_g3666.ElvaLin_g3671, -1, true);
+        int keywordIndex = TextHelper._g2917(text, VbKeywords.As, -1, true);
         string result = text.Substring(keywordIndex + 3).Trim();
-        int endIndex = _g2860._g2914(result, ElvaLin_g3666._g1098, 0, true);
+        int endIndex = TextHelper.IndexOfToken(result, VbKeywords.Implements, 0, true);
         if (endIndex > -1)
         {
             result = result.Substring(0, endIndex).TrimEnd();

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 
-internal static class ElvaLin_g4026
+internal static class LambdaBodies
 {
     private const string LambdaTokenPrefix = "LumoraLambdaToken";
 
@@ -10,41 +10,41 @@ internal static class ElvaLin_g4026
 
     private static int lambdaCounter;
 
-    public static void _g84()
+    public static void Reset()
     {
         lambdaCounter = 0;
         lambdaBodies.Clear();
     }
 
-    public static void _g4030(ref string line, List<string> lines, int lineIndex, ref int counter, _g4035._g4037 state, StringBuilder output)
+    public static void ReplaceLambdaBodies(ref string line, List<string> lines, int lineIndex, ref int counter, Converter.ConverterInfo state, StringBuilder output)
     {
         for (int lambdaIndex = -1; (lambdaIndex = _g712._g713(line, lambdaIndex + 1, lines, lineIndex, out bool isLambdaExpressionColon)) > -1;)
         {
             bool isLambdaExpressionBrace = !isLambdaExpressionColon;
-            if (App._g77)
+            if (App.CancelRequested)
             {
                 return;
             }
             if (isLambdaExpressionColon)
             {
                 int openBrace = line.IndexOf('{', lambdaIndex);
-                int closeBrace = _g169._g177(line, openBrace);
+                int closeBrace = Brackets.FindClosingParen(line, openBrace);
                 if (closeBrace > -1)
                 {
                     lambdaCounter++;
                     string lambdaToken = LambdaTokenPrefix + lambdaCounter.ToString();
                     string body = line.Substring(openBrace + 1, closeBrace - openBrace - 1).Trim();
-                    line = _g2838._g2840(line, openBrace, 1 + closeBrace - openBrace, lambdaToken);
+                    line = StringHelper.Splice(line, openBrace, 1 + closeBrace - openBrace, lambdaToken);
                     _g2320._g2355(ref body);
 
                     bool converted = false;
                     _g2730 conversionState = new _g2730();
                     _g2705 conversionOptions = new _g2705();
-                    body = _g393._g438(new List<string>(_g2860.ElvaLin_g2886(body)), true, false, "", "", ref converted, conversionState, conversionOptions);
+                    body = _g393._g438(new List<string>(TextHelper.SplitLines(body)), true, false, "", "", ref converted, conversionState, conversionOptions);
 
-                    List<string> statements = new List<string>(_g2860.ElvaLin_g2886(body));
+                    List<string> statements = new List<string>(TextHelper.SplitLines(body));
                     List<string> newStatements = new List<string>();
-                    string lineIndent = _g2860._g2882(line);
+                    string lineIndent = TextHelper.GetIndentation(line);
                     newStatements.Add(lineIndent + "{");
                     foreach (string s in statements)
                     {
@@ -66,24 +66,24 @@ internal static class ElvaLin_g4026
                 {
                     string currentLine = lines[index].TrimEnd();
 
-                    if (!braceFound && _g2860._g2890(currentLine, 0, '{', true))
+                    if (!braceFound && TextHelper.StartsWithToken(currentLine, 0, '{', true))
                     {
                         braceFound = true;
                     }
                     if (braceFound)
                     {
-                        if (currentLine.Length > 0 && !_g2860._g2890(currentLine, 0, ElvaLin_g131._g134, true, true, true) && currentLine.TrimStart()[0] != '#' && currentLine != "ignore")
+                        if (currentLine.Length > 0 && !TextHelper.StartsWithToken(currentLine, 0, Comments.CppMarker, true, true, true) && currentLine.TrimStart()[0] != '#' && currentLine != "ignore")
                         {
-                            ElvaLin_g131._g140(ref currentLine, out string comment);
-                            if (App._g77)
+                            Comments.SplitComment(ref currentLine, out string comment);
+                            if (App.CancelRequested)
                             {
                                 return;
                             }
-                            _g4030(ref currentLine, lines, index, ref counter, state, output);
+                            ReplaceLambdaBodies(ref currentLine, lines, index, ref counter, state, output);
                             int previousLength = header.Length;
                             header += currentLine;
                             int openBrace = header.IndexOf('{');
-                            int closeBrace = _g169._g177(header, openBrace);
+                            int closeBrace = Brackets.FindClosingParen(header, openBrace);
                             if (closeBrace > -1)
                             {
                                 lambdaCounter++;
@@ -114,24 +114,24 @@ internal static class ElvaLin_g4026
                                 {
                                     line += " " + lambdaToken;
                                 }
-                                if (!_g613._g634(line) && !_g2838._g2843(line, ';'))
+                                if (!_g613._g634(line) && !StringHelper.EndsWithChar(line, ';'))
                                 {
                                     for (int nextIndex = index + 1; nextIndex < lines.Count; nextIndex--, nextIndex++)
                                     {
                                         string textAfter = lines[nextIndex].TrimEnd();
                                         string commentAfter = "";
-                                        if (textAfter.Length > 0 && !_g2860._g2890(textAfter, 0, ElvaLin_g131._g134, true, true, true) && textAfter.TrimStart()[0] != '#' && textAfter != "ignore")
+                                        if (textAfter.Length > 0 && !TextHelper.StartsWithToken(textAfter, 0, Comments.CppMarker, true, true, true) && textAfter.TrimStart()[0] != '#' && textAfter != "ignore")
                                         {
-                                            ElvaLin_g131._g140(ref textAfter, out commentAfter);
-                                            if (App._g77)
+                                            Comments.SplitComment(ref textAfter, out commentAfter);
+                                            if (App.CancelRequested)
                                             {
                                                 return;
                                             }
-                                            _g4030(ref textAfter, lines, nextIndex, ref counter, state, output);
+                                            ReplaceLambdaBodies(ref textAfter, lines, nextIndex, ref counter, state, output);
                                         }
                                         line += textAfter.TrimStart();
                                         lines.RemoveAt(nextIndex);
-                                        if (_g2838._g2843(textAfter, ';'))
+                                        if (StringHelper.EndsWithChar(textAfter, ';'))
                                         {
                                             break;
                                         }
@@ -143,7 +143,7 @@ internal static class ElvaLin_g4026
                                 }
                                 if (comment.Length > 0)
                                 {
-                                    statements.Add(currentLine.Substring(0, closeBraceOffset + 1) + " " + ElvaLin_g131._g133 + comment);
+                                    statements.Add(currentLine.Substring(0, closeBraceOffset + 1) + " " + Comments.VbMarker + comment);
                                 }
                                 else
                                 {
@@ -156,15 +156,15 @@ internal static class ElvaLin_g4026
                             {
                                 if (comment.Length > 0)
                                 {
-                                    statements.Add(currentLine + " " + ElvaLin_g131._g133 + comment);
+                                    statements.Add(currentLine + " " + Comments.VbMarker + comment);
                                 }
                                 else
                                 {
                                     statements.Add(currentLine);
                                 }
-                                if (!hasEmptyReturn && !hasReturnValue && _g2860._g2890(currentLine, 0, ElvaLin_g3666._g1114, true, false, true))
+                                if (!hasEmptyReturn && !hasReturnValue && TextHelper.StartsWithToken(currentLine, 0, VbKeywords.Return, true, false, true))
                                 {
-                                    if (currentLine.Trim().TrimEnd(';') == ElvaLin_g3666._g1114)
+                                    if (currentLine.Trim().TrimEnd(';') == VbKeywords.Return)
                                     {
                                         hasEmptyReturn = true;
                                     }
@@ -189,16 +189,16 @@ internal static class ElvaLin_g4026
         }
     }
 
-    public static bool ElvaLin_g4031(ref string line, StringBuilder output, _g4035._g4037 state)
+    public static bool WriteLambdaBodies(ref string line, StringBuilder output, Converter.ConverterInfo state)
     {
         Stack<List<string>> statementsStack = null;
-        for (int tokenIndex; (tokenIndex = _g2838.ElvaLin_g2851(line, LambdaTokenPrefix, line.Length - 1)) > -1;)
+        for (int tokenIndex; (tokenIndex = StringHelper.LastIndexOfOrdinal(line, LambdaTokenPrefix, line.Length - 1)) > -1;)
         {
-            if (App._g77)
+            if (App.CancelRequested)
             {
                 return false;
             }
-            string key = _g2308._g2317(line, tokenIndex);
+            string key = Identifiers.ReadIdentifier(line, tokenIndex);
             if (key.Length == 0)
             {
                 return false;
@@ -221,18 +221,18 @@ internal static class ElvaLin_g4026
             line = line.Substring(0, tokenIndex).TrimEnd();
 
             List<string> statements = lambdaBodies[key];
-            if (_g2838._g2843(line, ')'))
+            if (StringHelper.EndsWithChar(line, ')'))
             {
-                int openParen = _g169._g182(line, line.Length - 1);
+                int openParen = Brackets.FindOpeningBracket(line, line.Length - 1);
                 if (openParen > -1)
                 {
-                    if (_g2860.ElvaLin_g2891(line, openParen - 1, "Function", true, true, true))
+                    if (CodeText.EndsWithTokenAt(line, openParen - 1, "Function", true, true, true))
                     {
-                        state._g4039.Push(new ElvaLin_g3951(_g3950.FunctionLambdaBlock, ElvaLin_g1021.HeaderState, _g2860._g2882(line)));
+                        state.Blocks.Push(new Block(BlockKind.FunctionLambdaBlock, BraceState.WaitingForOpeningBrace, TextHelper.GetIndentation(line)));
                     }
                     else
                     {
-                        state._g4039.Push(new ElvaLin_g3951(_g3950.SubLambdaBlock, ElvaLin_g1021.HeaderState, _g2860._g2882(line)));
+                        state.Blocks.Push(new Block(BlockKind.SubLambdaBlock, BraceState.WaitingForOpeningBrace, TextHelper.GetIndentation(line)));
                     }
                 }
             }
@@ -288,7 +288,7 @@ internal static class ElvaLin_g4026
         }
     }
 
-    private static void ConvertStatements(List<string> statements, _g4035._g4037 state)
+    private static void ConvertStatements(List<string> statements, Converter.ConverterInfo state)
     {
         string combined = "";
         for (int index = 0; index < statements.Count; index++)
@@ -301,11 +301,11 @@ internal static class ElvaLin_g4026
             combined += val;
         }
 
-        _g2437._g2452();
+        ConversionNotes._g2452();
 
-        combined = _g4035._g4062(combined, state._g4043, state, true).TrimEnd().TrimStart('\n', '\r');
+        combined = Converter.ConvertFragment(combined, state._g4043, state, true).TrimEnd().TrimStart('\n', '\r');
 
         statements.Clear();
-        statements.AddRange(_g2860.ElvaLin_g2886(combined));
+        statements.AddRange(TextHelper.SplitLines(combined));
     }
 }

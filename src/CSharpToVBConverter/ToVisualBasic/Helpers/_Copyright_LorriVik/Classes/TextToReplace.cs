@@ -170,14 +170,14 @@ namespace Copyright_LorriVik
     }
 
 
-    static class RefactoredTextToReplace
+    static class TextToReplaceHelper
     {
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "2")]
-        public static void SwitchFirstSearchStr(string mainTypeName, string NewMainTypeName, List<TextToReplace> NestedNameReplacementStrings)
+        public static void SwitchFirstSearchStr(string mainTypeName, string newMainTypeName, List<TextToReplace> nestedNameReplacementStrings)
         {
-            foreach (TextToReplace ttr in NestedNameReplacementStrings)
+            foreach (TextToReplace ttr in nestedNameReplacementStrings)
                 if (ttr.FindWithArgs == mainTypeName)
-                    ttr.SetStrings(NewMainTypeName + "." + ttr.FindWithArgs, NewMainTypeName + "." + ttr.FindMinusArgs);
+                    ttr.SetStrings(newMainTypeName + "." + ttr.FindWithArgs, newMainTypeName + "." + ttr.FindMinusArgs);
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]

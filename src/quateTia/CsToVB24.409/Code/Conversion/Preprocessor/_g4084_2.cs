@@ -1,81 +1,81 @@
 using System;
 using System.Collections.Generic;
 
-class _g4084 : _g2849
+class VariableData : VariableDefinition
 {
-    public Copyright_LorriVik_g4091 _g4065 { get; private set; }
+    public VariableTypeInfo Type { get; private set; }
 
-    public _g4147 Copyright_LorriVik_g4066 { get; private set; }
+    public RenameReason RenameReason { get; private set; }
 
-    public string _g4067 { get; private set; }
+    public string NewName { get; private set; }
 
-    public _g4084(string name, bool baseFlag, string baseText, string baseSuffix, bool baseOptionA,
-              bool baseOptionB, string targetName, bool baseOptionC, bool targetOptionA, bool targetOptionB,
-              _g609 targetKind, _g4147 context, int position, string targetSuffix, bool targetOptionC,
-              string targetPrefix, bool baseOptionD,
-              Copyright_LorriVik_g2266 targetSettings, bool targetOptionD, string replacementName)
-              : base(name, baseFlag, baseOptionD,
-                     baseOptionC, baseOptionA, baseOptionB, baseText, baseSuffix, position)
+    public VariableData(string name, bool isMember, string className, string scopeKey, bool isPrivate,
+              bool isProtected, string typeName, bool isShared, bool isPointer, bool isReference,
+              TypeCategory category, RenameReason renameReason, int level, string arraySuffix, bool isTupleVariable,
+              string templateArguments, bool isConst,
+              TemplateContext context, bool resolveGenericArguments, string newName)
+              : base(name, isMember, isConst,
+                     isShared, isPrivate, isProtected, className, scopeKey, level)
     {
-        _g4068(context, replacementName);
+        SetRename(renameReason, newName);
 
-        _g4065 = new Copyright_LorriVik_g4091(targetName,
-                            targetPrefix, targetSuffix, targetOptionA, targetOptionB, targetKind, targetOptionC, targetSettings, targetOptionD);
+        Type = new VariableTypeInfo(typeName,
+                            templateArguments, arraySuffix, isPointer, isReference, category, isTupleVariable, context, resolveGenericArguments);
     }
 
-    public new _g4084 Copyright_LorriVik_g216
+    public new VariableData Clone
     {
         get
         {
-            return (_g4084)base.Copyright_LorriVik_g216;
+            return (VariableData)base.Clone;
         }
     }
 
     public override bool _g2647(string text, bool flag, out string first, out string second, out string third)
     {
-        return _g4065._g2647(text, flag, out first, out second, out third);
+        return Type._g2647(text, flag, out first, out second, out third);
     }
 
     public override bool _g2800(string text, out string first, out string second, out string third)
     {
-        return _g4065._g2800(text, out first, out second, out third, false);
+        return Type._g2800(text, out first, out second, out third, false);
     }
 
-    public void _g4068(_g4147 context, string replacementName)
+    public void SetRename(RenameReason renameReason, string newName)
     {
-        Copyright_LorriVik_g4066 = context;
-        _g4067 = replacementName;
+        RenameReason = renameReason;
+        NewName = newName;
     }
 
-    public bool _g4085(ref string line, ref int position, string containerName, bool caseSensitive, bool typeOnly, bool extra)
+    public bool ProcessQualifiedReference(ref string line, ref int position, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
     {
-        if (_g2674.Length > 0)
+        if (ClassName.Length > 0)
         {
-            if (typeOnly && !_g4065.Copyright_LorriVik_g2831
-                   && !_g4065._g2832)
+            if (smartPointerOnly && !Type.HasIndirectionOperator
+                   && !Type.HasArrowOperator)
             {
                 return false;
             }
 
             string qualifier;
             int start, end;
-            if (_g2423.Copyright_LorriVik_g2431(line,
-                    _g402, position, _g220.Global,
-                    _g343, _g2798, _g2799, _g2797, out qualifier, containerName, out start, out end,
-                    caseSensitive, _g218.UserCode, false))
+            if (ReferenceParser.IsReferenceInScope(line,
+                    Name, position, VariableScope.Global,
+                    IsShared, ScopeKey, _g2799, _g2797, out qualifier, callerName, out start, out end,
+                    isDeclaration, CodeOrigin.UserCode, false))
             {
-                if (_g343)
+                if (IsShared)
                 {
-                    _g477._g485(ref line, ref qualifier, _g402, _g2798, ref start, ref end,
+                    Qualifiers.FixSharedMemberQualifier(ref line, ref qualifier, Name, ScopeKey, ref start, ref end,
                           ref position);
                 }
 
-                ApplyReplacement(ref line, containerName, _g220.Global, typeOnly, caseSensitive, qualifier, ref start,
-                                  ref position, ref end, extra);
+                ApplyReplacement(ref line, callerName, VariableScope.Global, smartPointerOnly, isDeclaration, qualifier, ref start,
+                                  ref position, ref end, isStaticContext);
                 return true;
             }
-            else if (_g4065._g4123 && !typeOnly && ReplaceAlternate(ref line,
-                                                _g220.Global, containerName, caseSensitive, ref position))
+            else if (Type.AllowsCallForm && !smartPointerOnly && ConvertFunctionReference(ref line,
+                                                VariableScope.Global, callerName, isDeclaration, ref position))
             {
                 return true;
             }
@@ -84,19 +84,19 @@ class _g4084 : _g2849
         return false;
     }
 
-    bool ReplaceAlternate(ref string line, _g220 scope,
-         string containerName, bool caseSensitive, ref int position)
+    bool ConvertFunctionReference(ref string line, VariableScope scope,
+         string callerName, bool isDeclaration, ref int position)
     {
-        string qualifier, suffix;
+        string qualifier, templateArguments;
         int start, end;
-        if (_g2423._g2430(line, _g402,
-                    position, scope, false, _g2798, _g2799, _g2797,
-                    out qualifier, out suffix, containerName, out start, out end,
-                    new _g339(true, false, false, true, -1, -1, false, false), caseSensitive,
-                    _g218.UserCode, null, false, false))
+        if (ReferenceParser.IsCallInScope(line, Name,
+                    position, scope, false, ScopeKey, _g2799, _g2797,
+                    out qualifier, out templateArguments, callerName, out start, out end,
+                    new CallParseOptions(true, false, false, true, -1, -1, false, false), isDeclaration,
+                    CodeOrigin.UserCode, null, false, false))
         {
             int originalStart = start;
-            _g4065.Copyright_LorriVik_g4136(ref line, qualifier, caseSensitive, ref start, ref end, suffix,
+            Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end, templateArguments,
                 true, false);
 
             position += start - originalStart;
@@ -106,144 +106,144 @@ class _g4084 : _g2849
         return false;
     }
 
-    public void _g4087(ref string line, string containerName, bool caseSensitive, bool typeOnly, bool extra)
+    public void ProcessClassLevelReferences(ref string line, string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
     {
-        if (_g2918._g2964(line, _g402, 0, false, true) > -1)
+        if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
         {
-            ReplaceOccurrences(ref line, _g220.ClassLevel, containerName, caseSensitive, typeOnly, extra);
+            ReplaceOccurrences(ref line, VariableScope.ClassLevel, callerName, isDeclaration, smartPointerOnly, isStaticContext);
         }
     }
 
-    public void _g4088(ref string line, string classContainerName,
-         string globalContainerName, bool caseSensitive, bool typeOnly, bool extra)
+    public void ProcessOuterReferences(ref string line, string className,
+         string callerName, bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
     {
-        if (_g343)
+        if (IsShared)
         {
-            if (_g2918._g2964(line, _g402, 0, false, true) > -1)
+            if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ReplaceOccurrences(ref line, _g220.ClassLevel, classContainerName, caseSensitive, typeOnly, extra);
+                ReplaceOccurrences(ref line, VariableScope.ClassLevel, className, isDeclaration, smartPointerOnly, isStaticContext);
             }
         }
-        else if (_g2795 || Copyright_LorriVik_g2796)
+        else if (IsPrivate || IsProtected)
         {
-            if (_g2918._g2964(line, _g402, 0, false, true) > -1)
+            if (TextHelper.IndexOfTokenExact(line, Name, 0, false, true) > -1)
             {
-                ReplaceOccurrences(ref line, _g220.Global, globalContainerName, caseSensitive, typeOnly, extra);
+                ReplaceOccurrences(ref line, VariableScope.Global, callerName, isDeclaration, smartPointerOnly, isStaticContext);
             }
         }
     }
 
-    public void _g4089(ref string line, bool caseSensitive, bool typeOnly)
+    public void ProcessLocalReferences(ref string line, bool isDeclaration, bool smartPointerOnly)
     {
-        if (_g2918._g2965(line, _g402, 0, true) > -1)
+        if (TextHelper.IndexOfToken(line, Name, 0, true) > -1)
         {
-            ReplaceOccurrences(ref line, _g220.Local, "", caseSensitive, typeOnly, false);
+            ReplaceOccurrences(ref line, VariableScope.Local, "", isDeclaration, smartPointerOnly, false);
         }
     }
 
-    void ReplaceOccurrences(ref string line, _g220 scope, string containerName,
-         bool caseSensitive, bool typeOnly, bool extra)
+    void ReplaceOccurrences(ref string line, VariableScope scope, string callerName,
+         bool isDeclaration, bool smartPointerOnly, bool isStaticContext)
     {
-        if (typeOnly && !_g4065.Copyright_LorriVik_g2831
-               && !_g4065._g2832)
+        if (smartPointerOnly && !Type.HasIndirectionOperator
+               && !Type.HasArrowOperator)
         {
             return;
         }
 
         int position = -1;
-        while ((position = _g2918._g2964(line, _g402, position + 1, false, true)) > -1)
+        while ((position = TextHelper.IndexOfTokenExact(line, Name, position + 1, false, true)) > -1)
         {
-            if (App._g83) return;
+            if (App.CancelRequested) return;
 
             string qualifier;
             int start, end;
-            if (_g2423.Copyright_LorriVik_g2431(line,
-                        _g402, position, scope, _g343,
-                        _g2798, _g2799, _g2797, out qualifier, containerName, out start, out end,
-                        caseSensitive, _g218.UserCode, false))
+            if (ReferenceParser.IsReferenceInScope(line,
+                        Name, position, scope, IsShared,
+                        ScopeKey, _g2799, _g2797, out qualifier, callerName, out start, out end,
+                        isDeclaration, CodeOrigin.UserCode, false))
             {
-                ApplyReplacement(ref line, containerName, scope, typeOnly, caseSensitive,
-                                          qualifier, ref start, ref position, ref end, extra);
+                ApplyReplacement(ref line, callerName, scope, smartPointerOnly, isDeclaration,
+                                          qualifier, ref start, ref position, ref end, isStaticContext);
             }
         }
 
-        if (_g4065._g4123 && !typeOnly)
+        if (Type.AllowsCallForm && !smartPointerOnly)
         {
-            ReplaceAlternateOccurrences(ref line, scope, containerName, caseSensitive);
+            ConvertFunctionReferences(ref line, scope, callerName, isDeclaration);
         }
     }
 
-    void ReplaceAlternateOccurrences(ref string line, _g220 scope, string containerName, bool caseSensitive)
+    void ConvertFunctionReferences(ref string line, VariableScope scope, string callerName, bool isDeclaration)
     {
         int position = -1;
-        while ((position = _g2918._g2964(line, _g402, position + 1, false, true)) > -1)
+        while ((position = TextHelper.IndexOfTokenExact(line, Name, position + 1, false, true)) > -1)
         {
-            if (App._g83) return;
+            if (App.CancelRequested) return;
 
-            string qualifier, suffix;
+            string qualifier, templateArguments;
             int start, end;
-            if (_g2423._g2430(line, _g402, position,
-                        scope, false, _g2798, _g2799, _g2797,
-                        out qualifier, out suffix, containerName, out start, out end,
-                        new _g339(true, false, false, true, -1, -1, false, false), caseSensitive,
-                        _g218.UserCode, null, false, false))
+            if (ReferenceParser.IsCallInScope(line, Name, position,
+                        scope, false, ScopeKey, _g2799, _g2797,
+                        out qualifier, out templateArguments, callerName, out start, out end,
+                        new CallParseOptions(true, false, false, true, -1, -1, false, false), isDeclaration,
+                        CodeOrigin.UserCode, null, false, false))
             {
                 int originalStart = start;
-                _g4065.Copyright_LorriVik_g4136(ref line, qualifier, caseSensitive, ref start, ref end,
-                    suffix, true, false);
+                Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start, ref end,
+                    templateArguments, true, false);
 
                 position += start - originalStart;
             }
         }
     }
 
-    void ApplyReplacement(ref string line, string containerName,
-         _g220 scope, bool typeOnly, bool caseSensitive, string qualifier, ref int start,
-         ref int position, ref int end, bool extra)
+    void ApplyReplacement(ref string line, string callerName,
+         VariableScope scope, bool smartPointerOnly, bool isDeclaration, string qualifier, ref int start,
+         ref int position, ref int end, bool isStaticContext)
     {
         int originalStart = start;
-        _g4065.Copyright_LorriVik_g4136(ref line, qualifier, caseSensitive, ref start,
-            ref end, "", false, typeOnly);
+        Type.ConvertVariable(ref line, qualifier, isDeclaration, ref start,
+            ref end, "", false, smartPointerOnly);
 
         position += start - originalStart;
 
-        if (typeOnly)
+        if (smartPointerOnly)
         {
             return;
         }
         else if (position < line.Length)
         {
-            if (_g2918._g2942(line, position, _g402, false, true, true))
+            if (TextHelper.StartsWithToken(line, position, Name, false, true, true))
             {
                 string prefix = "";
-                if (_g4067.Length > 0)
+                if (NewName.Length > 0)
                 {
-                    if (Copyright_LorriVik_g2851 && qualifier.Length == 0)
+                    if (IsMember && qualifier.Length == 0)
                     {
-                        if (_g4148._g4039._g3035(_g4067) || _g4148._g4039._g3037(_g402, _g4067))
+                        if (MemberRegistry.Instance.NewNameNeedsQualifier(NewName) || MemberRegistry.Instance.RenamedMemberNeedsQualifier(Name, NewName))
                         {
-                            if (_g343)
+                            if (IsShared)
                             {
-                                prefix = _g2674;
+                                prefix = ClassName;
                             }
                             else
                             {
-                                prefix = _g3638.Copyright_LorriVik_g3701;
+                                prefix = VbKeywords.Me;
                             }
                         }
                     }
 
-                    line = _g2918._g2959(line, position, _g402.Length, _g4067);
+                    line = StringHelper.Splice(line, position, Name.Length, NewName);
                 }
-                else if (Copyright_LorriVik_g2851 && qualifier.Length == 0 && _g4148._g4039.Copyright_LorriVik_g3036(_g402))
+                else if (IsMember && qualifier.Length == 0 && MemberRegistry.Instance.NeedsQualifier(Name))
                 {
-                    if (_g343)
+                    if (IsShared)
                     {
-                        prefix = _g2674;
+                        prefix = ClassName;
                     }
                     else
                     {
-                        prefix = _g3638.Copyright_LorriVik_g3701;
+                        prefix = VbKeywords.Me;
                     }
                 }
 
@@ -256,21 +256,21 @@ class _g4084 : _g2849
         }
     }
 
-    public void Copyright_LorriVik_g4081(List<string> names, List<string> mappings)
+    public void ReplaceType(List<string> fromTypes, List<string> toTypes)
     {
-        if (names != null && mappings != null && names.Count == mappings.Count)
+        if (fromTypes != null && toTypes != null && fromTypes.Count == toTypes.Count)
         {
-            for (int index = 0; index < names.Count; index++)
+            for (int index = 0; index < fromTypes.Count; index++)
             {
-                if (_g4065._g155 == names[index])
+                if (Type.TypeName == fromTypes[index])
                 {
-                    string mappedName, mappedPrefix, mappedSuffix;
-                    _g3087._g3128(mappings[index], out mappedName, out mappedPrefix, out mappedSuffix);
+                    string typeName, templateArguments, arraySuffix;
+                    DeclarationText.SplitType(toTypes[index], out typeName, out templateArguments, out arraySuffix);
 
-                    Copyright_LorriVik_g3766._g3773(ref mappedPrefix, ref mappedSuffix);
+                    DeclarationText.NormalizeTypeParts(ref templateArguments, ref arraySuffix);
 
-                    _g4065 = new Copyright_LorriVik_g4091(mappedName, mappedPrefix, mappedSuffix,
-                                    false, false, _g4148._g4039._g973(mappedName), false, new Copyright_LorriVik_g2266(), false);
+                    Type = new VariableTypeInfo(typeName, templateArguments, arraySuffix,
+                                    false, false, MemberRegistry.Instance.GetTypeCategory(typeName), false, new TemplateContext(), false);
 
                     return;
                 }
